@@ -1,0 +1,17 @@
+/*
+ * Point measure layout that adds only the style used to draw the point, MeasurePointStyle, to
+ * MeasureLayoutBase.
+ */
+using System.Windows;
+
+namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
+{
+    public class MeasurePointLayout : MeasureLayoutBase
+    {
+
+        /// <summary>
+        /// Tipo de Medida (Extremos/Distintivo)
+        /// </summary>
+        public MeasurePointStyle MeasurePointStyle { get; set; }
+    }
+}

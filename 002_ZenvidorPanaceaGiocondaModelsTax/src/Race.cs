@@ -1,0 +1,12 @@
+/*
+ * Race categories that, with sex and age, key the norm tables.
+ */
+namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
+{
+    public enum Race
+    {
+        Blanca,
+        Negra,
+        Amarilla
+    }
+}

@@ -1,0 +1,39 @@
+/*
+ * Identifies one norm entry by race, sex, and an age range stored as text in the form "min#max".
+ */
+using System;
+
+namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
+{
+    [Serializable]
+    public struct StandardKey 
+    {
+        public Race Race { get; set; }
+        public Sex Sex { get; set; }
+        public String AgeRange { get; set; }
+
+        /// <summary>
+        /// Both bounds are parsed from AgeRange on every read, using the current culture's decimal
+        /// separator, so "6#9" gives MinAge 6 and MaxAge 9.
+        /// </summary>
+        public double MinAge
+        {
+            get
+            {
+                var ret = AgeRange.Split('#');
+                var min = System.Convert.ToDouble(ret[0]);
+                return min;
+            }
+        }
+
+        public double MaxAge
+        {
+            get
+            {
+                var ret = AgeRange.Split('#');
+                var max = System.Convert.ToDouble(ret[1]);
+                return max;
+            }
+        }
+    }
+}

@@ -1,0 +1,319 @@
+/*
+ * Supports treatment planning on the tracing: it forwards unbreak requests for jaw segments to the
+ * Treatment, finds a point either from the cephalometry or by a script-computed intersection, and
+ * opens the superposition popup. SaveCurrentState copies the current planning values and point
+ * geometry into _prevParametrosSTO. PushDoAction hands that copy to the undo stack and then takes
+ * a fresh one, so each undo entry holds the state from before the latest change. InitVTO must run
+ * before UpdateEnums, because UpdateEnums walks the text-box map that InitVTO builds.
+ */
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Media;
+using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
+using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.Draw;
+using Zenvidor.Panacea.Gioconda.Editing.AuxClasses;
+using Zenvidor.Panacea.Gioconda.Editing.Controladores;
+using Zenvidor.Panacea.Gioconda.FenraNix;
+using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
+using Zenvidor.Panacea.Gioconda.Editing;
+using Zenvidor.Panacea.Gioconda.Editing.SuperpositionTreatments;
+
+namespace Zenvidor.Panacea.Gioconda.Editing
+{
+    public sealed partial class STOControlador : TreatmentControlador
+    {
+        #region VTO relacionados
+
+        /// <summary>
+        /// Re-reads Treatment.Cephalometry on every access instead of keeping its own copy, so it
+        /// always reflects the treatment's current cephalometry.
+        /// </summary>
+        private Cephalometry _vtoCeph
+        {
+            get { return Treatment.Cephalometry; }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Each of the three unbreak methods hands the work to the Treatment and keeps no state of
+        /// its own here.
+        /// </summary>
+        internal void UnBreakMaxilar()
+        {
+            Treatment.UnbreakMaxillary();
+        }
+
+        internal void UnBreakMandible()
+        {
+            Treatment.UnbreakMandible();
+        }
+
+        /// <summary>
+        /// Despite its name, this calls UnbreakSymphysis on the Treatment.
+        /// </summary>
+        internal void UnBreakMenton()
+        {
+            Treatment.UnbreakSymphysis();
+        }
+
+        #region Puntos
+
+        /// <summary>
+        /// Punto que se usa para calcular la posición del punto [x,y] en base a los valores de [PuntoA]
+        /// </summary>
+        private Point GetPuntoPogonionBlandoPostion(string guid, Cephalometry vtoCeph)
+        {
+            // The first value found is cached in _puntoA. Once it is set, guid and vtoCeph are
+            // ignored and the cached point is returned unchanged.
+            Point p;
+            if (_puntoA != null)
+            {
+                p = _puntoA.Value;
+            }
+            else
+            {
+                // A point bound to the guid takes priority. Its position is returned without being
+                // cached, so a later call looks it up again.
+                var pt = GetPuntoByGuid(guid, vtoCeph);
+                if (pt == null)
+                {
+                    // Fallback when the guid has no point: start from the position of the fixed
+                    // reference point with this guid.
+                    var ptA = GetPuntoByGuid("82a8a24a-dd0c-4b8f-aaf1-c9919fd76827", vtoCeph).Position;
+                    var d = new Dictionary<string, object>();
+                    // R1 runs horizontally through ptA, ending 50 units to its right at the same
+                    // Y. For example, ptA (120, 340) gives a Recta from (120, 340) to (170, 340).
+                    d.Add("R1", new Recta(new PuntoBoo(ptA.X, ptA.Y), new PuntoBoo(ptA.X + 50, ptA.Y)));
+                    // E1 wraps the list stored under JarabeADientesBajo. The as-cast passes null
+                    // if the stored value is not a List<Point>.
+                    d.Add("E1", new Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.PointCollection(Treatment.Values[STOValueType.JarabeADientesBajo] as List<Point>));
+                    // NCorte and IsReversed are handed to the script by name, as are E1 and R1.
+                    d.Add("IsReversed", 0);
+                    d.Add("NCorte", 1);
+                    // The same dictionary is both input and output. The script reads its arguments
+                    // from d and writes its result back into d.
+                    Scripts.Execute(d,
+                        "NPuntoCorte(" +
+                        "E1," +
+                        "R1," +
+                        "NCorte," +
+                        "IsReversed)", ref d);
+                    // The result must be stored under "ResultPoint" as a PuntoBoo. A missing key
+                    // or a different type throws here.
+                    var resultado = (PuntoBoo) d["ResultPoint"];
+                    p = new Point(resultado.PuntoX, resultado.PuntoY);
+                    // Only this computed point is cached, so the script runs at most once while
+                    // _puntoA stays set.
+                    _puntoA = p;
+                }
+                else
+                {
+                    p = pt.Position;
+                }
+            }
+
+
+            return p;
+        }
+
+        #endregion
+
+        #region STO
+
+        /// <summary>
+        /// Opens SuperposicionesVTO in a popup over _parentWindow for the current Treatment.
+        /// </summary>
+        private void botonSuperposicion_Click(object sender, RoutedEventArgs e)
+        {
+            var popupSuperposiciones = new PopupWindow();
+            // Set to true before the popup opens and never reset in this handler.
+            _navigationControl.PreventDispose = true;
+            var ctrl = new SuperposicionesVTO();
+            ctrl.Initialize(Studiable as Treatment);
+            // The control closes itself through this callback. A non-null argument also switches
+            // the parent window to the SuperposicionSTO panel with that argument, while null only
+            // closes the popup.
+            ctrl.ClosePopupSuperposiciones += delegate(object custom)
+            {
+                if (custom != null)
+                {
+                    _parentWindow.ShowPanelHidePrevious(PanelesVentanas.SuperposicionSTO, custom);
+                }
+                popupSuperposiciones.HideAndClose();
+            };
+            popupSuperposiciones.ShowPopup(ctrl, _parentWindow);
+        }
+
+        /// <summary>
+        /// Salva el estado actual a prevParametrosSTO
+        /// </summary>
+        private void SaveCurrentState()
+        {
+            // Replaces the previous snapshot outright rather than merging into it.
+            _prevParametrosSTO = new ParametrosSTO();
+            // ToDictionary builds a new dictionary, so later key changes to Treatment.Values do
+            // not alter the snapshot. The values themselves are the same object references.
+            _prevParametrosSTO.PreviousValues = Treatment.Values.ToDictionary(ele => ele.Key, ele => ele.Value);
+            // Keyed by taxonomy-element Guid. Dictionary.Add throws if two points or structures
+            // share a Guid.
+            _prevParametrosSTO.Cephalometry = new Dictionary<System.Guid, object>();
+            // Point is a struct, so each stored position is a copy.
+            foreach (var point in Treatment.Cephalometry.AddedDistinctivePoints)
+            {
+                _prevParametrosSTO.Cephalometry.Add(point.BoundTaxonomyElement.Guid, point.Position);
+            }
+
+            // For each structure only one representation is saved, in this priority: several-point
+            // collection, then control points, then the point collection. A structure with none of
+            // these is skipped.
+            foreach (var structureEntity in Treatment.Cephalometry.GetStructureEntities())
+            {
+                if (structureEntity.IsServeralPointAssigned)
+                {
+                    _prevParametrosSTO.Cephalometry.Add(structureEntity.BoundTaxonomyElement.Guid,
+                                                        structureEntity.SeveralPointCollection);
+                }
+                else if (structureEntity.ControlPoints.Count > 0)
+                {
+                    _prevParametrosSTO.Cephalometry.Add(structureEntity.BoundTaxonomyElement.Guid,
+                                                        structureEntity.ControlPoints);
+                }
+                else if (structureEntity.PointCollection != null)
+                {
+                    _prevParametrosSTO.Cephalometry.Add(structureEntity.BoundTaxonomyElement.Guid,
+                                                        structureEntity.PointCollection.GetPoints);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Order matters: the action receives the snapshot from before the change, and only
+        /// afterwards is the snapshot refreshed to the current state. If SaveCurrentState has never
+        /// run, the action gets whatever _prevParametrosSTO currently holds.
+        /// </summary>
+        public void PushDoAction()
+        {
+            Deshacer.Do(new ConcreteAction(UndoableActions.STOAction, _prevParametrosSTO, false), true);
+            SaveCurrentState();
+        }
+
+        #region VTO
+
+        private void InitVTO()
+        {
+            #region Diccionario
+
+            // The orthopedics expander in the final-plan control is hidden whenever this setup
+            // runs.
+            _globalControlVTOFinal.expanderOrtopedia.Visibility = Visibility.Collapsed;
+            // Maps each final-plan text box to the VTO value it shows. The seven lower-arch boxes
+            // (Inf) are followed by the seven upper-arch boxes (Sup).
+            _dictionaryControlVTOFinal = new Dictionary<TextBoxSampled, VTOValueType>
+                                             {
+                                                 {
+                                                     _globalControlVTOFinal.TextoDiscrepanciaInf,
+                                                     VTOValueType.MandibularDiscrepancy
+                                                     },
+                                                 {
+                                                     _globalControlVTOFinal.TextoEspaceDInf,
+                                                     VTOValueType.RightMandibleSpace
+                                                     },
+                                                 {
+                                                     _globalControlVTOFinal.TextoEspaceIInf,
+                                                     VTOValueType.LeftMandibleSpace
+                                                     },
+                                                 {
+                                                     _globalControlVTOFinal.TextoExpansionInf,
+                                                     VTOValueType.MandibleExpansionDistance
+                                                     },
+                                                 {
+                                                     _globalControlVTOFinal.TextoExtraccionDInf,
+                                                     VTOValueType.RightMandibleExtraction
+                                                     },
+                                                 {
+                                                     _globalControlVTOFinal.TextoExtraccionIInf,
+                                                     VTOValueType.LeftMandibleExtraction
+                                                     },
+                                                 {
+                                                     _globalControlVTOFinal.TextoStrippingInf,
+                                                     VTOValueType.MandibleStrippingValue
+                                                     },
+                                                 {
+                                                     _globalControlVTOFinal.TextoDiscrepanciaSup,
+                                                     VTOValueType.MaxillaryDiscrepancy
+                                                     },
+                                                 {
+                                                     _globalControlVTOFinal.TextoEspaceDSup,
+                                                     VTOValueType.RigthMaxillarySpace
+                                                     },
+                                                 {
+                                                     _globalControlVTOFinal.TextoEspaceISup,
+                                                     VTOValueType.LeftMaxillarySpace
+                                                     },
+                                                 {
+                                                     _globalControlVTOFinal.TextoExpansionSup,
+                                                     VTOValueType.MaxillaryExpansionDistance
+                                                     },
+                                                 {
+                                                     _globalControlVTOFinal.TextoExtraccionDSup,
+                                                     VTOValueType.RightMaxillarExtraction
+                                                     },
+                                                 {
+                                                     _globalControlVTOFinal.TextoExtraccionISup,
+                                                     VTOValueType.LeftMaxillarExtraction
+                                                     },
+                                                 {
+                                                     _globalControlVTOFinal.TextoStrippingSup,
+                                                     VTOValueType.MaxillaryStrippingValue
+                                                     }
+                                             };
+
+            #endregion
+
+            // A new TranslateTransform has zero offset, so the first refresh passes a non-null
+            // identity transform.
+            UpdateEnums(new TranslateTransform());
+        }
+
+        /// <summary>
+        /// Refreshes each listed VTO value with the given transform. The default is null, while
+        /// InitVTO passes an identity transform.
+        /// </summary>
+        private void UpdateEnums(Transform transform = null)
+        {
+            UpdateEnumVTO(VTOValueType.DistanciaPuntoIncisivoALinearRefVertical, transform);
+            UpdateEnumVTO(VTOValueType.Rigth1RightProlongOrgE1, transform);
+            UpdateEnumVTO(VTOValueType.PuntoAonA, transform);
+            UpdateEnumVTO(VTOValueType.PuntoA2PlanoBaseCraneal, transform);
+            UpdateEnumVTO(VTOValueType.PuntoPogonionProyectadoPlanoBasePogon, transform);
+            UpdateEnumVTO(VTOValueType.PuntoGnonionProyectadoPlanoBasePogon, transform);
+            UpdateEnumVTO(VTOValueType.DistanciaPuntoMentoPlanoBasePogon, transform);
+            UpdateEnumVTO(VTOValueType.Rigth1BetweenLagPointAO2PProlongOrgE1, transform);
+            UpdateEnumVTO(VTOValueType.Right1Position, transform);
+            UpdateEnumVTO(VTOValueType.Right6Position, transform);
+            UpdateEnumVTO(VTOValueType.Left1Position, transform);
+            UpdateEnumVTO(VTOValueType.Left6Position, transform);
+            // Values bound to text boxes pass their box as the third argument, so each box is
+            // updated together with its value. This throws if InitVTO has not yet built the map.
+            foreach (var kv in _dictionaryControlVTOFinal)
+            {
+                UpdateEnumVTO(kv.Value, transform, kv.Key);
+            }
+            // DiscrepancyValue is refreshed here and again two lines further down.
+            UpdateEnumVTO(VTOValueType.DiscrepancyValue, transform);
+            UpdateEnumVTO(VTOValueType.SUPDiscpresency, transform);
+            UpdateEnumVTO(VTOValueType.UDDimensionOriginal, transform);
+            UpdateEnumVTO(VTOValueType.AfterSUPDDimensions, transform);
+            UpdateEnumVTO(VTOValueType.UDStripping, transform);
+            UpdateEnumVTO(VTOValueType.DiscrepancyValue, transform);
+            UpdateEnumVTO(VTOValueType.UDDiscpresency, transform);
+            UpdateEnumVTO(VTOValueType.Left6PositionBehind, transform);
+        }
+
+        #endregion
+
+        #endregion
+    }
+}

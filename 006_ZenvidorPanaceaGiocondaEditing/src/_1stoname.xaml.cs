@@ -1,0 +1,38 @@
+/*
+ * Exposes the name typed into the single TextoNombreSTO box as a string property, so callers read
+ * and set the plan name without touching the box itself.
+ */
+namespace Zenvidor.Panacea.Gioconda.Editing
+{
+    #region Usings
+
+    using System.Windows;
+    using System.Windows.Controls;
+
+    #endregion
+
+    /// <summary>
+    ///     Interaction logic for _1stoname.xaml
+    /// </summary>
+    public partial class STOName : UserControl
+    {
+        public STOName()
+        {
+            InitializeComponent();
+        }
+
+        #region Propiedades
+
+        /// <summary>
+        /// No field backs this property, so it always returns whatever the box shows at that
+        /// moment.
+        /// </summary>
+        public string STONameText
+        {
+            get { return TextoNombreSTO.Text; }
+            set { TextoNombreSTO.Text = value; }
+        }
+
+        #endregion
+    }
+}

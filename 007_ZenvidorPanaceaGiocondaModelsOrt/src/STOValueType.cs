@@ -1,0 +1,15 @@
+/*
+ * Keys for STO values: State first, then the initial profile and tissue points, then the Maxilar,
+ * Mandibula and Mentoplastia shift entries; values run upward from 0 in declaration order.
+ */
+using Zenvidor.Panacea.Gioconda.Models.Preferences;
+
+namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
+{
+    public enum STOValueType
+    {
+        State, InicialPointsPerfilSuperiorSTO, InicialPointsPerfilInferiorSTO, InitUpperTissuePoint, 
+        InitLowerTissuePoint, AllInitPoints, MaxilarShift, MaxilarAntShift, MaxilarPostShift,
+        MandibulaShift, MentoplastiaShift, InicialILI, InicialPG,InicialME, RectaReferencia
+    }
+}

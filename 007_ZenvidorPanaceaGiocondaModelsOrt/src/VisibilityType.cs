@@ -1,0 +1,9 @@
+/*
+ * Three display levels; Default is value 0, so it is also the default value.
+ */
+using Zenvidor.Panacea.Gioconda.Models.Preferences;
+
+namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
+{
+    public enum VisibilityType {Default, Reduced, Extended}
+}

@@ -1,0 +1,55 @@
+/*
+ * Shows an element as a sortable report row, with its name between two copies of its icon.
+ */
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
+
+namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
+{
+    /// <summary>
+    /// Interaction logic for ElementReportSortableItem.xaml
+    /// </summary>
+    public partial class ElementReportSortableItem : SortableItem
+    {
+        #region Constructor
+
+        public ElementReportSortableItem()
+        {
+            InitializeComponent();
+        } 
+
+        #endregion Constructor        
+        
+        #region Methods
+
+        /// <summary>
+        /// Stores the element and paints the same icon on both sides of the name; Icon must be an
+        /// ImageSource for the cast to succeed.
+        /// </summary>
+        public void Initialize(GiocondaElement giocondaElement)
+        {
+            Element = giocondaElement;
+			ImagePrimera.Source = (ImageSource)Element.Icon;
+			ImageSegunda.Source = (ImageSource)Element.Icon;
+			Nombre.Content = Element.Name; 
+        }
+
+        #endregion Methods
+
+        #region Properties
+
+        /// <summary>
+        /// Setting this directly does not refresh the icons or the name, because only Initialize
+        /// does that.
+        /// </summary>
+        public GiocondaElement Element
+        {
+            get;
+            set;
+        }
+
+        #endregion Properties
+    }
+}

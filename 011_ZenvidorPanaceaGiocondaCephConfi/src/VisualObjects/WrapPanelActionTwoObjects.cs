@@ -1,0 +1,55 @@
+/*
+ * A wrap panel that, when it holds exactly two children, resets their margins on every resize so
+ * the first sits at the left and the second at the right edge. It also gives itself a light drop
+ * shadow once.
+ */
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Effects;
+using System.Windows.Media;
+
+namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
+{
+    public class WrapPanelActionTwoObjects : WrapPanel
+    {
+        public WrapPanelActionTwoObjects()
+        {
+            this.SizeChanged += new SizeChangedEventHandler(WrapPanelActionTwoObjects_SizeChanged);
+        }
+
+        void WrapPanelActionTwoObjects_SizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            // Worked example: in a panel 300 wide with children 100 and 80, the children fit, so
+            // the first gets a right margin of 295-100-80=115 and the second ends flush right at
+            // 300. In a panel 150 wide, their 180 overflows, so the first fills the row (5+100+45)
+            // and the second wraps, with a left margin of 70 that puts it at the right of the next
+            // row.
+            if (this.Children.Count == 2)
+            {
+                FrameworkElement obj1=this.Children[0] as FrameworkElement;
+                FrameworkElement obj2 = this.Children[1] as FrameworkElement;
+                if (obj1.ActualWidth + obj2.ActualWidth > this.ActualWidth)
+                {
+                    obj1.Margin=new Thickness(5, 0, (this.ActualWidth - 5) - obj1.ActualWidth, 0);
+                    obj2.Margin = new Thickness(this.ActualWidth - obj2.ActualWidth, 0, 0, 0);
+                }
+                else
+                {
+                    obj1.Margin = new Thickness(5, 0, (this.ActualWidth - 5) - obj1.ActualWidth-obj2.ActualWidth, 0);
+                    obj2.Margin = new Thickness(0, 0, 0, 0);
+                }
+            }
+            // The null check adds the shadow only on the first resize and keeps any effect that
+            // was set elsewhere.
+            if (this.Effect == null)
+            {
+                DropShadowEffect dse = new DropShadowEffect();
+                dse.Direction = 270;
+                dse.Color = Colors.LightGray;
+                dse.ShadowDepth = 1;
+                dse.BlurRadius = 0;
+                this.Effect = dse;
+            }
+        }
+    }
+}
