@@ -32,7 +32,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
 
         public String Name { get { return GroupName; } }
 
-        public Uri Image { get { return new Uri("/Zenvidor.Panacea.Gioconda.KayCommonCustomControls;component/img/carpetaCalculo.png", UriKind.RelativeOrAbsolute); } }
+        public Uri Image { get { return new Uri("/Gioconda;component/img/carpetaCalculo.png", UriKind.RelativeOrAbsolute); } }
 
 
         /// <summary>

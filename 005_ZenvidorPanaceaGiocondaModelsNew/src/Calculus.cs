@@ -211,7 +211,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         public int Standard { get; set; }
         public override BitmapSource Icon
         {
-            get { return _icon ?? (_icon = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoCalculo.png ", UriKind.RelativeOrAbsolute))); }
+            get { return _icon ?? (_icon = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoCalculo.png ", UriKind.RelativeOrAbsolute))); }
         }
 
         /// <summary>

@@ -80,7 +80,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         /// </value>
         public override BitmapSource Icon
         {
-            get { return _icon ?? (_icon = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoImagenes.png", UriKind.RelativeOrAbsolute))); }
+            get { return _icon ?? (_icon = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoImagenes.png", UriKind.RelativeOrAbsolute))); }
         }
 
         /// <summary>

@@ -72,7 +72,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         public string ObservacionesNorma { get; set; }
         public override BitmapSource Icon
         {
-            get { return _icon ?? (_icon = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoMedidas.png", UriKind.RelativeOrAbsolute))); }
+            get { return _icon ?? (_icon = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoMedidas.png", UriKind.RelativeOrAbsolute))); }
         }
         /// <summary>
         /// This uses the same visited-list rule as Calculus, so each measure is added at most once.

@@ -182,7 +182,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                 // Loaded once on first read and kept in a static field shared by every
                 // MeasureDraw.
                 if (_icon == null)
-                    _icon = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoMedidas.png", UriKind.RelativeOrAbsolute));
+                    _icon = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoMedidas.png", UriKind.RelativeOrAbsolute));
 
                 return _icon;
             }

@@ -49,7 +49,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             {
                 if (_icon is null)
                 {
-                    _icon = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoLinea.png", UriKind.RelativeOrAbsolute));
+                    _icon = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoLinea.png", UriKind.RelativeOrAbsolute));
                 }
                 return _icon;
             }
@@ -126,7 +126,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             {
                 if (_icon is null)
                 {
-                    _icon = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoLinea.png", UriKind.RelativeOrAbsolute));
+                    _icon = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoLinea.png", UriKind.RelativeOrAbsolute));
                 }
                 return _icon;
             }

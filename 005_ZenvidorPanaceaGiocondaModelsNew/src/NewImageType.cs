@@ -351,7 +351,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         {
             // The template name is appended as given, so it must match a resource file name in the
             // plantillas folder.
-            return new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/plantillas/" + plantilla,
+            return new Uri("pack://application:,,,/Gioconda;component/Imagenes/plantillas/" + plantilla,
                 UriKind.RelativeOrAbsolute);
         }
 

@@ -594,7 +594,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                     // Pack URI pointing at a resource embedded in the named assembly. If the
                     // resource is missing, the BitmapImage constructor fails when the icon is
                     // first requested.
-                    _icon = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoEstructura.png", UriKind.RelativeOrAbsolute));
+                    _icon = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoEstructura.png", UriKind.RelativeOrAbsolute));
                     toReturn = _icon;
                 }
                 return toReturn;

@@ -2384,40 +2384,40 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                     switch (Name)
                     {
                         case SumaAngulosNameString:
-                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/suma-de-ángulos.png", UriKind.RelativeOrAbsolute)); break;
+                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/suma-de-ángulos.png", UriKind.RelativeOrAbsolute)); break;
                         case SumaMedidasNameString:
-                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/suma_medidas.png", UriKind.RelativeOrAbsolute)); break;
+                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/suma_medidas.png", UriKind.RelativeOrAbsolute)); break;
                         case SumaDistanciasNameString:
-                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/suma-de-distancias.png", UriKind.RelativeOrAbsolute)); break;
+                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/suma-de-distancias.png", UriKind.RelativeOrAbsolute)); break;
                         case DivisionMedidasNameString:
                             _sampleImage = new BitmapImage(
-                                new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/division.png",
+                                new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/division.png",
                                     UriKind.RelativeOrAbsolute));
                             break;
                         // The three proportion operations all resolve to the same proporción.png
                         // resource.
                         case ProporcionDistanciasNameString:
-                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/proporción.png", UriKind.RelativeOrAbsolute)); break;
+                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/proporción.png", UriKind.RelativeOrAbsolute)); break;
                         case ProporcionMedidasNameString:
-                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/proporción.png", UriKind.RelativeOrAbsolute)); break;
+                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/proporción.png", UriKind.RelativeOrAbsolute)); break;
                         case ProporcionAngulosNameString:
-                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/proporción.png", UriKind.RelativeOrAbsolute)); break;
+                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/proporción.png", UriKind.RelativeOrAbsolute)); break;
                         case DistanciaPuntoAPuntoNameString:
-                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/distancia-p-a-p.png", UriKind.RelativeOrAbsolute)); break;
+                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/distancia-p-a-p.png", UriKind.RelativeOrAbsolute)); break;
                         case Angulo2RNameString:
-                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/angulo-2-rectas.png", UriKind.RelativeOrAbsolute)); break;
+                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/angulo-2-rectas.png", UriKind.RelativeOrAbsolute)); break;
                         case Angulo3PNameString:
-                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/angulo-3p.png", UriKind.RelativeOrAbsolute)); break;
+                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/angulo-3p.png", UriKind.RelativeOrAbsolute)); break;
                         case DistanciaPaRNameString:
-                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/distancia-p-a-recta.png", UriKind.RelativeOrAbsolute)); break;
+                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/distancia-p-a-recta.png", UriKind.RelativeOrAbsolute)); break;
                         case DistanciaPaPsRNameString:
-                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/distancia-p-a-p-proyectados-sobre-recta.png", UriKind.RelativeOrAbsolute)); break;
+                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/distancia-p-a-p-proyectados-sobre-recta.png", UriKind.RelativeOrAbsolute)); break;
                         case InterseccionNameString:
-                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/interseccion-de-estructura-y-recta.png", UriKind.RelativeOrAbsolute)); break;
+                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/interseccion-de-estructura-y-recta.png", UriKind.RelativeOrAbsolute)); break;
                         case PuntoRectaBisectrizString:
-                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/BisectrizR1-R2.png", UriKind.RelativeOrAbsolute)); break;
+                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/BisectrizR1-R2.png", UriKind.RelativeOrAbsolute)); break;
                         case EstadisticoString:
-                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/medidas-complejas.png", UriKind.RelativeOrAbsolute)); break;
+                            _sampleImage = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/medidas-complejas.png", UriKind.RelativeOrAbsolute)); break;
 
                         // The empty BitmapImage is cached like the others. An unmatched name
                         // therefore builds only one empty image per instance.
@@ -2486,7 +2486,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             {
                 // The ?? operator assigns and returns the new image only when _icon is null. Every
                 // later call returns the same BitmapSource.
-                return _icon ?? (_icon = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoOperacion.png", UriKind.RelativeOrAbsolute)));
+                return _icon ?? (_icon = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoOperacion.png", UriKind.RelativeOrAbsolute)));
             }
         }
 

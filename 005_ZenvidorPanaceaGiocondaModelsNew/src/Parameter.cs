@@ -35,7 +35,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             {
                 if (_icon is null)
                 {
-                    _icon = new BitmapImage(new System.Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoParametro.png", System.UriKind.RelativeOrAbsolute));
+                    _icon = new BitmapImage(new System.Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoParametro.png", System.UriKind.RelativeOrAbsolute));
                 }
                 return _icon;
             }

@@ -25,7 +25,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             get
             {
                 if (_icon == null)
-                    _icon = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoProyeccion.png", UriKind.RelativeOrAbsolute));
+                    _icon = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoProyeccion.png", UriKind.RelativeOrAbsolute));
 
                 return _icon;
             }

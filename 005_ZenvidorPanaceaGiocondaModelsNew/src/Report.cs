@@ -59,7 +59,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             {
                 // Loaded once from a pack URI and cached in a static field, so all reports share
                 // one bitmap.
-                return _icon ?? (_icon = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/carpetaPeque.png", UriKind.RelativeOrAbsolute)));
+                return _icon ?? (_icon = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/carpetaPeque.png", UriKind.RelativeOrAbsolute)));
             }
         }
 

@@ -120,7 +120,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             {
                 if (_icon is null)
                 {
-                    _icon = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoLinea.png ", UriKind.RelativeOrAbsolute));
+                    _icon = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoLinea.png ", UriKind.RelativeOrAbsolute));
                 }
                 return _icon;
             }

@@ -72,7 +72,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
 
         public override BitmapSource Icon
         {
-            get { return _icon ?? (_icon = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoDibujos.png", UriKind.RelativeOrAbsolute))); }
+            get { return _icon ?? (_icon = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoDibujos.png", UriKind.RelativeOrAbsolute))); }
         }
 
         public ImageElement LinkedImage { get; set; }

@@ -51,7 +51,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
 
         public override BitmapSource Icon
         {
-            get { return _icon ?? (_icon = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoEstructura.png", UriKind.RelativeOrAbsolute))); }
+            get { return _icon ?? (_icon = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoEstructura.png", UriKind.RelativeOrAbsolute))); }
         }
 
         public override object Clone()

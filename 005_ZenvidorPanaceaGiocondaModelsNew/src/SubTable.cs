@@ -46,7 +46,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             {
                 if (_icon is null)
                 {
-                    _icon = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/subtabla.png", UriKind.RelativeOrAbsolute));
+                    _icon = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/subtabla.png", UriKind.RelativeOrAbsolute));
                 }
                 return _icon;
             }

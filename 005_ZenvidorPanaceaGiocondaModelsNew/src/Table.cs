@@ -43,7 +43,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         {
             get
             {
-                 return _icon ?? (_icon = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoTablas.png", UriKind.RelativeOrAbsolute)));
+                 return _icon ?? (_icon = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoTablas.png", UriKind.RelativeOrAbsolute)));
 
             }
         }

@@ -28,7 +28,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         {
             get
             {
-                return _icon ?? (_icon = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoTextosSuperior.png", UriKind.RelativeOrAbsolute)));
+                return _icon ?? (_icon = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoTextosSuperior.png", UriKind.RelativeOrAbsolute)));
 
             }
         }

@@ -113,7 +113,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
                     this.projectionInformationData.PrimeraImagenSource =
                         new BitmapImage(new
                             Uri(
-                                "pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/carpeta.png",
+                                "pack://application:,,,/Gioconda;component/Imagenes/carpeta.png",
                                 UriKind.RelativeOrAbsolute));
                 }
             }

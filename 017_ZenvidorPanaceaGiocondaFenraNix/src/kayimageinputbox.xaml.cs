@@ -161,7 +161,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
                                 // Zenvidor.Panacea.Gioconda.Models.Taxonomy assembly. If this also
                                 // throws, the empty catch keeps the last bitmap that was built
                                 // successfully, and that bitmap is shown.
-                                src = new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.Taxonomy;component/" + ((Uri)arg.NewValue).OriginalString.Substring(1));
+                                src = new Uri("pack://application:,,,/Gioconda;component/" + ((Uri)arg.NewValue).OriginalString.Substring(1));
                                 bmi = new BitmapImage(src);
                             }
                             double imageSourceHeight = bmi.Height;

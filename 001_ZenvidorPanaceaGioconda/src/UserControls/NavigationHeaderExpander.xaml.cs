@@ -900,8 +900,8 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
 			Expanded += expander_Expanded;
 			Collapsed += expander_Collapsed;
 
-			ImaDesplegarIzquierda.Source = new BitmapImage(new Uri(@"pack://application:,,,/Zenvidor.Panacea.Gioconda.KayCommonCustomControls;component/img/icodesplegar.png", UriKind.RelativeOrAbsolute));
-			ImaDesplegarDerecha.Source = new BitmapImage(new Uri(@"pack://application:,,,/Zenvidor.Panacea.Gioconda.KayCommonCustomControls;component/img/icodesplegar.png", UriKind.RelativeOrAbsolute));
+			ImaDesplegarIzquierda.Source = new BitmapImage(new Uri(@"pack://application:,,,/Gioconda;component/img/icodesplegar.png", UriKind.RelativeOrAbsolute));
+			ImaDesplegarDerecha.Source = new BitmapImage(new Uri(@"pack://application:,,,/Gioconda;component/img/icodesplegar.png", UriKind.RelativeOrAbsolute));
 		}
 
 		/// <summary>
@@ -953,8 +953,8 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
 			Grid.SetRowSpan(this, 2);
 			Background = Brushes.White;
 			((Grid)Content).Background = Brushes.White;
-			ImaDesplegarIzquierda.Source = new BitmapImage(new Uri(@"pack://application:,,,/Zenvidor.Panacea.Gioconda.KayCommonCustomControls;component/img/icoplegar.png", UriKind.RelativeOrAbsolute));
-			ImaDesplegarDerecha.Source = new BitmapImage(new Uri(@"pack://application:,,,/Zenvidor.Panacea.Gioconda.KayCommonCustomControls;component/img/icoplegar.png", UriKind.RelativeOrAbsolute));
+			ImaDesplegarIzquierda.Source = new BitmapImage(new Uri(@"pack://application:,,,/Gioconda;component/img/icoplegar.png", UriKind.RelativeOrAbsolute));
+			ImaDesplegarDerecha.Source = new BitmapImage(new Uri(@"pack://application:,,,/Gioconda;component/img/icoplegar.png", UriKind.RelativeOrAbsolute));
 
 			((Grid)Parent).Children[0].Visibility = Visibility.Collapsed;
 		}

@@ -48,13 +48,13 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
             // button's defaults.
             switch (panel) {
                 case Zenvidor.Panacea.Gioconda.FenraNix.PanelesVentanas.StudyEdit:
-                    this.button.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagene" +
+                    this.button.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Gioconda;component/Imagene" +
                                 "s/iconoImagenes.png"));
                     this.button.Titulo = "Imágenes";
                     break;
                 case Zenvidor.Panacea.Gioconda.FenraNix.PanelesVentanas.Cephalometry:
                 case Zenvidor.Panacea.Gioconda.FenraNix.PanelesVentanas.Retracer:
-                    this.button.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagene" +
+                    this.button.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Gioconda;component/Imagene" +
                                 "s/iconoPunto.png"));
                     this.button.Titulo = "Editor";
                     // Only the local parameter is mapped, so Retracer buttons are highlighted

@@ -622,7 +622,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             this._newStructure = new NewStructure(this._sketch.GuidProjection);
             this.DescriptionPopup.HeaderText = "Creación de estructura";
             this.DescriptionPopup.StepDescriptionText = "Dibuje la estructura de un sólo trazo pulsando el botón izquierdo\ndesplaze el ratón para dibujar manteniendo pulsado el botón.\nSuelte el botón izquierdo cuand haya terminado";
-            this.DescriptionPopup.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/estructura.png", UriKind.RelativeOrAbsolute));
+            this.DescriptionPopup.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/estructura.png", UriKind.RelativeOrAbsolute));
 
 
             this.DescriptionPopup.Show();

@@ -448,7 +448,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                     DescriptionPopup.StepDescriptionText = "Seleccione el primer punto (P1)";
                     // The sample image is loaded through a pack URI from a resource in the
                     // NewTaxonomy assembly.
-                    DescriptionPopup.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/linea-guia.png", UriKind.RelativeOrAbsolute));
+                    DescriptionPopup.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/linea-guia.png", UriKind.RelativeOrAbsolute));
                     DescriptionPopup.Show();
 
                     _newGuideLine = new NewGuideLine(_sketch.GuidProjection);
@@ -462,7 +462,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                 case GuideLineStep.ParalelLine:
                     DescriptionPopup.HeaderText = "Creación de linea guía";
                     DescriptionPopup.StepDescriptionText = "Seleccione la recta a la que será paralela(R1)";
-                    DescriptionPopup.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/Linea-guia-paralela-a-otra-por-un-punto.png", UriKind.RelativeOrAbsolute));
+                    DescriptionPopup.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/Linea-guia-paralela-a-otra-por-un-punto.png", UriKind.RelativeOrAbsolute));
                     DescriptionPopup.Show();
 
                     _newGuideLine = new NewGuideLine(_sketch.GuidProjection);
@@ -478,7 +478,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
 
                     DescriptionPopup.HeaderText = "Creación de linea guía";
                     DescriptionPopup.StepDescriptionText = "Seleccione la recta perpendicular (R1)";
-                    DescriptionPopup.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/perpendicular_a_guia.png", UriKind.RelativeOrAbsolute));
+                    DescriptionPopup.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/perpendicular_a_guia.png", UriKind.RelativeOrAbsolute));
                     DescriptionPopup.Show();
 
                     _newGuideLine = new NewGuideLine(_sketch.GuidProjection);
@@ -490,7 +490,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
 
                     DescriptionPopup.HeaderText = "Creación de linea guía";
                     DescriptionPopup.StepDescriptionText = "Seleccione la recta 1 (R1)";
-                    DescriptionPopup.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/Measures/BisectrizR1-R2.png", UriKind.RelativeOrAbsolute));
+                    DescriptionPopup.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/BisectrizR1-R2.png", UriKind.RelativeOrAbsolute));
                     DescriptionPopup.Show();
                     _newGuideLine = new NewGuideLine(_sketch.GuidProjection);
                     Menu.IsHitTestVisible = false;

@@ -75,30 +75,30 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             // runs; a subclass or any type not listed leaves the icon unset.
             if (giocondaElement.GetType().FullName == typeof(NewDistinctivePoint).FullName)
             {
-                ImagenElemento.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoPunto.png", UriKind.RelativeOrAbsolute));
+                ImagenElemento.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoPunto.png", UriKind.RelativeOrAbsolute));
             }
 
 
             // Auxiliary calculated points share the same point icon as distinctive points.
             if (giocondaElement.GetType().FullName == typeof(AuxCalculatedPoint).FullName)
             {
-				ImagenElemento.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoPunto.png", UriKind.RelativeOrAbsolute)); 
+				ImagenElemento.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoPunto.png", UriKind.RelativeOrAbsolute)); 
             }
 
             if (giocondaElement.GetType().FullName == typeof(NewStructure).FullName)
             {
-				ImagenElemento.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoEstructura.png", UriKind.RelativeOrAbsolute)); 
+				ImagenElemento.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoEstructura.png", UriKind.RelativeOrAbsolute)); 
             }
 
             if (giocondaElement.GetType().FullName == typeof(NewGuideLine).FullName)
             {
-				ImagenElemento.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoLinea.png", UriKind.RelativeOrAbsolute)); 
+				ImagenElemento.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoLinea.png", UriKind.RelativeOrAbsolute)); 
             }
 
             // A Calculus used as a parameter gets the measures icon.
             if (giocondaElement.GetType().FullName == typeof(Calculus).FullName)
             {
-                ImagenElemento.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoMedidas.png", UriKind.RelativeOrAbsolute));
+                ImagenElemento.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoMedidas.png", UriKind.RelativeOrAbsolute));
             }
         }
 

@@ -50,12 +50,12 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             // vertical icon, with the size swapped to 55 by 60.
             if (orientacion == Orientation.Horizontal)
             {
-                PrimeraImagenSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/iconoEncabezadoPieHorizontal.png", UriKind.RelativeOrAbsolute));
+                PrimeraImagenSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoEncabezadoPieHorizontal.png", UriKind.RelativeOrAbsolute));
                 AnchoAltoImagen = new Point(60, 55);
             }
             else
             {
-                PrimeraImagenSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/iconoEncabezadoPiePage.png", UriKind.RelativeOrAbsolute));
+                PrimeraImagenSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoEncabezadoPiePage.png", UriKind.RelativeOrAbsolute));
                 AnchoAltoImagen = new Point(55, 60);
             }
             // The displayed text starts out equal to the string later passed to listeners.

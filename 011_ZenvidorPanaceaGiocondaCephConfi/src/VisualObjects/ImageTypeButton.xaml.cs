@@ -86,7 +86,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                 // Mostrar simbolo Mas
                 this.PrimeraImagenSource = new BitmapImage(
                     new Uri(
-                        "pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/simboloMas.png", 
+                        "pack://application:,,,/Gioconda;component/Imagenes/simboloMas.png", 
                         UriKind.RelativeOrAbsolute));
 
                 // The add tile shows only the plus symbol.

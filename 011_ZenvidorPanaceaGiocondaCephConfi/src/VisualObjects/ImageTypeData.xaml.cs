@@ -415,7 +415,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             {
                 // Pack URI into this assembly's Imagenes/plantillas folder, built from the
                 // button's _plantillaRutaImagen.
-                _plantillaSeleccionada = new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/plantillas/" + plantillaButton._plantillaRutaImagen, UriKind.RelativeOrAbsolute);
+                _plantillaSeleccionada = new Uri("pack://application:,,,/Gioconda;component/Imagenes/plantillas/" + plantillaButton._plantillaRutaImagen, UriKind.RelativeOrAbsolute);
             }
             else
             {
@@ -472,7 +472,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             // path and reports the image as missing.
             if (_imageType.GetOriginalBitmap() == null)
             {
-                _imagenSelecionada = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/simboloMas.png", UriKind.RelativeOrAbsolute));
+                _imagenSelecionada = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/simboloMas.png", UriKind.RelativeOrAbsolute));
 
             }
             else
@@ -612,7 +612,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                 imagenTypeInformationData.TextBoxSuperior.IsErrorVisible = true;
             }
             if (_imagenSelecionada == null
-                || _imagenSelecionada.UriSource != null && _imagenSelecionada.UriSource.AbsolutePath.Equals("/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/simboloMas.png"))
+                || _imagenSelecionada.UriSource != null && _imagenSelecionada.UriSource.AbsolutePath.Equals("/Gioconda;component/Imagenes/simboloMas.png"))
             {
                 button_selectImage.BorderBrush = bordeError;
             }
@@ -630,7 +630,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             }
 
             if (_imagenSelecionada != null
-                && (_imagenSelecionada.UriSource == null || !_imagenSelecionada.UriSource.AbsolutePath.Equals("/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/simboloMas.png"))
+                && (_imagenSelecionada.UriSource == null || !_imagenSelecionada.UriSource.AbsolutePath.Equals("/Gioconda;component/Imagenes/simboloMas.png"))
                 && _plantillaSeleccionada != null
                 && !string.IsNullOrEmpty(imagenTypeInformationData.TextBoxSuperior.Text))
             {

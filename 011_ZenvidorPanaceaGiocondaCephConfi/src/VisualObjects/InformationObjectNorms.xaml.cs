@@ -68,7 +68,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
 
             //Inicializa valores fijos
 
-            imagenPrincipalNorma.Source = new BitmapImage(new System.Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoMedidas.png", System.UriKind.RelativeOrAbsolute));
+            imagenPrincipalNorma.Source = new BitmapImage(new System.Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoMedidas.png", System.UriKind.RelativeOrAbsolute));
             label_TituloPrincipalNorma.Content = medida.Name;
             // Rows follow the order of medida.Norms and are appended to any children already in
             // the panel.

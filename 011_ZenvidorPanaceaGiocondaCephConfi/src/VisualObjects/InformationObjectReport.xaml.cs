@@ -154,39 +154,39 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             // title; any other T keeps the empty header from the XAML.
             if (typeof(T).FullName == typeof(Table).FullName)
             {
-                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/iconoTablasSuperior.png", System.UriKind.RelativeOrAbsolute));
+                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoTablasSuperior.png", System.UriKind.RelativeOrAbsolute));
 
                 label_TituloPrincipal.Content = "Tablas";
             }
             if (typeof(T).FullName == typeof(Sketch).FullName)
             {
-                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/iconoDibujosSuperior.png", System.UriKind.RelativeOrAbsolute));
+                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoDibujosSuperior.png", System.UriKind.RelativeOrAbsolute));
                 label_TituloPrincipal.Content = "Dibujos";
             }
             if (typeof(T).FullName == typeof(ImageElement).FullName)
             {
-                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/iconoImagenesSuperior.png", System.UriKind.RelativeOrAbsolute));
+                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoImagenesSuperior.png", System.UriKind.RelativeOrAbsolute));
                 label_TituloPrincipal.Content = "Imágenes estáticas";
             }
             if (typeof(T).FullName == typeof(TextElement).FullName)
             {
-                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/iconoTextosSuperior.png", System.UriKind.RelativeOrAbsolute));
+                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoTextosSuperior.png", System.UriKind.RelativeOrAbsolute));
                 label_TituloPrincipal.Content = "Textos";
             }
             if (typeof(T).FullName == typeof(NewImageType).FullName)
             {
-                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/iconoImagenesSuperior.png", System.UriKind.RelativeOrAbsolute));
+                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoImagenesSuperior.png", System.UriKind.RelativeOrAbsolute));
                 label_TituloPrincipal.Content = "Imágenes";
             }
              if (typeof(T).FullName == typeof(Measure).FullName)
             {
-                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoMedidas.png", System.UriKind.RelativeOrAbsolute));
+                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoMedidas.png", System.UriKind.RelativeOrAbsolute));
                 label_TituloPrincipal.Content = "Medidas";
 
             }
              if (typeof(T).FullName == typeof(NewDistinctivePoint).FullName)
             {
-                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoPunto.png", System.UriKind.RelativeOrAbsolute));
+                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoPunto.png", System.UriKind.RelativeOrAbsolute));
                 // The title depends on whether this group holds calculated points.
                 if (isDistintivePointCalculados)
                 {
@@ -202,19 +202,19 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             }
             if (typeof(T).FullName == typeof(NewStructure).FullName)
             {
-                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoEstructura.png", System.UriKind.RelativeOrAbsolute));
+                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoEstructura.png", System.UriKind.RelativeOrAbsolute));
                 label_TituloPrincipal.Content = "Estructuras";
                 this._isDragging = true;
             }
             if (typeof(T).FullName == typeof(NewGuideLine).FullName)
             {
-                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoLinea.png", System.UriKind.RelativeOrAbsolute));
+                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoLinea.png", System.UriKind.RelativeOrAbsolute));
                 label_TituloPrincipal.Content = "Planos o Líneas guía";
 
             }
             if (typeof(T).FullName == typeof(BaseCephalometry).FullName)
             {
-                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoCefalometria.png", System.UriKind.RelativeOrAbsolute));
+                imagenPrincipal.Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoCefalometria.png", System.UriKind.RelativeOrAbsolute));
                 label_TituloPrincipal.Content = "Cefalometias";
 
             }

@@ -35,7 +35,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             Measure = measure;
             Norma = norma;
             // The icon is loaded from a pack URI into the models assembly on every call.
-            BitmapImage Imagen1 = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoNorma.png", UriKind.RelativeOrAbsolute));
+            BitmapImage Imagen1 = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoNorma.png", UriKind.RelativeOrAbsolute));
             this.ImagePrimera.Source = Imagen1;
 
             Edad.Content = (norma.Age == null)?"-": norma.Age.ToString();

@@ -33,7 +33,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
 
             // The thumbnail is loaded from this assembly's embedded Imagenes/plantillas resources,
             // using the template name as the file name.
-            this.PrimeraImagenSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/plantillas/" + _plantillaRutaImagen, UriKind.RelativeOrAbsolute));
+            this.PrimeraImagenSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/plantillas/" + _plantillaRutaImagen, UriKind.RelativeOrAbsolute));
             IsVisibleTextboxTexto = false;
             this.AnchoAltoImagen = new Point(150,85);
             this.AnchoTogger = 180;

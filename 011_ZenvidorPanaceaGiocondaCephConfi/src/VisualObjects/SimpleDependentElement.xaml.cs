@@ -40,7 +40,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
 			// any other type leaves the image as it was, which is blank on a fresh control.
 			if (element.GetType().FullName == typeof(NewDistinctivePoint).FullName)
 			{
-				Uri uri = new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoPunto.png", UriKind.RelativeOrAbsolute);
+				Uri uri = new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoPunto.png", UriKind.RelativeOrAbsolute);
 				ImagenElemento.Source = new BitmapImage(uri);
 			}
 		} 

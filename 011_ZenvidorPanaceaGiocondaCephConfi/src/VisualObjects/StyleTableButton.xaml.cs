@@ -26,7 +26,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             _tipoBoton = textoBoton;
             // The path and the .png extension are added here, so nombreImagen must be a bare name:
             // "x" becomes Imagenes/x.png.
-            PrimeraImagenSource = new BitmapImage(new System.Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/"+nombreImagen+".png", System.UriKind.RelativeOrAbsolute));
+            PrimeraImagenSource = new BitmapImage(new System.Uri("pack://application:,,,/Gioconda;component/Imagenes/"+nombreImagen+".png", System.UriKind.RelativeOrAbsolute));
             AnchoAltoImagen = new Point(60, 55);
 
             Texto1.Text = _tipoBoton;

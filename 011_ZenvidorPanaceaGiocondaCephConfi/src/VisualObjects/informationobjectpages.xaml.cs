@@ -147,25 +147,25 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             // Models.NewTaxonomy assembly and sets the Spanish title; the checks are separate ifs,
             // but at most one matches a given T.
             if (typeof(T).FullName == typeof(Table).FullName)
-            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/iconoTablasSuperior.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Tablas"; }
+            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoTablasSuperior.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Tablas"; }
             if (typeof(T).FullName == typeof(Sketch).FullName)
-            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/iconoDibujosSuperior.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Dibujos"; }
+            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoDibujosSuperior.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Dibujos"; }
             if (typeof(T).FullName == typeof(ImageElement).FullName)
-            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/iconoImagenesSuperior.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Imágenes estáticas"; }
+            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoImagenesSuperior.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Imágenes estáticas"; }
             if (typeof(T).FullName == typeof(TextElement).FullName)
-            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/iconoTextosSuperior.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Textos"; }
+            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoTextosSuperior.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Textos"; }
             if (typeof(T).FullName == typeof(TextBoxElement).FullName)
-            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/iconoTextosSuperior.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Cajas de texto"; }
+            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoTextosSuperior.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Cajas de texto"; }
             if (typeof(T).FullName == typeof(NewImageType).FullName)
-            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/iconoImagenesSuperior.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Imágenes de estudio"; }
+            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoImagenesSuperior.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Imágenes de estudio"; }
             if (typeof(T).FullName == typeof(Measure).FullName)
-            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoMedidas.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Medidas"; }
+            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoMedidas.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Medidas"; }
             if (typeof(T).FullName == typeof(NewDistinctivePoint).FullName)
-            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoPunto.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Puntos Disitintivos"; }
+            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoPunto.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Puntos Disitintivos"; }
             if (typeof(T).FullName == typeof(NewStructure).FullName)
-            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoEstructura.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Estructuras"; }
+            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoEstructura.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Estructuras"; }
             if (typeof(T).FullName == typeof(BaseCephalometry).FullName)
-            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;component/Imagenes/iconoCefalometria.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Cefalometias"; }
+            { imagenPrincipal.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoCefalometria.png", UriKind.RelativeOrAbsolute)); label_TituloPrincipal.Content = "Cefalometias"; }
         }
 
         /// <summary>

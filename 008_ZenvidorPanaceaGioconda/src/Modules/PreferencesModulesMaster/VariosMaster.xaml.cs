@@ -46,11 +46,11 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModulesMaster
                 // master value.
                 if (license == LicenseType.Professional)
                 {
-                    this.ImagenLicencia.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.ModulesCommons;component/Imagenes/versionpro.png", UriKind.RelativeOrAbsolute));
+                    this.ImagenLicencia.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/versionpro.png", UriKind.RelativeOrAbsolute));
                 }
                 else
                 {
-                    this.ImagenLicencia.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.ModulesCommons;component/Imagenes/versionmaster.png", UriKind.RelativeOrAbsolute));
+                    this.ImagenLicencia.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/versionmaster.png", UriKind.RelativeOrAbsolute));
                 }
             }
         }

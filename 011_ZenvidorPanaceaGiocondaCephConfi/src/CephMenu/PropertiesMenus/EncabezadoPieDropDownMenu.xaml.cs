@@ -220,13 +220,13 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             // Initialize.
             if (_orientation == Orientation.VERTICAL)
             {
-                ImagenDefecto.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/iconoEncabezadoPiePage.png", UriKind.RelativeOrAbsolute));
-                ImagenPersonalizado.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/iconoEncabezadoPiePage.png", UriKind.RelativeOrAbsolute));
+                ImagenDefecto.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoEncabezadoPiePage.png", UriKind.RelativeOrAbsolute));
+                ImagenPersonalizado.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoEncabezadoPiePage.png", UriKind.RelativeOrAbsolute));
             }
             else
             {
-                ImagenDefecto.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/iconoEncabezadoPieHorizontal.png", UriKind.RelativeOrAbsolute));
-                ImagenPersonalizado.Source = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/iconoEncabezadoPieHorizontal.png", UriKind.RelativeOrAbsolute));
+                ImagenDefecto.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoEncabezadoPieHorizontal.png", UriKind.RelativeOrAbsolute));
+                ImagenPersonalizado.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoEncabezadoPieHorizontal.png", UriKind.RelativeOrAbsolute));
             }
 
             // Avisa del cambio de encabezado default

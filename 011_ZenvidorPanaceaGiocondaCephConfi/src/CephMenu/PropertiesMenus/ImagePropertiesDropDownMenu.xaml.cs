@@ -92,7 +92,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                                 // Builds the same pack URI that Plantilla_Click builds, so the
                                 // preview and _plantillaSeleccionada match a later manual
                                 // selection.
-                                _plantillaSeleccionada = new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/plantillas/" + plantilla._plantillaRutaImagen, UriKind.RelativeOrAbsolute);
+                                _plantillaSeleccionada = new Uri("pack://application:,,,/Gioconda;component/Imagenes/plantillas/" + plantilla._plantillaRutaImagen, UriKind.RelativeOrAbsolute);
                                 SelectedPlantillaCompuesta.Source = new BitmapImage(_plantillaSeleccionada);
                             }
                         }
@@ -143,7 +143,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
         /// Placeholder "+" image shown in the composite picker; AceptarCompuesta_Click compares the
         /// preview against this exact instance to tell whether a real file was chosen.
         /// </summary>
-        private readonly BitmapImage _imagenMas = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/simboloMas.png", UriKind.RelativeOrAbsolute));
+        private readonly BitmapImage _imagenMas = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/simboloMas.png", UriKind.RelativeOrAbsolute));
 
         /// <summary>
         /// Last bitmap picked through either file dialog, also the preview of an existing type
@@ -226,7 +226,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             }
             if (plantillaButton.Cheked == true)
             {
-                _plantillaSeleccionada = new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/plantillas/" + plantillaButton._plantillaRutaImagen, UriKind.RelativeOrAbsolute);
+                _plantillaSeleccionada = new Uri("pack://application:,,,/Gioconda;component/Imagenes/plantillas/" + plantillaButton._plantillaRutaImagen, UriKind.RelativeOrAbsolute);
                 SelectedPlantillaCompuesta.Source = new BitmapImage(_plantillaSeleccionada);
                 // A white background marks that a template is set; Transparent in the else branch
                 // restores the empty look.

@@ -93,28 +93,28 @@ namespace System.Windows
             {
                 case CustomMessageType.EliminacionElementos:
                 case CustomMessageType.Eliminacion:
-                    customMsg.ImageMostrar.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/eliminar.png", UriKind.RelativeOrAbsolute));
+                    customMsg.ImageMostrar.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/eliminar.png", UriKind.RelativeOrAbsolute));
                     break;
                 case CustomMessageType.Validacion:
-                    customMsg.ImageMostrar.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/atencion.png", UriKind.RelativeOrAbsolute));
+                    customMsg.ImageMostrar.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/atencion.png", UriKind.RelativeOrAbsolute));
                     break;
                 case CustomMessageType.OldCase:
-                    customMsg.ImageMostrar.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/pop_casoantiguo.png", UriKind.RelativeOrAbsolute));
+                    customMsg.ImageMostrar.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/pop_casoantiguo.png", UriKind.RelativeOrAbsolute));
                     break;
                 case CustomMessageType.ImportarReport:
-                    customMsg.ImageMostrar.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/importarCefalometria.png", UriKind.RelativeOrAbsolute));
+                    customMsg.ImageMostrar.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/importarCefalometria.png", UriKind.RelativeOrAbsolute));
                     break;
                 case CustomMessageType.ExportarReport:
-                    customMsg.ImageMostrar.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/exportarcefa.png", UriKind.RelativeOrAbsolute));
+                    customMsg.ImageMostrar.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/exportarcefa.png", UriKind.RelativeOrAbsolute));
                     break;
                 case CustomMessageType.Informacion:
-                    customMsg.ImageMostrar.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/icowarning.png", UriKind.RelativeOrAbsolute));
+                    customMsg.ImageMostrar.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/icowarning.png", UriKind.RelativeOrAbsolute));
                     break;
                 case CustomMessageType.Guardado:
-                    customMsg.ImageMostrar.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/disk.png", UriKind.RelativeOrAbsolute));
+                    customMsg.ImageMostrar.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/disk.png", UriKind.RelativeOrAbsolute));
                     break;
                 case CustomMessageType.Error:
-                    customMsg.ImageMostrar.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.CephConfigModule;component/Imagenes/icocerrarh.png", UriKind.RelativeOrAbsolute));
+                    customMsg.ImageMostrar.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/icocerrarh.png", UriKind.RelativeOrAbsolute));
                     break;
             }
 

@@ -1,0 +1,10 @@
+using Xunit;
+
+namespace Gioconda.Tests
+{
+    public class SmokeTests
+    {
+        [Fact]
+        public void Loads() { Assert.True(true); }
+    }
+}
