@@ -191,6 +191,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
                     break;
 
                 case "Contour":
+                {
                     Contour contour = (Contour)(object)item;
                     if (contour.AnalysisType != null)
                     {
@@ -210,6 +211,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
                         calculatedPoint.DependentElementCollection.Add(contour);
                     }
                     break;
+                }
 
                 case "DistinctivePoint":
                     DistinctivePoint distinctivePoint1 = (DistinctivePoint)(object)item;
@@ -252,6 +254,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
                     break;
 
                 case "ImageType":
+                {
                     ImageType imageType = (ImageType)(object)item;
                     // An image type's only link is to its own analysis type; the study types that
                     // list it link to it from their own case.
@@ -261,6 +264,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
                         imageType.AnalysisType.DependentElementCollection.Add(imageType);
                     }
                     break;
+                }
 
                 case "ReportAnalysis":
                     ReportAnalysis reportAnalysis = (ReportAnalysis)(object)item;
@@ -515,6 +519,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
                     break;
 
                 case "Contour":
+                {
                     Contour contour = (Contour)(object)item;
                     if (contour.AnalysisType != null)
                     {
@@ -529,6 +534,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
                         calculatedPoint.DependentElementCollection.Remove(contour);
                     }
                     break;
+                }
 
                 case "DistinctivePoint":
                     DistinctivePoint distinctivePoint1 = (DistinctivePoint)(object)item;
@@ -565,14 +571,17 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
                     break;
 
                 case "ImageType":
+                {
                     ImageType imageType = (ImageType)(object)item;
                     if (imageType.AnalysisType != null)
                     {
                         imageType.AnalysisType.DependentElementCollection.Remove(imageType);
                     }
                     break;
+                }
 
                 case "Structure":
+                {
                     Structure structure = (Structure)(object)item;
                     if (structure.AnalysisType != null)
                     {
@@ -587,6 +596,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
                         distinctivePoint.DependentElementCollection.Remove(structure);
                     }
                     break;
+                }
 
                 case "StudyType":
                     StudyType studyType = (StudyType)(object)item;

@@ -127,12 +127,14 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         Blanca,
         Negra,
         Amarilla,
-        Latina
+        Latina,
+        No_Definida
     }
 
     public enum NewSex
     {
         Hombre,
-        Mujer
+        Mujer,
+        No_Definido
     }
 }

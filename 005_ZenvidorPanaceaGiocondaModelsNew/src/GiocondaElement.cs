@@ -105,7 +105,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         /// Create a instance of a GiocondaElement
         /// </summary>
         /// <param name="ownerProjectionGuid">Guid of the owner Projection. Is necessary to manage the clone proccess</param>
-        protected GiocondaElement(System.Guid? ownerProjectionGuid)
+        protected GiocondaElement(System.Guid? ownerProjectionGuid = null)
         {
             // The empty string equals the registered default of both properties, so these
             // assignments change no value and no change callback runs.

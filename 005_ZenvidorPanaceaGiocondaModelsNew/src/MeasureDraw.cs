@@ -20,7 +20,6 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
 {
     // La diferencia con Measure es que dibujar es para Gioconda_Models_Abstract_NewTaxonomy y Measure se usa en el resto
 
-    public delegate void HasChangedNearPointHandler();
 
     public class MeasureDraw : Draw
     {

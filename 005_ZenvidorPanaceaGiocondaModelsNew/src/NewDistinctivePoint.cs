@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.Commons;
-using Zenvidor.Panacea.Gioconda.Models.NewCalculus;
 
 namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
 {

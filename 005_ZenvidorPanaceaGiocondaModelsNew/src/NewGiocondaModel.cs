@@ -495,7 +495,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
 
         public static GetLocalConfigurationsHandler GetLocalConfiguration;
 
-        public static NewGiocondaModel GetNewGiocondaModel(bool forceReload, bool verifyFromServer = false)
+        public static NewGiocondaModel GetNewGiocondaModel(bool forceReload = false, bool verifyFromServer = false)
         {
             object currentCase = null;
             try

@@ -16,7 +16,6 @@ using System.Linq;
 using System.Windows.Media.Imaging;
 using Zenvidor.Panacea.Gioconda.Commons;
 using Microsoft.Win32;
-using Zenvidor.Panacea.Gioconda.Commons.Model;
 
 
 namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy

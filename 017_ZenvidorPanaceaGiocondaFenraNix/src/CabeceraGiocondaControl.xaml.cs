@@ -1,5 +1,5 @@
 /*
- * A window header control that turns its three caption buttons into plain events: each Click
+ * A window header control that turns its caption buttons into plain events: each Click
  * handler calls an On… raiser, which copies the delegate to a local and invokes it with the
  * control as sender only when someone has subscribed. On every visibility change it checks that a
  * title has been entered, and passes an ArgumentNullException to ExceptionManager.Manage when the
@@ -86,6 +86,17 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
         private void OnPulsacionRestaurar()
         {
             EventHandlerButtonClick handler = PulsacionRestaurar;
+            if (handler != null) handler(this);
+        }
+
+        /// <summary>
+        /// Raised by the X button, which closes the program rather than the case.
+        /// </summary>
+        public event EventHandlerButtonClick PulsacionCerrarX;
+
+        private void cerrarGioconda_Click(object sender, RoutedEventArgs e)
+        {
+            EventHandlerButtonClick handler = PulsacionCerrarX;
             if (handler != null) handler(this);
         }
 

@@ -1,5 +1,5 @@
 /*
- * Date field wrapping a WPF Toolkit DatePicker that keeps its text in a dd/mm/yyyy mask, with
+ * Date field wrapping a WPF DatePicker that keeps its text in a dd/mm/yyyy mask, with
  * underscores for missing digits. Preview key handlers let only digits, editing keys, Tab and
  * Ctrl+V through, and Enter runs CorregirFecha to clamp the typed date and commit it. On Loaded,
  * or on the first mouse entry, the code reaches the picker's private _textBox by reflection and
@@ -13,8 +13,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Microsoft.Windows.Controls;
-using Microsoft.Windows.Controls.Primitives;
+using System.Windows.Controls.Primitives;
 
 namespace Zenvidor.Panacea.Gioconda.FenraNix
 {
@@ -108,7 +107,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
         /// Corrige los límites de la fecha escrita a mano
         /// </summary>
         /// <param name="datePicker"></param>
-        private void CorregirFecha(Microsoft.Windows.Controls.DatePicker datePicker)
+        private void CorregirFecha(System.Windows.Controls.DatePicker datePicker)
         {
             // The bare mask means nothing has been typed, so there is nothing to clamp or commit.
             if (this.TextDate == "__/__/____")
@@ -257,7 +256,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
         private void AssociateTextChange(object sender, bool clearValue = true)
         {
             if (_isLoaded) return;
-            Microsoft.Windows.Controls.DatePicker datePicker = sender as Microsoft.Windows.Controls.DatePicker;
+            System.Windows.Controls.DatePicker datePicker = sender as System.Windows.Controls.DatePicker;
             if (datePicker == null) return;
             FieldInfo fi = datePicker.GetType().GetField("_textBox", BindingFlags.NonPublic | BindingFlags.Instance);
             if (fi == null) return;

@@ -134,7 +134,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons
                     var bi = new BitmapImage();
                     bi.BeginInit();
                     bi.StreamSource = ms;
-                    ms.Dispose();
+                    ms.Position = 0;
                     bi.EndInit();
                     switch (archivo)
                     {
@@ -559,7 +559,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons
             return HashString(Encoding.ASCII.GetBytes(Value));
         }
 
-        public static string HashString(byte[] bytes)
+        public static string HashString(this byte[] bytes)
         {
             var md5 = new MD5CryptoServiceProvider();
             var hash = md5.ComputeHash(bytes);

@@ -146,7 +146,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons
         /// maps to Warning, Extended to Information and Complete to InformationExtended, and any
         /// other mode writes nothing.
         /// </summary>
-        public static void AddEntry(String entrym, LogType logtype, VerboseMode verboseMode, bool isError)
+        public static void AddEntry(String entrym, LogType logtype, VerboseMode verboseMode, bool isError = false)
         {
             if (isError)
             {

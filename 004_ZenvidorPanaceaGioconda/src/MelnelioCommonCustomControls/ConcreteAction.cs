@@ -1,4 +1,5 @@
 using System;
+using Zenvidor.Panacea.Gioconda.FenraNix;
 namespace Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls
 {
     public class ConcreteAction

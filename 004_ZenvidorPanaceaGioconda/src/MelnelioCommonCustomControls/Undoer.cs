@@ -1,4 +1,5 @@
 using System;
+using Zenvidor.Panacea.Gioconda.FenraNix;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -49,7 +50,7 @@ namespace Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls
                 OnChange();
                 Zenvidor.Panacea.Gioconda.Commons.Log.AddEntry("Acción rehecha:" + redoAction.Action.Name, Commons.LogType.Default, Commons.VerboseMode.Extended);
                 if (_redoStack.Count > 0
-                    && _redoStack.Peek().IsAutoRaised)
+                    && redoAction.IsAutoRaised)
                 {
                     Redo();
                 }

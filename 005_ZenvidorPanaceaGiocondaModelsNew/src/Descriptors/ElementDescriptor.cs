@@ -9,7 +9,6 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Descriptors {
     using System.Runtime.Serialization;
     using System.Windows;
 
-    using Zenvidor.Panacea.Gioconda.Models.Report;
 
     #region SourceFile Zenvidor.Panacea.Gioconda.Models.NewTaxonomy\Descriptors\ElementDescriptor.cs
 

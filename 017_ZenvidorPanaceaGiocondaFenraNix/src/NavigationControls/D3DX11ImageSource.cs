@@ -16,6 +16,7 @@ using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
 using Zenvidor.Panacea.Gioconda.Models.Preferences;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using SharpDX.D3DCompiler;
 using SharpDX.Direct3D11;
 using SharpDX.Direct3D9;
@@ -34,7 +35,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
         /// then runs the same shared-texture path SetRenderTargetDX11 uses, with a 1000 by 900
         /// B8G8R8A8 texture. Any exception shows the notice and caches false.
         /// </summary>
-        public static bool IsDirectxRightInstalled(BitmapSource mainSource)
+        public static bool IsDirectxRightInstalled(BitmapSource mainSource = null)
         {
 
             // The cached result short-circuits every later call, including a false set earlier by
@@ -45,7 +46,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
                 {
                     var effectCode = GetBytesFromResource("NavigationControls/Morphing.fx");
                     var effect = ShaderBytecode.Compile(effectCode, "VS", "vs_4_0");
-                    var factory = new SharpDX.DXGI.Factory();
+                    var factory = new SharpDX.DXGI.Factory1();
                     Device device = new Device(factory.Adapters[0]);
                     if (mainSource != null)
                     {

@@ -102,7 +102,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             _vertexShaderByteCode = ShaderBytecode.Compile(bytes, "VS", "vs_4_0");
             _pixelShaderByteCode = ShaderBytecode.Compile(bytes, "PShader", "ps_4_0");
             _pixelShaderByteCodeEnd = ShaderBytecode.Compile(bytes, "PShaderEnd", "ps_4_0");
-            _factory = new Factory();
+            _factory = new Factory1();
             // The device is created on the first adapter the DXGI factory lists. Because device
             // and context are static, every instance binds its shaders, buffers and targets on
             // this one immediate context.
@@ -113,8 +113,8 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
         private void ResetPixelShader()
         {
 
-            _pixelShaderByteCode = ShaderBytecode.CompileFromFile(@"D:\Gioconda\zp\src\Gioconda2DComunes\src\FenraNix\NavigationControls\Morphing.fx", "PShader", "ps_4_0");
-            _vertexShaderByteCode = ShaderBytecode.CompileFromFile(@"D:\Gioconda\zp\src\Gioconda2DComunes\src\FenraNix\NavigationControls\Morphing.fx", "VS", "vs_4_0");
+            _pixelShaderByteCode = ShaderBytecode.Compile(D3DX11ImageSource.GetBytesFromResource("NavigationControls/Morphing.fx"), "PShader", "ps_4_0");
+            _vertexShaderByteCode = ShaderBytecode.Compile(D3DX11ImageSource.GetBytesFromResource("NavigationControls/Morphing.fx"), "VS", "vs_4_0");
             _pixelShader = new PixelShader(_device, _pixelShaderByteCode);
             _pixelShaderEnd = new PixelShader(_device, _pixelShaderByteCodeEnd);
             _context.VertexShader.Set(_vertexShader);
@@ -367,7 +367,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             }
 
             // Set the new viewport.
-            _context.Rasterizer.SetViewports(new Viewport(0, 0, width, height));
+            _context.Rasterizer.SetViewport(new Viewport(0, 0, width, height));
 
             // Create a D3D render target that the ImageSource will use.
             var renderDesc = new Texture2DDescription
@@ -852,7 +852,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
                     continue;
                 // Decodes the image file bytes into a texture; the texture is reached later only
                 // through the view's Resource, which Dispose releases.
-                var tex = SharpDX.Direct3D11.Resource.FromMemory<Texture2D>(_device, animator.Image);
+                var tex = TextureLoader.FromMemory(_device, animator.Image);
                 //Create a view of it so the shaders can use it.
                 var srv = new ShaderResourceView(_device, tex);
                 // Clamp addressing makes coordinates outside 0..1 take the edge pixels.

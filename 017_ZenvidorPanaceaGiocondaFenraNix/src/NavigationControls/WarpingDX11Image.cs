@@ -33,7 +33,7 @@ using Color = SharpDX.Color;
 using Device = SharpDX.Direct3D11.Device;
 using Matrix = SharpDX.Matrix;
 using Point = System.Windows.Point;
-using Viewport = SharpDX.Direct3D11.Viewport;
+using Viewport = SharpDX.Viewport;
 
 namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
 {
@@ -98,15 +98,15 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
 
             VertexShaderByteCode = SharpDX.D3DCompiler.ShaderBytecode.Compile(shaderSource, "VS", "vs_4_0");
             PixelShaderByteCode = SharpDX.D3DCompiler.ShaderBytecode.Compile(shaderSource, "PShader", "ps_4_0");
-            factory = new Factory();
+            factory = new Factory1();
             _device = new Device(factory.Adapters[0]);
             _context = _device.ImmediateContext;
         }
 
         private void ResetPixelShader()
         {
-            PixelShaderByteCode = SharpDX.D3DCompiler.ShaderBytecode.CompileFromFile(@"D:\Gioconda\zp\src\Gioconda2DComunes\src\FenraNix\NavigationControls\Warping.fx","PShader", "ps_4_0");
-            VertexShaderByteCode = SharpDX.D3DCompiler.ShaderBytecode.CompileFromFile(@"D:\Gioconda\zp\src\Gioconda2DComunes\src\FenraNix\NavigationControls\Warping.fx", "VS", "vs_4_0");
+            PixelShaderByteCode = SharpDX.D3DCompiler.ShaderBytecode.Compile(D3DX11ImageSource.GetBytesFromResource("NavigationControls/Warping.fx"),"PShader", "ps_4_0");
+            VertexShaderByteCode = SharpDX.D3DCompiler.ShaderBytecode.Compile(D3DX11ImageSource.GetBytesFromResource("NavigationControls/Warping.fx"), "VS", "vs_4_0");
             pixelShader = new PixelShader(_device, PixelShaderByteCode);
             _context.PixelShader.Set(pixelShader);
             _context.VertexShader.Set(vertexShader);
@@ -195,7 +195,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
                 actualHeight = _pixelHeight;
             
 
-            _context.Rasterizer.SetViewports(new Viewport(0, 0, actualWidth, actualHeight, 0.0f, 1.0f));
+            _context.Rasterizer.SetViewport(new Viewport(0, 0, actualWidth, actualHeight, 0.0f, 1.0f));
 
             var renderTargetDesc = new Texture2DDescription()
             {
@@ -357,7 +357,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             DataStream pixelStream;
             // WriteDiscard hands back fresh memory, so the whole 16-byte value must be written
             // each time; only w carries data.
-            _context.MapSubresource(pixelShaderConstantBuffer, MapMode.WriteDiscard, MapFlags.None, out pixelStream);
+            _context.MapSubresource(pixelShaderConstantBuffer, MapMode.WriteDiscard, SharpDX.Direct3D11.MapFlags.None, out pixelStream);
             pixelStream.Write(new Vector4(0, 0, 0, _opacitySecondary));
             _context.UnmapSubresource(pixelShaderConstantBuffer, 1);
             DataStream vertexStream;
@@ -365,7 +365,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
        
 
 
-                 _context.MapSubresource(vertices, MapMode.WriteDiscard, MapFlags.None, out vertexStream);
+                 _context.MapSubresource(vertices, MapMode.WriteDiscard, SharpDX.Direct3D11.MapFlags.None, out vertexStream);
 
            
 
@@ -570,7 +570,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
 
             // Loaded from the same encoded bytes the constructor measured; the texture keeps the
             // file's own resolution, independent of the 1000-pixel render size.
-            _texture = SharpDX.Direct3D11.Texture2D.FromMemory<Texture2D>(_device,  _originalImage);
+            _texture = TextureLoader.FromMemory(_device,  _originalImage);
             _textureView = new ShaderResourceView(_device, _texture);
             // Clamp addressing means texture coordinates outside 0..1 repeat the edge pixels
             // instead of wrapping around.
@@ -598,7 +598,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
                     _textureUpper.Dispose();
                     _textureViewUpper.Dispose();
                 }
-                _textureUpper = SharpDX.Direct3D11.Texture2D.FromMemory<Texture2D>(_device, _upperImage);
+                _textureUpper = TextureLoader.FromMemory(_device, _upperImage);
                 _textureViewUpper = new ShaderResourceView(_device, _textureUpper);
                 var sampler = new SamplerState(_device, new SamplerStateDescription()
                 {

@@ -86,7 +86,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             PuntoBoo ctrlpCoordenadasBoo;
             ctrlpCoordenadasBoo = new PuntoBoo();
 
-            Point aB = pointCollection.First();
+            Point aB = pointCollection.GetPoints.First();
 
             ctrlpCoordenadasBoo.PuntoX = aB.X;
             ctrlpCoordenadasBoo.PuntoY = aB.Y;
@@ -103,7 +103,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             PuntoBoo ctrlpCoordenadasBoo;
             ctrlpCoordenadasBoo = new PuntoBoo();
 
-            Point lB = pointCollection.Last();
+            Point lB = pointCollection.GetPoints.Last();
 
             ctrlpCoordenadasBoo.PuntoX = lB.X;
             ctrlpCoordenadasBoo.PuntoY = lB.Y;
@@ -819,12 +819,12 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                 MidpointRounding midpoint = complexesMeasure.RoundType.HasValue && complexesMeasure.RoundType.Value != RoundType.Round ? MidpointRounding.AwayFromZero : MidpointRounding.ToEven;
                 if (midpoint == MidpointRounding.AwayFromZero)
                 {
-                    // Before rounding away from zero, the value moves one unit of the last kept
-                    // decimal: positive values go down, and zero and negative values go up.
-                    // Example with NumDec 0: 2.7 becomes 1.7 and rounds to 2, and 2.5 becomes 1.5
-                    // and rounds to 2. With NumDec 1 the step is 0.1.
-                    double roundOverflow = 1.0 / Math.Pow(10, complexesMeasure.NumDec.Value);
-                    value = value > 0 ? value - roundOverflow : value + roundOverflow;
+                    // Before rounding away from zero, the value moves half a unit of the last
+                    // kept decimal towards zero, so the rounding truncates. Example with NumDec 0:
+                    // 2.7 becomes 2.2 and 2.2 becomes 1.7, both rounding to 2; zero stays zero.
+                    // With NumDec 1 the step is 0.05.
+                    double roundOverflow = 0.5 / Math.Pow(10, complexesMeasure.NumDec.Value);
+                    value = value > 0 ? value - roundOverflow : value < 0 ? value + roundOverflow : value;
                 }
                 value = Math.Round(value, complexesMeasure.NumDec.Value, midpoint);
             }

@@ -49,7 +49,7 @@ namespace System.Windows
         /// buttonTexts, keys Yes, No, OK and Cancel replace the default captions; other keys are
         /// ignored.
         /// </summary>
-        public static MessageBoxResult Show(string title, string message, MessageBoxButton? buttons, CustomMessageType customMessageType = CustomMessageType.Validacion, string colorTexto = "", Dictionary<MessageBoxResult, string> buttonTexts = null, bool dialog = true)
+        public static MessageBoxResult Show(string title, string message, MessageBoxButton? buttons = MessageBoxButton.OK, CustomMessageType customMessageType = CustomMessageType.Validacion, string colorTexto = "", Dictionary<MessageBoxResult, string> buttonTexts = null, bool dialog = true)
         {
             // Without a main window the message is not sized, placed or owned.
             var parentWindow = Application.Current.MainWindow;
