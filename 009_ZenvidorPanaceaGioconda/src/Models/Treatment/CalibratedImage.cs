@@ -10,7 +10,7 @@
 using System;
 using System.Windows;
 using System.Windows.Media.Imaging;
-using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
 using System.Linq;
 using Point=System.Drawing.Point;

@@ -18,9 +18,9 @@ using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
 using StrokeCollection = System.Windows.Ink.StrokeCollection;
 using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
-using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.Draw;
-using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
-using Zenvidor.Panacea.Gioconda.Commons.Commons;
+using static Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.Draw;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
+using Zenvidor.Panacea.Gioconda.Commons;
 using Distinctive = Zenvidor.Panacea.Gioconda.Models.Taxonomy;
 
 namespace Zenvidor.Panacea.Gioconda.Models.Treatment
@@ -323,7 +323,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
 
                 if (distinctivePoint.IsSynthetic)
                 {
-                    foreach (var entity in DistinctivePointLayer.Entities)
+                    foreach (DistinctivePointEntity entity in DistinctivePointLayer.Entities)
                     {
                         distinctivePointList.Add(entity);
                     }
@@ -738,7 +738,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
             {
                 if (distinctivePoint.Calculation.Operation.OperationScript.Contains("Line"))
                 {
-                    foreach (var entity in DistinctivePointLayer.Entities)
+                    foreach (DistinctivePointEntity entity in DistinctivePointLayer.Entities)
                     {
                         distinctivePointList.Add(entity);
                     }
@@ -845,7 +845,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
         {
             if (Parent is ContourEntity)
             {
-                var newPosition = ((ContourEntity)(Parent)).PointCollection.ClosestPoint(Position);
+                var newPosition = StaticBezier.ClosestPoint(((ContourEntity)(Parent)).PointCollection, Position);
                 if (Point.Subtract(newPosition, Position).Length > MinDistanceToCurve)
                 {
                     // With no sender set, every child, structure and guideline follows the snapped

@@ -103,11 +103,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
             switch (SexPatient)
             {
 
-                case Sex.Women:
+                case Sex.Female:
                     {
                         return " {H} ";
                     }
-                case Sex.Man:
+                case Sex.Male:
                     {
                         return " {M} ";
                     }

@@ -13,7 +13,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.Commons;
-using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
 using Calculation = Zenvidor.Panacea.Gioconda.Models.Taxonomy.Calculation;
 

@@ -195,11 +195,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                         // its ellipse stays on the canvas.
                         if (IsVisible)
                         {
-                            UiElement.Opacity = Opacity;
+                            g.Opacity = Opacity;
                         }
                         else
                         {
-                            UiElement.Opacity = 0;
+                            g.Opacity = 0;
                         }
 
                         break;
@@ -225,16 +225,16 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
         protected void OnRightButtonClick(MouseButtonEventArgs e)
         {
             EntityMouseButtonEventHandler handler = MouseRightButtonClick;
-            if (MouseRightButtonClick != null) MouseRightButtonClick(this, e.GetPosition(UiElement));
+            if (MouseRightButtonClick != null) MouseRightButtonClick(this, e.GetPosition(g));
         }
 
         /// <summary>
-        /// UiElement is set to the ellipse first, because the Opacity, Size and Position setters
+        /// g is set to the ellipse first, because the Opacity, Size and Position setters
         /// below act on it. Relink runs last, once the ellipse is fully styled and placed.
         /// </summary>
         private void Initialize(Point position)
         {
-            UiElement = _ellipse;
+            g = _ellipse;
             _ellipse.Tag = this;
             _ellipse.Stroke = new SolidColorBrush(DefaultOutlineColor);
             _ellipse.Fill = new SolidColorBrush(DefaultFillColor);

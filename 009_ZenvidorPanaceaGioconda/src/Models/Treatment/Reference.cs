@@ -27,6 +27,14 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment {
         Reduced = 1,
         
         Extended = 2,
+
+        Invisible = 3,
+
+        FullVisible = 4,
+
+        InternalVisible = 5,
+
+        ThumbnailVisible = 6,
     }
     
     public enum PenStyle : int {

@@ -13,9 +13,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.Commons;
-using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
 using Log = Zenvidor.Panacea.Gioconda.Commons.Log;
+using ScriptCommons = Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
 
 namespace Zenvidor.Panacea.Gioconda.Models.Treatment {
     public class StructureEntity : BoundEntity {
@@ -322,14 +323,14 @@ Arco(CONTROL_DCH, CONTROL_DCH+(1.02,-2.83),CONTROL_SUP+(-4,0.90),CONTROL_SUP)";
                 }
             }
 
-            bool compileResult = Commons.ScriptCommons.Scripts.Execute(Entorn, _structure.Script, ref Entorn);
+            bool compileResult = Commons.ScriptCommons.Scripts.Execute(Entorn, _structure.Script, out Entorn);
 
             // A failed script is only logged; the following steps still run with whatever the
             // environment holds.
             if (compileResult == false) {
                 Log.AddEntry(
                     "El script de la estructura \"" + _structure.Name + "\" contiene algún error", 
-                    LogType.Error, traceVerboseType: VerboseMode.Both);
+                    LogType.Error, VerboseMode.Default, isError: true);
             }
 
             // Copies back the value the script left under each control point name; for example, a
@@ -346,7 +347,7 @@ Arco(CONTROL_DCH, CONTROL_DCH+(1.02,-2.83),CONTROL_SUP+(-4,0.90),CONTROL_SUP)";
             if (!Entorn.ContainsKey("ResultPointList")) {
                 Log.AddEntry(
                     "Se ha producido un error en el interprete del Script de la estructura \"" + _structure.Name +
-                    "\"  y no ha podido devolver la lista de puntos necesaria para dibujar la estructura", LogType.Error, traceVerboseType: VerboseMode.Both);
+                    "\"  y no ha podido devolver la lista de puntos necesaria para dibujar la estructura", LogType.Error, VerboseMode.Default, isError: true);
             }
 
             // Only a non-null List<Point> is accepted; anything else leaves the curve empty after
@@ -380,7 +381,7 @@ Arco(CONTROL_DCH, CONTROL_DCH+(1.02,-2.83),CONTROL_SUP+(-4,0.90),CONTROL_SUP)";
             else {
                 Log.AddEntry(
                     "El script de la estructura \"" + _structure.Name +
-                    "\" no es valido puesto que no dibuja ninguna linea", LogType.Error, traceVerboseType: VerboseMode.Both);
+                    "\" no es valido puesto que no dibuja ninguna linea", LogType.Error, VerboseMode.Default, isError: true);
             }
             // Reapplies visibility so the new curve and control points get the current colour and
             // visibility.

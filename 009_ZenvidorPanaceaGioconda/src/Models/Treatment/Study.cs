@@ -154,7 +154,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
         }
 
         /// <summary>
-        /// The state is reset only when it is greater than both Imported and Cropped in the enum's
+        /// The state is reset only when it is past ReadyForStudy and CalibratedImages in the enum's
         /// numeric order. Earlier states are kept as they are.
         /// </summary>
         public void ClearLayers()
@@ -162,7 +162,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
             LayersStudy.AnalysisLayersCollection.Clear();
             LayersStudy.DistinctivePointLayer.Entities.Clear();
             LayersStudy.GlobalLayerCollection.Clear();
-            if (StudyState > StudyState.Imported && StudyState > StudyState.Cropped)
+            if (StudyState > StudyState.ReadyForStudy && StudyState > StudyState.CalibratedImages)
                 StudyState = StudyState.CalibratedImages;
         }
 

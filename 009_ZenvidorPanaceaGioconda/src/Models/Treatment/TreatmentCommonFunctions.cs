@@ -13,7 +13,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
 {
     using Zenvidor.Panacea.Gioconda.Commons;
     using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
-    using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.Draw;
+    using static Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.Draw;
     using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
     using System;
     using System.Collections.Generic;
@@ -111,7 +111,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
 
             foreach (var study in treatment.StudyCollection)
             {
-                foreach (var distinctiveEntities in study.LayersStudy.DistinctivePointLayer.Entities)
+                foreach (DistinctivePointEntity distinctiveEntities in study.LayersStudy.DistinctivePointLayer.Entities)
                 {
                     puntosInsertados.Add(distinctiveEntities);
                 }
@@ -398,7 +398,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
             // The same dictionary is both the input and the by-ref output, so the script's results
             // land beside the inputs. A failed script is only logged, and its results are still
             // read below.
-            bool succeed = Scripts.Execute(variables, operation.OperationScript, ref variables);
+            bool succeed = Scripts.Execute(variables, operation.OperationScript, out variables);
             if (!succeed)
             {
                 Log.AddEntry("El script de la operacion \"" + operation.Name + "\" contiene algún error", LogType.WARNING, VerboseMode.NORMAL, false);
@@ -456,7 +456,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
 
             foreach (var study in treatment.StudyCollection)
             {
-                foreach (var distinctiveEntities in study.LayersStudy.DistinctivePointLayer.Entities)
+                foreach (DistinctivePointEntity distinctiveEntities in study.LayersStudy.DistinctivePointLayer.Entities)
                 {
                     puntosInsertados.Add(distinctiveEntities);
                 }

@@ -1,0 +1,18 @@
+/*
+ * Data contract of the maker's Gioconda service, which can't be had: the display settings of a
+ * calibrated image, by name. Written from its callers, with only the members they read or
+ * write; [Serializable] because .gio files hold descriptors through BinaryFormatter.
+ */
+using System;
+using System.Runtime.Serialization;
+
+namespace Zenvidor.Panacea.Gioconda.GiocondaServiceReference
+{
+    [Serializable]
+    [DataContract(Namespace = "urn:Core.Panacea.Pellalin.com")]
+    public class ImageSettingsDictionariesDescriptor
+    {
+        [DataMember]
+        public System.Collections.Generic.Dictionary<string, double> DictionarySettings { get; set; }
+    }
+}

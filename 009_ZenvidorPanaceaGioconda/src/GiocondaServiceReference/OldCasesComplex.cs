@@ -1,0 +1,17 @@
+/*
+ * Data contract of the maker's Gioconda service, which can't be had: an old-model treatment
+ * listed by the service for a patient; no caller reads a member of it. Written from its
+ * callers, with only the members they read or write; [Serializable] because .gio files hold
+ * descriptors through BinaryFormatter.
+ */
+using System;
+using System.Runtime.Serialization;
+
+namespace Zenvidor.Panacea.Gioconda.GiocondaServiceReference
+{
+    [Serializable]
+    [DataContract(Namespace = "urn:Core.Panacea.Pellalin.com")]
+    public class OldCasesComplex
+    {
+    }
+}
