@@ -7,6 +7,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
     {
         Blanca,
         Negra,
-        Amarilla
+        Amarilla,
+        Other
     }
 }

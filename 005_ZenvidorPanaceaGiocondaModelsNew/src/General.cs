@@ -92,7 +92,23 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         StudyBaseValue,
         DifRetrazado,
         Precision,
-        NormAndDeviation
+        NormAndDeviation,
+        StudyColumn,
+        ClinicalTableColumn,
+        StudyClinicDiffColumn,
+        DeviationColumn,
+        StandDeviationColumn,
+        CaseMeasuresColumn,
+        NewUCLAEvaluationColumn,
+        ClinicalTableStandardColumn,
+        ClinicalTableStandardDeviationColumn,
+        StandardDeviationToken,
+        StandardDeviationPlusToken,
+        StandardDeviationLessToken,
+        EvaluationColumn,
+        MinMcNamara,
+        MaxMcNamara,
+        InterpretationMcNamara
     }
 
     public enum ResultType

@@ -18,7 +18,6 @@ using Zenvidor.Panacea.Gioconda.Commons;
 using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
 using Geometry = System.Windows.Media.Geometry;
 using PointCollection = Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.PointCollection;
-using Zenvidor.Panacea.Gioconda.Commons.Drawing;
 
 namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 {

@@ -1233,7 +1233,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             File.WriteAllBytes(pathAceptador, imagen);
 
             var signed =
-                Treatment.TreatmentCommonFunctions.VerificarFirmaImagenJpg(pathAceptador);
+                Models.Treatment.TreatmentCommonFunctions.VerificarFirmaImagenJpg(pathAceptador);
 
             File.Delete(pathAceptador);
             return signed;

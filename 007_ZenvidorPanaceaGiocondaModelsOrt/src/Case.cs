@@ -13,7 +13,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Data;
 using Zenvidor.Panacea.Gioconda.GiocondaServiceReference;
-using Zenvidor.Panacea.Gioconda.Log;
+using Zenvidor.Panacea.Gioconda.Commons;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.Treatment;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
@@ -21,6 +21,8 @@ using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
 
 namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 {
+    using Configuration = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Configuration;
+
     public class Case : DependencyObject
     {
         private static Dictionary<MetaDataGroup, byte[]> _thumbnails;

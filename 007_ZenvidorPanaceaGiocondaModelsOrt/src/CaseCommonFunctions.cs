@@ -18,14 +18,18 @@ using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
 using System.Runtime.InteropServices;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
-using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.Draw;
+using static Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.Draw;
 using System.Windows.Media.Media3D;
 using Zenvidor.Panacea.Gioconda.Models.Treatment;
 using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
 using TriangleComplex = Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls.WarpingDX11Image.TriangleComplex;
+using Operation = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Operation;
+using CalculatedParameter = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.CalculatedParameter;
 
 namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 {
+    using Configuration = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Configuration;
+
     /// <summary>
     /// Holds no per-call state of its own; the only static data are the two legacy mapping tables
     /// and the navigation control passed to landmark lookups. Conversion toggles
@@ -118,7 +122,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                             // Scripts.Execute receives the same dictionary as input and by ref as
                             // output; the point is read only when the script reports success and
                             // also wrote a ResultPoint entry.
-                            if (Scripts.Execute(resultVariables, calculatedPoint.Script, ref resultVariables))
+                            if (Scripts.Execute(resultVariables, calculatedPoint.Script, out resultVariables))
                             {
                                 if (resultVariables.ContainsKey("ResultPoint"))
                                 {
@@ -227,7 +231,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             result = SolveOperation(calculation.Parameters, calculation.Operation, cephalometry, out lines);
             if (calculation.Operation.ResultType == ResultType.Angle)
                 return (double)result;
-            else if (calculation.Operation.ResultType == ResultType.Distance)
+            else if (calculation.Operation.ResultType == ResultType.Scalar)
                 return (double)result * scaleInkCanvaTo_mm;
             else if (calculation.Operation.ResultType == ResultType.Proportion)
                 return (double)result;
@@ -517,7 +521,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 // The script reads and writes the same dictionary; its success flag is only logged
                 // below, and the result is still read from whatever variables the script managed
                 // to set.
-                bool switchInCode = Scripts.Execute(variables, _Script, ref variables);
+                bool switchInCode = Scripts.Execute(variables, _Script, out variables);
 
                 #region Obtener lineas de dibujo
 
@@ -570,7 +574,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
                             resultValue = new Line(_p1, _p2);
                             break;
-                        case ResultType.Distance:
+                        case ResultType.Scalar:
                             #region Resolutivas en la operación
                             if (variables.ContainsKey("ResultDouble") && variables["ResultDouble"] is double)
                             {
@@ -598,9 +602,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                             }
                             break;
                         #endregion
-                        case ResultType.Arbitrary:
+                        case ResultType.String:
                             #region Resolutivas en la operación
-                            // Arbitrary results prefer a string; ResultDouble is used only when no
+                            // String results prefer a string; ResultDouble is used only when no
                             // ResultString exists, and if neither exists resultValue stays null.
                             if (variables.ContainsKey("ResultString"))
                             {
@@ -749,26 +753,26 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
         /// <summary>
         /// Any string other than exactly _hombre, including null or a different casing, maps to
-        /// Sex.WoMan.
+        /// Sex.Female.
         /// </summary>
         public static Sex selectorSexo(string sexo)
         {
             if (sexo == _hombre)
             {
-                return Sex.Man;
+                return Sex.Male;
             }
             else
             {
-                return Sex.WoMan;
+                return Sex.Female;
             }
         }
 
         /// <summary>
-        /// Inverse mapping: every Sex value other than Man yields _mujer.
+        /// Inverse mapping: every Sex value other than Male yields _mujer.
         /// </summary>
         public static string selectorSexo(Sex sexo)
         {
-            if (sexo == Sex.Man)
+            if (sexo == Sex.Male)
             {
                 return _hombre;
             }
@@ -779,60 +783,60 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         }
 
         /// <summary>
-        /// Every legacy Sex value other than Man becomes NewSex.WoMan.
+        /// Every legacy Sex value other than Male becomes NewSex.Mujer.
         /// </summary>
         public static NewSex ConvertSexo(Sex sexo)
         {
-            if (sexo == Sex.Man)
+            if (sexo == Sex.Male)
             {
-                return NewSex.Man;
+                return NewSex.Hombre;
             }
             else
             {
-                return NewSex.WoMan;
+                return NewSex.Mujer;
             }
         }
 
         /// <summary>
-        /// Every NewSex value other than Man becomes Sex.WoMan.
+        /// Every NewSex value other than Hombre becomes Sex.Female.
         /// </summary>
         public static Sex ConvertNewSexo(NewSex sexo)
         {
-            if (sexo == NewSex.Man)
+            if (sexo == NewSex.Hombre)
             {
-                return Sex.Man;
+                return Sex.Male;
             }
             else
             {
-                return Sex.WoMan;
+                return Sex.Female;
             }
         }
 
         /// <summary>
-        /// Other maps to Generic and Negra to Negra; every remaining legacy race falls through to
-        /// Caucasica.
+        /// Other maps to No_Definida and Negra to Negra; every remaining legacy race falls through to
+        /// Blanca.
         /// </summary>
         public static NewRace ConvertRaze(Race race)
         {
             if (race == Race.Other)
             {
-                return NewRace.Generic;
+                return NewRace.No_Definida;
             }
             else if (race == Race.Negra)
             {
                 return NewRace.Negra;
             }
             else
-                return NewRace.Caucasica;
+                return NewRace.Blanca;
         }
 
         /// <summary>
-        /// Generic maps to Other and Negra to Negra; every remaining new race falls through to
-        /// Caucasica.
+        /// No_Definida maps to Other and Negra to Negra; every remaining new race falls through to
+        /// Blanca.
         /// </summary>
         public static Race ConvertNewRaze(NewRace race)
         {
-            if (race == NewRace.Generic)
+            if (race == NewRace.No_Definida)
             {
                 return Race.Other;
             }
@@ -841,7 +845,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 return Race.Negra;
             }
             else
-                return Race.Caucasica;
+                return Race.Blanca;
         }
 
         /// <summary>
@@ -1146,7 +1150,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             {
                 // The study state is copied only when a legacy study exists; an empty case keeps
                 // its default state.
-                caso.ActiveStudy.Cephalometry.StudyState = treatment.StudyCollection.FirstOrDefault().StudyState;
+                caso.ActiveStudy.Cephalometry.StudyState = (StudyState)treatment.StudyCollection.FirstOrDefault().StudyState;
             }
             caso.IsLocked = treatment.IsLocked;
 

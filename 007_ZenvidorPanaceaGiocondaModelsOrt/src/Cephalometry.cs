@@ -22,6 +22,7 @@ using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Descriptors;
 using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
+using Draw = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Draw;
 
 namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 {
@@ -585,7 +586,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     {
                         newPointCollection.AddRange(StaticBezier.RealPointsInSegment(structurePointList[i], structurePointList[i + 1],
                         structurePointList[i + 2], structurePointList[i + 3]));
-                        StaticBezier.BestBezier(newPointCollection, ref p1, ref p2, ref p3, ref c1);
+                        StaticBezier.BestBezier(newPointCollection, out p1, out p2, out p3, out c1);
                         // Keeps the anchor at local index 0 and the end node of the crossing
                         // segment, and replaces everything between them with the fitted controls
                         // p2 and p3. For example, indexHited 6 and i 12 remove eight points
@@ -620,7 +621,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             if (StaticBezier.SegmentLength(starPoint, firstShift, secondShift, endPoint) > dLejos)
             {
                 Point p1 = new Point(), p2 = new Point(), c1 = new Point(), p3 = new Point();
-                StaticBezier.CalculateNode(new PointCollection(puntosAIntroducir), 0, 0.5, ref p2, ref p3, ref c1, ref p1);
+                StaticBezier.CalculateNode(new PointCollection(puntosAIntroducir), 0, 0.5, out p2, out p3, out c1, out p1);
                 double x, y;
                 StaticBezier.Bezier(out x, out y, starPoint, firstShift, secondShift, endPoint, 0.5);
                 var middlePoint= new Point(x, y);
@@ -658,7 +659,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 int indexBeziser = 0;
                 double alpha = 0;
 
-                var isTouchPointCollection = StaticBezier.HitedCurve(mergedPointCollection, puntoAncla, ref indexBeziser, ref alpha, 5);
+                var isTouchPointCollection = StaticBezier.HitedCurve(mergedPointCollection, puntoAncla, out indexBeziser, out alpha, 5);
                 if (!isTouchPointCollection)
                 {
                     continue;
@@ -666,7 +667,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
                 Point pout1 = new Point(), pin2 = new Point(), c1 = new Point(), p3 = new Point();
 
-                StaticBezier.CalculateNode(mergedPointCollection, indexBeziser, alpha, ref pout1, ref pin2, ref c1, ref p3);
+                StaticBezier.CalculateNode(mergedPointCollection, indexBeziser, alpha, out pout1, out pin2, out c1, out p3);
 
                 var hited = false;
 
@@ -978,8 +979,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 			}
 			DrawEntities.Clear();
 			// Every WPF Line child of the canvas is removed, whatever created it.
-			var lines = diapocanvas.Children.OfType<Line>().ToList();
-			foreach(Line line in lines)
+			var lines = diapocanvas.Children.OfType<System.Windows.Shapes.Line>().ToList();
+			foreach(System.Windows.Shapes.Line line in lines)
 			{
 				diapocanvas.Children.Remove(line);
 			}

@@ -12,6 +12,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.Models.Preferences;
 using Point = System.Windows.Point;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 {

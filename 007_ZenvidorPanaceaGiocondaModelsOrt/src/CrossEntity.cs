@@ -99,7 +99,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         {
             base.UpdateVisibility();
 
-            if (InkCanvasChild == null) return;
+            if (bx == null) return;
 
             // In all three visibility types a visible cross is relinked and a hidden one is
             // unlinked without clearing its parent canvas, so it can be relinked later.
@@ -170,7 +170,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         {
             // The path must be the child, and _size must be set, before Position, Relink and
             // UpdateVisibility run, because those read them.
-            InkCanvasChild = _line;
+            bx = _line;
             _size = size;
             AlternativeOutlineColor = DefaultOutlineColor;
 

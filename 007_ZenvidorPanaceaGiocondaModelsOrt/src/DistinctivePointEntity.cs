@@ -17,11 +17,10 @@ using System.Windows.Data;
 using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.Commons;
 using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
-using Zenvidor.Panacea.Gioconda.Commons.Windows.Media;
 using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
-using Zenvidor.Panacea.Gioconda.Models.Device;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 {

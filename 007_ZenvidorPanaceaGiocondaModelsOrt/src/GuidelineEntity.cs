@@ -14,7 +14,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Media;
-    using Treatment;
+    using Models.Treatment;
 		using Preferences.EasyPreferences;
 		using NewTaxonomy;
     using System.Windows.Threading;
@@ -281,7 +281,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 // Made only once, a quarter of the default thickness and dotted; later runs only
                 // move its ends.
                 _lineEntityInfinito.Thickness = DefaultThickness/4;
-                _lineEntityInfinito.PenStyle = PenStyle.Dot;
+                _lineEntityInfinito.PenStyle = NewTaxonomy.PenStyle.Point;
             }
             UpdateVisibility();
         }

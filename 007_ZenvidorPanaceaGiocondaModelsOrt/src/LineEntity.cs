@@ -9,7 +9,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using Zenvidor.Panacea.Gioconda.Models.Taxonomy.TaxonomyCatalog.ParameterCatalog;
 
 namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 {

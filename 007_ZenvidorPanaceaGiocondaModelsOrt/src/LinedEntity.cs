@@ -51,28 +51,28 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             set
             {
                 // Requires bx to exist, because its dash array is cleared and refilled directly.
-                // The pattern is rebuilt on every set, even when the style is unchanged. Continuo
+                // The pattern is rebuilt on every set, even when the style is unchanged. Solid
                 // leaves the array empty, which WPF draws as a solid line.
                 _penStyle = value;
                 bx.StrokeDashArray.Clear();
                 switch (PenStyle)
                 {
-                    case PenStyle.Discontinuo:
+                    case PenStyle.Dash:
                         bx.StrokeDashArray.Add(LongitudRaya);
                         bx.StrokeDashArray.Add(LongitudEspacio);
                         break;
-                    case PenStyle.Punteado:
+                    case PenStyle.Point:
                         bx.StrokeDashArray.Add(LongitudPunto);
                         bx.StrokeDashArray.Add(LongitudEspacio);
                         break;
                     // Dot, gap, dash, gap, repeated along the stroke.
-                    case PenStyle.DiscontimuoPunteado:
+                    case PenStyle.PointDash:
                         bx.StrokeDashArray.Add(LongitudPunto);
                         bx.StrokeDashArray.Add(LongitudEspacio);
                         bx.StrokeDashArray.Add(LongitudRaya);
                         bx.StrokeDashArray.Add(LongitudEspacio);
                         break;
-                        case PenStyle.Continuo:
+                        case PenStyle.Solid:
                         break;
                 }
             }

@@ -976,6 +976,14 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         }
 
         /// <summary>
+        /// Always throws: the measure is rebuilt only from the cephalometry through Redraw.
+        /// </summary>
+        public override void Transform(GeneralTransform transform)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
         /// Here the second argument is compared with landmark positions as a point. With the anchor
         /// unfixed, every added distinctive point is unselected and the nearest visible, linked one
         /// is selected. With the anchor fixed, the point bound to the stored anchor is selected

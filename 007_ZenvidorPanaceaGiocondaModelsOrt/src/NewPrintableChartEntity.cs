@@ -18,6 +18,7 @@ using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.Treatment;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 {
@@ -736,13 +737,13 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
                         switch (standardData.NewSex)
                         {
-                            case NewSex.Male:
+                            case NewSex.Hombre:
                                 {
                                     standardDatasMale.Add(standardData);
                                 }
                                 break;
 
-                            case NewSex.Female:
+                            case NewSex.Mujer:
                                 {
                                     standardDatasFemale.Add(standardData);
                                 }
@@ -949,7 +950,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             }
             else
             {
-                bool solve = Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.Scripts.Execute(variables, column.Script, ref variables);
+                bool solve = Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.Scripts.Execute(variables, column.Script, out variables);
                 if (variables.ContainsKey("Resultado"))
                 {
                     // The result is matched by its runtime type name, so only boxed double and

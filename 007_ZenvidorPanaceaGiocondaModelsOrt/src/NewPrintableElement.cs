@@ -339,7 +339,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
                 // Male gives "H ", anything else gives "M ", both with a trailing space.
                 var PrintSex = "M ";
-                if (patient.Sex == Sex._Male)
+                if (patient.Sex == Sex.Male)
                 {
                     PrintSex = "H ";
                 }

@@ -29,6 +29,9 @@ using Pen = System.Drawing.Pen;
 using Color = System.Windows.Media.Color;
 using DashStyle = System.Drawing.Drawing2D.DashStyle;
 using System.Windows.Controls;
+using PenStyle = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.PenStyle;
+using Draw = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Draw;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 {
@@ -392,7 +395,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 // Thin diagonals, one dashed and one dotted, crossing at the canvas centre.
                 PrintLine(new Point(0, 0), MainImage.InkCanvasSize, 0.2, Colors.Turquoise, PenStyle.Dash);
                 PrintLine(new Point(MainImage.InkCanvasSize.X, 0), new Point(0, MainImage.InkCanvasSize.Y), 0.2,
-                          Colors.Turquoise, PenStyle.Dot);
+                          Colors.Turquoise, PenStyle.Point);
             }
 
             // Captures the clip region so it can be put back once the tracing is drawn.
@@ -536,7 +539,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             }
             // Line width is a quarter of the printer line thickness setting, as for all tracing
             // lines; a missing pen style draws continuous.
-            PrintLine(draw.PointA, draw.PointB, EasyPreferences.Settings.GetNode<PrintersSettings>().LineThickness/4, lineColor, draw.PenStyle ?? PenStyle.Contínua, false, draw.IsDirected);
+            PrintLine(draw.PointA, draw.PointB, EasyPreferences.Settings.GetNode<PrintersSettings>().LineThickness/4, lineColor, draw.PenStyle ?? PenStyle.Solid, false, draw.IsDirected);
         }
 
         private void PrintLineEntities(List<LineEntity> list, Color color)
@@ -711,13 +714,13 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 case PenStyle.Dash:
                     pen.DashStyle = DashStyle.Dash;
                     break;
-                case PenStyle.Dot:
+                case PenStyle.Point:
                     pen.DashStyle = DashStyle.Dot;
                     break;
-                case PenStyle.DashDot:
+                case PenStyle.PointDash:
                     pen.DashStyle = DashStyle.DashDot;
                     break;
-                case PenStyle.Contínua:
+                case PenStyle.Solid:
                     pen.DashStyle = DashStyle.Solid;
                     break;
             }

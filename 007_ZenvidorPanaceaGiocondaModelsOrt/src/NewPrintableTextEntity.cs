@@ -41,7 +41,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
         }
 
-        public NewPrintableTextEntity(TextElement printableText, IStudiable istudy, NewPageEntity pageEntityParent, Point posicion, Color? colorFont)
+        public NewPrintableTextEntity(TextElement printableText, IStudiable istudy, NewPageEntity pageEntityParent, Point posicion, Color? colorFont = null)
             : base(printableText)
         {
             Text = printableText.Text.Value;

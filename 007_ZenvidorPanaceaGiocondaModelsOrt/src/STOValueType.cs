@@ -10,6 +10,10 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
     {
         State, InicialPointsPerfilSuperiorSTO, InicialPointsPerfilInferiorSTO, InitUpperTissuePoint, 
         InitLowerTissuePoint, AllInitPoints, MaxilarShift, MaxilarAntShift, MaxilarPostShift,
-        MandibulaShift, MentoplastiaShift, InicialILI, InicialPG,InicialME, RectaReferencia
+        MandibulaShift, MentoplastiaShift, InicialILI, InicialPG,InicialME, RectaReferencia,
+        Arcadas, EjePuntosCustom, IncisivePuntoDown, IncisivePuntoX, JarabeADientesBajo, MorphingVTO,
+        MorphingVTOSoft, PerfilBlandoInf, PerfilBlandoSup, Plan2, Plan3, Plan4, Pretreatment_UpperTissue,
+        PuntoXPlaneOclusal, PuntosFijadosPerfilInferior, PuntosIniciales, PuntosInicialesInf,
+        PuntosPerfilInferior, PuntosPerfilSuperior
     }
 }

@@ -20,6 +20,8 @@ using Zenvidor.Panacea.Gioconda.Models.Treatment;
 
 namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 {
+    using Configuration = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Configuration;
+
 	/// <summary>
 	/// It represents a study of a patient in the orthodontic model
 	/// </summary>
@@ -57,7 +59,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 		/// <summary>
 		/// Treatment's List
 		/// </summary>
-		private readonly List<Treatment.Treatment> _listTreatments = new List<Treatment.Treatment>();
+		private readonly List<Treatment> _listTreatments = new List<Treatment>();
 
 		/// <summary>
 		/// Constructor
@@ -166,7 +168,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         /// <summary>
         /// Actual Treatment of the study
         /// </summary>
-        public Treatment.Treatment ActualTreatment { get; set; }
+        public Treatment ActualTreatment { get; set; }
 
 		/// <summary>
 		/// Indicates whether the study has passed authentication in terms of licensing
@@ -319,7 +321,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 			}
 			Images.Clear();
 
-			foreach (Treatment.Treatment treatment in _listTreatments)
+			foreach (Treatment treatment in _listTreatments)
 			{
 				treatment.Dispose();
 			}
@@ -382,7 +384,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                         includedPoints.Add(addedPoint);
                         // The placed entity is removed again at once, so the study ends unchanged
                         // while the caller still gets the entity through includedPoints.
-                        Cephalometry.RemoveDistinctivePointEntity(addedPoint, permanentOp: true);
+                        Cephalometry.RemoveDistinctivePointEntity(addedPoint, recalculate: true);
                     }
                 }
                 return finalSelectedDpoints;
@@ -534,7 +536,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         /// <summary>
         /// Gets the treatment list
         /// </summary>
-        public List<Treatment.Treatment> GetTreatmentsList()
+        public List<Treatment> GetTreatmentsList()
         {
             // Returns a copy, so callers cannot change the study's list through it; AddTreatment
             // and RemoveTreatment are the way to change it.
@@ -545,7 +547,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         /// Add a treatment to the patient
         /// </summary>
         /// <param name="treatment"></param>
-        public void AddTreatment(Treatment.Treatment treatment)
+        public void AddTreatment(Treatment treatment)
         {
             // Duplicates are not checked, so the same treatment can be added twice.
             _listTreatments.Add(treatment);
@@ -555,7 +557,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         /// Remove a treatment to the patient
         /// </summary>
         /// <param name="treatment"></param>
-        public void RemoveTreatment(Treatment.Treatment treatment)
+        public void RemoveTreatment(Treatment treatment)
         {
             // List.Remove drops only the first occurrence and does nothing if the treatment is
             // absent.

@@ -10,13 +10,12 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
     using System.Collections.Generic;
 
     using Zenvidor.Panacea.Gioconda.Commons;
-    using Zenvidor.Panacea.Gioconda.Graphics;
     using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
-
-    using KayCommonCustomControls;
 
     using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
     using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
+    using Operation = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Operation;
+    using CalculatedParameter = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.CalculatedParameter;
 
     public static class TaxonomyExtends
     {

@@ -24,6 +24,7 @@ using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
 using PointCollection = Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.PointCollection;
+using Draw = Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.Draw;
 
 #endregion
 

@@ -23,9 +23,12 @@ using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
 using System.Windows.Media.Imaging;
 using Zenvidor.Panacea.Gioconda.GiocondaServiceReference;
 using System.IO;
+using CephalometryDescriptor = Zenvidor.Panacea.Gioconda.GiocondaServiceReference.CephalometryDescriptor;
 
 namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Converters
 {
+    using Configuration = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Configuration;
+
     /// <summary>
     /// Every member is static, so every conversion uses the same element snapshot, image naming
     /// counter and delegate hooks.
@@ -408,7 +411,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Converters
                 title,
                 message,
                 MessageBoxButton.YesNoCancel,
-                CustomMessageType.Warning, DialogsMessageBar: new Dictionary<MessageBoxResult, string>() { { MessageBoxResult.Yes, yesStr }, { MessageBoxResult.No, noStr } }
+                CustomMessageType.Warning, buttonTexts: new Dictionary<MessageBoxResult, string>() { { MessageBoxResult.Yes, yesStr }, { MessageBoxResult.No, noStr } }
                 );
             return resultado;
         }
@@ -676,7 +679,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Converters
             // Configuration and as the key of GuidConfiguration_Reports; import tries
             // Configuration first and the pair's key second.
             Guid guidConfiguration = objeto.Configuration.Guid;
-            int? gestionaIdPlanTratamiento = objeto.GestionaIdPlanTratamiento;
+            Guid? gestionaIdPlanTratamiento = objeto.GestionaIdPlanTratamiento;
             bool licensed = objeto.Licensed;
             NewStudyDescriptor desc = new NewStudyDescriptor
                                       {
@@ -1331,15 +1334,15 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Converters
 
         private static string ToString(Zenvidor.Panacea.Gioconda.Models.Taxonomy.Sex sex)
         {
-            // Woman maps to F and Man to M; any other value gives an empty string, which
-            // FromString reads back as Man.
+            // Female maps to F and Male to M; any other value gives an empty string, which
+            // FromString reads back as Male.
             var res = "";
             switch (sex)
             {
-                case Zenvidor.Panacea.Gioconda.Models.Taxonomy.Sex.Woman:
+                case Zenvidor.Panacea.Gioconda.Models.Taxonomy.Sex.Female:
                     res = "F";
                     break;
-                case Zenvidor.Panacea.Gioconda.Models.Taxonomy.Sex.Man:
+                case Zenvidor.Panacea.Gioconda.Models.Taxonomy.Sex.Male:
                     res = "M";
                     break;
             }
@@ -1349,20 +1352,20 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Converters
         private static Zenvidor.Panacea.Gioconda.Models.Taxonomy.Sex FromString(string sex)
         {
             // Matches F and M in either case; anything else, including an empty string or null,
-            // becomes Man.
+            // becomes Male.
             Zenvidor.Panacea.Gioconda.Models.Taxonomy.Sex res;
             switch (sex)
             {
                 case "F":
                 case "f":
-                    res = Zenvidor.Panacea.Gioconda.Models.Taxonomy.Sex.Woman;
+                    res = Zenvidor.Panacea.Gioconda.Models.Taxonomy.Sex.Female;
                     break;
                 case "M":
                 case "m":
-                    res = Zenvidor.Panacea.Gioconda.Models.Taxonomy.Sex.Man;
+                    res = Zenvidor.Panacea.Gioconda.Models.Taxonomy.Sex.Male;
                     break;
                 default:
-                    res = Zenvidor.Panacea.Gioconda.Models.Taxonomy.Sex.Man;
+                    res = Zenvidor.Panacea.Gioconda.Models.Taxonomy.Sex.Male;
                     break;
             }
             return res;
