@@ -59,7 +59,7 @@ namespace Zenvidor.Panacea.Gioconda
 
             // The header's close button goes through the handler that detaches card events before
             // closing, not a plain Close.
-            this.Header.CloseGiocondaClick = this.CabeceraGiocondaGrande_PulsacionCerrar;
+            this.Header.CloseGiocondaClick += this.CabeceraGiocondaGrande_PulsacionCerrar;
 
         }
 

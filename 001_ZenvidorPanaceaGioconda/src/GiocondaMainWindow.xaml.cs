@@ -34,7 +34,7 @@ namespace Zenvidor.Panacea.Gioconda
     public sealed partial class GiocondaMainWindow : GiocondaWindow
     {
         //List of new configuration
-        public static List<Configuration> _nuevasConfiguraciones;
+        public static List<Models.NewTaxonomy.Configuration> _nuevasConfiguraciones;
 
         /// <summary>
         /// loadPanel is the only source of panels, and ShowGiocondaMenu raises LoadPanel without a
@@ -49,10 +49,10 @@ namespace Zenvidor.Panacea.Gioconda
             this.Title = titulo;
             this.LoadPanel += loadPanel;
             this.Activated += GiocondaMainWindow_Activated;
-            this.Header.CloseClick = CabeceraGiocondaGrande_PulsacionCerrar;
-            this.Header.CloseGiocondaClick = CabeceraGiocondaGrande_PulsacionCerrarX;
-            this.Header.SaveClick = CabeceraGiocondaGrande_PulsacionGuardar;
-            this.Header.VolverClick = Header_VolverClick;
+            this.Header.CloseClick += CabeceraGiocondaGrande_PulsacionCerrar;
+            this.Header.CloseGiocondaClick += CabeceraGiocondaGrande_PulsacionCerrarX;
+            this.Header.SaveClick += CabeceraGiocondaGrande_PulsacionGuardar;
+            this.Header.VolverClick += Header_VolverClick;
             this.LocationChanged += GiocondaMainWindow_LocationChanged; 
             // With no system chrome, the custom Header is the only title bar, and it is also the
             // drag handle through DragForm.
@@ -140,7 +140,7 @@ namespace Zenvidor.Panacea.Gioconda
         }
 
         public ExplorationPatientClinic ExplorationPatientClinic { get; set; }
-        public Configuration Configuration { get; set; }        
+        public Models.NewTaxonomy.Configuration Configuration { get; set; }        
 
         public Consultant Consultant { get; private set; }
 

@@ -135,12 +135,12 @@ namespace Zenvidor.Panacea.Gioconda
 
         private void BtnTaxonomias_Click(object sender, RoutedEventArgs e)
         {
-            ((GiocondaMainWindow)GiocondaMenu.ParentWindow).ShowPanel(PanelesVentanas.SeleccionTaxonomias);
+            ((GiocondaMainWindow)GiocondaMenu.ParentWindow).ShowPanel(PanelesVentanas.MenuCephConfPrincipal);
         }
 
         private void BtnAbrirEstudio_Click(object sender, RoutedEventArgs e)
         {
-            ((GiocondaMainWindow)GiocondaMenu.ParentWindow).ShowPanel(PanelesVentanas.AbrirEstudio);
+            ((GiocondaMainWindow)GiocondaMenu.ParentWindow).ShowPanel(PanelesVentanas.MenuAbrirEstudios);
         }
 
         private void BtnSolicitudEstudio_Click(object sender, RoutedEventArgs e)
@@ -149,11 +149,11 @@ namespace Zenvidor.Panacea.Gioconda
         }
 
         /// <summary>
-        /// Opens SeleccionPaciente, the one panel ShowPanel never autosaves for.
+        /// Opens the new study screen.
         /// </summary>
         private void BtnNuevoEstudio_Click(object sender, RoutedEventArgs e)
         {
-           ((GiocondaMainWindow)GiocondaMenu.ParentWindow).ShowPanel(PanelesVentanas.SeleccionPaciente);
+           ((GiocondaMainWindow)GiocondaMenu.ParentWindow).ShowPanel(PanelesVentanas.MenuNuevoEstudio);
         }
 
         /// <summary>
@@ -166,12 +166,12 @@ namespace Zenvidor.Panacea.Gioconda
         }
 
         /// <summary>
-        /// This handler belongs to the button in GridBotonOpciones and opens the comparative
-        /// search.
+        /// This handler belongs to the button in GridBotonOpciones and opens the application
+        /// preferences.
         /// </summary>
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            ((GiocondaMainWindow)GiocondaMenu.ParentWindow).ShowPanel(PanelesVentanas.SearchComparative);
+            ((GiocondaMainWindow)GiocondaMenu.ParentWindow).ShowPanel(PanelesVentanas.MenuConfiguracionAplicacion);
         }
         #endregion
 
@@ -182,7 +182,7 @@ namespace Zenvidor.Panacea.Gioconda
             if (parentWindow != null)
             {
                 // The home header is shown without the save and profile options.
-                parentWindow.Header.Initialize(andGuardar: false, panel: PanelesVentanas.MenuPrincipal, andProfile: false, isnew: false);
+                parentWindow.Header.Initialize(isGuardarVisible: false, panelActual: PanelesVentanas.MenuPrincipal);
                 parentWindow.Header.InitializeSubHeader();
             }
         }

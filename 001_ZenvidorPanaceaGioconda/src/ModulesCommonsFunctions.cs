@@ -16,6 +16,7 @@ using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
 using Zenvidor.Panacea.Gioconda.Models.Treatment;
 using System.Diagnostics;
 using System.Windows.Controls;
+using Gio = Zenvidor.Panacea.Gioconda.Models.Treatment.Gio;
 
 namespace Zenvidor.Panacea.Gioconda
 {

@@ -16,7 +16,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
 using Zenvidor.Panacea.Gioconda.FenraNix;
-using Zenvidor.Panacea.Gioconda.FenraNix.Interfaces;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
 
@@ -36,7 +35,7 @@ namespace Zenvidor.Panacea.Gioconda
 		/// Panel that Volver returns to; it is static, so every instance shares it and a change
 		/// made for one applies to all.
 		/// </summary>
-		public static PanelesVentanas PanelVolver = PanelesVentanas.ListaCasos;
+		public static PanelesVentanas PanelVolver = PanelesVentanas.MenuEditorCaso;
 		/// <summary>
 		/// Static and reassigned by each constructor, so Volver uses the window of the most
 		/// recently built instance.

@@ -8,6 +8,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
         Blanca,
         Negra,
         Amarilla,
-        Other
+        Other,
+        Asiatica,
+        Mora
     }
 }

@@ -59,13 +59,19 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         Cabecera,
         Pie,
         Subtabla,
-        Medida
+        Medida,
+        CuerpoAlterno,
+        CuerpoNoAlterno,
+        TextAlignColumn0
     }
 
     public enum TypeImpresion
     {
         Normal,
-        Trasparencia
+        Trasparencia,
+        Negro,
+        TRAZADO,
+        TABLA
     }
 
     /// <summary>
@@ -108,7 +114,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         EvaluationColumn,
         MinMcNamara,
         MaxMcNamara,
-        InterpretationMcNamara
+        InterpretationMcNamara,
+        Media,
+        Parameter
     }
 
     public enum ResultType
@@ -135,7 +143,16 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         MeasureAngle,
         FullMeasure,
         RepeaterStart,
-        RepeaterEnd
+        RepeaterEnd,
+        Label,
+        Top,
+        LIST,
+        IReference,
+        SwitcherParameter,
+        Located,
+        Centroid,
+        Incentroid,
+        Linked
     }
 
     public enum NewRace

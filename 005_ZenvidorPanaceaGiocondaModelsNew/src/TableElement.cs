@@ -29,7 +29,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             Ricketts,
             Jaraback,
             Steiner,
-            McNamara
+            McNamara,
+            Custom
         }
 
         protected static BitmapSource _icon;

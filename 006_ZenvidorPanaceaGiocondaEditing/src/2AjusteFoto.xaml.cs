@@ -18,12 +18,8 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using System.Windows.Threading;
-using Zenvidor.Panacea.Gioconda.Models.DentalModel;
-using Zenvidor.Panacea.Gioconda.Models.GestionModel;
-using Zenvidor.Panacea.Gioconda.Models.Treatment;
 using System.Windows.Automation;
 using Ink = System.Windows.Controls.InkCanvas;
-using Zenvidor.Panacea.Gioconda.Models.AppLayout;
 using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
 
 namespace Zenvidor.Panacea.Gioconda.Editing

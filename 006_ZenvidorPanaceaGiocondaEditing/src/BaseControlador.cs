@@ -14,19 +14,17 @@ using System.Linq;
 using System.Windows.Controls;
 using Zenvidor.Panacea.Gioconda.Editing.AuxClasses;
 using Zenvidor.Panacea.Gioconda.Editing.Controladores;
-using Zenvidor.Panacea.Gioconda.Editing.CustomActions;
-using Zenvidor.Panacea.Gioconda.Editing.Structures;
-using Zenvidor.Panacea.Gioconda.Editing.Taxonomy;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
-using Zenvidor.Panacea.Gioconda.ModulesCommons.CustomChangeClass;
 using Windows = System.Windows;
 using Media = System.Windows.Media;
+using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
 
 namespace Zenvidor.Panacea.Gioconda.Editing
 {
+    using Configuration = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Configuration;
     /// <summary>
     /// Controlador base de los otros controladores que usan la etapa de configuración.
     /// </summary>
@@ -392,15 +390,15 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     structureEntity.IsVisible = (IsPressed(ButtonId.VerTrazados) && !structureEntity.IsHidden);
                     if (!IsPressed(ButtonId.VerHalo))
                     {
-                        structureEntity.VisibilityType = VisibilityType.HorizontalBand;
+                        structureEntity.VisibilityType = VisibilityType.Reduced;
                     }
                     else if (IsPressed(ButtonId.VerHalo))
                     {
-                        structureEntity.VisibilityType = VisibilityType.CirclesWithCapacity;
+                        structureEntity.VisibilityType = VisibilityType.Extended;
                     }
                     else
                     {
-                        structureEntity.VisibilityType = VisibilityType.Classic;
+                        structureEntity.VisibilityType = VisibilityType.Default;
                     }
                 }
                 else
@@ -423,7 +421,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 if (IsPressed(ButtonId.VerTodo))
                 {
                     entity.IsVisible = IsPressed(ButtonId.VerTrazados);
-                    entity.VisibilityType = VisibilityType.Classic;
+                    entity.VisibilityType = VisibilityType.Default;
                 }
                 else
                 {
@@ -452,11 +450,11 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 point.IsVisible = IsPressed(ButtonId.VerPuntos) && IsPressed(ButtonId.VerTodo);
                 if (IsPressed(ButtonId.VerHalo))
                 {
-                    point.VisibilityType = VisibilityType.CirclesWithCapacity;
+                    point.VisibilityType = VisibilityType.Extended;
                 }
                 else
                 {
-                    point.VisibilityType = VisibilityType.HorizontalBand;
+                    point.VisibilityType = VisibilityType.Reduced;
                 }
 
                 if (IsPressed(ButtonId.VerTooltip))
@@ -571,7 +569,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                                                  };
             if (parametroMover.newPosition != parametroMover.oldPosition)
             {
-                this.Deshacer.Do(new ConcreteAction(UndoableActions.Move, parametroMover, false, false), isTransferable: true);
+                this.Deshacer.Do(new ConcreteAction(UndoableActions.Move, parametroMover, false, false), true);
             }
         }
         #region IDisposable Members

@@ -32,24 +32,19 @@ using Zenvidor.Panacea.Gioconda.Commons;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
 using Zenvidor.Panacea.Gioconda.FenraNix;
-using Zenvidor.Panacea.Gioconda.FenraNix.Imaging;
-using Zenvidor.Panacea.Gioconda.FenraNix.BezierLibrary;
 using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
-using Zenvidor.Panacea.GestionaLinkService;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
-using Zenvidor.Panacea.Gioconda.Structure;
 using MessageBox = System.Windows.MessageBox;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
-using NewCaseStudy = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.CaseStudy;
 using NewStudy = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Study;
-using NewReport = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Report;
 using NewTaxonomyNewReport = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Report;
 using NewCephalometry = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Cephalometry;
 using Point = System.Windows.Point;
 using Rectangle = System.Windows.Shapes.Rectangle;
 using Line = System.Windows.Shapes.Line;
 using Path = System.Windows.Shapes.Path;
-using StandingDialogs;
+using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 #endregion
 
@@ -750,7 +745,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 // structures.
                 ListStructuresRelated.AddReport(report);
             }
-            if (Cephalometry.StudyState >= StudyState.Finished)
+            if (Cephalometry.StudyState >= StudyState.Done)
             {
                 // Taken from the state the study has on load. The downgrade to InsertedContours at
                 // the end of the constructor does not reset this flag, so it stays true for a
@@ -893,7 +888,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             var noLicense = licenseType == null && !assemblyTitle.Contains("DBO");
             // A study that has reached InsertedContours or a later state always reopens at contour
             // insertion, whatever the edition or licence.
-            if (Studiable.Cephalometry.StudyState >= StudyState.InsertedContours)
+            if (Studiable.Cephalometry.StudyState >= StudyState.Contours)
             {
                 ChangeStage(Stages.InsertContours);
             }
@@ -980,12 +975,12 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     // structures.
                     isCompleteWarning = true;
                     // Guardamos el flag que el estudio está incompleto
-                    if (Studiable.Cephalometry.StudyState >= StudyState.Finished)
+                    if (Studiable.Cephalometry.StudyState >= StudyState.Done)
                     {
                         // The state is lowered only when it is Finished or later. This happens
                         // after the starting stage is chosen, so it does not change the stage
                         // picked on this load.
-                        Studiable.Cephalometry.StudyState = StudyState.InsertedContours;
+                        Studiable.Cephalometry.StudyState = StudyState.Contours;
                     }
                 }
             }
@@ -999,9 +994,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 // points with one calculated point still missing is enough to set the flag.
                 isCompleteWarning = true;
                 // Guardamos el flag que el estudio está incompleto
-                if (Studiable.Cephalometry.StudyState >= StudyState.Finished)
+                if (Studiable.Cephalometry.StudyState >= StudyState.Done)
                 {
-                    Studiable.Cephalometry.StudyState = StudyState.InsertedContours;
+                    Studiable.Cephalometry.StudyState = StudyState.Contours;
                 }
             }
 
@@ -1114,7 +1109,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             // Once contours exist, changing which structures are not present returns the editor to
             // contour insertion and gives the window a fresh snapshot. Below that state the stage
             // is left as it is.
-            if (Studiable.Cephalometry.StudyState >= StudyState.InsertedContours)
+            if (Studiable.Cephalometry.StudyState >= StudyState.Contours)
             {
                 ChangeStage(Stages.InsertContours);
                 EstudioWindow.SetSnapShot(_editorSnapShot, this);

@@ -18,6 +18,7 @@ using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using Point = System.Windows.Point;
+using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
 
 #endregion
 
@@ -70,7 +71,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                             !Cephalometry.AddedDistinctivePoints.Contains(pointRelated.DistinctivePointEntity))
                         {
                             CreateDistictivePoint(pointRelated);
-                            Cephalometry.AddDistinctivePointEntity(pointRelated.DistinctivePointEntity);
+                            Cephalometry.AddDistinctivePointEntity(pointRelated.DistinctivePointEntity, true);
                         }
                     }
                 }
@@ -112,13 +113,13 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             if (_actualStage == Stages.Paused)
             {
                 Deshacer.Do(
-                    new ConcreteAction(UndoableActions.Pause, new ParametrosPause(), false, true));
+                    new ConcreteAction(UndoableActions.Pause, new ParametrosPause(), false, true), false);
             }
             else
             {
                 Deshacer.Do(
                     new ConcreteAction(UndoableActions.NextStage,
-                        new ParametrosNextStage(), false, false));
+                        new ParametrosNextStage(), false, false), false);
 
                 _5IntroduccionPuntos.botonValidar.Visibility = Visibility.Collapsed;
                 _5IntroduccionPuntos.botonPausa.Visibility = Visibility.Visible;
@@ -184,7 +185,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     }
                 }
 
-                Studiable.Cephalometry.StudyState = StudyState.ManualStructuresCalculated;
+                Studiable.Cephalometry.StudyState = StudyState.CalibratedImages;
 
                 Diapocanvas.Children.Clear();
                 ChangeStage(Stages.InsertContours);
@@ -422,7 +423,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             };
 
             Deshacer.Do(
-                new ConcreteAction(UndoableActions.AddFreeStructure, parametros, false, true));
+                new ConcreteAction(UndoableActions.AddFreeStructure, parametros, false, true), false);
 
             _6FinEstudio.botonDelEstructuraLibre.IsChecked = false;
             EstudioWindow.EnableButton(_6FinEstudio.botonDelEstructuraLibre, false);
@@ -467,7 +468,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 {
                     if (_selectedEntity != null)
                     {
-                        SelectEntity(null);
+                        SelectEntity(null, false);
                         ActualizaLabels();
                     }
                 }

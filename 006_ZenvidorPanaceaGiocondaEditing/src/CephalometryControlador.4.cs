@@ -19,8 +19,6 @@ using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
 using Zenvidor.Panacea.Gioconda.Editing;
 using Zenvidor.Panacea.Gioconda.Editing.AuxClasses;
 using Zenvidor.Panacea.Gioconda.Editing.Controladores;
-using Zenvidor.Panacea.Gioconda.Editing.Developer;
-using Zenvidor.Panacea.Gioconda.Fuses;
 using Zenvidor.Panacea.Gioconda.GestionaLinkService;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.LicenseLinkService.ServiceLicenseReference;
@@ -28,8 +26,10 @@ using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
-using Log;
+using Zenvidor.Panacea.Gioconda.Commons;
 using PointCollection = Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.PointCollection;
+using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 namespace Zenvidor.Panacea.Gioconda.Editing
 {
@@ -443,7 +443,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             foreach (DistinctivePointEntity dpe in Cephalometry.AddedDistinctivePoints)
             {
                 var actual = dpe.Position;
-                var taxElement = dpe.OrthodonticElement.BoundTaxonomyElement as NewDistinctivePoint;
+                var taxElement = dpe.BoundTaxonomyElement as NewDistinctivePoint;
                 // A recalculated landmark with a formula moves to its computed position. A point
                 // at (10,10) whose computed position is (10,10.05) is 0.05 away, so it stays put.
                 if (taxElement.Calculus != null && taxElement.IsRecalculated)
@@ -473,14 +473,14 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     {
                         var structureE =
                             Cephalometry.GetStructureEntities().FirstOrDefault(
-                                e => (e.OrthodonticElement.BoundTaxonomyElement as StructureDraw).NewStructure == parentStructure);
+                                e => (e.BoundTaxonomyElement as StructureDraw).NewStructure == parentStructure);
                         // If that structure has no entity drawn yet, the landmark is left where it
                         // is.
                         if (structureE == null)
                             continue;
                         // The landmark moves to the nearest point on the structure's contour,
                         // using the same 0.1 tolerance.
-                        var closest = structureE.PointCollection.ClosestPoint(actual);
+                        var closest = StaticBezier.ClosestPoint(structureE.PointCollection, actual);
                         if (Point.Subtract(closest, actual).Length > 0.1)
                         {
                             dpe.Position = closest;

@@ -188,8 +188,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                         PressButton(ButtonId.BloquearPerfiles, false);
                         ChangeState(States.Moving);
                         //Si solo hizo el trazado automático cambia el estado del estudio
-                        if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.Traced)
-                            Cephalometry.StudyState = Models.OrthodonticModel.StudyState.Traced;
+                        if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.CalibratedImages)
+                            Cephalometry.StudyState = Models.OrthodonticModel.StudyState.CalibratedImages;
                     }
                     else
                     {
@@ -213,8 +213,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     this.InsertPoints(_distinctivePointsRelated.NotInsertedNotCalculatedPointsRelated);
 
                     //En caso de estar trazando la radiografía cambia el estado del estudio a Traced
-                    if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.Traced)
-                        Cephalometry.StudyState = Models.OrthodonticModel.StudyState.Traced;
+                    if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.CalibratedImages)
+                        Cephalometry.StudyState = Models.OrthodonticModel.StudyState.CalibratedImages;
                     break;
 
                 case Stages.InsertCalculatePoints:
@@ -235,8 +235,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                         ChangeStage(stage + 1);
                     }
                     //En caso de estar trazando la radiografía cambia el estado del estudio a Traced
-                    if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.Traced)
-                        Cephalometry.StudyState = Models.OrthodonticModel.StudyState.Traced;
+                    if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.CalibratedImages)
+                        Cephalometry.StudyState = Models.OrthodonticModel.StudyState.CalibratedImages;
                     break;
 
                 // Collects calculated points that AutoCalculatePoints could not place, so the user
@@ -262,8 +262,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     // With no missing calculated points, this advances straight to the next stage.
                     this.InsertPoints(_distinctivePointsRelated.NotInsertedCalculatedPointsRelated);
                     //En caso de estar trazando la radiografía cambia el estado del estudio a Traced
-                    if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.Traced)
-                        Cephalometry.StudyState = Models.OrthodonticModel.StudyState.Traced;
+                    if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.CalibratedImages)
+                        Cephalometry.StudyState = Models.OrthodonticModel.StudyState.CalibratedImages;
                     break;
 
                 case Stages.Ended:
@@ -308,8 +308,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     ChangeState(States.Moving);
 
                     //Si estaba en estado traced lo pone en estado Localized
-                    if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.Localized)
-                        Cephalometry.StudyState = Models.OrthodonticModel.StudyState.Localized;
+                    if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.CalibratedImages)
+                        Cephalometry.StudyState = Models.OrthodonticModel.StudyState.CalibratedImages;
 
                     if (!_isDBO)
                     {
@@ -491,7 +491,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                             // genuinely new additions count toward continuing the inner loop.
                             if (!Cephalometry.AddedDistinctivePoints.Contains(distinctivePointRelated.DistinctivePointEntity))
                             {
-                                Cephalometry.AddDistinctivePointEntity(distinctivePointRelated.DistinctivePointEntity);
+                                Cephalometry.AddDistinctivePointEntity(distinctivePointRelated.DistinctivePointEntity, true);
                                 insertedPoints.Add(distinctivePointRelated.DistinctivePointEntity);
                             }
                         }

@@ -15,22 +15,16 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Zenvidor.Panacea.Gioconda.Controladores;
 using Zenvidor.Panacea.Gioconda.Editing.AuxClasses;
 using Zenvidor.Panacea.Gioconda.Editing.Controladores;
 using Zenvidor.Panacea.Gioconda.Editing.Controladores.ControladorCefalometry;
-using Zenvidor.Panacea.Gioconda.Editing.Uis;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
-using Zenvidor.Panacea.Gioconda.Models.Commons;
-using Zenvidor.Panacea.Gioconda.Models.Commons.MyMessageBox;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Reports;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
-using Zenvidor.Panacea.Gioconda.Models.Treatment;
-using Tools_Library;
 
 namespace Zenvidor.Panacea.Gioconda.Editing
 {
@@ -406,7 +400,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 // into locals, and this controller is disposed, which nulls _parentWindow. Only
                 // then is the treatment attached and made current, and the VTO controller
                 // installed.
-                var newTreatment = new Treatment(Study, "Nuevo_VTO", TreatmentTypeEnum.Vto);
+                var newTreatment = new Treatment(Study, "Nuevo_VTO", TreatmentTypeEnum.VTO);
                 ((GiocondaWindow)_parentWindow).IsModifiedCase = true;
                 _estudioWindow.ActualStudiable = newTreatment;
                 GiocondaMainWindow mainWindow = _parentWindow;
@@ -439,7 +433,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             {
                 SelectEntity(null, true);
                 Cargando.MostrarVentanaCargando("Creando nuevo STO...");
-                var newTreatment = new Treatment(Study, "Nuevo_STO", TreatmentTypeEnum.Sto);
+                var newTreatment = new Treatment(Study, "Nuevo_STO", TreatmentTypeEnum.STO);
                 ((GiocondaWindow)_parentWindow).IsModifiedCase = true;
                 _estudioWindow.ActualStudiable = newTreatment;
                 var mainWindow = _parentWindow;
@@ -471,7 +465,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             {
                 SelectEntity(null, true);
                 Cargando.MostrarVentanaCargando("Creando nuevo predicción de crecimiento...");
-                var growthPred = new Treatment(Study, "Crecimiento", TreatmentTypeEnum.Crecimiento);
+                var growthPred = new Treatment(Study, "Crecimiento", TreatmentTypeEnum.Crecmiento);
                 ((GiocondaWindow)_parentWindow).IsModifiedCase = true;
                 _estudioWindow.ActualStudiable = growthPred;
                 var mainWindow = _parentWindow;

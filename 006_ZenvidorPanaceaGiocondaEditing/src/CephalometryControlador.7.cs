@@ -14,14 +14,10 @@ using Zenvidor.Panacea.Gioconda.Editing.AuxClasses;
 using System.Windows;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using System;
-using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Additions;
 
 using System.Collections.Generic;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
-using Zenvidor.Panacea.Gioconda.FenraNix.Drawings.Systems;
-using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.DrawingSystems;
-using Zenvidor.Panacea.Gioconda.Editing.Languages;
 
 using System.Windows.Input;
 using System.Windows.Controls;
@@ -30,9 +26,8 @@ using System.Reflection;
 
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using System.Linq;
-using Zenvidor.Panacea.Gioconda.GestionaLinkService;
 using Zenvidor.Panacea.Gioconda.Commons;
-using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.TreatmentItems;
+using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
 namespace Zenvidor.Panacea.Gioconda.Editing
 {
 	public partial class CephalometryControlador : BaseControlador
@@ -53,7 +48,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         public void ChangeImageDictionaries(Dictionary<string, double> tempMainDictionary, Dictionary<string, double> tempSecondaryDictionary, bool alredyDo = false)
         {
             var param = new ParametrosImagenes { MainNewDictionary = tempMainDictionary, SecondaryNewDictionary = tempSecondaryDictionary };
-            Deshacer.Do(new ConcreteAction(UndoableActions.ChangeImages, param), alredyDo);
+            Deshacer.Do(new ConcreteAction(UndoableActions.ChangeImages, param, false), alredyDo);
 
         }
 
@@ -64,7 +59,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         internal void RotateImage(double angle, Point? center)
         {
             var param = new ParametrosRotarImagenes { NewAngle = angle, NewCenter = center };
-            Deshacer.Do(new ConcreteAction(UndoableActions.RotateImages, param), false);
+            Deshacer.Do(new ConcreteAction(UndoableActions.RotateImages, param, false), false);
 
         }
 
@@ -84,18 +79,18 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 _vv1.Moved += _vv_Moved;
                 // Each entity gets its own Binding instance, one-way from the navigation control's
                 // zoom, so its drawing follows the zoom level.
-                var zoomBinding = new Binding { Path = new PropertyPath(KayCommonCustomControls.NavigationControls.NavigationControl.ZoomProperty), Source = NavigationControl, Mode = BindingMode.OneWay };
+                var zoomBinding = new Binding { Path = new PropertyPath(FenraNix.NavigationControls.NavigationControl.ZoomProperty), Source = NavigationControl, Mode = BindingMode.OneWay };
                 BindingOperations.SetBinding(_vv1, Entity.ZoomProperty, zoomBinding);
                 _vv2 = new ControlPointEntity(NavigationControl.InkCanvas, Study.GetVV2());
                 Study.VV2ControlPoint = _vv2;
                 _vv2.Moving += _vv_Moving;
                 _vv2.Moved += _vv_Moved;
-                zoomBinding = new Binding { Path = new PropertyPath(KayCommonCustomControls.NavigationControls.NavigationControl.ZoomProperty), Source = NavigationControl, Mode = BindingMode.OneWay };
+                zoomBinding = new Binding { Path = new PropertyPath(FenraNix.NavigationControls.NavigationControl.ZoomProperty), Source = NavigationControl, Mode = BindingMode.OneWay };
                 BindingOperations.SetBinding(_vv2, Entity.ZoomProperty, zoomBinding);
                 _lineVV = new LineEntity(NavigationControl.InkCanvas, new Line(_vv1.Position, _vv2.Position));
                 Study.VVLine = _lineVV;
                 _lineVV.Thickness = Settings.GuidelinesSettings.Grosor / 10d;
-                zoomBinding = new Binding { Path = new PropertyPath(KayCommonCustomControls.NavigationControls.NavigationControl.ZoomProperty), Source = NavigationControl, Mode = BindingMode.OneWay };
+                zoomBinding = new Binding { Path = new PropertyPath(FenraNix.NavigationControls.NavigationControl.ZoomProperty), Source = NavigationControl, Mode = BindingMode.OneWay };
                 BindingOperations.SetBinding(_lineVV, Entity.ZoomProperty, zoomBinding);
             }
             else
@@ -119,7 +114,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 _vv1.IsFix = true;
                 _vv2.IsFix = true;
             }
-            PressButton(ControlBarPresets.ButtonId.VerVV, true);
+            PressButton(ButtonId.VerVV, true);
         }
 
         /// <summary>
@@ -251,7 +246,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 _lineVV = null;
                 Study.VVLine = null;
             }
-            PressButton(ControlBarPresets.ButtonId.VerVV, false);
+            PressButton(ButtonId.VerVV, false);
         }
 
 
@@ -336,7 +331,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 }
                 e.PointOldPoistions = newPointOldPositions;
             }
-            PressButton(ControlBarPresets.ButtonId.Encajar, true);
+            PressButton(ButtonId.Encajar, true);
             return e;
         }
 
@@ -367,7 +362,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 }
                 e.PointOldPoistions = newPointOldPositions;
             }
-            PressButton(ControlBarPresets.ButtonId.Encajar, false);
+            PressButton(ButtonId.Encajar, false);
             return e;
         }
 
@@ -417,7 +412,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             CreateDistictivePoint(param.DistinctivePointRelated);
             param.DistinctivePointRelated.DistinctivePointEntity.Position = position;
             param.DistinctivePointRelated.IsInserted = true;
-            Cephalometry.AddDistinctivePointEntity(param.DistinctivePointRelated.DistinctivePointEntity);
+            Cephalometry.AddDistinctivePointEntity(param.DistinctivePointRelated.DistinctivePointEntity, true);
             ChangeVisibility();
             // Inserting the last missing non-calculated point moves the tracing on to the
             // calculated-points stage. Inserting the last missing calculated point while
@@ -445,9 +440,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         {
             // Any study state at Estructured or beyond drops back to Located once a point is
             // removed.
-            if (Studiable.Cephalometry.StudyState >= Models.OrthodonticModel.StudyState.Estructured)
+            if (Studiable.Cephalometry.StudyState >= Models.OrthodonticModel.StudyState.CalibratedImages)
             {
-                Studiable.Cephalometry.StudyState = Models.OrthodonticModel.StudyState.Located;
+                Studiable.Cephalometry.StudyState = Models.OrthodonticModel.StudyState.CalibratedImages;
             }
             ClearAnimations();
             var param = (ParametrosInsertarPuntoDistintivo)parametros;

@@ -17,26 +17,16 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using ColorRegistro = Zenvidor.Panacea.Gioconda.Commons.Utils.Registry.Color;
 using Zenvidor.Panacea.Gioconda.Commons;
-using Zenvidor.Panacea.Gioconda.Commons.Utils.Registry;
-using Zenvidor.Panacea.Gioconda.Commons.Utils.UsuariosDeLicencias;
 using Zenvidor.Panacea.Gioconda.Editing.AuxClasses;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
-using Zenvidor.Panacea.Gioconda.Models.Treatment;
-using Zenvidor.Panacea.Gioconda.Modules.UI.ContourEditorDialog;
-using Zenvidor.Panacea.Gioconda.Modules.UI.Dialogs.Compliance;
-using Zenvidor.Panacea.Gioconda.Modules.UI.Interactivity;
-using Zenvidor.Panacea.Gioconda.Modules.UI.Wizard;
-using ControlFactory = Zenvidor.Panacea.Gioconda.Commons.Utils.Factory.ControlFactory;
 using Point = System.Windows.Point;
 using Polygon = System.Windows.Shapes.Polygon;
 using Rectangle = System.Windows.Shapes.Rectangle;
-using Orthodontics.Commons;
-using Zenvidor.Panacea.Gioconda.Models.Shared.Singleton;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 namespace Zenvidor.Panacea.Gioconda.Editing
 {
@@ -61,11 +51,6 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
         private readonly List<Ellipse> _tempEllipses;
 
-        /// <summary>
-        /// Deviations held in two levels of string-keyed dictionaries; the field is public, so code
-        /// outside this class can read or replace it.
-        /// </summary>
-        public Dictionary<string, Dictionary<string, DistinctivePointDeviation>> _shiftDeviations;
         private bool _PerfilDibujado;
         private Stages _actualStage;
         private PolyBezierSegment _bezOri;

@@ -1,7 +1,7 @@
 /*
  * Drives the growth-prediction stage by stacking two new ink canvases over the hidden parent
  * canvas, one showing the base cephalometry in black and one showing the grown copy in green. The
- * growth amount lives in Treatment.Values under GrowthAmount. On first open it is suggested from
+ * growth amount lives in Treatment.Values under Crecimiento. On first open it is suggested from
  * the patient's age and sex, and later edits in the stage's text box are debounced by a one-second
  * timer. Each application rebuilds the growth canvas, clones the base into Treatment.Cephalometry
  * and, for a positive amount, runs the simplified Ricketts growth on that copy. Dispose removes
@@ -18,7 +18,6 @@ using System.Windows.Shapes;
 using System.Timers;
 using System.Windows.Threading;
 using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
-using Zenvidor.Panacea.Gioconda.LicenseLinkService;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Editing.AuxClasses;
@@ -26,12 +25,12 @@ using Zenvidor.Panacea.Gioconda.FenraNix;
 using System.Windows.Ink;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
 using System.Linq;
-using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences.Settings;
-using Zenvidor.Panacea.Gioconda.FenraNix.CefalometricDraw;
+using static Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences.Settings;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
-using Label = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Label;
 using Line = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Line;
-using Zenvidor.Panacea.Gioconda.FenraNix.RecapTab;
+using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
+using Sketch = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Sketch;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 
 
@@ -151,19 +150,19 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
             // First open, suggest the remaining growth; e.g. a boy aged 15.5 gets 1.5, shown as
             // "1.50".
-            if (!Treatment.Values.ContainsKey(CrecimientoValueType.GrowthAmount))
+            if (!Treatment.Values.ContainsKey(CrecimientoValueType.Crecimiento))
             {
                 // Insertar crecimiento a modo sugerencia
                 double initialGrowth = GetCrecimientoRemanente();
                 _controlCrecimiento.VTOCrecimientoText = initialGrowth.ToString("N2");
-                Treatment.Values.Add(CrecimientoValueType.GrowthAmount, initialGrowth);
+                Treatment.Values.Add(CrecimientoValueType.Crecimiento, initialGrowth);
             }
             else
             {
                 {
                     // The stored value is boxed as double, so the nullable unboxing works and a
                     // null entry counts as 0.
-                    double growthValue = (double?)Treatment.Values[CrecimientoValueType.GrowthAmount] ?? 0;
+                    double growthValue = (double?)Treatment.Values[CrecimientoValueType.Crecimiento] ?? 0;
 
                     _controlCrecimiento.VTOCrecimientoText = growthValue.ToString("N2");
 
@@ -188,7 +187,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         /// </summary>
         void TextoCrecimiento_TextChanged(object sender, EventArgs e)
         {
-            Double valorActual = (double?)Treatment.Values[CrecimientoValueType.GrowthAmount] ?? 0;
+            Double valorActual = (double?)Treatment.Values[CrecimientoValueType.Crecimiento] ?? 0;
 
             if (_controlCrecimiento.TextoCrecimiento.DoubleValue != valorActual)
             {
@@ -402,7 +401,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 CustomMessageType.Warning,
                 "");
 
-            // After the values are cleared, GrowthAmount is missing, so InitCrecimiento suggests a
+            // After the values are cleared, Crecimiento is missing, so InitCrecimiento suggests a
             // fresh amount from age and sex again.
             if (result == MessageBoxResult.Yes)
             {
@@ -433,10 +432,10 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             // only stored and the growth canvas keeps the plain, ungrown clone.
             if (controlCrecimiento.TextoCrecimiento.DoubleValue>0)
             {
-                Treatment.Values[CrecimientoValueType.GrowthAmount] = controlCrecimiento.TextoCrecimiento.DoubleValue;
+                Treatment.Values[CrecimientoValueType.Crecimiento] = controlCrecimiento.TextoCrecimiento.DoubleValue;
                 // Grows Treatment.Cephalometry from the base using the point groups inherited from
                 // the base controller, then the dependent drawings and points are recalculated.
-                VTOControlador.CalculateGrowthRickettsSimplified(Treatment.BaseCephalometry, Treatment.Cephalometry, NavigationControl, Treatment.Parent.MainImage, (double?)Treatment.Values[CrecimientoValueType.GrowthAmount],
+                VTOControlador.CalculateGrowthRickettsSimplified(Treatment.BaseCephalometry, Treatment.Cephalometry, NavigationControl, Treatment.Parent.MainImage, (double?)Treatment.Values[CrecimientoValueType.Crecimiento],
                     _puntosRigidos, _puntosMandibulares, _puntosSinfisales,
                     _puntosMaxilares, _puntosDentalesMolarInferior, _puntosDentalesMolarSuperior,
                     _puntosBlandosPerfilSuperior, _puntosBlandosPerfilInferior);
@@ -445,7 +444,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             }
             else
             {
-                Treatment.Values[CrecimientoValueType.GrowthAmount] = controlCrecimiento.TextoCrecimiento.DoubleValue;
+                Treatment.Values[CrecimientoValueType.Crecimiento] = controlCrecimiento.TextoCrecimiento.DoubleValue;
             }
 
 

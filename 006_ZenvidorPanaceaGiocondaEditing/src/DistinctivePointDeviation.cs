@@ -6,8 +6,6 @@ using System.Windows;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
-using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.DrawingSystems;
-using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.TreatmentItems;
 namespace Zenvidor.Panacea.Gioconda.Editing
 {
     public class DistinctivePointDeviation

@@ -72,6 +72,11 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         /// </summary>
         Default = InsertVTOName,
         /// <summary>
+        /// Etapa de la relación céntrica previa: la del nombre; las cefalometrías original y
+        /// previa a la relación céntrica se superponen en las etapas que le siguen.
+        /// </summary>
+        PreRelacionCentrica = InsertVTOName,
+        /// <summary>
         /// Estado de la versión de trabajo por defecto.
         /// </summary>
         Dientes = LowerIncisalChanges,

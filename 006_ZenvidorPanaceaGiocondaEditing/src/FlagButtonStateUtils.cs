@@ -20,17 +20,17 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
         #region Métodos Públicos
 
-        public static bool IsPressed(FlagButtonState flagButtonState)
+        public static bool IsPressed(this FlagButtonState flagButtonState)
         {
             return IsActive(flagButtonState, FlagButtonState._Pressed);
         }
 
-        public static bool IsEnabled(FlagButtonState flagButtonState)
+        public static bool IsEnabled(this FlagButtonState flagButtonState)
         {
             return IsActive(flagButtonState, FlagButtonState._Enabled);
         }
 
-        public static bool IsVisible(FlagButtonState flagButtonState)
+        public static bool IsVisible(this FlagButtonState flagButtonState)
         {
             return IsActive(flagButtonState, FlagButtonState._Visible);
         }

@@ -17,7 +17,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
-using Log;
+using Zenvidor.Panacea.Gioconda.Commons;
 
 namespace Zenvidor.Panacea.Gioconda.Editing
 {
@@ -466,7 +466,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         /// tissue, and finally refreshes the control values and the morphing lines in that order.
         /// BreakSymphysis is called before any point moves.
         /// </summary>
-        public void TransformMenton(GeneralTransform transform, Entity sender)
+        public void TransformMenton(GeneralTransform transform, Entity sender = null)
         {
             Treatment.BreakSymphysis();
 

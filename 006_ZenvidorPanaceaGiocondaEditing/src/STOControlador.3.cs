@@ -15,11 +15,7 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
-using Zenvidor.Panacea.Gioconda.Controls;
-using Zenvidor.Panacea.Gioconda.Editing.Handlers;
 using Zenvidor.Panacea.Gioconda.FenraNix;
-using Zenvidor.Panacea.Gioconda.LicenseLinkService;
-using Zenvidor.Panacea.Gioconda.Math;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 namespace Zenvidor.Panacea.Gioconda.Editing
 {
@@ -147,7 +143,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         /// entities are flagged IsInvariant while they are transformed and are redrawn only after
         /// the flag is cleared.
         /// </summary>
-        public void TransformFullMaxillary(GeneralTransform transform, Entity sender)
+        public void TransformFullMaxillary(GeneralTransform transform, Entity sender = null)
         {
             this._maxilarEntity.Transform(transform);
             this._molarSuperiorEntity.IsInvariant = true;
@@ -210,7 +206,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             else
             {
                 if (!(this.ReferencesCenters.ContainsKey(downArcPoint.BoundTaxonomyElement.Guid.ToString())))
-                    this.ReferencesCenters.Add(downArcPoint.BoundTaxonomyElement.Guid.ToString(), this.Treatment.GetCutPointMandible(ref mid));
+                    this.ReferencesCenters.Add(downArcPoint.BoundTaxonomyElement.Guid.ToString(), this.Treatment.GetCutPointMandible(out mid));
             }
             if (downArcPoint != null)
                 downArcPoint.Moving += mandibleSurgicalMEMoving;
@@ -228,7 +224,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         /// 1. After that, the upper molar and its points, the occlusal points except 5aa6..., and
         /// three maxillary landmarks follow the same transform.
         /// </summary>
-        internal void TransformBackMaxillary(GeneralTransform transform, Entity sender)
+        internal void TransformBackMaxillary(GeneralTransform transform, Entity sender = null)
         {
             this.Treatment.BreakMaxillary(this.NavigationControl);
             this._maxilarEntity.TransformWithSeveralPoints(transform, 1);
@@ -277,7 +273,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         /// incisor with its dental points and four maxillary landmarks, then redraws the upper soft
         /// tissue.
         /// </summary>
-        internal void TransformForeMaxillary(GeneralTransform transform, Entity sender)
+        internal void TransformForeMaxillary(GeneralTransform transform, Entity sender = null)
         {
             this.Treatment.BreakMaxillary(this.NavigationControl);
             this._maxilarEntity.TransformWithSeveralPoints(transform, 0);

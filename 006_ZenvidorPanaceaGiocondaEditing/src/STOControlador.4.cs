@@ -12,14 +12,8 @@
 namespace Zenvidor.Panacea.Gioconda.Editing {
     using Zenvidor.Panacea.Gioconda.Commons;
     using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
-    using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.Draw;
-    using Zenvidor.Panacea.Gioconda.Createor.BackPages;
+    using static Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.Draw;
     using Zenvidor.Panacea.Gioconda.Editing.AuxClasses;
-    using Zenvidor.Panacea.Gioconda.Editing.Auxiliar;
-    using Zenvidor.Panacea.Gioconda.Editing.Interface;
-    using Zenvidor.Panacea.Gioconda.Editor;
-    using Zenvidor.Panacea.Gioconda.Editor.Export;
-    using Zenvidor.Panacea.Gioconda.Preferences;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -32,22 +26,13 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
 
     using System.Windows.Documents;
 
-    using Zenvidor.Panacea.Gioconda.Service;
-    using Zenvidor.Panacea.Gioconda.Models.Treatment;
     using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 
     using System.Printing;
-    using Zenvidor.Panacea.Gioconda.Editing.Service;
     using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
     using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
     using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
-    using Zenvidor.Panacea.Gioconda.Models.Preferences.CephalometricAption;
-    using Zenvidor.Panacea.Gioconda.Editor.Control_Barras_de_diagnóstico;
 
-    using Zenvidor.Panacea.Gioconda.Services.CephConfigUtils;
-    using Zenvidor.Panacea.Gioconda.Services.EasyPreferences;
-    using Zenvidor.Panacea.Gioconda.Services.SnapShot;
-    using Zenvidor.Panacea.Gioconda.Services;
 
 
 
@@ -186,7 +171,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
         /// the teeth, points, stored reference values, stored profile, symphysis, profile and
         /// mandible, which keeps them all aligned.
         /// </summary>
-        public void TransformMandible(GeneralTransform transform, Entity sender) {
+        public void TransformMandible(GeneralTransform transform, Entity sender = null) {
             this.Treatment.BreakMandible();
 
 
@@ -450,7 +435,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                     dic.Add("NCorte", 1);
                     // The script writes its output into the same dictionary under ResultPoint,
                     // which is read straight after.
-                    Scripts.Execute(dic, "NPuntoCorte(E1,R1,NCorte,IsReversed)", ref dic);
+                    Scripts.Execute(dic, "NPuntoCorte(E1,R1,NCorte,IsReversed)", out dic);
                     var punto = (PuntoBoo)dic["ResultPoint"];
                     p = new Point(punto.PuntoX, punto.PuntoY);
                     _puntoB = p;
@@ -480,7 +465,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                     dic.Add("E1", new PointCollection(Treatment.Values[STOValueType.PuntosPerfilSuperior] as List<Point>));
                     dic.Add("IsReversed", 0);
                     dic.Add("NCorte", 1);
-                    Scripts.Execute(dic, "NPuntoCorte(E1,R1,NCorte,IsReversed)", ref dic);
+                    Scripts.Execute(dic, "NPuntoCorte(E1,R1,NCorte,IsReversed)", out dic);
                     var punto = (PuntoBoo)dic["ResultPoint"];
                     p = new Point(punto.PuntoX, punto.PuntoY);
                     _puntoA = p;

@@ -11,13 +11,14 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
-using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.Draw;
+using static Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.Draw;
 using Zenvidor.Panacea.Gioconda.Editing.AuxClasses;
 using Zenvidor.Panacea.Gioconda.Editing.Controladores;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Editing;
 using Zenvidor.Panacea.Gioconda.Editing.SuperpositionTreatments;
+using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
 
 namespace Zenvidor.Panacea.Gioconda.Editing
 {
@@ -99,7 +100,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                         "E1," +
                         "R1," +
                         "NCorte," +
-                        "IsReversed)", ref d);
+                        "IsReversed)", out d);
                     // The result must be stored under "ResultPoint" as a PuntoBoo. A missing key
                     // or a different type throws here.
                     var resultado = (PuntoBoo) d["ResultPoint"];
@@ -131,7 +132,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             // Set to true before the popup opens and never reset in this handler.
             _navigationControl.PreventDispose = true;
             var ctrl = new SuperposicionesVTO();
-            ctrl.Initialize(Studiable as Treatment);
+            ctrl.Initialize(Studiable as Treatment, null);
             // The control closes itself through this callback. A non-null argument also switches
             // the parent window to the SuperposicionSTO panel with that argument, while null only
             // closes the popup.

@@ -15,7 +15,6 @@ using System.Windows.Media;
 using System.Linq;
 using System.Windows;
 using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
-using Zenvidor.Panacea.Gioconda.Editing.Controls;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Math = System.Math;
@@ -102,8 +101,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             Treatment.Values[VTOValueType.ExtraccionDSup] = _globalControlVTOFinal.ExtraccionDSup;
             Treatment.Values[VTOValueType.ExtraccionISup] = _globalControlVTOFinal.ExtraccionISup;
             Treatment.Values[VTOValueType.IncisivosSup] = _globalControlVTOFinal.IncisivosSup;
-            Treatment.Values[VTOValueType.PrimermolarDSup] = _globalControlVTOFinal.PrimermolarDSup;
-            Treatment.Values[VTOValueType.PrimermolarISup] = _globalControlVTOFinal.PrimermolarISup;
+            Treatment.Values[VTOValueType.PrimerMolarDSup] = _globalControlVTOFinal.PrimermolarDSup;
+            Treatment.Values[VTOValueType.PrimerMolarISup] = _globalControlVTOFinal.PrimermolarISup;
             Treatment.Values[VTOValueType.StrippingSup] = _globalControlVTOFinal.StrippingSup;
             // A single call records the whole batch of twenty assignments.
             PushDoAction();

@@ -75,7 +75,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 		/// depends only on the incisor's present offset and does not add up over repeated drags.
 		/// Any exception shows the error message, and the steps already done stay applied.
 		/// </summary>
-		private void TransformIncisivoInferior(Transform transform, Entity sender)
+		private void TransformIncisivoInferior(Transform transform, Entity sender = null)
 		{
 			try
 			{
@@ -182,7 +182,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 			{
 				// Reached on any exception above, including a missing key, a failed cast or a
 				// point not found; nothing done before the failure is undone.
-				CustomMessage.Show("Error VTO/STO", "Se ha producido un error al mover el incisivo inferior\r\nPuede que el VTO/STO esté dañado, falte algún punto por introducir\r\no los puntos no estén sobre los tejidos blandos." + "\r\nPuede contactar con Melrofen: 91 000 00 00", MessageBoxButton.OK, CustomMessageType.Error, source: "");
+				CustomMessage.Show("Error VTO/STO", "Se ha producido un error al mover el incisivo inferior\r\nPuede que el VTO/STO esté dañado, falte algún punto por introducir\r\no los puntos no estén sobre los tejidos blandos." + "\r\nPuede contactar con Melrofen: 91 000 00 00", MessageBoxButton.OK, CustomMessageType.Error);
 			}
 		}
 
@@ -259,7 +259,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 		/// Moves the upper incisor and its points, then rebuilds the upper profile, and only then
 		/// recalculates the morphing lines, so they see the new profile.
 		/// </summary>
-		private void TransformIncisivoSuperior(Transform transform, Entity sender)
+		private void TransformIncisivoSuperior(Transform transform, Entity sender = null)
 		{
 			_incisivoSuperiorEntity.IsInvariant = true;
 			_incisivoSuperiorEntity.Transform(transform);
@@ -300,7 +300,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 		/// Moves only the molar outline and its points; no profile is rebuilt and no lines are
 		/// recalculated.
 		/// </summary>
-		private void TransformMolarSuperior(Transform transform, Entity sender)
+		private void TransformMolarSuperior(Transform transform, Entity sender = null)
 		{
 			_molarSuperiorEntity.IsInvariant = true;
 			_molarSuperiorEntity.Transform(transform);
@@ -379,7 +379,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 			this.UpdateEnumVTO(VTOValueType.Y11, null);
 		}
 
-		private void TransformMolarInferior(Transform transform, Entity sender)
+		private void TransformMolarInferior(Transform transform, Entity sender = null)
 		{
 			_molarInfEntity.IsInvariant = true;
 			_molarInfEntity.Transform(transform);
@@ -462,7 +462,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 				new KeyValuePair<double, Transform>(A.Y + 2, noTranslate)
 			};
 			// Always starts from the stored Y7 curve, so repeated drags do not accumulate shifts.
-			var result = this.Transform((List<Point>)Treatment.Values[VTOValueType.Y7], parameters, movable: true);
+			var result = this.Transform((List<Point>)Treatment.Values[VTOValueType.Y7], parameters, true);
 
 			_perfilSuperiorEntity.PointCollection = new PointCollection(result);
 

@@ -19,23 +19,18 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using Zenvidor.Panacea.Gioconda.Commons;
-using Zenvidor.Panacea.Gioconda.Commons.LIC;
 using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
-using Zenvidor.Panacea.Gioconda.Commons.Utils;
 using Zenvidor.Panacea.Gioconda.Editing.AuxClasses;
-using Zenvidor.Panacea.Gioconda.GestionaLinkService;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
-using Zenvidor.Panacea.Gioconda.Models.Treatment;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
-using Zenvidor.Panacea.Gioconda.Reporters;
-using Zenvidor.Panacea.Gioconda.Views.Utils;
-using Log;
 using Point = System.Windows.Point;
 using PointCollection = Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.PointCollection;
+using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 
 namespace Zenvidor.Panacea.Gioconda.Editing
@@ -188,7 +183,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
          
             // Re-entering the stored stage can reposition points, which is why the point positions
             // are applied again below.
-            ChangeStage((StagesSTO)Treatment.Values[STOValueType.Etapa]);
+            ChangeStage((StagesSTO)Treatment.Values[STOValueType.State]);
          
             // Second pass: reapplies the saved positions after ChangeStage, so the snapshot's
             // positions win over anything the stage change set.
@@ -412,9 +407,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
             // Without an Etapa value, the molar points, canvas linking, point ordering and VTO
             // setup below are all skipped.
-            if (!values.ContainsKey(STOValueType.Etapa)) return;
+            if (!values.ContainsKey(STOValueType.State)) return;
 
-            var stage = (StagesSTO)values[STOValueType.Etapa];
+            var stage = (StagesSTO)values[STOValueType.State];
 
             // Molar points and linking come before OrganizeDistinctivePoints and InitVTO, so those
             // steps see points already bound to the STO canvas.

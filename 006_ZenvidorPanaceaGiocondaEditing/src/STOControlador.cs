@@ -13,54 +13,20 @@ using System.Linq;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
 using System.Windows;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
-using Zenvidor.Panacea.Cephalometry;
 using System.Windows.Media;
 using System.Windows.Controls;
 using System.Windows.Ink;
-using Zenvidor.Panacea.Gioconda.Color;
-using Zenvidor.Panacea.Gioconda.ApplicationModes.EditingModes;
-using Zenvidor.Panacea.Gioconda.ApplicationModes;
-using Zenvidor.Panacea.Gioconda.Models.ORMTaxonomy;
 using Zenvidor.Panacea.Gioconda.Commons;
-using Zenvidor.Panacea.Gioconda.ModulesCommons.Models;
 using System.Xaml;
-using Zenvidor.Panacea.Gioconda.ModulesCommons.TwainControl;
-using Zenvidor.Panacea.Gioconda.Models.Treatment;
-using Zenvidor.Panacea.Gioconda.Models.Receptionist;
-using Zenvidor.Panacea.Gioconda.Models.SearchEngine;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
-using Zenvidor.Panacea.Gioconda.DataFactory;
-using Zenvidor.Panacea.Gioconda.Models.ColorFactory;
 using System.Windows.Threading;
 using System.Windows.Media.Effects;
-using Zenvidor.Panacea.Gioconda.Models.DiagnosisModel;
-using Zenvidor.Panacea.Gioconda.Models.Receptionist.ParametersAdvancedCounter;
-using Zenvidor.Panacea.Gioconda.Models.DiagnosisModel.General;
-using Zenvidor.Panacea.Gioconda.Models.LibrarySettingsModel;
 using Zenvidor.Panacea.Gioconda.FenraNix;
-using Zenvidor.Panacea.Gioconda.Hotkeys;
-using Zenvidor.Panacea.Gioconda.Commons.Commands;
-using Zenvidor.Panacea.Cephalometry.Core.Legacy.UI;
-using Core.CephalometryECampusServices;
-using Zenvidor.Panacea.Cephalometry.Core.Legacy.Controls.ACutance;
-using Zenvidor.Panacea.Gioconda.ModulesCommons.Snap;
-using Zenvidor.Panacea.Gioconda.Models.ECOServices;
-using RazorPdfFramework;
-using Zenvidor.Panacea.Gioconda.Models.ECampusServices;
 using System.Windows.Controls.Primitives;
-using Zenvidor.Panacea.Gioconda.Editing.RelationChange;
 using System.Printing;
-using Zenvidor.Panacea.Cephalometry.Core.Legacy.Controls.AskIpDialog;
-using Zenvidor.Panacea.Gioconda.ModulesCommons.Follow_up_measurements;
 using Newtonsoft.Json;
-using Zenvidor.Panacea.Gioconda.ServicesData.DataAcquisition;
-using ServicesData;
-using Zenvidor.Panacea.Gioconda.GestionaLinkService;
 using System.Windows.Forms.VisualStyles;
-using DataManager.Core.Entities;
-using Zenvidor.Panacea.Licenses.OrthographyLicense.ViewModels;
-using Zenvidor.Panacea.Gioconda.ModulesCommons.TemplatesOrthography;
-using Zenvidor.Panacea.Cephalometry.Core.CephalometricalDataEntry;
+using OrthodonticModel = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 
 namespace Zenvidor.Panacea.Gioconda.Editing
 {
@@ -336,7 +302,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     // Returning to the naming stage rebuilds the clone from the base cephalometry,
                     // which discards all earlier movements.
                     ResetToParentCephalometry();
-                    SetSketch();
+                    SetSketch(_sketch);
                     InsertSTOName(tmp);
                     break;
                 case StagesSTO.InsertDentalChanges:
@@ -529,13 +495,13 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
             // Inserts or updates the Stage entry so Treatment.Values always holds the current
             // stage, even right after VaciarTreatmentActual has cleared it.
-            if (Treatment.Values.ContainsKey(global::Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.STOValueType.Stage))
+            if (Treatment.Values.ContainsKey(global::Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.STOValueType.State))
             {
-                Treatment.Values[global::Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.STOValueType.Stage] = _actualStage;
+                Treatment.Values[global::Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.STOValueType.State] = _actualStage;
             }
             else
             {
-                Treatment.Values.Add(global::Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.STOValueType.Stage, _actualStage);
+                Treatment.Values.Add(global::Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.STOValueType.State, _actualStage);
             }
 
             // The overlays are applied again after _actualStage changes, because

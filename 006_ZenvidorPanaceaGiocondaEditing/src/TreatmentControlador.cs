@@ -19,9 +19,8 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Zenvidor.Panacea.Gioconda.Commons;
 using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
-using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls.NavigationControls;
+using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
-using Zenvidor.Panacea.Gioconda.Models.Treatment;
 
 namespace Zenvidor.Panacea.Gioconda.Editing
 {
@@ -106,7 +105,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             // This runs after the base constructor, which must already have set Studiable, because
             // Treatment casts it. FirstOrDefault yields null when the parent has no such
             // treatment.
-            _preRelacionCentricaTreatment = Treatment.Parent.GetTreatmentsList().FirstOrDefault(treatment => treatment.TreatmentType == TreatmentTypeEnum.PreRelacionCentrica);
+            _preRelacionCentricaTreatment = Treatment.Parent.GetTreatmentsList().FirstOrDefault(treatment => treatment.TreatmentType == TreatmentTypeEnum.OriginalPreRelacionCentrica);
         }
 
         /// <summary>
@@ -280,7 +279,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 distinctivePointEntity.InkCanvasParent = inkCanvas;
                 distinctivePointEntity.IsVisible = false;
                 distinctivePointEntity.IsFix = true;
-                distinctivePointEntity.VisibilityType = VisibilityType.Both;
+                distinctivePointEntity.VisibilityType = VisibilityType.Default;
                 var binding = new System.Windows.Data.Binding
                 {
                     Path = new PropertyPath(NavigationControl.ZoomProperty),
@@ -302,7 +301,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     structureEntity.Redraw();
                 }
 
-                structureEntity.VisibilityType = VisibilityType.Both;
+                structureEntity.VisibilityType = VisibilityType.Default;
                 structureEntity.IsFix = true;
                 // Structure visibility follows the current state of the VerTrazados button, while
                 // points stay hidden.

@@ -15,8 +15,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
-using Zenvidor.Panacea.Gioconda.Models.Treatment;
-using Zenvidor.Panacea.Gioconda.Commons.Images;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
 

@@ -17,7 +17,7 @@ using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
-using Log;
+using Zenvidor.Panacea.Gioconda.Commons;
 using Point = System.Windows.Point;
 
 namespace Zenvidor.Panacea.Gioconda.Editing

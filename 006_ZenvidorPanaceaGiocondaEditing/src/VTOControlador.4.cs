@@ -12,14 +12,12 @@ using System.Windows;
 using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
-using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Planimetries;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
 using System.Windows.Controls;
-using Zenvidor.Panacea.Gioconda.CephConfigModule;
 using System.Linq;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
-using Log;
+using Zenvidor.Panacea.Gioconda.Commons;
 using System.Windows.Threading;
 using System.Timers;
 
@@ -179,13 +177,13 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             ActualizaLabels();
             // Overwrites the stored stage when the key exists; otherwise adds it, so setting the
             // value never fails on a missing key.
-            if (Treatment.Values.ContainsKey(VTOValueType.Stage))
+            if (Treatment.Values.ContainsKey(VTOValueType.State))
             {
-                Treatment.Values[VTOValueType.Stage] = _actualStage;
+                Treatment.Values[VTOValueType.State] = _actualStage;
             }
             else
             {
-                Treatment.Values.Add(VTOValueType.Stage, _actualStage);
+                Treatment.Values.Add(VTOValueType.State, _actualStage);
             }
             
             EnableOrDisableVerCefalometriaCrecimiento();

@@ -17,14 +17,10 @@ using System.Windows.Xps.Packaging;
 
 using Zenvidor.Panacea.Gioconda.Commons;
 using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
-using Zenvidor.Panacea.Gioconda.ConfigurationModule;
-using Zenvidor.Panacea.Gioconda.Editor;
 using Zenvidor.Panacea.Gioconda.FenraNix;
-using Zenvidor.Panacea.Gioconda.LicenseLinkService;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
-using Zenvidor.Panacea.Gioconda.GraphicUi;
 
 namespace Zenvidor.Panacea.Gioconda.Editing
 {
@@ -43,94 +39,94 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             // Text can change before the final control is assigned; returning here skips both the
             // copy and PushDoAction.
             if (_globalControlVTOFinal == null) return;
-            if (Treatment.Values.ContainsKey(VTOValueType.DISCREPANCIA))
+            if (Treatment.Values.ContainsKey(VTOValueType.Discrepancia))
             {
-                Treatment.Values[VTOValueType.DISCREPANCIA] = _globalControlVTOFinal.Discrepancia;
+                Treatment.Values[VTOValueType.Discrepancia] = _globalControlVTOFinal.Discrepancia;
             }
             else
             {
-                Treatment.Values.Add(VTOValueType.DISCREPANCIA, _globalControlVTOFinal.Discrepancia ?? 0);
+                Treatment.Values.Add(VTOValueType.Discrepancia, _globalControlVTOFinal.Discrepancia ?? 0);
             }
 
-            if (Treatment.Values.ContainsKey(VTOValueType.ESPACE_D))
+            if (Treatment.Values.ContainsKey(VTOValueType.EspaceD))
             {
-                Treatment.Values[VTOValueType.ESPACE_D] = _globalControlVTOFinal.EspaceD;
+                Treatment.Values[VTOValueType.EspaceD] = _globalControlVTOFinal.EspaceD;
             }
             else
             {
-                Treatment.Values.Add(VTOValueType.ESPACE_D, _globalControlVTOFinal.EspaceD ?? 0);
+                Treatment.Values.Add(VTOValueType.EspaceD, _globalControlVTOFinal.EspaceD ?? 0);
             }
 
-            if (Treatment.Values.ContainsKey(VTOValueType.ESPACE_I))
+            if (Treatment.Values.ContainsKey(VTOValueType.EspaceI))
             {
-                Treatment.Values[VTOValueType.ESPACE_I] = _globalControlVTOFinal.EspaceI;
+                Treatment.Values[VTOValueType.EspaceI] = _globalControlVTOFinal.EspaceI;
             }
             else
             {
-                Treatment.Values.Add(VTOValueType.ESPACE_I, _globalControlVTOFinal.EspaceI ?? 0);
+                Treatment.Values.Add(VTOValueType.EspaceI, _globalControlVTOFinal.EspaceI ?? 0);
             }
 
-            if (Treatment.Values.ContainsKey(VTOValueType.EXPANSION))
+            if (Treatment.Values.ContainsKey(VTOValueType.Expansion))
             {
-                Treatment.Values[VTOValueType.EXPANSION] = _globalControlVTOFinal.Expansion;
+                Treatment.Values[VTOValueType.Expansion] = _globalControlVTOFinal.Expansion;
             }
             else
             {
-                Treatment.Values.Add(VTOValueType.EXPANSION, _globalControlVTOFinal.Expansion ?? 0);
+                Treatment.Values.Add(VTOValueType.Expansion, _globalControlVTOFinal.Expansion ?? 0);
             }
 
-            if (Treatment.Values.ContainsKey(VTOValueType.EXTRACCION_D))
+            if (Treatment.Values.ContainsKey(VTOValueType.ExtraccionD))
             {
-                Treatment.Values[VTOValueType.EXTRACCION_D] = _globalControlVTOFinal.ExtraccionD;
+                Treatment.Values[VTOValueType.ExtraccionD] = _globalControlVTOFinal.ExtraccionD;
             }
             else
             {
-                Treatment.Values.Add(VTOValueType.EXTRACCION_D, _globalControlVTOFinal.ExtraccionD ?? 0);
+                Treatment.Values.Add(VTOValueType.ExtraccionD, _globalControlVTOFinal.ExtraccionD ?? 0);
             }
 
-            if (Treatment.Values.ContainsKey(VTOValueType.EXTRACCION_I))
+            if (Treatment.Values.ContainsKey(VTOValueType.ExtraccionI))
             {
-                Treatment.Values[VTOValueType.EXTRACCION_I] = _globalControlVTOFinal.ExtraccionI;
+                Treatment.Values[VTOValueType.ExtraccionI] = _globalControlVTOFinal.ExtraccionI;
             }
             else
             {
-                Treatment.Values.Add(VTOValueType.EXTRACCION_I, _globalControlVTOFinal.ExtraccionI ?? 0);
+                Treatment.Values.Add(VTOValueType.ExtraccionI, _globalControlVTOFinal.ExtraccionI ?? 0);
             }
 
-            if (Treatment.Values.ContainsKey(VTOValueType.INCISIVOS))
+            if (Treatment.Values.ContainsKey(VTOValueType.Incisivos))
             {
-                Treatment.Values[VTOValueType.INCISIVOS] = _globalControlVTOFinal.Incisivos;
+                Treatment.Values[VTOValueType.Incisivos] = _globalControlVTOFinal.Incisivos;
             }
             else
             {
-                Treatment.Values.Add(VTOValueType.INCISIVOS, _globalControlVTOFinal.Incisivos ?? 0);
+                Treatment.Values.Add(VTOValueType.Incisivos, _globalControlVTOFinal.Incisivos ?? 0);
             }
 
-            if (Treatment.Values.ContainsKey(VTOValueType.PRIMERMOLAR_D))
+            if (Treatment.Values.ContainsKey(VTOValueType.PrimerMolarD))
             {
-                Treatment.Values[VTOValueType.PRIMERMOLAR_D] = _globalControlVTOFinal.PrimermolarD;
+                Treatment.Values[VTOValueType.PrimerMolarD] = _globalControlVTOFinal.PrimermolarD;
             }
             else
             {
-                Treatment.Values.Add(VTOValueType.PRIMERMOLAR_D, _globalControlVTOFinal.PrimermolarD ?? 0);
+                Treatment.Values.Add(VTOValueType.PrimerMolarD, _globalControlVTOFinal.PrimermolarD ?? 0);
             }
 
-            if (Treatment.Values.ContainsKey(VTOValueType.PRIMERMOLAR_I))
+            if (Treatment.Values.ContainsKey(VTOValueType.PrimerMolarI))
             {
-                Treatment.Values[VTOValueType.PRIMERMOLAR_I] = _globalControlVTOFinal.PrimermolarI;
+                Treatment.Values[VTOValueType.PrimerMolarI] = _globalControlVTOFinal.PrimermolarI;
             }
             else
             {
-                Treatment.Values.Add(VTOValueType.PRIMERMOLAR_I, _globalControlVTOFinal.PrimermolarI ?? 0);
+                Treatment.Values.Add(VTOValueType.PrimerMolarI, _globalControlVTOFinal.PrimermolarI ?? 0);
             }
 
-            if (Treatment.Values.ContainsKey(VTOValueType.STRIPPING))
+            if (Treatment.Values.ContainsKey(VTOValueType.Stripping))
             {
-                Treatment.Values[VTOValueType.STRIPPING] = _globalControlVTOFinal.Stripping;
+                Treatment.Values[VTOValueType.Stripping] = _globalControlVTOFinal.Stripping;
             }
             else
             {
-                Treatment.Values.Add(VTOValueType.STRIPPING, _globalControlVTOFinal.Stripping ?? 0);
+                Treatment.Values.Add(VTOValueType.Stripping, _globalControlVTOFinal.Stripping ?? 0);
             }
 
             // Called once, after all ten keys are written, so the recorded step holds the full set

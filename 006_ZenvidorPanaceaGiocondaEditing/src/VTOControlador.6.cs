@@ -10,10 +10,8 @@
  */
 using Zenvidor.Panacea.Gioconda.Commons;
 using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
-using Zenvidor.Panacea.Gioconda.Commons.Structures;
 using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
-using Zenvidor.Panacea.Gioconda.Models.Treatment;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,7 +27,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 	/// keeps no state of its own. Every change lands on the entities passed in or looked up from
 	/// GrowthCephalometry, so callers see the results through those same objects.
 	/// </summary>
-	public class VTOControlador : TreatmentControlador
+	public partial class VTOControlador : TreatmentControlador
 	{
 		#region ////VTO
 
@@ -67,7 +65,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 			// rewritten near the end. These three settings are applied even when growth is zero
 			// and nothing else changes.
 			calStrTweedHayes.IsFix = false;
-			calStrTweedHayes.VisibilityType = VisibilityType.Hidden;
+			calStrTweedHayes.VisibilityType = VisibilityType.Reduced;
 			calStrTweedHayes.IsEnabled = true;
 
 			//Operacion del ejercicio con el modelo original

@@ -17,30 +17,15 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
-using Zenvidor.Panacea.Gioconda.AreaOrtodoncia;
 using Zenvidor.Panacea.Gioconda.Commons;
 using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
-using Zenvidor.Panacea.Gioconda.DesignCommons;
 using Zenvidor.Panacea.Gioconda.Editing.AuxClasses;
-using Zenvidor.Panacea.Gioconda.Editing.EditingTissuesAdaptation;
-using Zenvidor.Panacea.Gioconda.Editing.EditingTreatments;
-using Zenvidor.Panacea.Gioconda.Editing.EditingTriggers;
-using Zenvidor.Panacea.Gioconda.GiocondaEditor.Commons;
-using Zenvidor.Panacea.Gioconda.Helpers;
-using Zenvidor.Panacea.Gioconda.FenraNix.Controls;
 using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
-using Zenvidor.Panacea.Gioconda.FenraNix.Navigators;
-using Zenvidor.Panacea.Gioconda.LicenseLink;
-using Zenvidor.Panacea.Gioconda.LicenseLinkService;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
-using Zenvidor.Panacea.Gioconda.PrescriptionsManager;
-using Zenvidor.Panacea.Gioconda.PrintingManager;
-using Zenvidor.Panacea.Gioconda.SimuladorSonrisa.Controls;
-using Zenvidor.Panacea.Gioconda.SimulatorsControls;
-using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Commons;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 namespace Zenvidor.Panacea.Gioconda.Editing
 {
@@ -364,7 +349,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             if (new Vector(distance.X, distance.Y).Length == 0)
                 return;
 
-            Transform transform = GetTransform(distance, sender);
+            Transform transform = GetTransform(distance, sender, ShiftType.None, new Point(0, 0));
 			TransformIncisivoInferior(transform, sender);
 			UpdateEnumVTO(VTOValueType.Ii, transform);
 		}
@@ -375,7 +360,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 		/// stored in Treatment.Values, so repeated drags replace the shift rather than adding to
 		/// it.
 		/// </summary>
-		private void TransformIncisivoInferior(Transform transform, Entity sender)
+		private void TransformIncisivoInferior(Transform transform, Entity sender = null)
 		{
 			try
 			{
@@ -542,7 +527,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             if (new Vector(distance.X, distance.Y).Length == 0)
                 return;
 
-            Transform transform = GetTransform(distance, sender);
+            Transform transform = GetTransform(distance, sender, ShiftType.None, new Point(0, 0));
 			TransformIncisivoSuperior(transform, sender);
 			UpdateEnumVTO(VTOValueType.Is, transform);
 		}
@@ -566,7 +551,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 		/// handling and no profile rebuild here. The soft tissue is refreshed through
 		/// RedrawUpperTissue instead.
 		/// </summary>
-		private void TransformIncisivoSuperior(Transform transform, Entity sender)
+		private void TransformIncisivoSuperior(Transform transform, Entity sender = null)
 		{
 			_incisivoSuperiorEntity.IsInvariant = true;
 			_incisivoSuperiorEntity.Transform(transform);
@@ -609,7 +594,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             if (new Vector(distance.X, distance.Y).Length == 0)
                 return;
 
-            Transform transform = GetTransform(distance, sender);
+            Transform transform = GetTransform(distance, sender, ShiftType.None, new Point(0, 0));
 			TransformMolarSuperior(transform, sender);
 			UpdateEnumVTO(VTOValueType.DmS, transform);
 		}
@@ -618,7 +603,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 		/// Moves only the upper molar structure and its points. No soft tissue is redrawn and no
 		/// morphing is recalculated for molar moves.
 		/// </summary>
-		private void TransformMolarSuperior(Transform transform, Entity sender)
+		private void TransformMolarSuperior(Transform transform, Entity sender = null)
 		{
 			_molarSuperiorEntity.IsInvariant = true;
             _molarSuperiorEntity.Transform(transform);
@@ -657,9 +642,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             if (new Vector(distance.X, distance.Y).Length == 0)
                 return;
 
-            Transform transform = GetTransform(distance, sender);
+            Transform transform = GetTransform(distance, sender, ShiftType.None, new Point(0, 0));
 			TransformMolarInferior(transform, sender);
-			UpdateEnumVTO(VTOValueType.DmI);
+			UpdateEnumVTO(VTOValueType.DmI, transform);
 		}
 		#endregion
 	}

@@ -15,11 +15,11 @@ using System.Windows;
 
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
-using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.Draw;
+using static Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.Draw;
 using Zenvidor.Panacea.Gioconda.Editing.AuxClasses;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
-using Zenvidor.Panacea.Gioconda.Editing.Multitenency;
 using PointCollection = Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.PointCollection;
+using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
 
 namespace Zenvidor.Panacea.Gioconda.Editing
 {
@@ -30,7 +30,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         /// skipped because the drag has already placed it, and transforming it again would move it
         /// twice. The molar entity is redrawn only after all points have moved.
         /// </summary>
-        private void TransformMolarInferior(Transform transform, Entity sender)
+        private void TransformMolarInferior(Transform transform, Entity sender = null)
         {
             // The flag is raised around the outline transform and lowered before Redraw, so the
             // redraw happens once, after the points are in place.
@@ -69,7 +69,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         /// PuntosMaxilares, rather than from their current positions. Every drag therefore yields
         /// absolute positions and does not accumulate error.
         /// </summary>
-        private void TransformMaxilar(Transform transform, Entity sender)
+        private void TransformMaxilar(Transform transform, Entity sender = null)
         {
             Point sella = GetPuntoFromLocalList(_puntosMaxilares, "0dc0843c-6dc5-4106-8295-79d077793414").Position;
             DistinctivePointEntity pointA = GetPuntoFromLocalList(_puntosMaxilares, "c67c271c-891e-4d19-bb50-21643d138ea6");
@@ -103,7 +103,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
                 Point onecephP = vals[p.BoundTaxonomyElement.Guid.ToString()];
                 Transform t = null;
-                GetTransform(transforms, onecephP, out t, true);
+                GetTransform(transforms, onecephP, ref t, true);
 
                 p.Position = t.Transform(onecephP);
             }
@@ -197,7 +197,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             {
                 Point pposition = vals[p.BoundTaxonomyElement.Guid.ToString()];
                 Transform tr = null;
-                GetTransform(shiftPerfil, pposition, out tr, true);
+                GetTransform(shiftPerfil, pposition, ref tr, true);
 
                 p.Position = tr.Transform(pposition);
             }
@@ -239,7 +239,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         /// it against each affected VTO value. Positions are transformed where they stand, so the
         /// transform must describe only this step's movement.
         /// </summary>
-        private void TransformMandible(Transform transform, Entity sender)
+        private void TransformMandible(Transform transform, Entity sender = null)
         {
             DistinctivePointEntity pmnp = GetPuntoByGuid("39738df7-2189-4283-be3b-56dfcccb3845", _vtoCeph);
 
@@ -430,7 +430,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             // The action reads _prevParametrosVTO before SaveCurrentState runs, so the undo entry
             // holds the values from before this edit.
             Deshacer.Do(
-                new Zenvidor.Panacea.Gioconda.FenraNix.ConcreteAction(
+                new Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls.ConcreteAction(
                     Zenvidor.Panacea.Gioconda.Editing.Controladores.UndoableActions.VTOAction, this._prevParametrosVTO, false, false
                    ), true);
             SaveCurrentState();

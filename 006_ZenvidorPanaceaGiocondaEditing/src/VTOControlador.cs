@@ -19,7 +19,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Zenvidor.Panacea.Gioconda.Commons.EasyConfig;
 using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
 using Zenvidor.Panacea.Gioconda.Editing.AuxClasses;
 using Zenvidor.Panacea.Gioconda.FenraNix;
@@ -27,8 +26,9 @@ using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
-using Zenvidor.Panacea.Gioconda.Models.Treatment;
 using PointCollection = Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.PointCollection;
+using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 namespace Zenvidor.Panacea.Gioconda.Editing
 {
@@ -127,17 +127,17 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             // stored in the restored values is then re-entered so the stage controls match the
             // geometry.
             UpdateEnums(new TranslateTransform());
-            ChangeStage((Enum) (StagesVTO) Treatment.Values[VTOValueType.Stage]);
+            ChangeStage((Enum) (StagesVTO) Treatment.Values[VTOValueType.State]);
 
             //Recalcular crecimiento
-            if (prevParametros.PreviousValues[VTOValueType.Growth] != parametros.PreviousValues[VTOValueType.Growth])
+            if (prevParametros.PreviousValues[VTOValueType.Crecimiento] != parametros.PreviousValues[VTOValueType.Crecimiento])
             {
                 // Growth is reapplied only when the growth entries of the two snapshots compare
                 // unequal, because AplicarCrecimiento rebuilds the growth prediction. The text box
                 // is then set to the restored growth.
                 AplicarCrecimiento(_controlCrecimiento);
                 _controlCrecimiento.TextoCrecimiento.DoubleValue =
-                    (double?) parametros.PreviousValues[VTOValueType.Growth];
+                    (double?) parametros.PreviousValues[VTOValueType.Crecimiento];
             }
 
             //Save current state
@@ -371,7 +371,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             
             // Shows the stored growth, or the remaining growth from GetCrecimientoRemanente when
             // none is stored, with two decimals; for example 1.5 is shown as 1.50.
-            _controlCrecimiento.VTOCrecimientoText = ((Treatment.Values[VTOValueType.Growth] as double?) ??
+            _controlCrecimiento.VTOCrecimientoText = ((Treatment.Values[VTOValueType.Crecimiento] as double?) ??
                                                         GetCrecimientoRemanente(Treatment)).ToString("N2");
 
             //Inicializar tipo de crecimiento a uno previo si lo hay
@@ -384,12 +384,12 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
             // A missing growth value is filled with the remaining growth, so later reads of Growth
             // get a number instead of null.
-            if (Treatment.Values[VTOValueType.Growth] == null)
+            if (Treatment.Values[VTOValueType.Crecimiento] == null)
             {
                 double valor = GetCrecimientoRemanente(Treatment);
-                Treatment.Values[VTOValueType.Growth] = valor;
+                Treatment.Values[VTOValueType.Crecimiento] = valor;
             }
-            _controlCrecimiento.TextoCrecimiento.Text = ((Treatment.Values[VTOValueType.Growth] as double?) ?? 0).ToString("N2");
+            _controlCrecimiento.TextoCrecimiento.Text = ((Treatment.Values[VTOValueType.Crecimiento] as double?) ?? 0).ToString("N2");
 
             //Recogemos los datos del stage anterior
 
@@ -421,10 +421,10 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
             //Si es una ventana de VTO individual, perderemos los datos!
             //Si no existe el estado es que no hemos empezado a trabajar en VTO, así que empezamos en la primera etapa del VTO
-            if (values.ContainsKey(VTOValueType.Stage))
+            if (values.ContainsKey(VTOValueType.State))
             {
                 //Buscamos la etapa en la que debería estar el VTO, para saber qué controles y datos tenemos que recuperar
-                StagesVTO stage = (StagesVTO) values[VTOValueType.Stage];
+                StagesVTO stage = (StagesVTO) values[VTOValueType.State];
                 // InsertVTOName resets to the parent cephalometry, and InsertRemainingGrowth only
                 // computes the growth prediction. Every later stage also links
                 // Treatment.Cephalometry as the VTO cephalometry and sets up both the growth and
@@ -436,7 +436,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                         break;
                     case StagesVTO.InsertRemainingGrowth:
                         CalculateGrowthRickettsSimplified(Treatment.BaseCephalometry, _growthCeph, NavigationControl,
-                            Treatment.Parent.MainImage, (double?) Treatment.Values[VTOValueType.Growth],
+                            Treatment.Parent.MainImage, (double?) Treatment.Values[VTOValueType.Crecimiento],
                             _puntosRigidos, _puntosMandibulares, _puntosSinfisales, _puntosMaxilares,
                             _puntosDentalesMolarInferior, _puntosDentalesMolarSuperior, _puntosBlandosPerfilSuperior,
                             _puntosBlandosPerfilInferior);
@@ -452,7 +452,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                         OrganizeDistinctivePoints(_growthCeph);
                         InitializeEntities(_growthCeph);
                         CalculateGrowthRickettsSimplified(Treatment.BaseCephalometry, _growthCeph, NavigationControl,
-                            Treatment.Parent.MainImage, (double?) Treatment.Values[VTOValueType.Growth],
+                            Treatment.Parent.MainImage, (double?) Treatment.Values[VTOValueType.Crecimiento],
                             _puntosRigidos, _puntosMandibulares, _puntosSinfisales, _puntosMaxilares,
                             _puntosDentalesMolarInferior, _puntosDentalesMolarSuperior, _puntosBlandosPerfilSuperior,
                             _puntosBlandosPerfilInferior);
@@ -487,7 +487,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         {
             //Si es el mismo crecimiento al que habíamos cambiado, no hacemos nada
             if (_controlCrecimiento.TextoCrecimiento.DoubleValue !=
-                ((double?) Treatment.Values[VTOValueType.Growth] ?? 0))
+                ((double?) Treatment.Values[VTOValueType.Crecimiento] ?? 0))
             {
                 //reiniciar el timer de recalcular crecimiento (si es que ha salido)
                 if (!_timer.IsEnabled)
@@ -505,15 +505,15 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 }
 
                 //Guardamos el valor del TextoCrecimiento
-                Treatment.Values[VTOValueType.Growth] = _controlCrecimiento.TextoCrecimiento.DoubleValue;
+                Treatment.Values[VTOValueType.Crecimiento] = _controlCrecimiento.TextoCrecimiento.DoubleValue;
                 //Buscamos dentro del diccionario de valores del tratamiento si el crecimiento se había guardado
-                if (Treatment.Values.ContainsKey(VTOValueType.Growth))
+                if (Treatment.Values.ContainsKey(VTOValueType.Crecimiento))
                 {
-                    Treatment.Values[VTOValueType.Growth] = _controlCrecimiento.TextoCrecimiento.DoubleValue;
+                    Treatment.Values[VTOValueType.Crecimiento] = _controlCrecimiento.TextoCrecimiento.DoubleValue;
                 }
                 else
                 {
-                    Treatment.Values.Add(VTOValueType.Growth, _controlCrecimiento.TextoCrecimiento.DoubleValue ?? 0);
+                    Treatment.Values.Add(VTOValueType.Crecimiento, _controlCrecimiento.TextoCrecimiento.DoubleValue ?? 0);
                 }
                 PushDoAction();
             }
@@ -521,15 +521,15 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             {
                 //solo actualizamos el valor, sin recalcular
                 //Guardamos el valor del TextoCrecimiento
-                Treatment.Values[VTOValueType.Growth] = _controlCrecimiento.TextoCrecimiento.DoubleValue;
+                Treatment.Values[VTOValueType.Crecimiento] = _controlCrecimiento.TextoCrecimiento.DoubleValue;
                 //Buscamos dentro del diccionario de valores del tratamiento si el crecimiento se había guardado
-                if (Treatment.Values.ContainsKey(VTOValueType.Growth))
+                if (Treatment.Values.ContainsKey(VTOValueType.Crecimiento))
                 {
-                    Treatment.Values[VTOValueType.Growth] = _controlCrecimiento.TextoCrecimiento.DoubleValue;
+                    Treatment.Values[VTOValueType.Crecimiento] = _controlCrecimiento.TextoCrecimiento.DoubleValue;
                 }
                 else
                 {
-                    Treatment.Values.Add(VTOValueType.Growth, _controlCrecimiento.TextoCrecimiento.DoubleValue ?? 0);
+                    Treatment.Values.Add(VTOValueType.Crecimiento, _controlCrecimiento.TextoCrecimiento.DoubleValue ?? 0);
                 }
             }
         }
@@ -560,15 +560,15 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         private void EnableOrDisableVerCefalometriaCrecimiento()
         {
             // A missing growth entry is first filled with the remaining growth.
-            if (!Treatment.Values.ContainsKey(VTOValueType.Growth))
+            if (!Treatment.Values.ContainsKey(VTOValueType.Crecimiento))
             {
-                Treatment.Values.Add(VTOValueType.Growth, GetCrecimientoRemanente(Treatment));
+                Treatment.Values.Add(VTOValueType.Crecimiento, GetCrecimientoRemanente(Treatment));
             }
 
             // The button is shown only for growth above zero; for example, 0 or -0.5 hides and
             // disables it.
-            bool isVisible = Treatment.Values[VTOValueType.Growth] != null &&
-                             ((double?) Treatment.Values[VTOValueType.Growth] ?? 0) > 0;
+            bool isVisible = Treatment.Values[VTOValueType.Crecimiento] != null &&
+                             ((double?) Treatment.Values[VTOValueType.Crecimiento] ?? 0) > 0;
             ShowButton(ButtonId.VerCefalometriaCrecimiento, isVisible);
             EnableButton(ButtonId.VerCefalometriaCrecimiento, isVisible);
         }

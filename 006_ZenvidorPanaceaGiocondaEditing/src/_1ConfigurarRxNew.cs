@@ -19,13 +19,11 @@ using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using Zenvidor.Panacea.Gioconda.Commons;
 using System.Windows.Controls.Primitives;
-using Zenvidor.Panacea.Editor.Actions;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
-using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls.NavigationControls;
+using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
 using System.Windows.Ink;
-using Zenvidor.Panacea.Gioconda.Commons.KeyboardShortcuts;
 
 
 namespace Zenvidor.Panacea.Gioconda.Editing

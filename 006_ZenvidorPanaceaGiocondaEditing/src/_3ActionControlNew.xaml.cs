@@ -8,15 +8,10 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
 using Zenvidor.Panacea.Gioconda.Models.Preferences;
-using Zenvidor.Panacea.Gioconda.ModulesCommons.Utilidades;
-using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.AlignGuides;
 using System.Windows.Ink;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
-using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.CephalometricAnalysis;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
-using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Homologation;
-using Zenvidor.Panacea.Gioconda.Commons.Stepper;
 
 namespace Zenvidor.Panacea.Gioconda.Editing
 {

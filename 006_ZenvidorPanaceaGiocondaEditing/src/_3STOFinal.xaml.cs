@@ -13,7 +13,7 @@ using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using System;
 using System.Collections.Generic;
 using Zenvidor.Panacea.Gioconda.Commons;
-using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls.NavigationControls;
+using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -792,12 +792,12 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         /// </summary>
         public ShiftType ShiftTypeActive
         {
-            get { return (HButton.IsChecked == true ? ShiftType.H : ShiftType.NONE) | (VButton.IsChecked == true ? ShiftType.V : ShiftType.NONE) | (DgButton.IsChecked == true ? ShiftType.ROT : ShiftType.NONE); }
+            get { return (HButton.IsChecked == true ? ShiftType.H : ShiftType.None) | (VButton.IsChecked == true ? ShiftType.V : ShiftType.None) | (DgButton.IsChecked == true ? ShiftType.Dg : ShiftType.None); }
             set
             {
                 HButton.IsChecked = ((int) value & (int)ShiftType.H) == 1;
                 VButton.IsChecked = ((int) value & (int)ShiftType.V) == 2;
-                DgButton.IsChecked = ((int) value & (int)ShiftType.ROT) == 4;
+                DgButton.IsChecked = ((int) value & (int)ShiftType.Dg) == 4;
             }
         }
 

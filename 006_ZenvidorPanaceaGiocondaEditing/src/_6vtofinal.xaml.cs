@@ -15,7 +15,6 @@ namespace Zenvidor.Panacea.Gioconda.Editing
     using System.Windows.Controls;
     using Zenvidor.Panacea.Gioconda.FenraNix;
     using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
-    using Zenvidor.Panacea.Gioconda.FenraNix.Validators;
 
     #endregion
 

@@ -35,10 +35,10 @@ using System.Windows.Ink;
 using System.Windows.Media;
 
 using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
-using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls.NavigationControls;
+using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
 using Zenvidor.Panacea.Gioconda.UserControls;
-using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Database;
-using Zenvidor.Panacea.Gioconda.Commons.SoundPlayer;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
+using Zenvidor.Panacea.Gioconda.FenraNix;
 
 
 namespace Zenvidor.Panacea.Gioconda.Editing {
@@ -503,8 +503,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
             try {
                 // Raises a study that has not been started yet to StudyStarted before tracing
                 // begins.
-                if (((GiocondaMainWindow)GiocondaMenu.ParentWindow).ActiveStudy.StudyState < StudyState.StudyStarted)
-                    ((GiocondaMainWindow)GiocondaMenu.ParentWindow).ActiveStudy.Cephalometry.StudyState = StudyState.StudyStarted;
+                if (((GiocondaMainWindow)GiocondaMenu.ParentWindow).ActiveStudy.StudyState < StudyState.ReadyForStudy)
+                    ((GiocondaMainWindow)GiocondaMenu.ParentWindow).ActiveStudy.Cephalometry.StudyState = StudyState.ReadyForStudy;
                 // With no treatment the controller traces the active study in non-block mode.
                 // Otherwise LoadTreatment chooses the controller.
                 if (_treatment == null) {
@@ -788,16 +788,16 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
             ActualStudiable = treatment;
             ActualStudy.ActualTreatment = treatment;
             switch (treatment.TreatmentType) {
-                case TreatmentTypeEnum.Vto:
+                case TreatmentTypeEnum.VTO:
                     ActualControlador = new VTOControlador(controlNavigation, ActualStudiable, this, buttonStates, _deshacer, (GiocondaMainWindow)GiocondaMenu.ParentWindow);
                     break;
-                case TreatmentTypeEnum.Sto:
+                case TreatmentTypeEnum.STO:
                     ActualControlador = new STOControlador(controlNavigation, ActualStudiable, this, buttonStates, _deshacer, (GiocondaMainWindow)GiocondaMenu.ParentWindow);
                     break;
-                case TreatmentTypeEnum.Crecimiento:
+                case TreatmentTypeEnum.Crecmiento:
                     ActualControlador = new CrecimientoControlador(controlNavigation, ActualStudiable, this, buttonStates, _deshacer, (GiocondaMainWindow)GiocondaMenu.ParentWindow);
                     break;
-                case TreatmentTypeEnum.Block:
+                case TreatmentTypeEnum.Retrazado:
                     ActualControlador = new CephalometryControlador(controlNavigation, ActualStudiable, this, buttonStates, _deshacer, (GiocondaMainWindow)GiocondaMenu.ParentWindow, true);
                     break;
             }
@@ -953,9 +953,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
             Study study = (Study)ActualStudiable;
             // Allowed only when the state is at least StudyFinished and still below StudyVerified;
             // any other state shows the information message.
-            if (study.StudyState < StudyState.StudyVerified && !(study.StudyState < StudyState.StudyFinished)) {
-                study.Cephalometry.StudyState = StudyState.StudyVerified;
-                ChangeStudyState(study.Id, StudyState.StudyVerified);
+            if (study.StudyState < StudyState.Verified && !(study.StudyState < StudyState.Done)) {
+                study.Cephalometry.StudyState = StudyState.Verified;
+                ChangeStudyState(study.Id, StudyState.Verified);
                 CustomMessage.Show("Estudio verificado", "El estado del estudio ha sido establecido como verificado.", MessageBoxButton.OK, CustomMessageType.Information);
             } else {
                 CustomMessage.Show("Información", "El estudio debe estar finalizado para poder establecer es estado de verificado.", MessageBoxButton.OK, CustomMessageType.Information);

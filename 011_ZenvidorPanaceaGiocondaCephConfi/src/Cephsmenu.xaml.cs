@@ -14,8 +14,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
-using Zenvidor.Panacea.Gioconda.Commons.DebugLog;
-using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects.PaintingElements;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
 using Zenvidor.Panacea.Gioconda.FenraNix;

@@ -59,9 +59,9 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
             this.imageRxPrincipal.ImageTypeChanged += new ImageTypeData.ImageTypeChangedHandler(Changed_Rx);
             this.imageFotoPrincipal.ImageTypeChanged += new ImageTypeData.ImageTypeChangedHandler(Changed_Photo);
 
-            this.imageRxPrincipal.Initialize(this._projection.MainRx, NewImageTypeKind.RX);
+            this.imageRxPrincipal.Initialize(this._projection.MainRx, NewImageTypeKind.Rx);
             this.imageRxPrincipal.Visibility = Visibility.Visible;
-            this.imageFotoPrincipal.Initialize(this._projection.MainPhoto, NewImageTypeKind.PHOTO);
+            this.imageFotoPrincipal.Initialize(this._projection.MainPhoto, NewImageTypeKind.Photo);
             this.imageFotoPrincipal.Visibility = Visibility.Visible;
 
             this.PanelConProyeccion.Visibility = Visibility.Visible;
@@ -99,7 +99,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
             {
                 // On refusal the picker is reset to the X-ray still held by the projection, so the
                 // screen matches the model again.
-                this.imageRxPrincipal.Initialize(this._projection.MainRx, NewImageTypeKind.RX);
+                this.imageRxPrincipal.Initialize(this._projection.MainRx, NewImageTypeKind.Rx);
                 this.imageFotoPrincipal.Visibility = Visibility.Visible;
             }
             else
@@ -143,7 +143,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
             }
             if (!si)
             {
-                this.imageFotoPrincipal.Initialize(this._projection.MainPhoto, NewImageTypeKind.PHOTO);
+                this.imageFotoPrincipal.Initialize(this._projection.MainPhoto, NewImageTypeKind.Photo);
                 this.imageRxPrincipal.Visibility = Visibility.Visible;
             }
             else
@@ -231,20 +231,20 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
             vent.Header.ActionClick = new GiocondaHeaderControl.EventHandlerButtonClick(ReportsMenu.FinalizeReport_ActionClick);
             vent.Header.SaveReportClick = new GiocondaHeaderControl.EventHandlerButtonClick(ReportsMenu.SaveReport_ActionClick);
             vent.Header.Initialize(
-                settingsHolder: true,//El contenido se coloca dentro de un settings
-                menuActual: PanelesVentanas.Proyeccion,
-                forward: false,
-                Pumbata: false,
-                closePumbata: false,
-                cargaPumbata: true,
-                mostrarNombreReporte: true);
+                true,//El contenido se coloca dentro de un settings
+                PanelesVentanas.Proyeccion,
+                false,
+                false,
+                false,
+                true,
+                true);
 
             vent.Header.InitializeSubHeader(
                             true,
                             "Modificación o creación de las imagenes de la proyección",
                             "Creación o asignación de la proyección.",
-                            subHeaderContentUserControl: ReportsMenu.NavegacionPasosAnalsis,
-                            navegateSteps: true);
+                            controlForLoad: ReportsMenu.NavegacionPasosAnalsis,
+                            clearControl: true);
         }
         #endregion
     }

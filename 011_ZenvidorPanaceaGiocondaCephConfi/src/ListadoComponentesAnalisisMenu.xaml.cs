@@ -20,17 +20,14 @@ using Zenvidor.Panacea.Gioconda.ModulesCommons;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using System.Drawing;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
-using Zenvidor.Panacea.Gioconda.ModulesCommons.Commons;
 using System.Windows.Media.Effects;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus;
 using System.Linq;
-using Zenvidor.Panacea.Gioconda.Models.Commons;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using FlexCel.XlsAdapter;
 using System.Windows.Forms;
 using System.IO;
 using System.Diagnostics;
-using Zenvidor.Panacea.Gioconda.ModelsEnum;
 using System.Windows.Controls;
 using System.Drawing.Printing;
 
@@ -397,7 +394,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
         public void CreateFile(FlexCel.Core.ExcelFile xls)
         {
             //creamos un libro xls
-            MemoryStream xlsxStream = new MemoryStream(Resources.Excels.MelrofenEmptyWorkbook2007);
+            MemoryStream xlsxStream = new MemoryStream(CephConfigModule.Resources.Excels.MelrofenEmptyWorkbook2007);
             // Opening the template replaces anything the ExcelFile held, so every export starts
             // from the same workbook.
             xls.Open(xlsxStream);
@@ -1208,10 +1205,10 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
         public override void InitializeHeader()
         {
             var window = ParentWindow as GiocondaMainWindow;
-            window.Header.Initialize(home: true, taskType: Zenvidor.Panacea.Gioconda.FenraNix.PanelesVentanas.OpcionC, disableClickApparatuses: false, disableClickReports: false, disableClickSpecialistOffice: false);
-            window.Header.InitializeSubHeader(SubHeaderSinParpadeos: true,
-                headerTitle: "Visualize y modifique los componentes del estudio",
-                description: "Listado de los componentes del estudio.");
+            window.Header.Initialize(true, Zenvidor.Panacea.Gioconda.FenraNix.PanelesVentanas.OpcionC, false, false, false);
+            window.Header.InitializeSubHeader(true,
+                "Visualize y modifique los componentes del estudio",
+                "Listado de los componentes del estudio.");
             // Dispose sets these callbacks back to null, so they hold only while this screen is
             // shown.
             window.Header.ActionClick = ReportsMenu.FinalizeReport_ActionClick;

@@ -13,12 +13,10 @@ using System.Windows.Media.Imaging;
 using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Commons;
-using Zenvidor.Panacea.Gioconda.ModulesCommons.Interfaces;
 using Zenvidor.Panacea.Gioconda.Models.Preferences;
-using Zenvidor.Panacea.Gioconda.Models.Preferences.Preferencias;
-using Zenvidor.Panacea.Gioconda.Models.Preferences.Preferences.Preferencias;
 using System.IO;
 using System.IO.Compression;
+using Page = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Page;
 
 namespace Zenvidor.Panacea.Gioconda.CephConfigModule
 {

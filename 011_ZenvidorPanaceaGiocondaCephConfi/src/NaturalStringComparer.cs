@@ -8,7 +8,6 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
 {
     using System.Collections.Generic;
     using System.IO;
-    using VisualTree;
     /// <summary>
     /// Allows proper sorting of strings with numbers inside, i.e. "File 2 (12).txt" goes after "File 2 (2).txt"
     /// </summary>

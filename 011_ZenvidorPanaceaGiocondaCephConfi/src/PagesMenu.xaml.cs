@@ -19,12 +19,13 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects;
-using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
+using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Commons;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
-using PanelesVentanas = Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls.PanelesVentanas;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
+using PanelesVentanas = Zenvidor.Panacea.Gioconda.FenraNix.PanelesVentanas;
 using Page = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Page;
 using Orientation = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Orientation;
 using System.Windows.Controls;
@@ -436,7 +437,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
         /// </summary>
         private void ButtonNewPage_Click(object sender, RoutedEventArgs e)
         {
-            var newPage = new Page(_report.Projection.Guid, Orientation.Portrait);
+            var newPage = new Page(_report.Projection.Guid, Orientation.Vertical);
             newPage.Name = _report.Name + "\nP." + (_report.Pages.Count + 1);
             _report.Pages.Add(newPage);
 
@@ -675,7 +676,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
             // after the report name is added. This also happens after the last page is deleted.
             if (!_report.Pages.Any())
             {
-                var page = new Page(_report.Projection.Guid, Orientation.Landscape);
+                var page = new Page(_report.Projection.Guid, Orientation.Horizontal);
                 page.Name = _report.Name + "\nP." + (_report.Pages.Count + 1);
                 _report.Pages.Add(page);
             }
@@ -1079,7 +1080,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
             // translation by the clip width plus the printable left offset moves the rotated
             // drawing back onto the sheet. Because of the rotation, width and height in
             // millimetres come from PrintableArea height and width swapped.
-            if (_pagesForPrint[_printingNumberPage].Orientation == Orientation.Portrait && e.Graphics.VisibleClipBounds.Height > e.Graphics.VisibleClipBounds.Width)
+            if (_pagesForPrint[_printingNumberPage].Orientation == Orientation.Vertical && e.Graphics.VisibleClipBounds.Height > e.Graphics.VisibleClipBounds.Width)
             {
                 e.Graphics.TranslateTransform(e.Graphics.VisibleClipBounds.Width + e.PageSettings.PrintableArea.Left, -e.PageSettings.PrintableArea.Top);
                 e.Graphics.RotateTransform(90);

@@ -11,7 +11,6 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
     using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects;
     using Zenvidor.Panacea.Gioconda.FenraNix;
     using Zenvidor.Panacea.Gioconda.ModulesCommons;
-    using Zenvidor.Panacea.Gioconda.Models.Models.Preferences;
     using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
     using System;
     using System.Collections.Generic;
@@ -151,11 +150,11 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
                 {
                     // MainRx is always calibrated once a projection is set; MainPhoto is optional
                     // and is calibrated only when present.
-                    ImageTypeData.GenerateCalibratedImage(_report.Projection.MainRx);
+                    ImageTypeData.GenerateCalibratedImage(_report.Projection.MainRx, false);
 
                     if (_report.Projection.MainPhoto != null)
                     {
-                        ImageTypeData.GenerateCalibratedImage(_report.Projection.MainPhoto);
+                        ImageTypeData.GenerateCalibratedImage(_report.Projection.MainPhoto, false);
                     }
                 }
 
@@ -176,7 +175,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
                         // the next line would then throw.
                         var parent = ParentWindow as GiocondaMainWindow;
 
-                        parent.ShowPanel(PanelesVentanas.DatosInformeCefalometria_Create, null);
+                        parent.ShowPanel(PanelesVentanas.MenuCephConfProjectionImages, null);
                     }
                 }
             }

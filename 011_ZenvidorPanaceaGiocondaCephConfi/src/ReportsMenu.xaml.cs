@@ -24,6 +24,10 @@ using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Descriptors;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Treatment;
+using Entity = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Entity;
+using Study = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Study;
+using DistinctivePointEntity = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.DistinctivePointEntity;
+using StructureEntity = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.StructureEntity;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
 using MessageBox = System.Windows.MessageBox;
 using Point = System.Windows.Point;
@@ -156,8 +160,8 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
                 }
 
                 // The sample patient takes the sex and race stored on the report.
-                _exampleCase.Patient.Sex = currentReport.SexPatient.ConvertNewSexo();
-                _exampleCase.Patient.Race = currentReport.RazePatient.ConvertNewRaze();
+                _exampleCase.Patient.Sex = CaseCommonFunctions.ConvertNewSexo(currentReport.SexPatient);
+                _exampleCase.Patient.Race = CaseCommonFunctions.ConvertNewRaze(currentReport.RazePatient);
                 // DateTime.MinValue is treated as "no birth date stored" and replaced by the
                 // current time.
                 if (currentReport.FechaNacimientoPatient == DateTime.MinValue)
@@ -404,7 +408,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
 
             EditingReport = report;
 
-            var configuration = new Configuration();
+            var configuration = new Models.NewTaxonomy.Configuration();
             configuration.Reports.Add(EditingReport);
 
             ExampleCase = new Case(configuration, DateTime.Now, "Sample Case", new Patient());
@@ -419,7 +423,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
             }
             else
             {
-                ShowOtherPanel(false, PanelesVentanas.Panel_Configurador_Atributos);
+                ShowOtherPanel(false, PanelesVentanas.MenuCephConfProjection);
             }
             Cargando.OcultarVentanaCargando();
         }
@@ -551,7 +555,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
                 _parentWindow.Case = null;
                 ExampleCase = null;
                 NewGiocondaModel.GetNewGiocondaModel(true, true);//Aunque no se utilice recargamos todos los modelos
-                ShowOtherPanel(false, PanelesVentanas.Panel_Configurador_Taxonomias_Salida);
+                ShowOtherPanel(false, PanelesVentanas.MenuCephConfPrincipal);
                 //Resetear el flag del diccionario
                 NewGiocondaModel.ResetIgnoreDependant();
                 Cargando.OcultarVentanaCargando();
@@ -648,7 +652,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
         {
             Color colorReport = (Color)ColorConverter.ConvertFromString("#FFC04D8B");
             _parentWindow = ParentWindow as GiocondaMainWindow;
-            _parentWindow.Header.Initialize(true, PanelesVentanas.Panel_Configurador_Taxonomias_Salida, false, false, false, false, true);
+            _parentWindow.Header.Initialize(true, PanelesVentanas.MenuCephConfPrincipal, false, false, false, false, true);
 
             if(_isCabeceraDBO)
             {
@@ -692,7 +696,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
         {
             _parentWindow.Case = null;
             EditingReport = null;
-            _parentWindow.ShowPanel(PanelesVentanas.Panel_Configurador_Principal, null);
+            _parentWindow.ShowPanel(PanelesVentanas.MenuInicial, null);
         }
 
         /// <summary>
@@ -711,7 +715,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
                 {
                     _parentWindow.Case = null;
                     ExampleCase = null;
-                    _parentWindow.ShowPanel(PanelesVentanas.Panel_Configurador_Taxonomias_Salida, null);
+                    _parentWindow.ShowPanel(PanelesVentanas.MenuCephConfPrincipal, null);
                 }
                 else
                 {
@@ -741,7 +745,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
         private void btnNuevoEstudio_Click(object sender, RoutedEventArgs e)
         {
             CreateNewReport();
-            ShowOtherPanel(false, PanelesVentanas.Panel_Configurador_Atributos);
+            ShowOtherPanel(false, PanelesVentanas.MenuCephConfProjection);
         }
 
         /// <summary>
@@ -752,7 +756,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
         {
             CreateNewReport();
             EditingReport.IsSuperPosition = true;
-            ShowOtherPanel(false, PanelesVentanas.Panel_Configurador_Atributos);
+            ShowOtherPanel(false, PanelesVentanas.MenuCephConfProjection);
         }
 
 
@@ -766,7 +770,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
             EditingReport = new Report();
             NewGiocondaModel.AddReportOnModelWithoutSave(EditingReport);
 
-            var configuration = new Configuration();
+            var configuration = new Models.NewTaxonomy.Configuration();
             configuration.Reports.Add(EditingReport);
 
             ExampleCase = new Case(configuration, DateTime.Now, "Sample Case", new Patient());

@@ -34,10 +34,10 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
         public event EventHandlerButtonClick CloseClick;
         public event EventHandlerButtonClick CloseGiocondaClick;
         public event EventHandlerButtonClick SaveClick;
-        public event EventHandlerButtonClick SaveReportClick;
+        public EventHandlerButtonClick SaveReportClick;
         public event EventHandlerButtonClick SaveAsClick;
         public event EventHandlerButtonClick VolverClick;
-        public event EventHandlerButtonClick ActionClick;
+        public EventHandlerButtonClick ActionClick;
         public delegate void EventHandlerChangedSex(bool? IsSexoMasculino);
         #endregion
 

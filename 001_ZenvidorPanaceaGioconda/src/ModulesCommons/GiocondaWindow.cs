@@ -16,6 +16,9 @@ using System.ComponentModel;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.Models.Treatment;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
+using Study = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Study;
+using Treatment = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Treatment;
+using Gio = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Gio;
 
 namespace Zenvidor.Panacea.Gioconda.ModulesCommons
 {

@@ -28,7 +28,7 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons
     public partial class SuperposicionImage : GiocondaMenu
     {        
         /// <summary>
-        /// The panel Volver opens; Initialize resets it to the superposition menu each time.
+        /// The panel Volver opens; Initialize resets it to the case editor each time.
         /// </summary>
         public static PanelesVentanas PanelVovler = PanelesVentanas.SuperposicionMenu;
         /// <summary>
@@ -55,7 +55,7 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons
             zoom.Source = this.sliderZoom;
             zoom.Mode = BindingMode.OneWay;
 
-            PanelVovler = PanelesVentanas.SuperposicionMenu;
+            PanelVovler = PanelesVentanas.MenuEditorCaso;
 
             //Por cada estudio añadimos un control de imagenes a parte
             foreach (Study selectStudy in selectStudys.OrderBy(e => e.MainImageDate))

@@ -11,6 +11,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.FenraNix;
+using KayCommonCustomControls = Zenvidor.Panacea.Gioconda.FenraNix;
 
 namespace Zenvidor.Panacea.Gioconda.ModulesCommons
 {
@@ -54,7 +55,7 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons
     private void EditarPaciente_Click(object sender, RoutedEventArgs e)
     {
       // Hands the stored case to the menu so the edit panel opens on this same case.
-      KayCommonCustomControls.GiocondaMenu.ShowOtherPanel(true, KayCommonCustomControls.PanelesVentanas.EditarCaso,
+      KayCommonCustomControls.GiocondaMenu.ShowOtherPanel(true, KayCommonCustomControls.PanelesVentanas.MenuDatosPaciente,
                                                           _case);
     }
 

@@ -19,6 +19,7 @@ using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 
 namespace Zenvidor.Panacea.Gioconda.ModulesCommons
 {
+    using Configuration = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Configuration;
     /// <summary>
     /// Interaction logic for ReportSettingsSelector.xaml
     /// </summary>

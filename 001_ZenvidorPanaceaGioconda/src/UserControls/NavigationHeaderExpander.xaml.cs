@@ -27,13 +27,10 @@ using System.Xml.Serialization;
 using Zenvidor.Panacea.Gioconda.Commons;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
-using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls.NavigationPanels;
-using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls.NavigationPanels.Informes;
 using Zenvidor.Panacea.Gioconda.LicenseLinkService.ServiceLicenseReference;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
 using Zenvidor.Panacea.Gioconda.ModulesCommons.Superposicion;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
-using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Annotations;
 using Zenvidor.Panacea.Gioconda.Models.Preferences;
 
 
@@ -248,9 +245,9 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
 						EditorStudy.IsCentered = true;
 
 						// With a main image the editor is available, but the report is enabled
-						// only once the cephalometry state reaches Finished; any earlier state
+						// only once the cephalometry state reaches Done; any earlier state
 						// shows " (Estudio incompleto)".
-						if (_parentWindow.Case.ActiveStudy.Cephalometry.StudyState < StudyStateEnum.Finished)
+						if (_parentWindow.Case.ActiveStudy.Cephalometry.StudyState < StudyState.Done)
 						{
 							InformeStudy.IsHitTestVisible = true;
 							InformeStudy.IsEnabled = false;
@@ -301,11 +298,11 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
 						// Prediction treatments get a green bar; Duplicate ones a dark blue bar, a
 						// duplicate-date caption and the report button retitled "Evaluar". Any
 						// other type keeps the current background.
-						if (_parentWindow.Case.ActiveStudy.ActualTreatment.TreatmentType == TreatmentTypeEnum.Prediction)
+						if (_parentWindow.Case.ActiveStudy.ActualTreatment.TreatmentType == TreatmentTypeEnum.Crecmiento)
 						{
 							TreatmentPanel.Background = System.Windows.Media.Brushes.Green;
 						}
-						if (_parentWindow.Case.ActiveStudy.ActualTreatment.TreatmentType == TreatmentTypeEnum.Duplicate)
+						if (_parentWindow.Case.ActiveStudy.ActualTreatment.TreatmentType == TreatmentTypeEnum.Retrazado)
 						{
 							TreatmentPanel.Background = System.Windows.Media.Brushes.DarkBlue;
 							treatmentMessage = treatmentName +
@@ -409,7 +406,7 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
 			var button = sender as EvviFen;
 			var studyTag = button.Tag as Study;
 			_parentWindow.Case.ActiveStudy = studyTag;
-			GiocondaMenu.ShowOtherPanel(true, PanelesVentanas.StudyEditor, studyTag);
+			GiocondaMenu.ShowOtherPanel(true, PanelesVentanas.MenuCefalometria, studyTag);
 		}
 
 		/// <summary>
@@ -620,9 +617,6 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
                 }
                 SolcitarEstudio.Visibility = Visibility.Collapsed;
 
-                // Comparativas de casos
-				ComparativaButton.Visibility = Visibility.Collapsed;
-
 				// Recargar estudios para juntar estudios de diferentes ficheros del mismo paciente
 				if (ReloadAllStudiesForPatientEvent != null)
 				{
@@ -749,7 +743,7 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
 			menuComparativas.ClosePopupComparativa -= menuComparativas_ClosePopupComparativa;
 			if (custom != null)
 			{
-				_parentWindow.ShowPanel(PanelesVentanas.ComparativeStudy, custom);
+				_parentWindow.ShowPanel(PanelesVentanas.MenuComparacionEstudios, custom);
 				_parentWindow.ActiveStudy = null;
 				LastInstance.Initialize();
 			}
@@ -767,7 +761,7 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
 			_parentWindow.Case.CurrentSuperposiciones = custom;
 			if (custom != null)
 			{
-				_parentWindow.ShowPanel(PanelesVentanas.StudySketch, custom);
+				_parentWindow.ShowPanel(PanelesVentanas.MenuImpresionSuperposicion, custom);
 				_parentWindow.ActiveStudy = null;
 				LastInstance.Initialize();
 			}
@@ -780,7 +774,7 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
 			menuMorphing.ClosePopupMorphing -= menuMorphing_ClosePopupMorphing;
 			if (custom != null)
 			{
-				_parentWindow.ShowPanel(PanelesVentanas.StudyMorphingSketch, custom);
+				_parentWindow.ShowPanel(PanelesVentanas.MenuMorphing, custom);
 				_parentWindow.ActiveStudy = null;
 				LastInstance.Initialize();
 			}
@@ -838,7 +832,7 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
 				// selected for the patient info panel opened next.
 				_parentWindow.Case = caso;
 				_parentWindow.Case.ActiveStudy = null;
-				GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.PatientInfo, _parentWindow.Case);
+				GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.MenuDatosPaciente, _parentWindow.Case);
 			}
 		}
 
@@ -986,26 +980,26 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
 			{
 				case "ImagenesStudy":
 					_parentWindow.Case.ActiveStudy.ActualTreatment = null;
-					panel = PanelesVentanas.Images;
+					panel = PanelesVentanas.MenuSeleccionImagenesEstudio;
 					custom = _parentWindow.Case;
 					break;
 				case "EditorStudy":
 				case "CerrarTreatment":
 					_parentWindow.Case.ActiveStudy.ActualTreatment = null;
-					panel = PanelesVentanas.StudyEditor;
+					panel = PanelesVentanas.MenuCefalometria;
 					custom = _parentWindow.Case.ActiveStudy;
 					break;
 				case "InformeStudy":
 					_parentWindow.Case.ActiveStudy.ActualTreatment = null;
-					panel = PanelesVentanas.StudySketch;
+					panel = PanelesVentanas.MenuImpresion;
 					custom = _parentWindow.Case.ActiveStudy;
 					break;
 				case "EditorTreatment":
-					panel = PanelesVentanas.TreatmentEditor;
+					panel = PanelesVentanas.MenuCefalometria;
 					custom = _parentWindow.Case.ActiveStudy.ActualTreatment;
 					break;
 				case "InformeTreatment":
-					panel = PanelesVentanas.TreatmentSketch;
+					panel = PanelesVentanas.MenuImpresion;
 					custom = _parentWindow.Case.ActiveStudy.ActualTreatment;
 					break;
 				default:
@@ -1054,7 +1048,7 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
 		/// </summary>
 		private void ImportarEstudio_Click(object sender, RoutedEventArgs e)
 		{
-			GiocondaMenu.ShowOtherPanel(true, PanelesVentanas.FilePatientStudyImportar, _parentWindow.Case);
+			GiocondaMenu.ShowOtherPanel(true, PanelesVentanas.MenuImportarCasos, _parentWindow.Case);
 		}
 
 		/// <summary>

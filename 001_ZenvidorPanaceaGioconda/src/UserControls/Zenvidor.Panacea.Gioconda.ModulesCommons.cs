@@ -8,6 +8,8 @@
  * deletions raise ActualizeCase, which StudyControl relays from its treatments so the host can
  * rebuild the list. TreatmentControl must have Initialize called after construction.
  */
+using KayCommonCustomControls = Zenvidor.Panacea.Gioconda.FenraNix;
+
 namespace Zenvidor.Panacea.Gioconda.UserControls
 {
     /// <summary>
@@ -71,7 +73,7 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
                                 && (_treatment.TreatmentType == Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.TreatmentTypeEnum.Retrazado))) {
                         this.button.Titulo = "Evaluar";
                     }
-                    this.button.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.KayCommonCustomControls;co" +
+                    this.button.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new System.Uri("pack://application:,,,/Gioconda;co" +
                                 "mponent/img/documento.png"));
                     // RetracerInforme is mapped to Resultados for the highlight check in the same
                     // way.
@@ -94,7 +96,7 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
                 // type, or on having no treatment at all.
                 this.button.Opacity = 0.5;
                 if ((treatment != null)) {
-                    if ((treatment.TreatmentType == Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.TreatmentTypeEnum.Crecimiento)) {
+                    if ((treatment.TreatmentType == Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.TreatmentTypeEnum.Crecmiento)) {
                         this.Background = System.Windows.Media.Brushes.Green;
                     }
                     else if ((treatment.TreatmentType == Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.TreatmentTypeEnum.Retrazado)) {
@@ -149,22 +151,22 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
             // The retrace panels receive the treatment itself as their argument, not the case.
             if (((this._panel == KayCommonCustomControls.PanelesVentanas.Retracer) 
                         || (this._panel == KayCommonCustomControls.PanelesVentanas.RetracerInforme))) {
-                this._parentWindow.ShowPanel(_panel, _treatment);
+                this._parentWindow.ShowPanel(((this._panel == KayCommonCustomControls.PanelesVentanas.Retracer) ? KayCommonCustomControls.PanelesVentanas.MenuCefalometria : KayCommonCustomControls.PanelesVentanas.MenuImpresion), _treatment);
                 return;
             }
             // A button with no study opens the case introduction for the whole case.
             if ((this._study == null)) {
-                this._parentWindow.ShowPanel(KayCommonCustomControls.PanelesVentanas.CasoIntroduction, _parentWindow.Case);
+                this._parentWindow.ShowPanel(KayCommonCustomControls.PanelesVentanas.MenuEditorCaso, _parentWindow.Case);
             }
             else if (((this._panel == KayCommonCustomControls.PanelesVentanas.StudyEdit) 
                         && ((this._study.Configuration == null) 
                         || !System.Linq.Enumerable.Any(((System.Collections.Generic.IEnumerable<Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Report>)(this._study.Configuration.Reports)))))) {
-                this._parentWindow.ShowPanel(KayCommonCustomControls.PanelesVentanas.Preferences, KayCommonCustomControls.PanelesVentanas.DetallesWindow);
+                this._parentWindow.ShowPanel(KayCommonCustomControls.PanelesVentanas.MenuSeleccionConfiguraciones, KayCommonCustomControls.PanelesVentanas.DetallesWindow);
             }
             else {
                 // All other panels receive the study's parent case. The study they show comes from
                 // the ActiveStudy set above.
-                this._parentWindow.ShowPanel(_panel, _study.ParentCase);
+                this._parentWindow.ShowPanel(((this._panel == KayCommonCustomControls.PanelesVentanas.StudyEdit) ? KayCommonCustomControls.PanelesVentanas.MenuSeleccionImagenesEstudio : ((this._panel == KayCommonCustomControls.PanelesVentanas.Cephalometry) ? KayCommonCustomControls.PanelesVentanas.MenuCefalometria : KayCommonCustomControls.PanelesVentanas.MenuImpresion)), _study.ParentCase);
             }
 
         }
@@ -257,7 +259,7 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
             // ATO treatments are left out of the list. Every other treatment gets its own row,
             // whose deletion event is relayed to this control's ActualizeCase.
             foreach (Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Treatment treatment in study.GetTreatmentsList()) {
-                if ((treatment.TreatmentType == Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.TreatmentTypeEnum.ATO)) {
+                if ((treatment.TreatmentType == Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.TreatmentTypeEnum.OriginalPreRelacionCentrica)) {
                     continue;
                 }
                 TreatmentControl treatmentControl = new TreatmentControl();
@@ -316,7 +318,7 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
                 // active study is never left on screen.
                 this.OnActualizeCase();
                 if (changueActiveStudy) {
-                    main.ShowPanel(KayCommonCustomControls.PanelesVentanas.DetallesWindow, main.Case);
+                    main.ShowPanel(KayCommonCustomControls.PanelesVentanas.MenuEditorCaso, main.Case);
                 }
             }
         }
@@ -354,7 +356,7 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
             // Set after ActiveStudy so the new treatment becomes the study's current one before
             // the panel opens.
             this._study.ActualTreatment = ato;
-            main.ShowPanel(KayCommonCustomControls.PanelesVentanas.Cephalometry, ato);
+            main.ShowPanel(KayCommonCustomControls.PanelesVentanas.MenuCefalometria, ato);
             KayCommonCustomControls.Cargando.OcultarVentanaCargando();
         }
     }
@@ -400,25 +402,25 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
             this.ButtonsNavigation.Children.Add(parteTratamiento1);
             // Treatment and STO types get a report button here. Retrace types get theirs in their
             // own branch below, and growth types have only the editor button.
-            if (((treatment.TreatmentType == Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.TreatmentTypeEnum.Tratamiento) 
+            if (((treatment.TreatmentType == Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.TreatmentTypeEnum.VTO) 
                         || (treatment.TreatmentType == Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.TreatmentTypeEnum.STO))) {
                 NavigationPartStudy parteTratamiento2 = new NavigationPartStudy(parentWindow, treatment.Parent, treatment, KayCommonCustomControls.PanelesVentanas.RetracerInforme);
                 this.ButtonsNavigation.Children.Add(parteTratamiento2);
             }
-            if ((treatment.TreatmentType == Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.TreatmentTypeEnum.Crecimiento)) {
+            if ((treatment.TreatmentType == Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.TreatmentTypeEnum.Crecmiento)) {
                 this.nubeRoja.Visibility = System.Windows.Visibility.Collapsed;
                 this.nubeVerde.Visibility = System.Windows.Visibility.Visible;
                 // The total growth years are appended only when that key is present. A stored null
                 // counts as 0, and N2 gives two decimals, so 2.5 is shown as " (2.50)" with the
                 // current culture's decimal separator.
-                if (((System.Collections.Generic.Dictionary<System.Enum, object>)(treatment.Values)).ContainsKey(Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.CrecimientoValueType.CrecimientoTotalYears)) {
-                    double years = (((double?)(((System.Collections.Generic.Dictionary<System.Enum, object>)(treatment.Values))[Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.CrecimientoValueType.CrecimientoTotalYears])) ?? 0);
+                if (((System.Collections.Generic.Dictionary<System.Enum, object>)(treatment.Values)).ContainsKey(Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.CrecimientoValueType.Crecimiento)) {
+                    double years = (((double?)(((System.Collections.Generic.Dictionary<System.Enum, object>)(treatment.Values))[Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.CrecimientoValueType.Crecimiento])) ?? 0);
                     this.TituloCabecera.Text = (this.TituloCabecera.Text + (" (" + (years.ToString("N2") + ")")));
                 }
                 this.TituloCabecera.Foreground = System.Windows.Media.Brushes.Green;
                 this.TipoTreatment.Text = "Crecimiento:  ";
             }
-            else if ((treatment.TreatmentType == Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.TreatmentTypeEnum.Tratamiento)) {
+            else if ((treatment.TreatmentType == Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.TreatmentTypeEnum.VTO)) {
                 this.TituloCabecera.Foreground = System.Windows.Media.Brushes.DarkRed;
             }
             else if ((treatment.TreatmentType == Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.TreatmentTypeEnum.STO)) {
@@ -471,7 +473,7 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
                 if (changueActiveStudy) {
                     // Only when the deleted treatment was the active one is the view sent back to
                     // the case details.
-                    main.ShowPanel(KayCommonCustomControls.PanelesVentanas.DetallesWindow, main.Case);
+                    main.ShowPanel(KayCommonCustomControls.PanelesVentanas.MenuEditorCaso, main.Case);
                 }
             }
         }

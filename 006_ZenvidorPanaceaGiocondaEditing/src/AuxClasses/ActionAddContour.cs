@@ -5,6 +5,7 @@
  */
 using System;
 using Zenvidor.Panacea.Gioconda.FenraNix;
+using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
 
 namespace Zenvidor.Panacea.Gioconda.Editing.AuxClasses {
     public class ActionAddContour : IAction {

@@ -9,6 +9,7 @@ using Zenvidor.Panacea.Gioconda.FenraNix;
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
 
 namespace Zenvidor.Panacea.Gioconda.Editing.AuxClasses
 {

@@ -5,7 +5,7 @@
  */
 using System.Collections.Generic;
 using Zenvidor.Panacea.Gioconda.FenraNix;
-using Zenvidor.Panacea.Gioconda.Editing.BasicElements;
+using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
 
 namespace Zenvidor.Panacea.Gioconda.Editing.AuxClasses
 {

@@ -8,6 +8,7 @@ using Zenvidor.Panacea.Gioconda.FenraNix;
 using System;
 using System.Collections.Generic;
 using System.Windows;
+using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
 
 namespace Zenvidor.Panacea.Gioconda.Editing.AuxClasses
 {

@@ -3,7 +3,7 @@
  * JumpToStage method on the active controller. ParametrosJumpToStage carries the target stage.
  */
 using Zenvidor.Panacea.Gioconda.FenraNix;
-using Zenvidor.Panacea.Gioconda.Editing.BasicElements;
+using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
 
 namespace Zenvidor.Panacea.Gioconda.Editing.AuxClasses
 {

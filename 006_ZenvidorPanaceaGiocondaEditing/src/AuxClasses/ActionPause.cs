@@ -5,13 +5,7 @@
  */
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using System.Windows.Media.Animation;
-using Zenvidor.Panacea.Gioconda.Editing.BasicElements;
-using Zenvidor.Panacea.Gioconda.Models.GiocondaParameters;
-using Zenvidor.Panacea.Gioconda.Report;
-using Zenvidor.Panacea.Models.Fonts;
-using Zenvidor.Panacea.Models.Images;
-using Zenvidor.Panacea.Gioconda.KayCommonControlsModuleLibrary.Delegates;
-using Zenvidor.Panacea.Models.Patients.Current;
+using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
 
 namespace Zenvidor.Panacea.Gioconda.Editing.AuxClasses
 {

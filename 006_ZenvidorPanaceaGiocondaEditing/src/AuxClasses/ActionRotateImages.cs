@@ -4,9 +4,9 @@
  * new center.
  */
 using Zenvidor.Panacea.Gioconda.FenraNix;
-using Zenvidor.Panacea.Gioconda.Editing.BasicElements;
 using System.Windows;
 using Zenvidor.Panacea.Gioconda.Editing.AuxClasses;
+using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
 
 namespace Zenvidor.Panacea.Gioconda.Editing.AuxClasses
 {

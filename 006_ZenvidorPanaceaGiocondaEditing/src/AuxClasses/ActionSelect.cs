@@ -5,6 +5,7 @@
  */
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
+using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
 
 namespace Zenvidor.Panacea.Gioconda.Editing.AuxClasses
 {

@@ -18,7 +18,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
-using Zenvidor.Panacea.Gioconda.Editing.BasicElements;
 
 namespace Zenvidor.Panacea.Gioconda.Editing.AuxClasses
 {

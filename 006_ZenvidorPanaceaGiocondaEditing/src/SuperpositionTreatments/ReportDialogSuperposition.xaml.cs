@@ -22,7 +22,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects;
 using Zenvidor.Panacea.Gioconda.Commons;
-using Zenvidor.Panacea.Gioconda.ObraLixCustomControls;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
@@ -30,6 +29,8 @@ using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using PrintDialog = System.Windows.Forms.PrintDialog;
 using Page = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Page;
 using Orientation = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Orientation;
+using Zenvidor.Panacea.Gioconda.FenraNix;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 #endregion
 
@@ -357,7 +358,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing.SuperpositionTreatments
 
             var pDocument = new PrintDocument();
             System.Windows.Forms.DialogResult result;
-            if (SelectedImages.ElementAt(_actualPage - 1).Key.BoundTaxonomyPage.Name != null && SelectedImages.ElementAt(_actualPage - 1).Key.TypeImpresion == TypeImpresion.Trazados )
+            if (SelectedImages.ElementAt(_actualPage - 1).Key.BoundTaxonomyPage.Name != null && SelectedImages.ElementAt(_actualPage - 1).Key.TypeImpresion == TypeImpresion.Trasparencia )
             {
                 // Passing false uses the preset printer; a dialog appears only if that printer or
                 // its tray is not found.
@@ -462,7 +463,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing.SuperpositionTreatments
 
             // When Export returns null, the page gets no image in either dictionary, although its
             // list item and button remain.
-            var image = newPage.Export(0, 0, 1000);
+            var image = newPage.Export(0, 0, 1000, false);
             if (image != null)
             {
                 // The centre is half the pixel size, so a 2000 x 1400 bitmap gives (1000, 700).
@@ -904,7 +905,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing.SuperpositionTreatments
         {
             foreach (var page in SelectedImages.Keys)
             {
-                if (page.TypeImpresion == TypeImpresion.Tablas)
+                if (page.TypeImpresion == TypeImpresion.Normal)
                 {
                     _pagesForPrint.Add(page);
                 }
@@ -919,7 +920,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing.SuperpositionTreatments
         {
             foreach (var page in SelectedImages.Keys)
             {
-                if (page.TypeImpresion == TypeImpresion.Trazados)
+                if (page.TypeImpresion == TypeImpresion.Trasparencia)
                 {
                     _pagesForPrint.Add(page);
                 }

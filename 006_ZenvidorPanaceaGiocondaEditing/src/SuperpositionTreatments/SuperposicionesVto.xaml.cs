@@ -18,7 +18,7 @@ using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
 using Zenvidor.Panacea.Gioconda.Models;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
-using Log;
+using Zenvidor.Panacea.Gioconda.Commons;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 
 namespace Zenvidor.Panacea.Gioconda.Editing.SuperpositionTreatments
@@ -203,7 +203,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing.SuperpositionTreatments
                             growthCephalometry,
                             null, _treatment.Parent.MainImage, ageOfFinalizacion.Value, _puntosRigidos, _puntosMandibulares, _puntosSinfisales,_puntosMaxilares,_puntosDentalesMolarInferior,_puntosDentalesMolarSuperior,_puntosBlandosPerfilSuperior,_puntosBlandosPerfilInferior);
 
-                        superposition = new ItemSuperposicion(_growthCeph, "Cefalometría con crecimiento (" + ageOfFinalizacion + " años)", Colors.Green);
+                        superposition = new ItemSuperposicion(growthCephalometry, "Cefalometría con crecimiento (" + ageOfFinalizacion + " años)", Colors.Green);
                         ListBoxEstudios.Items.Add(superposition);
                         ListBoxEstudios.SelectedItems.Add(superposition);
                     }

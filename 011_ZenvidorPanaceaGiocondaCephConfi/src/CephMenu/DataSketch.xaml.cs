@@ -57,109 +57,109 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                     // Pack URIs load the sample images from the taxonomy assembly's resources, so
                     // a wrong resource path fails while the BitmapImage is built, during the
                     // hover.
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/distancia-p-a-recta.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/distancia-p-a-recta.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "DPaP":
                     this.DescriptionPopupSuperior.HeaderText = "Distancia de punto a punto";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Calcula la distancia minima que existe entre dos puntos.";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/distancia-p-a-p.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/distancia-p-a-p.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "DPaPsR":
                     this.DescriptionPopupSuperior.HeaderText = "Distancia de punto a punto sobre una recta";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Calcula la distancia minima que existe entre dos puntos, los cuales han sido proyectados sobre una recta.";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/distancia-p-a-p-proyectados-sobre-recta.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/distancia-p-a-p-proyectados-sobre-recta.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "Ang2R":
                     this.DescriptionPopupSuperior.HeaderText = "Ángulo entre dos rectas";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Calcula el ángulo formado por dos rectas. Se podrá calcular cualquiera de los ángulos que forman las rectas selecionadas";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/angulo-2-rectas.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/angulo-2-rectas.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "Ang3P":
                     this.DescriptionPopupSuperior.HeaderText = "Ángulo formado por tres puntos";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Calcula el ángulo formado por tres puntos. Se podrá calcular cualquiera de los ángulos que se puedan formar con los tres puntos, tan solo modificando las opciones del ángulo.";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/angulo-3p.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/angulo-3p.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "SumaM":
                     this.DescriptionPopupSuperior.HeaderText = "Suma de dos medidas";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Calcula el total de la suma de dos medidas";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/suma_medidas.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/suma_medidas.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "MasMedidas":
                     this.DescriptionPopupSuperior.HeaderText = "Otras medidas compuestas";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Realiza la suma, media o moda de varias medidas.";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/medidas-complejas.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/medidas-complejas.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "SumaA":
                     this.DescriptionPopupSuperior.HeaderText = "Suma de dos ángulos";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Calcula el total de la suma de los grados de dos ángulos.";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/suma-de-ángulos.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/suma-de-ángulos.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "SumaD":
                     this.DescriptionPopupSuperior.HeaderText = "Suma de dos distancias";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Calcula el total de la suma de dos distancias.";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/suma-de-distancias.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/suma-de-distancias.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "DivisionMedidas":
                     this.DescriptionPopupSuperior.HeaderText = "División de dos medidas";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Calcula la división entre dos medidas.";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/division.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/division.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "ProporcionDistancias":
                     this.DescriptionPopupSuperior.HeaderText = "Calculo de una proporción";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Calcula la relación o proporcion entre dos distancias.";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/proporción.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/proporción.png", UriKind.RelativeOrAbsolute));
                     break;
                 // The three proportion entries share one header and sample image and differ only
                 // in whether distances, angles or general measures are compared.
                 case "ProporcionAngulos":
                     this.DescriptionPopupSuperior.HeaderText = "Calculo de una proporción";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Calcula la relación o proporcion entre dos ángulos.";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/proporción.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/proporción.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "ProporcionMedidas":
                     this.DescriptionPopupSuperior.HeaderText = "Calculo de una proporción";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Calcula la relación o proporcion entre dos medidas.";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/proporción.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/proporción.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "ImportacionEstructuras":
                     this.DescriptionPopupSuperior.HeaderText = "Importación de estructuras";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Realiza la importación de estructuras de otras cefalometrias.";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/iconoBotonImportarPagina.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/iconoBotonImportarPagina.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "ImportacionGuideLines":
                     this.DescriptionPopupSuperior.HeaderText = "Importación de planos o líneas guía";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Realiza la importación de planos o íneas guía de otras cefalometrias.";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/iconoBotonImportarPagina.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/iconoBotonImportarPagina.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "ImportacionMedidas":
                     this.DescriptionPopupSuperior.HeaderText = "Importación de medidas";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Realiza la importación medidas de otras cefalométrias.";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/iconoBotonImportarPagina.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/iconoBotonImportarPagina.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "Estructura":
                     this.DescriptionPopupSuperior.HeaderText = "Creación de estructuras";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Permite la creaión de estructuras libres o perfiles ";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/iconoEstructura.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoEstructura.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "GL2P":
                     this.DescriptionPopupSuperior.HeaderText = "Creacion de plano o línea guía entre dos puntos";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Permite la creación de un plano o línea guía entre dos puntos, los cuales pueden existir o crearse nuevos en el momento de creacioón del plano/línea guía.";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/linea-guia.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/linea-guia.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "GL1R1P":
                     this.DescriptionPopupSuperior.HeaderText = "Creacion de plano o línea guía paralela a una recta por un punto";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Permite la creación de un plano o línea guía, la cual es paralela a una recta que se seleccione y un determinado punto.";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/Linea-guia-paralela-a-otra-por-un-punto.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/Linea-guia-paralela-a-otra-por-un-punto.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "GL1R1PP":
                     this.DescriptionPopupSuperior.HeaderText = "Creacion de plano o línea guía perpendicular a una recta por un punto";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Permite la creación de un plano o línea guía, la cual es perpendicular a una recta que se seleccione y un determinado punto.";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/perpendicular_a_guia.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/perpendicular_a_guia.png", UriKind.RelativeOrAbsolute));
                     break;
                 case "GL2RBISECT":
                     this.DescriptionPopupSuperior.HeaderText = "Creación de plano o línea guía bisectriz a partir de dos rectas";
                     this.DescriptionPopupSuperior.StepDescriptionText = "Permite la creación de un plano o línea guía, la cual es bisectriz a dos rectas que se seleccionan.";
-                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/BisectrizR1-R2.png", UriKind.RelativeOrAbsolute));
+                    this.DescriptionPopupSuperior.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/BisectrizR1-R2.png", UriKind.RelativeOrAbsolute));
                     break;         
             }
 
@@ -209,7 +209,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
 
             // _addingPoint is true only when the parameter being replaced is a point, so a point
             // selection is expected. Any other parameter type leaves it false.
-            this._addingPoint = parameter.ParameterBase.ParameterType == ParameterType.Punto;
+            this._addingPoint = parameter.ParameterBase.ParameterType == ParameterType.Point;
             // The measure and its parameter are kept together as one pair, holding the pending
             // replacement until a selection is made.
             this._sustituyendoParametro = new KeyValuePair<Measure, CalculatedParameter>(measure, parameter);
@@ -375,7 +375,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
 
                 // The variable is reused for the value BestBezier returns after fitting a cubic to
                 // all pending samples; cp1 to cp4 receive the fitted control points.
-                distaciaRespectoAlAnterior = StaticBezier.BestBezier(this._contourTempPoints, ref cp1, ref cp2, ref cp3, ref cp4);
+                distaciaRespectoAlAnterior = StaticBezier.BestBezier(this._contourTempPoints, out cp1, out cp2, out cp3, out cp4);
                 if (distaciaRespectoAlAnterior > distanciaMinimaDelPerfil)
                 {
                     // Only cp2, cp3 and cp4 are appended. A PolyBezierSegment takes points in
@@ -447,7 +447,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             // count as drawn.
             if (this._contourTempPoints.Count > 4)
             {
-                if (StaticBezier.BestBezier(this._contourTempPoints, ref cp1, ref cp2, ref cp3, ref cp4) > -1)
+                if (StaticBezier.BestBezier(this._contourTempPoints, out cp1, out cp2, out cp3, out cp4) > -1)
                 {
                     _bezOri.Points.Add(cp2);
                     _bezOri.Points.Add(cp3);

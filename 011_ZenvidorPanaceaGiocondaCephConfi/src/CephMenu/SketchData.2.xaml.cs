@@ -17,16 +17,13 @@ using System.Linq;
 using System.Media;
 using System.Windows;
 using System.Windows.Media.Imaging;
-using Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.ProjectionComponents;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
-using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.States;
 using System.Windows.Controls;
 using FlexCel.Report;
 using Draw = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Draw;
 using Operation = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Operation;
-using Label = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Label;
 
 #endregion
 
@@ -104,7 +101,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
 
             // SetSketch is called with a null sketch after all sample points exist and before any
             // structure is created.
-            ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.SetSketch(null, controlNavigation.InkCanvas, controlNavigation, true, true);
+            ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.SetSketch(null, controlNavigation.InkCanvas, controlNavigation, true, true, true);
 
             foreach (StructureDraw structureDraw in _sketch.GetDependants<StructureDraw>())
             {
@@ -156,7 +153,6 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
 
 
 
-            controlNavigation.InkCanvas.Select(new List<DrawObject>(), new List<DrawObject>());
 
 
             foreach (Draw draw in _sketch.GetDependants<Draw>())
@@ -229,7 +225,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             {
                 if (operation.Parameters[_measureStep].ParameterType != ParameterType.Fix)
                 {
-                    if (operation.Parameters[_measureStep].ParameterType != ParameterType.RepeaterStart && operation.Parameters[_measureStep].ParameterType != ParameterType.AllParameters)
+                    if (operation.Parameters[_measureStep].ParameterType != ParameterType.RepeaterStart && operation.Parameters[_measureStep].ParameterType != ParameterType.RepeaterEnd)
                     {
                         DescriptionPopup.HeaderText = "Creación de :" + operation.Name;
                     
@@ -255,7 +251,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                         _addingPoint = operation.Parameters[_measureStep].ParameterType == ParameterType.Point;
                     
                         ComboMedidasCompuestas.IsEnabled = operation.Parameters[_measureStep].ParameterType == ParameterType.Line ||
-                                                           operation.Parameters[_measureStep].ParameterType == ParameterType.StructureDraw;
+                                                           operation.Parameters[_measureStep].ParameterType == ParameterType.Structure;
                     }
                     else
                     {
@@ -300,7 +296,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             }
             else
             {
-                CustomMessage.Show("Operación no disonible");
+                CustomMessage.Show("Operación no disonible", string.Empty);
                 _newMeasure = null;
                 Menu.IsHitTestVisible = true;
                 MenuItemLineaGuiaANDEstrucuture.IsEnabled = true;
@@ -344,7 +340,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                         // is not.
                         if (!IsAssociatingMeasure)
                         {
-                            OnMeasureInTable(null);
+                            OnMeasureInTable(null, false);
                         }
                         resultMeasure = _newMeasure;
                     }
@@ -355,7 +351,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
 
                     if (isMostrarMenu)
                     {
-                        OnShowPropiertiesMenu(resultMeasure);
+                        OnShowPropiertiesMenu(resultMeasure, true);
                     }
 
                     Menu.IsHitTestVisible = true;
@@ -558,7 +554,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
 
             CreateSampleGuideLine(newGuideLine, true);
 
-            OnShowPropiertiesMenu(_lastDraw);
+            OnShowPropiertiesMenu(_lastDraw, true);
 
             Menu.IsHitTestVisible = true;
             MenuItemLineaGuiaANDEstrucuture.IsEnabled = true;

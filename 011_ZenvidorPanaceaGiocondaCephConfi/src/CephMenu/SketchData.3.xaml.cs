@@ -18,20 +18,14 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using GiocondaXmlResources = Zenvidor.Panacea.Gioconda.ModulesCommons.XmlResources;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
-using Zenvidor.Panacea.Gioconda.CephConfigModule.KCControls;
-using Zenvidor.Panacea.Gioconda.CephConfigModule.Utils;
 using System.Globalization;
 using Zenvidor.Panacea.Gioconda.Models.Treatment;
-using Zenvidor.Panacea.Gioconda.Models.Treatment.DistinguishedPoints;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using System.Windows.Controls.Primitives;
 using Zenvidor.Panacea.Gioconda.Models.Preferences;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
-using Zenvidor.Panacea.Gioconda.FenraNix.Resources;
-using Zenvidor.Panacea.Gioconda.FenraNix.TitledTextBox;
 using CephMenu = Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu;
 
 namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
@@ -109,11 +103,11 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             // calculus is also being associated.
             if (IsAssociateDiscardablePoint)
             {
-                SelectObjects(puntoImagen, ParameterType.Punto, false);
+                SelectObjects(puntoImagen, ParameterType.Point, false);
             }
             else if (_addingMeasure != null)
             {
-                SelectObjects(puntoImagen, ParameterType.DrawnMeasure, false);
+                SelectObjects(puntoImagen, ParameterType.FullMeasure, false);
             }
             else if (IsAssociatingCalculus)
             {
@@ -132,11 +126,11 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             {
                 if (_addingPoint)
                 {
-                    SelectObjects(puntoImagen, ParameterType.Punto, true);
+                    SelectObjects(puntoImagen, ParameterType.Point, true);
                 }
                 else
                 {
-                    SelectObjects(puntoImagen, ParameterType.GuideLine, false);
+                    SelectObjects(puntoImagen, ParameterType.Line, false);
                 }
             }
             else if (IsCreatingGuideLine)
@@ -146,16 +140,16 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                 // a new point may be created.
                 if (DescriptionPopup.StepDescriptionText.Contains("recta"))
                 {
-                    SelectObjects(puntoImagen, ParameterType.GuideLine, false);
+                    SelectObjects(puntoImagen, ParameterType.Line, false);
                 }
                 else
                 {
-                    SelectObjects(puntoImagen, ParameterType.Punto, true);
+                    SelectObjects(puntoImagen, ParameterType.Point, true);
                 }
             }
             else if (IsAssociatingParentNewDistinctivePoint)
             {
-                SelectObjects(puntoImagen, ParameterType.PuntoDibujado, false);
+                SelectObjects(puntoImagen, ParameterType.Structure, false);
             }
             else if (IsCreatingMeasure)
             {
@@ -163,7 +157,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             }
             else if (IsAssociatingMeasure)
             {
-                SelectObjects(puntoImagen, ParameterType.Medida, false);
+                SelectObjects(puntoImagen, ParameterType.Measure, false);
             }
             else
             {
@@ -191,7 +185,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             PanelObjetos.SelectionChanged += SelectedObjectFromPopup;
 
             // Puntos
-            if (parameterType == ParameterType.Punto || parameterType == null)
+            if (parameterType == ParameterType.Point || parameterType == null)
             {
                 // A landmark qualifies when its Euclidean distance from the click is below the
                 // zoom-scaled radius. The panel receives the landmark's BoundTaxonomyElement, not
@@ -203,14 +197,14 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
 
                 // Calculated points are offered only when a point is asked for explicitly, and not
                 // while a discardable point is being associated.
-                if (parameterType == ParameterType.Punto && !IsAssociateDiscardablePoint)
+                if (parameterType == ParameterType.Point && !IsAssociateDiscardablePoint)
                 {
                     AddCalculatedPoints(puntoImagen, ref calculateGuidelines);
                 }
             }
 
             // Guidelines
-            if (parameterType == ParameterType.GuideLine)
+            if (parameterType == ParameterType.Line)
             {
                 // NewGuideLine.VV is added on every guide-line request, wherever the click falls.
                 PanelObjetos.Items.Add(NewGuideLine.VV);
@@ -246,7 +240,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             }
 
             //Medidas
-            if (parameterType == ParameterType.Medida || parameterType == ParameterType.DrawnMeasure || parameterType == null)
+            if (parameterType == ParameterType.Measure || parameterType == ParameterType.FullMeasure || parameterType == null)
             {
                 // A measure matches when the click is near any of its guide lines or near the
                 // position where its value is displayed.
@@ -290,7 +284,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             }
 
             // Angulos
-            if (parameterType == ParameterType.Angulo)
+            if (parameterType == ParameterType.MeasureAngle)
             {
                 var measureLines = CalculateMeasureLines();
                 for (int i = 0; i < measureLines.Count; i++)
@@ -318,7 +312,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             }
 
             // Distancias
-            if (parameterType == ParameterType.Distancia)
+            if (parameterType == ParameterType.MeasureScalar)
             {
                 var measureLines = CalculateMeasureLines();
                 for (int i = 0; i < measureLines.Count; i++)
@@ -328,7 +322,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                     var measureEntity = ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.FindEntityFromGiocondaElement<MeasureDrawEntity>(measure);
                     // This is the same filter as for angles, keeping measures whose result type is
                     // Distance.
-                    if (measure.Measure.Calculus.Operation.ResultType == ResultType.Distance)
+                    if (measure.Measure.Calculus.Operation.ResultType == ResultType.Scalar)
                     {
                         var lines = keyValue.Value;
                         for (int j = 0; j < lines.Count; j++)
@@ -345,7 +339,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             }
 
             // Estructuras
-            if (parameterType == ParameterType.PuntoDibujado || parameterType == null)
+            if (parameterType == ParameterType.Structure || parameterType == null)
             {
                 // The click area is built as a circle, an ellipse with two equal radii, because
                 // EllipseHit takes a geometry. Only structures whose drawing belongs to this

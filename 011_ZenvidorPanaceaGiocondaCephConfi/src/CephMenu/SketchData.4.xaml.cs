@@ -21,14 +21,10 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Zenvidor.Panacea.Gioconda.CephConfigModule.ConfigModule;
-using Zenvidor.Panacea.Gioconda.CephConfigModule.Table;
 using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
-using Zenvidor.Panacea.Gioconda.ModulesCommons.Reports;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Commons;
-using Zenvidor.Panacea.Gioconda.Commons.WpfForms;
 using Point = System.Windows.Point;
 using Line = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Line;
 using NavigationControl = Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls.NavigationControl;
@@ -471,22 +467,23 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
       var nDp = (NewDistinctivePoint)pointEntity.BoundTaxonomyElement;
       nDp.SamplePosition = pointEntity.Position;
     }
-    
-    #region Nested type: AuxPointGuideLines
 
     /// <summary>
-    /// Cache entry in _allAuxCalculatedPoint: the intersection point, its position as computed at
-    /// creation, and the two guide lines used for the lookup in either order.
+    /// Copies a dragged sample structure back into its taxonomy structure: the point collection
+    /// when it has no script, else the control points, the reverse of CreateSampleStructure.
     /// </summary>
-    private class AuxPointGuideLines
+    private void _lastStructureEntity_Moved(Entity sender, Point distance)
     {
-      public AuxCalculatedPoint AuxCalculatedPoint;
-      public Point Position;
-
-      public NewGuideLine NewGuideLineA;
-      public NewGuideLine NewGuideLineB;
+      var structureEntity = (StructureEntity)sender;
+      var newStructure = ((StructureDraw)structureEntity.BoundTaxonomyElement).NewStructure;
+      if (string.IsNullOrEmpty(newStructure.Script))
+      {
+        newStructure.SamplePointCollection = structureEntity.PointCollection;
+      }
+      else
+      {
+        newStructure.SampleControlPoints = structureEntity.ControlPoints;
+      }
     }
-
-    #endregion
   }
 }

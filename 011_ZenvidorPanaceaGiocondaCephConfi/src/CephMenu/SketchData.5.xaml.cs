@@ -20,16 +20,15 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus;
-using Zenvidor.Panacea.Gioconda.Commons.Language;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls;
-using Zenvidor.Panacea.Gioconda.ModulesCommons.Generics;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using Measure = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Measure;
-using StructuresListBox = Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus.StructuresListBox;
 using Zenvidor.Panacea.Gioconda.Models.Treatment;
+using Entity = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Entity;
+using GuidelineEntity = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.GuidelineEntity;
 
 namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
 {
@@ -110,7 +109,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                     if (selectedItem is BasePoint)
                     {
                         var point = selectedItem as BasePoint;
-                        CreateSamplePoint(point, isSelectedStructure: true);
+                        CreateSamplePoint(point, true);
                         if (_lastSampleDistinctivePointEntity != null)
                             _lastSampleDistinctivePointEntity.IsFix = true;
                     }
@@ -189,7 +188,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             else if (IsCreatingGuideLine && selectedItem is BasePoint)
             {                
                 var point = selectedItem as BasePoint;
-                CreateSamplePoint(point, isSelectedStructure: true);
+                CreateSamplePoint(point, true);
                 if (_lastSampleDistinctivePointEntity != null)
                     _lastSampleDistinctivePointEntity.IsFix = true;                
                 if (_newGuideLine.PointA == null && _referenceLine == null)
@@ -252,7 +251,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             else if (selectedItem is BasePoint)
             {
                 var point = selectedItem as BasePoint;
-                CreateSamplePoint(point, isSelectedStructure: true);
+                CreateSamplePoint(point, true);
                 _lastSampleDistinctivePointEntity.IsFix = false;
                 _lastSampleDistinctivePointEntity.IsSelected = true;
                 OnShowPropiertiesMenu(point, false);
@@ -263,7 +262,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                 // properties menu opens.
                 _lastSampleDistinctivePointEntity = null;
                 var structure = selectedItem as StructureDraw;
-                CreateSampleStructure(structure, isSelectedStructure: true);
+                CreateSampleStructure(structure, true);
                 if (_lastStructureEntity != null) _lastStructureEntity.IsFix = false;
                 OnShowPropiertiesMenu(structure, false);
             }                            
@@ -296,7 +295,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             DescriptionPopup.HeaderText = "Asociación de medida";
             DescriptionPopup.StepDescriptionText =
                 "Seleccione una medida del dibujo (se sustituirá su nombre actual).\nO Cree un nuevo cálculo seleccionándolo en el menú.";
-            DescriptionPopup.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;Component/Imagenes/Measures/asociacionMedida.png", UriKind.RelativeOrAbsolute));
+            DescriptionPopup.SampleImageSource = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/Measures/asociacionMedida.png", UriKind.RelativeOrAbsolute));
             DescriptionPopup.Show();
         }
         /// <summary>
@@ -331,7 +330,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                 DescriptionPopup.StepDescriptionText = "Seleccione " + op.Parameters[_calculusStep].Description + " (" + op.Parameters[_calculusStep].NameForScript + ")";
                 DescriptionPopup.SampleImageSource = op.SampleImage;
                 DescriptionPopup.Show();
-                _addingPoint = op.Parameters[_calculusStep].ParameterType == ParameterType.POINT;
+                _addingPoint = op.Parameters[_calculusStep].ParameterType == ParameterType.Point;
             }
             else
             {
@@ -394,7 +393,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                 _lastDraw = new MeasureDraw(measure);
                 _lastMeasureDrawImported = _lastDraw;
                 _lastMeasureImported = measure;
-                CreateSampleMeasure((MeasureDraw)_lastDraw, isSelectedStructure: true);
+                CreateSampleMeasure((MeasureDraw)_lastDraw, true);
                 _sketch.Children.Add(_lastDraw);
 
                 eTaxonomyElement = _lastDraw;

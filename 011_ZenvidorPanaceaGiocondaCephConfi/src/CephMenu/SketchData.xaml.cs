@@ -20,29 +20,15 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using System.Windows.Media;
-using Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.Controls;
-using Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PersonalizeLineManagers;
-using Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PersonalizeLineManagers.MeasureLine;
-using Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PersonalizeLineManagers.ViewModels;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus;
-using Zenvidor.Panacea.Gioconda.CephConfigModule.DataTableOrthodontic;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects;
-using Zenvidor.Panacea.Gioconda.Items.Processes.CephalometricAnalysis.Draws;
-using Zenvidor.Panacea.Gioconda.Items.Processes.CephalometricAnalysis.NewTaxonomy;
-using Zenvidor.Panacea.Gioconda.Items.Processes.Calculator.CalculatorMathLibrary;
-using Zenvidor.Panacea.Gioconda.Items.Classes;
-using Zenvidor.Panacea.Gioconda.Items.Classes.InType;
-using Zenvidor.Panacea.Gioconda.Items.Processes.CephalometricAnalysis.NewTaxonomy.MultiMeasure;
-using Zenvidor.Panacea.Gioconda.FenraNix.Utils;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
-using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.ChainedOperationModel;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
-using Zenvidor.Panacea.Gioconda.Models.OrthodonticModeXml;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
-using Zenvidor.Panacea.Gioconda.ReportsMenu;
+using Sketch = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Sketch;
+using CalculatedParameter = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.CalculatedParameter;
 using Image = System.Windows.Controls.Image;
 using Point = System.Windows.Point;
-using Zenvidor.Panacea.Gioconda.Components.Enum;
 using System.Drawing;
 using System.Drawing.Imaging;
 using Bitmap = System.Drawing.Bitmap;
@@ -222,7 +208,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
         /// </summary>
         private void inicialiceSuperposicion()
         {
-            if (ReportsMenu.ReportsMenu.EditingReport.IsSuperPosition)
+            if (ReportsMenu.EditingReport.IsSuperPosition)
             {
                 menuCalculos.Visibility = Visibility.Hidden;
                 menuCalculosCompuestos.Visibility = Visibility.Hidden;
@@ -309,7 +295,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
         private void DeleteUselessNewDistinctivePoints()
         {
             var buildedPoints =
-                    ReportsMenu.ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.AddedDistinctivePoints.ToDictionary(
+                    ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.AddedDistinctivePoints.ToDictionary(
                             e => (NewDistinctivePoint)e.BoundTaxonomyElement, e => e);
             // Except yields the added points missing from the sketch's dependants, so points
             // already used by saved elements are never candidates.
@@ -338,7 +324,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
         private void DescriptionPopup_NoMoreRepeaterPressed()
         {
             var operation = _newMeasure.Calculus.Operation;
-            _measureStep = operation.Parameters.FindIndex(e => e.ParameterType == ParameterType.Repeater) + 1;
+            _measureStep = operation.Parameters.FindIndex(e => e.ParameterType == ParameterType.RepeaterEnd) + 1;
             NextParameter(true);
             // Cleared only after NextParameter has used the current measure.
             _newMeasure = null;
@@ -428,7 +414,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
 
             // The loading window is hidden in the finally block, so it closes even when loading
             // throws.
-            Cargando.MostrarVentanaCargando("Cargando puntos");
+            FenraNix.Cargando.MostrarVentanaCargando("Cargando puntos");
             try
             {
                 BitmapSource rotatedImage = null;
@@ -441,7 +427,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                 // passed on.
                 if (projection.MainPhoto != null)
                 {
-                    var rotatedImageTemp = ReportsMenu.ReportsMenu.ExampleCase.ActiveStudy.Images.FirstOrDefault(e => e.ImageType == projection.MainPhoto);
+                    var rotatedImageTemp = ReportsMenu.ExampleCase.ActiveStudy.Images.FirstOrDefault(e => e.ImageType == projection.MainPhoto);
                     if (rotatedImageTemp != null)
                     {
                         rotatedImage = rotatedImageTemp.GetOriginalBitmap();
@@ -452,12 +438,12 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                 // dependants are computed afterwards, once the images are in place.
                 UpdateCephalometry();
                 controlNavigation.InicializarImagenes((BitmapSource)projection.MainRx.GetOriginalBitmap(), rotatedImage, projection.MainRx.ImageSettings, rotatedSettings);
-                ReportsMenu.ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.CalculateDrawDependants();
-                ReportsMenu.ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.CalculatePointDependants();
+                ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.CalculateDrawDependants();
+                ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.CalculatePointDependants();
             }
             finally
             {
-                Cargando.OcultarVentanaCargando();
+                FenraNix.Cargando.OcultarVentanaCargando();
             }
         }
     }

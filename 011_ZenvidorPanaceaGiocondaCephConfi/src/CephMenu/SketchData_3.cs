@@ -159,9 +159,9 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
         // The parameter expected at _measureStep decides what is stored: Distance, Label and Angle
         // take the chosen measure's Calculus, Top takes the Measure itself. Both branches require
         // the item to be a MeasureDraw, because the direct cast throws otherwise.
-        if ((_newMeasure.Calculus.Operation.Parameters[_measureStep].ParameterType == ParameterType.Distance) ||
+        if ((_newMeasure.Calculus.Operation.Parameters[_measureStep].ParameterType == ParameterType.MeasureScalar) ||
             (_newMeasure.Calculus.Operation.Parameters[_measureStep].ParameterType == ParameterType.Label) ||
-            (_newMeasure.Calculus.Operation.Parameters[_measureStep].ParameterType == ParameterType.Angle))
+            (_newMeasure.Calculus.Operation.Parameters[_measureStep].ParameterType == ParameterType.MeasureAngle))
         {
           // PositionRepeater records which repetition of a repeated step this value belongs to.
           newParameter = new CalculatedParameter

@@ -15,12 +15,6 @@ using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 
 namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
 {
-    public delegate void AssociateDrawHandler(MeasureData measureData);
-    public delegate void MeasureDataHandler(MeasureData measureData);
-    public delegate void ImportHandler(Type type);
-    public delegate void DeleteSketchMeasureHandler(Measure measure);
-    public delegate MeasureDraw IluminateMeasureHandler(Measure measure, bool isSelected);
-    public delegate bool TableHandler(Table table);
 
     /// <summary>
     /// Interaction logic for TablesData.xaml

@@ -19,7 +19,6 @@ using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus;
-using Zenvidor.Panacea.Gioconda.CephConfigModule.PreferenceMenu;
 using System.Windows.Media.Animation;
 
 namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
@@ -366,7 +365,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             {
                 // The loading window opens before any dialog, and the finally block hides it even
                 // if an import throws.
-                Panacea.Gioconda.KayCommonCustomControls.Cargando.MostrarVentanaCargando("Importando elementos...");
+                Panacea.Gioconda.FenraNix.Cargando.MostrarVentanaCargando("Importando elementos...");
 
                 // A result other than OK, or an empty list, only closes the import menu.
                 if (resultadoTipo == System.Windows.MessageBoxResult.OK && importedEement.Count > 0)
@@ -496,7 +495,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             }
             finally
             {
-                Panacea.Gioconda.KayCommonCustomControls.Cargando.OcultarVentanaCargando();
+                Panacea.Gioconda.FenraNix.Cargando.OcultarVentanaCargando();
             }
         }
 
@@ -750,7 +749,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             Binding textBinding = new Binding("Name");
             textBinding.Source = cephalometry;
             textBinding.Mode = BindingMode.TwoWay;
-            this.HeaderTextBox.SetBinding(KayCommonCustomControls.TextBoxSampled.TextProperty, textBinding);
+            this.HeaderTextBox.SetBinding(FenraNix.TextBoxSampled.TextProperty, textBinding);
             this.skecthsData.ShowPropiertiesMenu += new ShowPropiertiesMenuHandler(OnShowPropiertiesMenu);
             this.skecthsData.MeasureInTable += new MeasureInTableHandler(skecthsData_MeasureInTable);
             this.skecthsData.MeasureOutTable += new MeasureInTableHandler(skecthsData_MeasureOutTable);

@@ -11,7 +11,6 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
 {
     using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects;
     using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
-    using Zenvidor.Panacea.Gioconda.CephConfigModule.CephLogic.ModelAssociation;
     using System.Diagnostics.CodeAnalysis;
     using System.Windows;
     using System.Windows.Controls;

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Commons;
-using Zenvidor.Panacea.Gioconda.CephConfigModule.Code;
 
 namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
 {

@@ -11,7 +11,6 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
     using System.Windows;
     using System.Windows.Media.Imaging;
     using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
-    using Zenvidor.Panacea.Gioconda.ModulesCommons.CommonModels;
 
     /// <summary>
     /// Lógica de interacción para ImageTypeButton.xaml
@@ -72,7 +71,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                     // Añadir nueva imagen
                     this.TextboxTexto = "Añadir nueva imagen";
                 }
-                else if (newImageTypeKind == NewImageTypeKind.Radiography)
+                else if (newImageTypeKind == NewImageTypeKind.Rx)
                 {
                     // Añadir nueva imágen radiológica
                     this.TextboxTexto = "Añadir nueva Rx";

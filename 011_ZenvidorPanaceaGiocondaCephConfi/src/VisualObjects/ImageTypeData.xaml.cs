@@ -207,11 +207,11 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             // For a kind other than Foto or RX, textFoto stays empty and labels read only
             // "Seleccionar " and similar.
             string textFoto = "";
-            if (newImageTypeKind == NewImageTypeKind.Foto)
+            if (newImageTypeKind == NewImageTypeKind.Photo)
             {
                 textFoto = "Foto";
             }
-            else if (newImageTypeKind == NewImageTypeKind.RX)
+            else if (newImageTypeKind == NewImageTypeKind.Rx)
             {
                 textFoto = "Rx";
             }
@@ -275,7 +275,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             }
             else
             {
-                if (NewImageTypeKind == NewImageTypeKind.Foto)
+                if (NewImageTypeKind == NewImageTypeKind.Photo)
                 {
                     _previousImageType = ReportsMenu.ExampleCase.ActiveStudy.Configuration.Reports.First().Projection.MainPhoto;
                 }
@@ -341,7 +341,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
 
             string pluginId;
 
-            if (NewImageTypeKind == NewImageTypeKind.RX)
+            if (NewImageTypeKind == NewImageTypeKind.Rx)
             {
                 textFoto = "radiografia";
                 textMostrar = String.Format(textMostrar, textFoto);
@@ -361,7 +361,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             if (messageBoxResult == MessageBoxResult.Yes)
             {
                 // Si no está usando lo pierdes y elimino
-                if (!ReportsMenu.ExampleCase.ActiveStudy.Configuration.Reports.First().Projection.IsErasedAfterChange(pluginId) || CustomMessage.Show("Eliminacion definitva", "La anterior " + textFoto + " será eliminada por copmleto puesto que sólo se usaba en esta proyección ¿Desea continuar?", MessageBoxButton.YesNo, CustomMessageType.Idea) == MessageBoxResult.Yes)
+                if (!ReportsMenu.ExampleCase.ActiveStudy.Configuration.Reports.First().Projection.IsErasedAfterChange(pluginId, null) || CustomMessage.Show("Eliminacion definitva", "La anterior " + textFoto + " será eliminada por copmleto puesto que sólo se usaba en esta proyección ¿Desea continuar?", MessageBoxButton.YesNo, CustomMessageType.Idea) == MessageBoxResult.Yes)
                 {
                     PanelModificacion.Visibility = Visibility.Collapsed;
                     PanelVisualizacion.Visibility = Visibility.Collapsed;
@@ -374,12 +374,12 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                     // Only RX notifies listeners, through OnChageImageType(false), and this
                     // happens before _previousImageType is cleared. Photos clear MainPhoto without
                     // raising ImageTypeChanged.
-                    if (NewImageTypeKind == NewImageTypeKind.RX)
+                    if (NewImageTypeKind == NewImageTypeKind.Rx)
                     {
                         ReportsMenu.ExampleCase.ActiveStudy.Configuration.Reports.First().Projection.MainRx = null;
                         OnChageImageType(false);
                     }
-                    if (NewImageTypeKind == NewImageTypeKind.Foto)
+                    if (NewImageTypeKind == NewImageTypeKind.Photo)
                     {
                         ReportsMenu.ExampleCase.ActiveStudy.Configuration.Reports.First().Projection.MainPhoto = null;
                     }
@@ -443,7 +443,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             WrapPanel_Plantillas.Children.Clear();
 
             string[] plantillas = null;
-            if (NewImageTypeKind == NewImageTypeKind.RX)
+            if (NewImageTypeKind == NewImageTypeKind.Rx)
             {
                 plantillas = plantillasRx;
             }
@@ -513,7 +513,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
 
             if (removeFacePhoto)
             {
-                if (NewImageTypeKind == NewImageTypeKind.Foto)
+                if (NewImageTypeKind == NewImageTypeKind.Photo)
                 {
                     ReportsMenu.ExampleCase.ActiveStudy.Configuration.Reports.First().Projection.MainPhoto = newImageToRemove;
                 }
@@ -676,13 +676,13 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                     // branch, so both sides equal the long side.
                     if (imageToSave.PixelWidth > imageToSave.PixelHeight)
                     {
-                        width = KayCommonCustomControls.NavigationControls.NavigationControl.InkCanvasLongSide;
-                        height = KayCommonCustomControls.NavigationControls.NavigationControl.InkCanvasLongSide * imageToSave.PixelHeight / imageToSave.PixelWidth;
+                        width = FenraNix.NavigationControls.NavigationControl.InkCanvasLongSide;
+                        height = FenraNix.NavigationControls.NavigationControl.InkCanvasLongSide * imageToSave.PixelHeight / imageToSave.PixelWidth;
                     }
                     else
                     {
-                        width = KayCommonCustomControls.NavigationControls.NavigationControl.InkCanvasLongSide * imageToSave.PixelWidth / imageToSave.PixelHeight;
-                        height = KayCommonCustomControls.NavigationControls.NavigationControl.InkCanvasLongSide;
+                        width = FenraNix.NavigationControls.NavigationControl.InkCanvasLongSide * imageToSave.PixelWidth / imageToSave.PixelHeight;
+                        height = FenraNix.NavigationControls.NavigationControl.InkCanvasLongSide;
                     }
 
                     // Whatever settings the constructor created are replaced by a copy of the

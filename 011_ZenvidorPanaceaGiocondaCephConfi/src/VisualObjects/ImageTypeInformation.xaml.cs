@@ -8,7 +8,6 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
     using System;
     using System.Windows.Media.Imaging;
     using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
-    using Zenvidor.Panacea.Gioconda.ModulesCommons.CommonModels;
 
     /// <summary>
     /// Lógica de interacción para ImageTypeInformation.xaml
@@ -28,7 +27,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
         /// </param>
         public void Initialize(NewImageType imagenType, NewImageTypeKind newImageTypeKind)
         {
-            if (newImageTypeKind == NewImageTypeKind.Radiography)
+            if (newImageTypeKind == NewImageTypeKind.Rx)
             {
                 this.TextBoxSuperior.SampleText = "Titulo Rx principal";
                 this.TextBoxInferior.SampleText = "Descripción  de Rx principal";

@@ -22,7 +22,6 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
     using System.Windows.Input;
     using System.Windows.Markup;
     using System.Windows.Threading;
-    using Zenvidor.Panacea.Gioconda.CephConfigModule.BusinessLogic;
     using Zenvidor.Panacea.Gioconda.Commons;
     using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
     using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;

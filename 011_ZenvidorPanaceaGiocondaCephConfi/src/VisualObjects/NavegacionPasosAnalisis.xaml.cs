@@ -182,6 +182,30 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             button.Opacity = 0.5;
         }
 
+        /// <summary>
+        /// The screen of the analysis editor that shows a step: the projection (Paso1), its
+        /// images (Paso1a to Paso1c), the cephalometries (Paso2), the report pages (Paso3) and the
+        /// list of components (Paso4).
+        /// </summary>
+        private static PanelesVentanas ToMenuPanel(PanelesVentanas paso)
+        {
+            switch (paso)
+            {
+                case PanelesVentanas.EdPaso1Rx:
+                case PanelesVentanas.EdPaso1Photo:
+                case PanelesVentanas.EdPaso1Ajuste:
+                    return PanelesVentanas.MenuCephConfProjectionImages;
+                case PanelesVentanas.EdPaso2Tecnica:
+                    return PanelesVentanas.MenuCephConfCeph;
+                case PanelesVentanas.EdPaso3Analisis:
+                    return PanelesVentanas.MenuCephConfPage;
+                case PanelesVentanas.EdPaso4Resultado:
+                    return PanelesVentanas.MenuCephConfPageLayer;
+                default:
+                    return PanelesVentanas.MenuCephConfProjection;
+            }
+        }
+
         protected void ButtonFinalizar_Click(object sender, RoutedEventArgs e)
         {
             if (this.BottonClickFinalizar != null)
@@ -296,7 +320,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                     // The bar is re-marked for the new step before the parent window shows the
                     // panel with the editing report.
                     this.Initialize(resultado);
-                    this._parentWindow.ShowPanel(resultado, report);
+                    this._parentWindow.ShowPanel(ToMenuPanel(resultado), report);
                 }
 
                 if (this.BottonClickPaso != null) this.BottonClickPaso(resultado);

@@ -29,6 +29,8 @@ using System.Windows.Threading;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Treatment;
+using GuidelineEntity = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.GuidelineEntity;
+using CalibratedImage = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.CalibratedImage;
 using Orientation = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Orientation;
 using Point = System.Windows.Point;
 
@@ -294,7 +296,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             if (ReportsMenu.ExampleCase == null) return;
             // Portrait and landscape pass the same two numbers in swapped order to the page entity
             // before any printing.
-            if (_pageEntity.BoundTaxonomyPage.Orientation == Orientation.Portrait)
+            if (_pageEntity.BoundTaxonomyPage.Orientation == Orientation.Vertical)
             {
                 _pageEntity.SetDimensionGraphics(594, 420);
             }
@@ -372,8 +374,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                                                                     (elemento as Models.NewTaxonomy.SketchElement).
                                                                         Color, _pageEntity , 0, null,
                                                                     sketElm.SuperpositionNewDistintivePoint,
-                                                                    initialBasePoint, guideLineEntity,
-                                                                    isFirstSuperImpostion: true);
+                                                                    initialBasePoint, guideLineEntity);
                         sketchEntity.IsFirstSuperImpostion = true;
                         
                     }
@@ -612,7 +613,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                                                      { ReportsMenu.ExampleCase.ActiveStudy, Colors.Black},
                                                  }; // de momento no está leyendo los cefalos superpuestos
             
-            _pageEntity = new NewPageEntity(_abueloPageData.Page, newAssociatedStudies);
+            _pageEntity = new NewPageEntity(_abueloPageData.Page, newAssociatedStudies, 0, ReportsMenu.EditingReport);
 
             // The image starts at the position stored in the element.
             _translateTransform.X = Elemento.Position.X;

@@ -20,7 +20,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using System.IO;
-using Zenvidor.Panacea.Gioconda.CephConfigModule.PreferenciasOrtodoncia;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus;
 using Zenvidor.Panacea.Gioconda.Commons;
 using Zenvidor.Panacea.Gioconda.Models.Treatment;
@@ -361,7 +360,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             // Landscape is 297 by 210 units and portrait 210 by 297, each side plus the 20-unit
             // shadow margin. Landscape therefore ends up 317 by 230.
             double ancho, alto;
-            if (_page.Orientation == Models.NewTaxonomy.Orientation.horizontal)
+            if (_page.Orientation == Models.NewTaxonomy.Orientation.Horizontal)
             {
                 ancho = 297 + _tamañoSombra;
                 alto = 210 + _tamañoSombra;
@@ -414,7 +413,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             // path, with a suffix of V for portrait and H for landscape.
             string rutaImagen = (string)Application.Current.Properties["RutaGioconda"] + "Preferencias\\imagenesInformes";
             string direccion = "V";
-            if (newOrientation == Models.NewTaxonomy.Orientation.horizontal)
+            if (newOrientation == Models.NewTaxonomy.Orientation.Horizontal)
             {
                 direccion = "H";
             }
@@ -502,7 +501,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                 // ancho is 230 and alto is 317, and then width is animated to alto (317) and
                 // height to ancho (230). This matches the sizes set in Initialize.
                 double ancho = 0, alto = 0;
-                if (newOrientation == Models.NewTaxonomy.Orientation.horizontal)
+                if (newOrientation == Models.NewTaxonomy.Orientation.Horizontal)
                 {
                     ancho = 210 + _tamañoSombra;
                     alto = 297 + _tamañoSombra; ;

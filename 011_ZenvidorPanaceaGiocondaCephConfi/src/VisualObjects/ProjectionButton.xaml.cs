@@ -11,7 +11,6 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
     using System.Windows.Media;
     using System.Windows.Media.Imaging;
     using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
-    using Zenvidor.Panacea.Gioconda.ModulesCommons.CommonModels;
 
     /// <summary>
     /// Lógica de interacción para ProjectionButton.xaml

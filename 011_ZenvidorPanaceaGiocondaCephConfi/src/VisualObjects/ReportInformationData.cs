@@ -11,7 +11,6 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
     using System.Windows.Media.Imaging;
     using Zenvidor.Panacea.Gioconda.FenraNix;
     using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
-    using Zenvidor.Panacea.Gioconda.ModulesCommons.CommonModels;
 
     /// <summary>
     /// Description of InformationDataReport.

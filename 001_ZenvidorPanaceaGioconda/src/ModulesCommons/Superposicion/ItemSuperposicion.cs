@@ -43,8 +43,8 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons.Superposicion
                 else
                 {
                     Treatment tratamiento = estudio as Treatment;
-                    if(tratamiento.Values.ContainsKey(CrecimientoValueType.Instance)){
-                        adicion = " (" + tratamiento.Values[CrecimientoValueType.Instance] + " años)";
+                    if(tratamiento.Values.ContainsKey(CrecimientoValueType.Crecimiento)){
+                        adicion = " (" + tratamiento.Values[CrecimientoValueType.Crecimiento] + " años)";
                     }
                 }
 

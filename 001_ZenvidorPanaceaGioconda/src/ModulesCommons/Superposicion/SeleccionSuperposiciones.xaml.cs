@@ -90,7 +90,7 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons.Superposicion
                 iStudiable.SeleccionadoSuperposicion = false;
             }
             // Whatever this check finds, only a warning is shown and the overlay still goes ahead.
-            if (ListBoxEstudios.SelectedItems.OfType<IStudiable>().Any(iestudiable => !iestudiable.PendingPointsForReportCompleted(ComboBox_Reports.SelectedItem as Report).Any()))
+            if (ListBoxEstudios.SelectedItems.OfType<ItemSuperposicion>().Any(item => item.Estudio.PendingPointsForReportCompleted(ComboBox_Reports.SelectedItem as Report, new NavigationControl()).Any()))
             {
                 CustomMessage.Show("Puntos pendientes",
                "Al menos uno de los estudios o tratamientos no dispone de todos los puntos necesarios para la cefalometría, puede que la superposición no sea perfecta",

@@ -45,7 +45,7 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons.Superposicion
             foreach (Study estudio in _estudios)
             {
                 CheckBox nuevo = new CheckBox();
-                nuevo.Content = " " + estudio.Name + " - " + estudio.MainImageDate.GetFechaChula() + " | " + estudio.ParentCase.Patient.Age(estudio.MainImageDate);
+                nuevo.Content = " " + estudio.Name + " - " + GlobalCommonFunctions.GetFechaChula(estudio.MainImageDate) + " | " + estudio.ParentCase.Patient.Age(estudio.MainImageDate);
                 nuevo.IsChecked = true;
                 checkPanel.Children.Add(nuevo);
                 _checkBoxes.Add(nuevo, estudio);
@@ -71,7 +71,7 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons.Superposicion
             // More than one means at least two, the same minimum the selection panel requires.
             if (SelectionChecked().Count > 1)
             {
-               (_parentWindow as GiocondaMainWindow).ShowPanel(PanelesVentanas.SeleccionSuperposiciones, SelectionChecked());
+               (_parentWindow as GiocondaMainWindow).ShowPanel(PanelesVentanas.MenuSuperposicionImagenes, SelectionChecked());
                 _popUp.HideAndClose();
             }
             else

@@ -65,7 +65,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
     /// Enumeración de MeasureValueType
     /// </summary>
     [Serializable()]
-    public enum MeasureValueType { Value, Norm, DS, DC, Intrepretation }
+    public enum MeasureValueType { Value, Norm, DS, DC, Intrepretation, PropAnguloTriggle }
     /// <summary>
     /// Enumeración de RoundType
     /// </summary>

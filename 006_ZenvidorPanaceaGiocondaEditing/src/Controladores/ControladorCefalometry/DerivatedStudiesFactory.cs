@@ -562,7 +562,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing.Controladores.ControladorCefalometry
     private Treatment GenerateOriginalPreCentricRelationTreatment(Study clonedStudy) {
       // The treatment belongs to the clone but points at the original cephalometry, which keeps
       // the landmarks from before the shift next to the moved ones.
-      Treatment res = new Treatment(clonedStudy, _originalStudy.Cephalometry, "Estudio original antes de paso a relación centríca", TreatmentTypeEnum.PreCentricRelation, true);
+      Treatment res = new Treatment(clonedStudy, _originalStudy.Cephalometry, "Estudio original antes de paso a relación centríca", TreatmentTypeEnum.OriginalPreRelacionCentrica, true);
       return res;
     }
   }

@@ -9,7 +9,7 @@ namespace Zenvidor.Panacea.Gioconda.Configuration.Preferences
     using System.Windows;
     using System.Windows.Controls;
 
-    using Zenvidor.Panacea.Gioconda.Models.Preferences;
+    using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
     /// <summary>
     /// Lógica de interacción para MenuSonido.xaml

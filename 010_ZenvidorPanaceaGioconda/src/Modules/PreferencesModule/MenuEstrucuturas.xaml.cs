@@ -10,7 +10,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using Zenvidor.Panacea.Gioconda.Commons;
-using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
+using Zenvidor.Panacea.Gioconda.FenraNix;
 
 namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
 {

@@ -238,11 +238,11 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
         /// </summary>
         protected void ValidarFormulario()
         {
-            _validadorNombreImpresora.Visibility = GlobalCommonFunctions.RequiredFieldValidator(nuevoImpresoraTextBox.Text, GlobalCommonFunctions.TipoDatos.Texto);
-            _validadorHorizontalReal.Visibility = GlobalCommonFunctions.RequiredFieldValidator(distanciaHorizontalRealTextBox.Text, GlobalCommonFunctions.TipoDatos.Numero);
-            _validadorHorizontalTeorica.Visibility = GlobalCommonFunctions.RequiredFieldValidator(distanciaHorizontalTeoricaTextBox.Text, GlobalCommonFunctions.TipoDatos.Numero);
-            _validadorVerticalReal.Visibility = GlobalCommonFunctions.RequiredFieldValidator(distanciaVerticalRealTextBox.Text, GlobalCommonFunctions.TipoDatos.Numero);
-            _validadorVerticalTeorica.Visibility = GlobalCommonFunctions.RequiredFieldValidator(distanciaVerticalTeoricaTextBox.Text, GlobalCommonFunctions.TipoDatos.Numero);
+            _validadorNombreImpresora.Visibility = GlobalCommonFunctions.RequiredFieldValidator(nuevoImpresoraTextBox.Text, GlobalCommonFunctions.TipoDatos.String);
+            _validadorHorizontalReal.Visibility = GlobalCommonFunctions.RequiredFieldValidator(distanciaHorizontalRealTextBox.Text, GlobalCommonFunctions.TipoDatos.Entero);
+            _validadorHorizontalTeorica.Visibility = GlobalCommonFunctions.RequiredFieldValidator(distanciaHorizontalTeoricaTextBox.Text, GlobalCommonFunctions.TipoDatos.Entero);
+            _validadorVerticalReal.Visibility = GlobalCommonFunctions.RequiredFieldValidator(distanciaVerticalRealTextBox.Text, GlobalCommonFunctions.TipoDatos.Entero);
+            _validadorVerticalTeorica.Visibility = GlobalCommonFunctions.RequiredFieldValidator(distanciaVerticalTeoricaTextBox.Text, GlobalCommonFunctions.TipoDatos.Entero);
 
             if (_validadorNombreImpresora.Visibility != Visibility.Visible &&
                 _validadorHorizontalReal.Visibility != Visibility.Visible &&
@@ -287,14 +287,14 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
 
         private void listBoxImpresoras_ListBoxSelectionChanged(object sender)
         {
-            if (((MelnelioCommonCustomControls.MelnelioArrangeListBox)sender).SelectedItem != null)
+            if (((FenraNix.KayArrangeListBox)sender).SelectedItem != null)
             {
-                nuevoImpresoraTextBox.Text = ((ImpresoraStruct)((MelnelioCommonCustomControls.MelnelioArrangeListBox)sender).SelectedItem).Name;
-                distanciaHorizontalTeoricaTextBox.Text = ((ImpresoraStruct)((MelnelioCommonCustomControls.MelnelioArrangeListBox)sender).SelectedItem).TeoricH.ToString();
-                distanciaHorizontalRealTextBox.Text = ((ImpresoraStruct)((MelnelioCommonCustomControls.MelnelioArrangeListBox)sender).SelectedItem).RealH.ToString();
-                distanciaVerticalTeoricaTextBox.Text = ((ImpresoraStruct)((MelnelioCommonCustomControls.MelnelioArrangeListBox)sender).SelectedItem).TeoricV.ToString();
-                distanciaVerticalRealTextBox.Text = ((ImpresoraStruct)((MelnelioCommonCustomControls.MelnelioArrangeListBox)sender).SelectedItem).RealV.ToString();
-                ultimaImpresoraSeleccionada = (ImpresoraStruct)((MelnelioCommonCustomControls.MelnelioArrangeListBox)sender).SelectedItem;
+                nuevoImpresoraTextBox.Text = ((ImpresoraStruct)((FenraNix.KayArrangeListBox)sender).SelectedItem).Name;
+                distanciaHorizontalTeoricaTextBox.Text = ((ImpresoraStruct)((FenraNix.KayArrangeListBox)sender).SelectedItem).TeoricH.ToString();
+                distanciaHorizontalRealTextBox.Text = ((ImpresoraStruct)((FenraNix.KayArrangeListBox)sender).SelectedItem).RealH.ToString();
+                distanciaVerticalTeoricaTextBox.Text = ((ImpresoraStruct)((FenraNix.KayArrangeListBox)sender).SelectedItem).TeoricV.ToString();
+                distanciaVerticalRealTextBox.Text = ((ImpresoraStruct)((FenraNix.KayArrangeListBox)sender).SelectedItem).RealV.ToString();
+                ultimaImpresoraSeleccionada = (ImpresoraStruct)((FenraNix.KayArrangeListBox)sender).SelectedItem;
                 ValidarFormulario();
             }
         }

@@ -11,7 +11,7 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
 
     using Zenvidor.Panacea.Gioconda.Commons;
     using Zenvidor.Panacea.Gioconda.FenraNix;
-    using Zenvidor.Panacea.Gioconda.Models.Preferences;
+    using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
     /// <summary>
     /// Interaction logic for MenuMedidas.xaml

@@ -7,7 +7,7 @@
  */
 using System;
 using System.Windows.Controls;
-using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
+using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.Commons;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 

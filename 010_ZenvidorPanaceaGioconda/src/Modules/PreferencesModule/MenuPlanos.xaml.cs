@@ -4,7 +4,7 @@
  * events raised by the loading assignments therefore write the same values back.
  */
 using System.Windows.Controls;
-using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
+using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule

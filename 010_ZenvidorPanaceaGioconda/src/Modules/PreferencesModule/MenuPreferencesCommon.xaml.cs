@@ -8,17 +8,15 @@
  */
 namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
 {
-    using Preferences;
+    using Zenvidor.Panacea.Gioconda.CephConfigModule;
     using System;
     using System.Collections.Generic;
     using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
-    using KayCommonCustomControls;
+    using Zenvidor.Panacea.Gioconda.FenraNix;
     using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects;
-    using ModulesCommons.Header;
-    using Toolkit;
     using System.Windows.Media;
     using Zenvidor.Panacea.Gioconda.Configuration.Preferences;
 
@@ -245,13 +243,13 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
 
 
             ((GiocondaMainWindow)ParentWindow).Header.Initialize(
-                        initialize: true,
-                        panel: PanelesVentanas.Preferencias,
-                        editMode: false,
-                        print: false,
-                        acept: false,
-                        cancel: false,
-                        help: true);
+                        isExtended: true,
+                        panelActual: PanelesVentanas.Preferencias,
+                        isGuardarVisible: false,
+                        isGuardarComoVisible: false,
+                        isCerrarVisible: false,
+                        isGuardarReportsVisible: false,
+                        isVolverVisible: true);
 
             ((GiocondaMainWindow)ParentWindow).Header.InitializeSubHeader(
                 true,
@@ -266,7 +264,7 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
                 false);
 
 
-            ((GiocondaMainWindow)ParentWindow).Header.ActionClick = Header_ActionClick;
+            ((GiocondaMainWindow)ParentWindow).Header.ActionClick += Header_ActionClick;
         }
         /// <summary>
         /// Only OK raises Cancelar. Choosing Cancel leaves the screen open with its unsaved edits
@@ -286,12 +284,12 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
             }
         }
         /// <summary>
-        /// Clears the header's action so the shared header no longer calls into this menu after it
-        /// is gone. ParentWindow must be a GiocondaMainWindow, as in InitializeHeader.
+        /// Unhooks this menu from the header's action so the shared header no longer calls into it
+        /// once it is gone. ParentWindow must be a GiocondaMainWindow, as in InitializeHeader.
         /// </summary>
         public override void Dispose()
         {
-            ((GiocondaMainWindow)ParentWindow).Header.ActionClick = null;
+            ((GiocondaMainWindow)ParentWindow).Header.ActionClick -= Header_ActionClick;
 
         }
     }

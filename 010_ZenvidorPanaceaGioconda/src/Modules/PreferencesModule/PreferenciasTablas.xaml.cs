@@ -25,7 +25,7 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
     {
 
         /// <summary>
-        /// Holds only the last part editor built on selection, the HeadTwoLevel one; the other
+        /// Holds only the last part editor built on selection, the Subtabla one; the other
         /// three live only as children of the wrap panel.
         /// </summary>
         private ParteTablaPreferences StylePartTable;
@@ -136,7 +136,7 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
 
             // The validator returns the visibility to show, and Visible means the text failed, so
             // that state is read back as invalid.
-            _validadorNombreTabla.Visibility = GlobalCommonFunctions.RequiredFieldValidator(nuevaTablaTextBox.Text, GlobalCommonFunctions.TipoDatos.STRING);
+            _validadorNombreTabla.Visibility = GlobalCommonFunctions.RequiredFieldValidator(nuevaTablaTextBox.Text, GlobalCommonFunctions.TipoDatos.String);
 
 
             //Validador de los mensajes
@@ -162,13 +162,13 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
                 WrapPanel_PartesTable.Children.Clear();
                 nuevaTablaTextBox.Text = item.Name;
                 RichTexBoxCabeceraTable.RichText = item.StyleTable.TextoCabecera;
-                StylePartTable = new ParteTablaPreferences(TableParts.Head, item.StyleTable);
+                StylePartTable = new ParteTablaPreferences(TableParts.Cabecera, item.StyleTable);
                 WrapPanel_PartesTable.Children.Add(StylePartTable);
-                StylePartTable = new ParteTablaPreferences(TableParts.Body, item.StyleTable);
+                StylePartTable = new ParteTablaPreferences(TableParts.Medida, item.StyleTable);
                 WrapPanel_PartesTable.Children.Add(StylePartTable);
-                StylePartTable = new ParteTablaPreferences(TableParts.Corner, item.StyleTable);
+                StylePartTable = new ParteTablaPreferences(TableParts.Pie, item.StyleTable);
                 WrapPanel_PartesTable.Children.Add(StylePartTable);
-                StylePartTable = new ParteTablaPreferences(TableParts.HeadTwoLevel, item.StyleTable);
+                StylePartTable = new ParteTablaPreferences(TableParts.Subtabla, item.StyleTable);
                 WrapPanel_PartesTable.Children.Add(StylePartTable);
 
             }
@@ -239,7 +239,7 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
 
         private void RichTexBoxCabeceraTable_LostFocus(object sender, RoutedEventArgs e)
         {
-            var rData = ((KayRichTextBox)sender).RichText;
+            var rData = ((MelnelioRichTextBox)sender).RichText;
             var item = listBoxTablas.SelectedItem as TableStyleStruct;
 
             // Stores the header only on focus loss, into the style selected at that moment.

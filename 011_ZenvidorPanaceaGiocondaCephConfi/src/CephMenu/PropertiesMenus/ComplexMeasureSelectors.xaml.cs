@@ -16,7 +16,6 @@ using Zenvidor.Panacea.Gioconda.Commons;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
-using ReportsMenu;
 
 namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
 {
@@ -183,7 +182,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                 Ninguno.Checked += Ninguno_Checked;
 
             }
-            else if ((RoundType)_roundTypeParameter.Value == RoundType.Redondeo)
+            else if ((RoundType)_roundTypeParameter.Value == RoundType.Round)
             {
                 Redondeo.Checked -= Redondeo_Checked;
                 Redondeo.IsChecked = true;
@@ -242,7 +241,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
 
         private void Redondeo_Checked(object sender, RoutedEventArgs e)
         {
-            _roundTypeParameter.Value = RoundType.Redondeo;
+            _roundTypeParameter.Value = RoundType.Round;
             PanelDecimales.Visibility = Visibility.Visible;
             // Each switch to Redondeo or Truncado stores the spinner's current value, so the
             // parameter matches what the now visible spinner shows.
@@ -252,7 +251,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
 
         private void Truncado_Checked(object sender, RoutedEventArgs e)
         {
-            _roundTypeParameter.Value = RoundType.Truncado;
+            _roundTypeParameter.Value = RoundType.Truncate;
             PanelDecimales.Visibility = Visibility.Visible;
             _numeroDecimalesParameter.Value = Convert.ToInt32(KayNumeric_numDecimales.ValueNumeric);
             UpdateTitle();
@@ -327,8 +326,8 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
 
             List<Line> linesTrazadoList;
             // If GetValue returns null, the measure counts as 0.
-            double measureValue = TaxonomyExtends.GetValue(_measure.Calculus, ExampleCase.ActiveStudy.Cephalometry, out linesTrazadoList) ?? 0;
-            KeyValuePair<double?, double?> normaDesviation = CaseCommonFunctions.GetNormaDeviation(_measure.Norms, ExampleCase.ActiveStudy);
+            double measureValue = TaxonomyExtends.GetValue(_measure.Calculus, ReportsMenu.ExampleCase.ActiveStudy.Cephalometry, out linesTrazadoList) as double? ?? 0;
+            KeyValuePair<double?, double?> normaDesviation = CaseCommonFunctions.GetNormaDeviation(_measure.Norms, ReportsMenu.ExampleCase.ActiveStudy);
             //Calculamos la desviación real y la clínica
             double normaValue = normaDesviation.Key ?? 0;
             // A missing norm counts as 0 and a missing deviation as 1. Example: value 85, norm 82
@@ -373,7 +372,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
 
                 // ValorMedida decides how the evaluator combines the sign, rounding, decimals and
                 // limits with the raw value; a null result appends a single space.
-                var result = ScriptCommons.Draw.GetValueFromComplexMeasure(ValorMedida, complexMeasure);
+                var result = Commons.ScriptCommons.Draw.GetValueFromComplexMeasure(ValorMedida, complexMeasure);
                 resultString += result != null ? result.ToString() : " ";
             }
             catch

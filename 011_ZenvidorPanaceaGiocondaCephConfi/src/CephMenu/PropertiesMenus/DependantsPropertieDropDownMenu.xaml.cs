@@ -13,7 +13,6 @@ using System.Linq.Expressions;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects;
 using System.Windows;
-using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects.PatternInformation;
 using System.Threading;
 using Zenvidor.Panacea.Gioconda.Commons;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;

@@ -20,10 +20,6 @@ using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects;
 
 namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
 {
-    /// <summary>
-    /// Carries the structure whose associated points are being edited.
-    /// </summary>
-    public delegate void AssociatedDiscadablePointHandler(object sender, NewStructure structure);
 
     /// <summary>
     /// Propiedades que se utilizan para configurarr modelos de estructuras descartables

@@ -36,10 +36,10 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
         public DropDownMenu()
         {
             MouseLeftButtonDown += DropDownMenu_MouseLeftButtonDown;
-            // The pack URI is built from this assembly's full name, so the dictionary is loaded
+            // The pack URI is built from this assembly's short name, so the dictionary is loaded
             // from the assembly that defines DropDownMenu; the style is read from it straight
             // after.
-            Resources = new ResourceDictionary {Source = new Uri("pack://application:,,,/" + typeof (DropDownMenu).Assembly.FullName + ";component/DictionaryNewTaxonomies.xaml", UriKind.RelativeOrAbsolute)};
+            Resources = new ResourceDictionary {Source = new Uri("pack://application:,,,/" + typeof (DropDownMenu).Assembly.GetName().Name + ";component/DictionaryNewTaxonomies.xaml", UriKind.RelativeOrAbsolute)};
             Style = Resources["DropdownMenuStyle"] as Style;
         }
 

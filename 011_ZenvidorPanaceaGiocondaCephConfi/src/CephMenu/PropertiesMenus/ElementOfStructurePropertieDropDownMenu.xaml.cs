@@ -9,7 +9,6 @@ using System.Windows.Documents;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
-using Zenvidor.Panacea.Gioconda.ModulesCommons.Managers;
 using System.Windows.Media.Effects;
 using ComboBox = System.Windows.Controls.ComboBox;
 

@@ -31,7 +31,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
         /// <summary>
         /// Define la orientacion de la pagina
         /// </summary>
-        private Orientation _orientation = Orientation.VERTICAL;
+        private Orientation _orientation = Orientation.Vertical;
 
         /// <summary>
         /// Inicializa una nueva instancia de la clase <see cref="EncabezadoPieDropDownMenu"/>.
@@ -111,7 +111,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             Personalizado.IsChecked = true;
 
             DockPanel_Personalizado.Children.Clear();
-            if (newOrientation == Orientation.HORIZONTAL)
+            if (newOrientation == Orientation.Horizontal)
             {
                 var encabezado = new MenuEncabezadoPieH(_pagina);
                 DockPanel.SetDock(encabezado, Dock.Bottom);
@@ -188,7 +188,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                                  };
             DockPanel.SetDock(text, Dock.Top);
             DockPanel_Personalizado.Children.Add(text);
-            if (_pagina.Orientation == Orientation.HORIZONTAL)
+            if (_pagina.Orientation == Orientation.Horizontal)
             {
                 var encabezado = new MenuEncabezadoPieH(_pagina);
                 DockPanel.SetDock(encabezado, Dock.Bottom);
@@ -218,7 +218,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             // always show the same image, loaded as a pack URI resource from the module assembly.
             // The closing OnCabeceraChanged call needs _pagina, so this method must not run before
             // Initialize.
-            if (_orientation == Orientation.VERTICAL)
+            if (_orientation == Orientation.Vertical)
             {
                 ImagenDefecto.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoEncabezadoPiePage.png", UriKind.RelativeOrAbsolute));
                 ImagenPersonalizado.Source = new BitmapImage(new Uri("pack://application:,,,/Gioconda;component/Imagenes/iconoEncabezadoPiePage.png", UriKind.RelativeOrAbsolute));

@@ -72,7 +72,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                         {
                             SelectedImageCompuesta.Source = imagenOriginal;
                             _imagenSelecionada = imagenOriginal;
-                            if (image.AssociateImageType.NewImageTypeKind == NewImageTypeKind.Foto)
+                            if (image.AssociateImageType.NewImageTypeKind == NewImageTypeKind.Photo)
                             {
                                 // Checking a kind radio runs CargarPlantillas, which fills
                                 // WrapPanel_Plantillas; the template search below depends on that
@@ -271,7 +271,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                 imageTypes.Add(newImage);
 
                 var imageTypeButton = new ImageTypeButton();
-                imageTypeButton.Initialize(newImage);
+                imageTypeButton.Initialize(newImage, null);
                 imageTypeButton.ClickImageType += ImageTypeButton_Click;
 
                 // si la imagen es aplicable y es parecida a la actual se selecciona
@@ -449,7 +449,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                 _image.AssociateImageType = actualImageType;
                 // Runs after the type has been associated with the element and before its button
                 // is created.
-                ImageTypeData.GenerateCalibratedImage(actualImageType);
+                ImageTypeData.GenerateCalibratedImage(actualImageType, true);
 
                 ImageTypeButton imageTypeButton = new ImageTypeButton();
                 imageTypeButton.ClickImageType += ImageTypeButton_Click;
@@ -458,11 +458,11 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                 // selects RayosX.
                 if (TipoRxRadio.IsChecked == true)
                 {
-                    newImageTypeKind = NewImageTypeKind.RayosX;
+                    newImageTypeKind = NewImageTypeKind.Rx;
                 }
                 else
                 {
-                    newImageTypeKind = NewImageTypeKind.Foto;
+                    newImageTypeKind = NewImageTypeKind.Photo;
                 }
                 imageTypeButton.Initialize(_image.AssociateImageType, newImageTypeKind);
                 // The new button becomes the only checked one, matching the element's new
@@ -521,12 +521,12 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
 
         private void TipoRxRadio_Checked(object sender, RoutedEventArgs e)
         {
-            CargarPlantillas(NewImageTypeKind.RayosX);
+            CargarPlantillas(NewImageTypeKind.Rx);
         }
 
         private void TipoFotoRadio_Checked(object sender, RoutedEventArgs e)
         {
-            CargarPlantillas(NewImageTypeKind.Foto);
+            CargarPlantillas(NewImageTypeKind.Photo);
         }
 
         /// <summary>
@@ -536,7 +536,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
         private void CargarPlantillas(NewImageTypeKind newImageTypeKind)
         {
             string[] _plantilla;
-            if (newImageTypeKind == NewImageTypeKind.Foto)
+            if (newImageTypeKind == NewImageTypeKind.Photo)
             {
                 _plantilla = plantillasFoto;
             }

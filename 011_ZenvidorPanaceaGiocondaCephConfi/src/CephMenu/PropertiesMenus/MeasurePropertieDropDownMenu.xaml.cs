@@ -16,12 +16,10 @@ using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using System.Windows.Ink;
 using System.Windows.Media.Effects;
-using Zenvidor.Panacea.Gioconda.Commons.NOMV;
-using Zenvidor.Panacea.Gioconda.Commons.Messages;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects;
-using HasChangedHandler = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.HasChangedHandler;
+using HasChangedHandler = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.GiocondaElement.HasChangedHandler;
 
 namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
 {
@@ -202,7 +200,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
         {
             _measureDraw.IsRepositioningMeasure = true;
             _measureDraw.HasChanged += new HasChangedHandler(_measureDraw_HasChanged);
-            OnShowHelp("Posicionamiento manual de medida", "Haga click izquierdo sobre la medida y sin soltar desplacela hasta la posición deseada.");
+            OnShowHelp("Posicionamiento manual de medida", "Haga click izquierdo sobre la medida y sin soltar desplacela hasta la posición deseada.", null);
         }
 
         private void _measureDraw_HasChanged(object sender)

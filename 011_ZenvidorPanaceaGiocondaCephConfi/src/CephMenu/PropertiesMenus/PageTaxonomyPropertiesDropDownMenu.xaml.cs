@@ -116,7 +116,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                     _pagina.TypeImpresion = TypeImpresion.Negro;
                     break;
                 case "impresionTrasparente":
-                    _pagina.TypeImpresion = TypeImpresion.Transparente;
+                    _pagina.TypeImpresion = TypeImpresion.Trasparencia;
                     break;
             }
         }

@@ -64,7 +64,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                                   Source = Sketch,
                                   Mode = System.Windows.Data.BindingMode.TwoWay
                               };
-            ColorPickerSketch.SetBinding(MelnelioCommonCustomControls.ColorPicker.SelectedColorProperty, binding);
+            ColorPickerSketch.SetBinding(FenraNix.ColorPicker.SelectedColorProperty, binding);
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
-using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Operation;
+using static Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Operation;
 
 namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
 {
@@ -155,7 +155,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             {
                 // Fixed parameters start from their default value; the rest are calculated from
                 // the chosen measure.
-                if(item.ParameterType == ParameterType.Fixed)
+                if(item.ParameterType == ParameterType.Fix)
                 {
                     _measure.Calculus.Parameters.Add(new FixParameter()
                     {
@@ -185,7 +185,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
 
         private void ComboValor_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // For example, choosing "Norma" stores MeasureValueType.Norma; a string not in the
+            // For example, choosing "Norma" stores MeasureValueType.Norm; a string not in the
             // table falls back to Value.
             _selectedValueParameter.Value = TranslateMeasureValueTypeValue(ComboValor.SelectedItem.ToString());
             // Initialize adds nothing but ComplexMeasureSelectors to Parameters, so every child
@@ -218,11 +218,11 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             {
                 case MeasureValueType.DC:
                     return "D.C.";
-                case MeasureValueType.Deviation:
+                case MeasureValueType.DS:
                     return "Desviación";
-                case MeasureValueType.Interpretation:
+                case MeasureValueType.Intrepretation:
                     return "Interpretación";
-                case MeasureValueType.Norma:
+                case MeasureValueType.Norm:
                     return "Norma";
                 case MeasureValueType.Value:
                     return "Valor";
@@ -238,11 +238,11 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                 case "D.C.":
                     return MeasureValueType.DC;
                 case "Desviación":
-                    return MeasureValueType.Deviation;
+                    return MeasureValueType.DS;
                 case "Interpretación":
-                    return MeasureValueType.Interpretation;
+                    return MeasureValueType.Intrepretation;
                 case "Norma":
-                    return MeasureValueType.Norma;
+                    return MeasureValueType.Norm;
                 case "Valor":
                     return MeasureValueType.Value;
                 default:

@@ -8,7 +8,6 @@ using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects;
 using Zenvidor.Panacea.Gioconda.Commons;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
-using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Enums;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
 
 namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus

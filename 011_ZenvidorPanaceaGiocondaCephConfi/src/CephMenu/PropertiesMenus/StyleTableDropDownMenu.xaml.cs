@@ -115,7 +115,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
 
             //Cabecera
 
-            var puchero = new KayRichTextBox { Margin = new Thickness(5) };
+            var puchero = new MelnelioRichTextBox { Margin = new Thickness(5) };
             // Every edit in the header text box is written into TextoCabecera of the table's
             // current style.
             puchero.TextChanged += this.RichTexBoxCabeceraTable_TextChanged;
@@ -189,7 +189,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
         private void RichTexBoxCabeceraTable_TextChanged(object sender)
         {
 
-            String valor = ((KayRichTextBox)sender).RichText;
+            String valor = ((MelnelioRichTextBox)sender).RichText;
 
             _table.StyleTable.TextoCabecera = valor;
         }

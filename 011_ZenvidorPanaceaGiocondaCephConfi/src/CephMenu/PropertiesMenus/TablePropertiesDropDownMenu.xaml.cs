@@ -12,19 +12,14 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Markup;
-using Zenvidor.Panacea.Gioconda.CephConfigModule.Utilities;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using Zenvidor.Panacea.Gioconda.Models.Treatment;
-using TextBox = Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls.TextBoxSampled;
+using TextBox = Zenvidor.Panacea.Gioconda.FenraNix.TextBoxSampled;
 
 namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
 {
-    /// <summary>
-    /// Raised with true when Initialize finishes, so a listener can show the matching style panel.
-    /// </summary>
-    public delegate void ShowStylePanelHandler(bool show);
 
     /// <summary>
     ///     Lógica de interacción para TablePropertiesDropDownMenu.xaml
@@ -150,9 +145,9 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
         {
             switch (valor)
             {
-                case NewColumnType.AstsDC:
+                case NewColumnType.AsteriscosDC:
                     return "Asteriscos D.C.";
-                case NewColumnType.Brachy:
+                case NewColumnType.Braqui:
                     return "Braqui";
                 case NewColumnType.Calculated:
                     return "Calculado";
@@ -162,13 +157,13 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                     return "Desviación";
                 case NewColumnType.Dif:
                     return "Dif";
-                case NewColumnType.MixedDentaDC:
+                case NewColumnType.DMixta:
                     return "D. Mixta";
-                case NewColumnType.Dolicho:
+                case NewColumnType.Dolico:
                     return "Dólico";
-                case NewColumnType.MaleDentaDC:
+                case NewColumnType.DPermanteHombre:
                     return "D. Permanente Hombre";
-                case NewColumnType.FemaleDentaDC:
+                case NewColumnType.DPermanteMujer:
                     return "D. Permanente Mujer";
                 case NewColumnType.Parameter:
                     return "Parámetro";
@@ -178,9 +173,9 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                     return "Norma";
                 case NewColumnType.Media:
                     return "Media";
-                case NewColumnType.Value:
+                case NewColumnType.StudyValue:
                     return "Valor";
-                case NewColumnType.Assesment:
+                case NewColumnType.Interpretacion:
                     return "Interpretación";
                 default:
                     return null;
@@ -195,9 +190,9 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             switch (valor)
             {
                 case "Asteriscos D.C.":
-                    return NewColumnType.AstsDC;
+                    return NewColumnType.AsteriscosDC;
                 case "Braqui":
-                    return NewColumnType.Brachy;
+                    return NewColumnType.Braqui;
                 case "Calculado":
                     return NewColumnType.Calculated;
                 case "D.C.":
@@ -207,13 +202,13 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                 case "Dif":
                     return NewColumnType.Dif;
                 case "D. Mixta":
-                    return NewColumnType.MixedDentaDC;
+                    return NewColumnType.DMixta;
                 case "Dólico":
-                    return NewColumnType.Dolicho;
+                    return NewColumnType.Dolico;
                 case "D. Permanente Hombre":
-                    return NewColumnType.MaleDentaDC;
+                    return NewColumnType.DPermanteHombre;
                 case "D. Permanente Mujer":
-                    return NewColumnType.FemaleDentaDC;
+                    return NewColumnType.DPermanteMujer;
                 case "Parámetro":
                     return NewColumnType.Parameter;
                 case "Meso":
@@ -223,9 +218,9 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                 case "Media":
                     return NewColumnType.Media;
                 case "Valor":
-                    return NewColumnType.Value;
+                    return NewColumnType.StudyValue;
                 case "Interpretación":
-                    return NewColumnType.Assesment;
+                    return NewColumnType.Interpretacion;
                 default:
                     return 0;
             }

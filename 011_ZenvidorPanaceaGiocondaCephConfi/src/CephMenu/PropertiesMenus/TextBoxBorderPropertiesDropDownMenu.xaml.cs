@@ -37,8 +37,8 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             _texto = texto;
             // The path is built from the dependency property object rather than a name string, so
             // it targets TextBoxElement.ColorProperty directly.
-            ColorBorde.SetBinding(Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls.ColorPicker.SelectedColorProperty, new System.Windows.Data.Binding { Path = new System.Windows.PropertyPath(TextBoxElement.ColorProperty), Source = _texto, Mode = System.Windows.Data.BindingMode.TwoWay });
-            GrosorBorde.SetBinding(Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls.MelnelioNumericUpDown.ValueNumericProperty, new System.Windows.Data.Binding { Path = new System.Windows.PropertyPath(TextBoxElement.ThicknessProperty), Source = _texto, Mode = System.Windows.Data.BindingMode.TwoWay });
+            ColorBorde.SetBinding(Zenvidor.Panacea.Gioconda.FenraNix.ColorPicker.SelectedColorProperty, new System.Windows.Data.Binding { Path = new System.Windows.PropertyPath(TextBoxElement.ColorProperty), Source = _texto, Mode = System.Windows.Data.BindingMode.TwoWay });
+            GrosorBorde.SetBinding(Zenvidor.Panacea.Gioconda.FenraNix.KayNumericUpDown.ValueNumericProperty, new System.Windows.Data.Binding { Path = new System.Windows.PropertyPath(TextBoxElement.ThicknessProperty), Source = _texto, Mode = System.Windows.Data.BindingMode.TwoWay });
            
         }
 

@@ -15,19 +15,13 @@ using System.Windows.Media;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
-using Zenvidor.Panacea.Gioconda.Models.TreatmentModel.Taxonomy.HelpTools;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using System.Windows.Media.Effects;
 using System.Windows.Ink;
 using Zenvidor.Panacea.Gioconda.Commons;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects;
-using Zenvidor.Panacea.Gioconda.Models.VisualObjects;
-using Zenvidor.Panacea.Gioconda.Commons.NOMV;
-using Zenvidor.Panacea.Gioconda.Commons.Messages;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
-using Zenvidor.Panacea.Gioconda.ModulesCommons.MessagePassing;
-using Zenvidor.Panacea.Gioconda.ModulesCommons.CaseExplorer;
 using Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu;
 
 
