@@ -166,7 +166,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences
             }
             if (Name == "Credenciales")
             {
-                SetAttribute("URLBase", @"https://portal.example/");
+                SetAttribute("URLBase", @"http://127.0.0.1:8085/");
             }
 
             if (Name == "VerifiedDirectX")

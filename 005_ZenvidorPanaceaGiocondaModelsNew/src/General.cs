@@ -45,7 +45,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
     public enum NewImageTypeKind
     {
         Photo,
-        Rx
+        Rx,
+        MarginalAdditionals
     }
 
     public enum NewStructureType
@@ -99,19 +100,13 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         DifRetrazado,
         Precision,
         NormAndDeviation,
-        StudyColumn,
         ClinicalTableColumn,
         StudyClinicDiffColumn,
-        DeviationColumn,
         StandDeviationColumn,
-        CaseMeasuresColumn,
         NewUCLAEvaluationColumn,
-        ClinicalTableStandardColumn,
-        ClinicalTableStandardDeviationColumn,
         StandardDeviationToken,
         StandardDeviationPlusToken,
         StandardDeviationLessToken,
-        EvaluationColumn,
         MinMcNamara,
         MaxMcNamara,
         InterpretationMcNamara,

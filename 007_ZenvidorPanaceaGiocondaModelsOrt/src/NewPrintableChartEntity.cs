@@ -215,7 +215,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 apoyoInicial.Width = 70;
                 NewColumn studentColumn = new NewColumn()
                 {
-                    ColumnType = NewColumnType.StudyColumn,
+                    ColumnType = NewColumnType.StudyValue,
                     Header = "Alumno",
                     SubHeader = "",
                     Width = 18,
@@ -248,7 +248,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     };
                     NewColumn studentDeviationColumn = new NewColumn()
                     {
-                        ColumnType = NewColumnType.DeviationColumn,
+                        ColumnType = NewColumnType.Deviation,
                         Header = "DS.",
                         SubHeader = "",
                         Width = 18,
@@ -368,7 +368,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     string columnText = newColumnEntity.SubHeader;
                     // The measures column shows the subtable's name; every other column shows its
                     // own SubHeader text.
-                    if (newColumnEntity.ColumnType == NewColumnType.CaseMeasuresColumn)
+                    if (newColumnEntity.ColumnType == NewColumnType.MeasureName)
                     {
                         columnText = giocondaElement.Name;
                     }
@@ -464,7 +464,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     // Colour-by-norm applies only when the printer preference is on, and only to
                     // the study value column of a measure that has norms.
                     if (EasyPreferences.Settings.GetNode<PrintersSettings>().ColorNorma)
-                        if (newColumnEntity.ColumnType == NewColumnType.StudyColumn && measure.Norms.Count > 0)
+                        if (newColumnEntity.ColumnType == NewColumnType.StudyValue && measure.Norms.Count > 0)
                         {
                             double document = 0;
                             List<Line> lineas = new List<Line>();
@@ -531,7 +531,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
             // The measures column shows the name even when the measure has no calculus; every
             // later branch needs a calculus and otherwise yields "N.D.".
-            if (columnEntity.ColumnType == NewColumnType.CaseMeasuresColumn)
+            if (columnEntity.ColumnType == NewColumnType.MeasureName)
             {
                 text = measure.Name;
             }
@@ -539,7 +539,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             {
                 text = "N.D.";
             }
-            else if (columnEntity.ColumnType == NewColumnType.StudyColumn)
+            else if (columnEntity.ColumnType == NewColumnType.StudyValue)
             {
                 // Double values print with two decimals, and angle operations get a º suffix, so
                 // 81.9 from a three-point angle prints "81.90º". A string result is shown as is,
@@ -627,7 +627,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     text = "N.D.";
                 }
             }
-            else if (columnEntity.ColumnType == NewColumnType.ClinicalTableStandardColumn)
+            else if (columnEntity.ColumnType == NewColumnType.Norm)
             {
                 // Shows the norm value alone, with two decimals.
                 if (measure.Norms != null && normaDeviation.Key != null)
@@ -640,7 +640,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     text = "-";
                 }
             }
-            else if (columnEntity.ColumnType == NewColumnType.ClinicalTableStandardDeviationColumn)
+            else if (columnEntity.ColumnType == NewColumnType.NormAndDeviation)
             {
                 // Shows the norm and deviation together, each rounded to one decimal: norm 81.27
                 // with deviation -2.04 prints "81.3±2".
@@ -654,7 +654,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     text = "-";
                 }
             }
-            else if (columnEntity.ColumnType == NewColumnType.DeviationColumn)
+            else if (columnEntity.ColumnType == NewColumnType.Deviation)
             {
                 // The deviation is always shown as a positive number.
                 if (measure.Norms != null && normaDeviation.Value != null)
@@ -690,7 +690,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 else if (columnEntity.ColumnType == NewColumnType.StandardDeviationLessToken)
                     text = tokenValue <= -1 ? new string('●', -tokenValue) : "";
             }
-            else if (columnEntity.ColumnType == NewColumnType.EvaluationColumn)
+            else if (columnEntity.ColumnType == NewColumnType.Interpretacion)
             {
                 // Within one deviation either side, inclusive, the cell shows the norm
                 // interpretation text; above that, the positive deviation text; otherwise, the

@@ -57,12 +57,12 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
             System.Windows.Forms.SaveFileDialog saveFileDialog1 = new System.Windows.Forms.SaveFileDialog
             {
                 FileName = caso.Patient.FullName + "_" + DateTime.Now.ToShortDateString().Replace('/', '-'),
-                Filter = "Excel files (*.xls)|*.xls",
+                Filter = "Excel files (*.xlsx)|*.xlsx",
                 AddExtension = true,
                 FilterIndex = 2,
                 RestoreDirectory = true,
                 OverwritePrompt = true,
-                Title = "Exportar a Excel el tratamiento de Gioconda (.xls)"
+                Title = "Exportar a Excel el tratamiento de Gioconda (.xlsx)"
             };
 
             // ShowDialog is modal, and only OK leads to CreateAndSaveFile.
@@ -100,7 +100,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                 if (idCarpetaDocumentos > -1)
                 {
                     // The document date is the study date, while the upload time is the current
-                    // moment. The title joins the study name, its short date and the .xls
+                    // moment. The title joins the study name, its short date and the .xlsx
                     // extension.
                     FicheroDescriptor ficheroDescriptor = new FicheroDescriptor
                     {
@@ -114,7 +114,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                         FechaFichero = caso.ActiveStudy.Date,
                         DescripcionFichero = "Estudio cefalométrico exportado desde Gioconda",
                         Path = "",
-                        TituloFichero = caso.ActiveStudy.Name + " " + caso.ActiveStudy.Date.ToShortDateString() + ".xls",
+                        TituloFichero = caso.ActiveStudy.Name + " " + caso.ActiveStudy.Date.ToShortDateString() + ".xlsx",
                         NivelMaximoAccesoJerarquiaRol = 0
                     };
 
@@ -196,7 +196,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
             if (result == MessageBoxResult.Yes)
             {
                 // Process.Start with a file path opens it in the program the system associates
-                // with .xls files.
+                // with .xlsx files.
                 Process.Start(ruta);
             }
         }
@@ -283,7 +283,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                             string text = NewPrintableChartEntity.FullSolveColumn("", measure, column, study.Cephalometry, study, study.ParentCase.Patient, study.MainImageDate, formulaResultado, out colorSolidBrush);
 
                             // pintamos la celda en función de la diferencia existente entre la norma y la medida.
-                            if (Settings.GetNode<PrintersSettings>().ColorNorma && column.ColumnType == NewColumnType.Formula && formulaResultado is double)
+                            if (Settings.GetNode<PrintersSettings>().ColorNorma && column.ColumnType == NewColumnType.StudyValue && formulaResultado is double)
                             {
                                 if (measure.Norms.Count > 0)
                                 {

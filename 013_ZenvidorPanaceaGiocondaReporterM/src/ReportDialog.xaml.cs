@@ -23,7 +23,7 @@ using Zenvidor.Panacea.Gioconda.Commons;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Input;
-using Zenvidor.Panacea.Gioconda.Modules.PreferencesModule.MenuImpresorasRX;
+using static Zenvidor.Panacea.Gioconda.Modules.PreferencesModule.MenuImpresorasRX;
 using System.Windows.Media.Effects;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
 using Zenvidor.Panacea.Gioconda.ModulesCommons.Superposicion;
@@ -364,7 +364,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                             VisualizarEstructurasLibres.Visibility = Visibility.Collapsed;
                         }
                     }
-                    else if (istudiable is Treatment && (istudiable as Treatment).TreatmentType == TreatmentTypeEnum.Normal)
+                    else if (istudiable is Treatment && (istudiable as Treatment).TreatmentType == TreatmentTypeEnum.VTO)
                     {
                         // A normal treatment shows only the VTO template from the model's current
                         // reports, and mail, free structures, export and display options are
@@ -380,7 +380,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                         plantilla.Add(vtoInforme);
                         _reports = plantilla;
                     }
-                    else if (istudiable is Treatment && (istudiable as Treatment).TreatmentType == TreatmentTypeEnum.Retracing)
+                    else if (istudiable is Treatment && (istudiable as Treatment).TreatmentType == TreatmentTypeEnum.Retrazado)
                     {
                         // A retracing treatment reuses the report templates of the study it was
                         // traced from. FillListViewAnalysis adds a point-comparison report in
@@ -396,7 +396,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                         _reports = retrazadosReports;
 
                     }
-                    else if (istudiable is Treatment && (istudiable as Treatment).TreatmentType == TreatmentTypeEnum.CorrelacionFrontal)
+                    else if (istudiable is Treatment && (istudiable as Treatment).TreatmentType == TreatmentTypeEnum.STO)
                     {
                         // A frontal-correlation treatment shows only the STO template, with the
                         // same options hidden as for the other treatment types.
@@ -411,7 +411,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                         _reports = plantilla;
 
                     }
-                    else if (istudiable is Treatment && (istudiable as Treatment).TreatmentType == TreatmentTypeEnum.Crecimiento)
+                    else if (istudiable is Treatment && (istudiable as Treatment).TreatmentType == TreatmentTypeEnum.Crecmiento)
                     {
                         // A growth treatment shows only the template whose Guid is
                         // CrecimientoGuid.
@@ -618,7 +618,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
             // passed to the constructor.
             GiocondaMainWindow mainWindow = (GiocondaMainWindow)this._mainWindow;
 
-            GiocondaMenu.ShowOtherPanel(false, GiocondaSections.Resumen, mainWindow.Case);
+            GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.MenuEditorCaso, mainWindow.Case);
         }
 
         public override bool CerrarEstudio()
@@ -627,7 +627,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
             // in either case.
             if (base.CerrarEstudio())
             {
-                GiocondaMenu.ShowOtherPanel(false, GiocondaSections.Resumen);
+                GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.MenuEditorCaso);
             }
             return true;
         }
@@ -1280,7 +1280,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
             // the treatment's structures and one line from each retraced point to its original
             // position.
             var treatment = _dicIstudiable.First().Key as Treatment;
-            if (treatment != null && treatment.TreatmentType == TreatmentTypeEnum.Retracing)
+            if (treatment != null && treatment.TreatmentType == TreatmentTypeEnum.Retrazado)
             {
                 //Para añadir las distancias de los puntos retrazados.
                 Report report = new Report();
@@ -1304,7 +1304,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                         {
                             // Each new sketch gets its own landscape page, named Evaluación
                             // puntos, in the same extra report.
-                            Page page = new Page() { Orientation = Orientation.Landscape };
+                            Page page = new Page() { Orientation = Orientation.Horizontal };
                             page.Name = "Evaluación puntos";
 
                             // The sketch takes the projection of the first report, so _reports
@@ -1811,7 +1811,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
             // is passed to the mail panel.
             string istudiable = tempManyCases.OrderBy(ele => ele.Date).LastOrDefault().Prescriptor.Email;
             Cargando.OcultarVentanaCargando();
-            (GiocondaMenu.ParentWindow as GiocondaMainWindow).ShowPanelHidePrevious(GiocondaSections.SendMail, istudiable);
+            (GiocondaMenu.ParentWindow as GiocondaMainWindow).ShowPanelHidePrevious(PanelesVentanas.MenuSendEmail, istudiable);
             Log.AddEntry("Boton Enviar Email pulsado", LogType.MENU, VerboseMode.STRUCTURAL);
             botonEnviarMail.IsChecked = false;
         }
@@ -2043,7 +2043,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
         {
             foreach (NewPageEntity page in _selectedImages.Keys)
             {
-                if (page.TypeImpresion == TypeImpresion.Tablas)
+                if (page.TypeImpresion == TypeImpresion.Normal)
                 {
                     _pagesForPrint.Add(page);
                 }
@@ -2056,7 +2056,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
         {
             foreach (NewPageEntity page in _selectedImages.Keys)
             {
-                if (page.TypeImpresion == TypeImpresion.Trazados)
+                if (page.TypeImpresion == TypeImpresion.Trasparencia)
                 {
                     _pagesForPrint.Add(page);
                 }
@@ -2116,7 +2116,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
             // visible width plus the printable left edge, and the printable width and height are
             // swapped. PrintableArea is in hundredths of an inch, so dividing by 100 gives inches
             // before ConvertInchTo_mm.
-            if (_pagesForPrint[_printingNumberPage].Orientation == Orientation.Landscape && e.Graphics.VisibleClipBounds.Height > e.Graphics.VisibleClipBounds.Width)
+            if (_pagesForPrint[_printingNumberPage].Orientation == Orientation.Horizontal && e.Graphics.VisibleClipBounds.Height > e.Graphics.VisibleClipBounds.Width)
             {
                 e.Graphics.TranslateTransform(e.Graphics.VisibleClipBounds.Width + e.PageSettings.PrintableArea.Left, -e.PageSettings.PrintableArea.Top);
                 e.Graphics.RotateTransform(90);
@@ -2174,7 +2174,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
             DialogResult selectPrinterResult;
 
             //Si la página es de tablas, imprimirá desde el pricipio con la orientación de tablas, sino, imprimirá el trazado.
-            if (((_selectedImages.ElementAt(_actualPage - 1)).Key).BoundTaxonomyPage.Name != null && (_selectedImages.ElementAt(_actualPage - 1)).Key.TypeImpresion == TypeImpresion.Trazados)
+            if (((_selectedImages.ElementAt(_actualPage - 1)).Key).BoundTaxonomyPage.Name != null && (_selectedImages.ElementAt(_actualPage - 1)).Key.TypeImpresion == TypeImpresion.Trasparencia)
             {
                 // A named tracing page goes to the tracing printer; every other page, including a
                 // tracing page without a name, goes to the table printer.

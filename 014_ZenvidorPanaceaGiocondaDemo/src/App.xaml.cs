@@ -19,7 +19,8 @@ using System.Windows.Threading;
 using Zenvidor.Panacea.Gioconda;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
-using MessageBox = Zenvidor.Panacea.Gioconda.FenraNix.MessageBox;
+using MessageBox = System.Windows.CustomMessage;
+using MessageBoxType = System.Windows.CustomMessageType;
 
 
 
@@ -37,7 +38,7 @@ namespace Zenvidor.Panacea.GiocondaDemo
         /// </summary>
         private static PanelesVentanas _firstPanel;
         private static bool _licenseError;
-        public AppDemo()
+        public AppDemo() : base(null)
         {
             var asm = System.Reflection.Assembly.GetAssembly(typeof(AppDemo));
             var versionstr = asm.ToString();
@@ -261,7 +262,7 @@ namespace Zenvidor.Panacea.GiocondaDemo
                         ex.Message),
                     Lg.Gt("Error al actualizar"),
                     MessageBoxButton.OK,
-                    MessageBoxType.ExclamationError);
+                    MessageBoxType.Exclamation);
 
                 // Explicit shutdown ends the application whatever the shutdown mode, even while
                 // the updating screen is still open.

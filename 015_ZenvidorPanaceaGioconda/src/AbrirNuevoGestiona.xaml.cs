@@ -18,7 +18,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using Zenvidor.Panacea.Gioconda.GestionaLinkService;
-using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
+using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
@@ -27,6 +27,8 @@ using Zenvidor.Panacea.Gioconda.ModulesCommons;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Color = System.Windows.Media.Color;
+using Gio = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Gio;
+using GestionaService = Zenvidor.Panacea.Gioconda.GestionaLinkService.GestionaService;
 
 namespace Zenvidor.Panacea.Gioconda
 {
@@ -100,10 +102,10 @@ namespace Zenvidor.Panacea.Gioconda
         public override void InitializeHeader()
         {
   
-            ((GiocondaMainWindow) ParentWindow).Header.Initialize(parentEnabledBackToActualPanel: true,
-                currentPanel: PanelesVentanas.GestionaSearch);
-            _parentWindow.Header.InitializeSubHeader(show: true, title: "Búsqueda de pacientes",
-                subtitle: "Realice la búsqueda de los pacientes", colorSubtitle: _colorAzul);
+            ((GiocondaMainWindow) ParentWindow).Header.Initialize(isExtended: true,
+                panelActual: PanelesVentanas.GestionaSearch);
+            _parentWindow.Header.InitializeSubHeader(isVisible: true, titulo: "Búsqueda de pacientes",
+                subTitulo: "Realice la búsqueda de los pacientes", color: _colorAzul);
 
 			_parentWindow.Header.SetStyleIVolverButton("btnVolverEstudioInicio");
             lock (_activePetitions)
@@ -143,7 +145,7 @@ namespace Zenvidor.Panacea.Gioconda
                 busquedaCorta.Verb = "GET";
                 // The reply is requested as a string and handed to BusquedaCorta.
                 busquedaCorta.StartRequest("?query=" + query, null, BusquedaCorta,
-                    resultType: typeof(string), mainDispatcher: Dispatcher, dispatchActionRead: null, dispatchActionWrite: null);
+                    resultType: typeof(string), dispatcher: Dispatcher, readedBytes: null, writtenBytes: null);
             }
             else
             {
@@ -186,8 +188,8 @@ namespace Zenvidor.Panacea.Gioconda
             busqueda = new GestionaRequest(10000);
             var query = EnganiComboBusqueda.Text;
             busqueda.StartRequest("GetBusquedaPaciente", new object[] { query, null, null }, Busqueda,
-                resultType: typeof(GestionaService.PacienteSimpleDescriptor[]), mainDispatcher: Dispatcher,
-                dispatchActionRead: null, dispatchActionWrite: null);
+                resultType: typeof(GestionaService.PacienteSimpleDescriptor[]), dispatcher: Dispatcher,
+                readedBytes: null, writtenBytes: null);
         }
 
         private void BtnLimpiarBusqueda_Click(object sender, RoutedEventArgs e)
@@ -301,17 +303,17 @@ namespace Zenvidor.Panacea.Gioconda
                     // Any sex value other than Hombre is mapped to Mujer.
                     if (paciente.Sexo == GestionaService.SexType.Hombre)
                     {
-                        _parentWindow.Case.Patient.Sex = Sex.Hombre;
+                        _parentWindow.Case.Patient.Sex = Sex.Male;
                     }
                     else
                     {
-                        _parentWindow.Case.Patient.Sex = Sex.Mujer;
+                        _parentWindow.Case.Patient.Sex = Sex.Female;
                     }
                     Evolucion.SetClinica(paciente.IdClinica.Value, paciente.IdPaciente);
                 }
                 else
                 {
-                    CustomMessage.ShowGestionaError("al cargar el paciente");
+                    CustomMessage.ShowGestionaError("al cargar el paciente", null);
                 }
 
                 // The folder id is kept only when the loaded case has an active study; the file id
@@ -503,11 +505,11 @@ namespace Zenvidor.Panacea.Gioconda
                 if (mainWindow.Case == null) return;
                 mainWindow.IsModifiedCase = false;
                 mainWindow.ActiveStudy = null;
-                // A blank exploration dated now, defaulting to Hombre and NoDefinida, carrying the
-                // prescriber data and the current user.
+                // A blank exploration dated now, defaulting to male and an undefined race (Other),
+                // carrying the prescriber data and the current user.
                 mainWindow.ExplorationPatientClinic =
-                    new ExplorationPatientClinic(0, "", "", DateTime.Now, Sex.Hombre, Race.NoDefinida, 0, 0, "", 0,
-                        _datosPrescriptor, DateTime.Now, Models.Preferences.EasyPreferences.Settings.GetCurrentUser());
+                    new ExplorationPatientClinic(0, "", "", DateTime.Now, Sex.Male, Race.Other, 0, 0, "", 0,
+                        _datosPrescriptor, DateTime.Now, Models.Preferences.EasyPreferences.Settings.GetCurrentUser(), "", 0);
             }
             // Both paths clear the active study before the latest-studies panel opens with the
             // case.

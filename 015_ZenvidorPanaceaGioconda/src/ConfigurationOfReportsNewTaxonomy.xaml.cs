@@ -36,13 +36,13 @@ namespace Zenvidor.Panacea.Gioconda
         /// created; this decides the header texts and whether CrearModificar_configuracion assigns
         /// a fresh Guid.
         /// </summary>
-        private Configuration _selectConfiguration;
+        private Models.NewTaxonomy.Configuration _selectConfiguration;
 
         /// <summary>
         /// Configurations removed on this screen, passed along with the working list when the save
         /// event is raised.
         /// </summary>
-        private readonly List<Configuration> _deleteConfigurations = new List<Configuration>();
+        private readonly List<Models.NewTaxonomy.Configuration> _deleteConfigurations = new List<Models.NewTaxonomy.Configuration>();
         /// <summary>
         /// Every report the model offers, read once when the screen is built; the projection combo
         /// and the editable report list are filled from it.
@@ -52,7 +52,7 @@ namespace Zenvidor.Panacea.Gioconda
         /// Working list handed over on save; its element at index 0 is the guide configuration,
         /// kept there by comboLineaGuia_SelectionChanged.
         /// </summary>
-        private List<Configuration> _configurationReports = new List<Configuration>();
+        private List<Models.NewTaxonomy.Configuration> _configurationReports = new List<Models.NewTaxonomy.Configuration>();
         /// <summary>
         /// True while the edit panel is shown; it decides the header texts, what the header action
         /// does and what Volver returns to.
@@ -155,7 +155,7 @@ namespace Zenvidor.Panacea.Gioconda
             InitializeComponent();
         }
 
-        public void Initialize(List<Configuration> configurationReports)
+        public void Initialize(List<Models.NewTaxonomy.Configuration> configurationReports)
         {
             // Detached while the items are cleared and refilled, so each Clear or Add does not run
             // the selection handler.
@@ -165,7 +165,7 @@ namespace Zenvidor.Panacea.Gioconda
             _configurationReports = configurationReports;
 
             // Taken before sorting, because the guide is whichever element the caller put first.
-            Configuration firstGuideplan = _configurationReports.FirstOrDefault();
+            Models.NewTaxonomy.Configuration firstGuideplan = _configurationReports.FirstOrDefault();
 
             //Se rellena la lista de configuraciones y la de la linea guia
             var configruredOrderByName = _configurationReports.ToList().OrderBy(e => e.Name.Trim(), StringComparer.CurrentCultureIgnoreCase);
@@ -191,7 +191,7 @@ namespace Zenvidor.Panacea.Gioconda
                 // projection; the combo is then locked because here it only displays the
                 // projection.
                 ComboBoxProyecciones.SelectionChanged -= ComboBoxProyecciones_SelectionChanged;
-                FillComboProyecciones(((Configuration)ListBoxConfiguration.SelectedItem).Projection);
+                FillComboProyecciones(((Models.NewTaxonomy.Configuration)ListBoxConfiguration.SelectedItem).Projection);
                 ComboBoxProyecciones.SelectionChanged += ComboBoxProyecciones_SelectionChanged;
                 ComboBoxProyecciones.IsEnabled = false;
 
@@ -208,7 +208,7 @@ namespace Zenvidor.Panacea.Gioconda
         {
             // Null when the selection was cleared, for example after the last item was removed;
             // the report list then stays empty and the projection combo loses its selection.
-            var item = (Configuration)ListBoxConfiguration.SelectedItem;
+            var item = (Models.NewTaxonomy.Configuration)ListBoxConfiguration.SelectedItem;
              var reports = new List<Report>();
             ListBoxReports.Visibility = Visibility.Visible;
             ListBoxReports.Items.Clear();
@@ -292,7 +292,7 @@ namespace Zenvidor.Panacea.Gioconda
             _isPanelCrearNuevaConfiguracion = true;
             if (ListBoxConfiguration.SelectedItem != null)
             {
-                _selectConfiguration = (Configuration)ListBoxConfiguration.SelectedItem;
+                _selectConfiguration = (Models.NewTaxonomy.Configuration)ListBoxConfiguration.SelectedItem;
                 TextBox_Configuracion.Text = (String)_selectConfiguration.Name;
                 // The combo handler is attached here, so this refills the report list with the
                 // model reports of the configuration's projection before they are selected below.
@@ -326,7 +326,7 @@ namespace Zenvidor.Panacea.Gioconda
 
         private void BotonEliminarConfiguracion_Click(object sender, RoutedEventArgs e)
         {
-            var item = ((Configuration)ListBoxConfiguration.SelectedItem);
+            var item = ((Models.NewTaxonomy.Configuration)ListBoxConfiguration.SelectedItem);
             if (item != null)
             {
                 var result = CustomMessage.Show("Eliminación de configuración", "¿Desea eliminar la configuración?", MessageBoxButton.YesNoCancel, CustomMessageType.ConfirmDelete);
@@ -370,7 +370,7 @@ namespace Zenvidor.Panacea.Gioconda
         private void CrearModificar_configuracion()
         {
 
-            var config = new Configuration();
+            var config = new Models.NewTaxonomy.Configuration();
             // A new configuration gets a fresh Guid; a modified one is the same object, so it
             // keeps its Guid and is taken out of the working list, the combo and the list box to
             // be added back below.
@@ -426,7 +426,7 @@ namespace Zenvidor.Panacea.Gioconda
 
         private void comboLineaGuia_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            var simpleConfiguration = (Configuration)comboLineaGuia.SelectedItem;
+            var simpleConfiguration = (Models.NewTaxonomy.Configuration)comboLineaGuia.SelectedItem;
 
             if (simpleConfiguration != null)
             {

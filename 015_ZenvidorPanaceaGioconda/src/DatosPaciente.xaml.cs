@@ -17,7 +17,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Reflection;
 using System.Windows.Media;
-using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
+using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.LicenseLinkService.ServiceLicenseReference;
 using Zenvidor.Panacea.Gioconda.Models.Treatment;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
@@ -30,13 +30,15 @@ using Zenvidor.Panacea.Gioconda.GestionaLinkService.GestionaService;
 
 using static Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.CaseCommonFunctions;
 using static Zenvidor.Panacea.Gioconda.Commons.GlobalCommonFunctions;
-using static Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls.Cargando;
+using static Zenvidor.Panacea.Gioconda.FenraNix.Cargando;
 using static System.Windows.MessageBoxResult;
 using static System.Windows.MessageBoxButton;
 using static System.Windows.CustomMessageType;
 using static System.Windows.Application;
 using static Zenvidor.Panacea.Gioconda.LicenseLinkService.ServiceLicenseReference.LicenseType;
 using static Zenvidor.Panacea.Gioconda.GestionaLinkService.GestionaFunctions;
+using Study = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Study;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 namespace Zenvidor.Panacea.Gioconda
 {
@@ -542,7 +544,7 @@ namespace Zenvidor.Panacea.Gioconda
                     mainWindow.IsModifiedCase = false;
 
                     mainWindow.ActiveStudy = mainWindow.Case.ActiveStudy;
-                    mainWindow.ExplorationPatientClinic = new ExplorationPatientClinic(0, "", "", new DateTime?(DateTime.Now), Sex.Male, Race.Unknown, 0, 0, "", 0, _datosPrescriptor, DateTime.Now, EasyPreferences.Settings.GetCurrentUser(), "", 0);
+                    mainWindow.ExplorationPatientClinic = new ExplorationPatientClinic(0, "", "", new DateTime?(DateTime.Now), Sex.Male, Race.Other, 0, 0, "", 0, _datosPrescriptor, DateTime.Now, EasyPreferences.Settings.GetCurrentUser(), "", 0);
                 }
                 else
                 {
@@ -628,10 +630,10 @@ namespace Zenvidor.Panacea.Gioconda
                 ComboBoxClinica.SelectionChanged -= new SelectionChangedEventHandler(ComboBoxClinica_SelectionChanged);
                 ComboBoxClinica.Items.Clear();
                 listaClinicas.Clear();
-                foreach (var clinica in (clinicasObject as ClinicaDescriptor[]).Where(e => e.Estado != ClinicaState.Eliminada))
+                foreach (var clinicaNoEliminada in (clinicasObject as ClinicaDescriptor[]).Where(e => e.Estado != ClinicaState.Eliminada))
                 {
-                    ComboBoxClinica.Items.Add(clinica);
-                    listaClinicas.Add(clinica);
+                    ComboBoxClinica.Items.Add(clinicaNoEliminada);
+                    listaClinicas.Add(clinicaNoEliminada);
                 }
 
                 if (_pacienteGestiona == null)
@@ -767,7 +769,7 @@ namespace Zenvidor.Panacea.Gioconda
             telefono.Text = "";
 
             CampoNacDesde.SelectedDate = DateTime.Now;
-            ComboBoxSexo.SelectedItem = CaseCommonFunctions.selectorSexo(Hombre);
+            ComboBoxSexo.SelectedItem = Hombre;
 
             ComboBoxClinica.SelectedIndex = 0;
 

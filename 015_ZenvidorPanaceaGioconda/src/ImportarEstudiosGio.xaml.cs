@@ -8,7 +8,6 @@
  * id. Afterwards the window is flagged as modified and the patient-case panel is shown again.
  */
 using Zenvidor.Panacea.Gioconda.GestionaLinkService.GestionaService;
-using Zenvidor.Panacea.Gioconda.FenraNix.CustomShowMessage;
 using Zenvidor.Panacea.Gioconda.UserControls;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
@@ -27,6 +26,7 @@ using System.Drawing.Imaging;
 using System.Reflection;
 using Zenvidor.Panacea.Gioconda.LicenseLinkService.ServiceLicenseReference;
 using Image = System.Drawing.Image;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 namespace Zenvidor.Panacea.Gioconda
 {

@@ -29,6 +29,11 @@ using Zenvidor.Panacea.Gioconda.ReportResources;
 using System.Windows.Media.Effects;
 using System.Windows.Automation.Peers;
 using Zenvidor.Panacea.Gioconda.Resources;
+using Study = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Study;
+using CalibratedImage = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.CalibratedImage;
+using VoidHandler = Zenvidor.Panacea.Gioconda.ModulesCommons.VoidHandler;
+using StudyState = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.StudyState;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 namespace Zenvidor.Panacea.Gioconda
 {
@@ -86,7 +91,7 @@ namespace Zenvidor.Panacea.Gioconda
 			{
 				if ((state == null || state == LicenseType.Beta) && !titleAssembly.Equals("MainDemo"))
 				{
-					var bytes = CalibratedImage.GetBytesEvent(ficha.AssociatedId);
+					var bytes = CalibratedImage.GetBytesEvent(ficha.AssociatedId, null);
 					var ms = new MemoryStream(bytes);
 					sourceImage = new BitmapImage();
 					var ci = (BitmapImage)sourceImage;
@@ -353,7 +358,7 @@ namespace Zenvidor.Panacea.Gioconda
 
                     Ficha ficha = new Ficha
                     {
-                        ImagenFicha = (BitmapSource)pair.Value.ConvertArrayToImage()
+                        ImagenFicha = (BitmapSource)Models.NewTaxonomy.Descriptors.Constants.ConvertArrayToImage(pair.Value)
                     };
                     ficha.NombreFicha = metaDataFicha.Fields[1].Value;
 
@@ -858,7 +863,7 @@ namespace Zenvidor.Panacea.Gioconda
 				{
 					if (_fichaTemporal.ImageTypeId.Equals(selectedCalibratedImage.ImageType.Guid))
 					{
-						if ((_cephalometry.StudyState > StudyState.ToBeSpotted || _cephalometry.AddedDistinctivePoints.Any() || StudyImages.GetTreatmentsList().Any()) && _fichaTemporal.IsRequired)
+						if ((_cephalometry.StudyState > StudyState.ReadyForStudy || _cephalometry.AddedDistinctivePoints.Any() || StudyImages.GetTreatmentsList().Any()) && _fichaTemporal.IsRequired)
 						{
 							flagUpdateCase = MessageBoxResult.Yes == CustomMessage.Show("Perderá el estudio", "Si borra la imagen principal del estudio, perderá el mismo, todos los trazados asociados y todas las predicciones de tratamiento que contenga.\n Esta operación no se podrá deshacer una vez confirmada ¿Desea continuar?",
 							                              MessageBoxButton.YesNo,
@@ -873,7 +878,7 @@ namespace Zenvidor.Panacea.Gioconda
 
 								if (flagUpdateCase)
 								{
-									_cephalometry.StudyState = StudyState.CaseCreated;
+									_cephalometry.StudyState = StudyState.Pending;
 								}
 							}
 						}
@@ -968,9 +973,9 @@ namespace Zenvidor.Panacea.Gioconda
 
 			if (soFarSoGood)
 			{
-				if (_cephalometry.StudyState < StudyState.ToBeSpotted)
+				if (_cephalometry.StudyState < StudyState.ReadyForStudy)
 				{
-					_cephalometry.StudyState = StudyState.ToBeSpotted;
+					_cephalometry.StudyState = StudyState.ReadyForStudy;
 				}
 			}
 			_lastValue = value;

@@ -20,9 +20,9 @@ using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 
 namespace Zenvidor.Panacea.Gioconda
 {
-    public delegate void ModificarConfiguracion(Configuration configuration);
+    public delegate void ModificarConfiguracion(Models.NewTaxonomy.Configuration configuration);
 
-    public delegate void SeleccionarConfiguracion(Configuration configuration);
+    public delegate void SeleccionarConfiguracion(Models.NewTaxonomy.Configuration configuration);
 
     public partial class SelectionConfiguration
     {
@@ -35,14 +35,14 @@ namespace Zenvidor.Panacea.Gioconda
         /// receives a value.
         /// </summary>
         private PanelesVentanas _panelesVentanaVolver = PanelesVentanas.PanelSeleccionarConfiguracion;
-        private List<Configuration> _configurations;
+        private List<Models.NewTaxonomy.Configuration> _configurations;
         /// <summary>
         /// When true, the list allows a single selection, preselection assigns SelectedItem, and
         /// Volver keeps a study that already has a configuration.
         /// </summary>
         private bool _isDBO;
 
-        public SelectionConfiguration(GiocondaWindow parentWindow, List<Configuration> configurations, Configuration selectConfiguration, PanelesVentanas? panelVovler, bool isDBO = false)
+        public SelectionConfiguration(GiocondaWindow parentWindow, List<Models.NewTaxonomy.Configuration> configurations, Models.NewTaxonomy.Configuration selectConfiguration, PanelesVentanas? panelVovler, bool isDBO = false)
             : base(parentWindow)
         {
             InitializeComponent();
@@ -89,7 +89,7 @@ namespace Zenvidor.Panacea.Gioconda
             }
         }
 
-        public void OnBottonClickModificarConfiguracion(Configuration configuration)
+        public void OnBottonClickModificarConfiguracion(Models.NewTaxonomy.Configuration configuration)
         {
             // The delegate is copied before the null test, so a handler removed in between cannot
             // lead to a call through null.
@@ -97,13 +97,13 @@ namespace Zenvidor.Panacea.Gioconda
             if (handler != null) handler(configuration);
         }
 
-        public void OnBottonClickSeleccionarConfiguracion(Configuration configuration)
+        public void OnBottonClickSeleccionarConfiguracion(Models.NewTaxonomy.Configuration configuration)
         {
             var handler = BottonClickSeleccionarConfiguracion;
             if (handler != null) handler(configuration);
         }
 
-        public void Initialize(List<Configuration> configurations, Configuration selectConfiguration)
+        public void Initialize(List<Models.NewTaxonomy.Configuration> configurations, Models.NewTaxonomy.Configuration selectConfiguration)
         {
             // Each distinct Projection becomes one combo entry, in the order it first appears in
             // the list.
@@ -156,7 +156,7 @@ namespace Zenvidor.Panacea.Gioconda
                 {
                     // Only configurations now in the list, that is, those of the first projection
                     // that passed the filter, can be matched; ids with no match are skipped.
-                    var sel = ListBoxConfiguration.Items.OfType<Configuration>().FirstOrDefault(ele => ele.Guid == configuration);
+                    var sel = ListBoxConfiguration.Items.OfType<Models.NewTaxonomy.Configuration>().FirstOrDefault(ele => ele.Guid == configuration);
 
                     if (sel != null)
                     {
@@ -179,7 +179,7 @@ namespace Zenvidor.Panacea.Gioconda
         /// is listed only if that report is not the VTO report and has no SketchElement dependant
         /// with both superposition fields set.
         /// </summary>
-        private void UpdateConfigurations(List<Configuration> configurations, Projection proyeccionSeleccionada)
+        private void UpdateConfigurations(List<Models.NewTaxonomy.Configuration> configurations, Projection proyeccionSeleccionada)
         {
             ListBoxConfiguration.Items.Clear();
 
@@ -205,17 +205,17 @@ namespace Zenvidor.Panacea.Gioconda
         /// </summary>
         private void SeleccionarConfiguracion_Click(object sender, RoutedEventArgs e)
         {
-            Configuration selectedConfiguration = null;
+            Models.NewTaxonomy.Configuration selectedConfiguration = null;
             string guidNode = "";
             // With several items selected, a new Configuration with a fresh Guid collects every
             // report of every selected item, and guidNode gathers report Guids. E.g. two
             // configurations with 2 and 1 reports give 3 reports and "r1,r2,r3,".
             if (ListBoxConfiguration.SelectedItems.Count > 1)
             {
-                selectedConfiguration = new Configuration();
+                selectedConfiguration = new Models.NewTaxonomy.Configuration();
                 selectedConfiguration.Guid = Guid.NewGuid();
                 selectedConfiguration.Name = "Configuracion de varios reports";
-                foreach (Configuration conf in ListBoxConfiguration.SelectedItems)
+                foreach (Models.NewTaxonomy.Configuration conf in ListBoxConfiguration.SelectedItems)
                 {
                     foreach (Report repor in conf.Reports)
                     {
@@ -230,7 +230,7 @@ namespace Zenvidor.Panacea.Gioconda
                 // remembered.
                 if (ListBoxConfiguration.SelectedItem != null)
                 {
-                    selectedConfiguration = ((Configuration)ListBoxConfiguration.SelectedItem);
+                    selectedConfiguration = ((Models.NewTaxonomy.Configuration)ListBoxConfiguration.SelectedItem);
                     guidNode = guidNode + selectedConfiguration.Guid + ",";
                 }
                 else
@@ -254,7 +254,7 @@ namespace Zenvidor.Panacea.Gioconda
         {
             // With nothing selected the handler receives null; in Multiple mode SelectedItem is
             // the first selected item.
-            Configuration selectConfiguration = ((Configuration)ListBoxConfiguration.SelectedItem);
+            Models.NewTaxonomy.Configuration selectConfiguration = ((Models.NewTaxonomy.Configuration)ListBoxConfiguration.SelectedItem);
             OnBottonClickModificarConfiguracion(selectConfiguration);
         }
 

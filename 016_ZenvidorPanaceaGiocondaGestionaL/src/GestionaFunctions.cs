@@ -21,6 +21,9 @@ using System.Windows;
 using Zenvidor.Panacea.Gioconda.GestionaLinkService.GestionaService;
 using Patient = Zenvidor.Panacea.Gioconda.Models.Treatment.Patient;
 using Report = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Report;
+using Study = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Study;
+using Gio = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Gio;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 namespace Zenvidor.Panacea.Gioconda.GestionaLinkService
 {
@@ -146,7 +149,7 @@ namespace Zenvidor.Panacea.Gioconda.GestionaLinkService
             // The preference "LastConfiguration/GUID" holds a comma-separated list of report
             // GUIDs. Reports are added in that list order, and entries with no matching current
             // report are skipped without notice.
-            var taxonomy = new Configuration();
+            var taxonomy = new Models.NewTaxonomy.Configuration();
             //primero intenta coger el último 
             var lastGuids = EasyPreferences.Settings.GetNode("LastConfiguration").GetAttribute("GUID");
             if (!string.IsNullOrEmpty(lastGuids))

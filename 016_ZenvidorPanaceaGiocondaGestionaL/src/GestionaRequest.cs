@@ -22,6 +22,7 @@ using System.Threading;
 using System.Windows.Threading;
 using Zenvidor.Panacea.Gioconda.GestionaLinkService.GestionaService;
 using Zenvidor.Panacea.Gioconda.Models.Preferences;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 namespace Zenvidor.Panacea.Gioconda.GestionaLinkService
 {
@@ -38,9 +39,10 @@ namespace Zenvidor.Panacea.Gioconda.GestionaLinkService
         /// </summary>
         private readonly static CookieContainer CookieContainer = new CookieContainer();
         /// <summary>
-        /// Read once from the "Credenciales/URLBase" preference when the type is first used.
+        /// Read once from the "Credenciales/URLBase" preference when LastBaseUrl is first read,
+        /// unless the sign-in has set it before.
         /// </summary>
-        private static string _lastBaseUrl = EasyPreferences.Settings.GetNode("Credenciales").GetAttribute("URLBase");
+        private static string _lastBaseUrl;
 
         private const int BUFFER_SIZE = 1024;
         private HttpWebRequest _currentWebRequest;
@@ -79,10 +81,10 @@ namespace Zenvidor.Panacea.Gioconda.GestionaLinkService
         /// <summary>
         /// La última URL base tomada del fichero de configuración
         /// </summary>
-        public static string LastBaseUrl { get { return _lastBaseUrl; }
+        public static string LastBaseUrl { get { return _lastBaseUrl ?? (_lastBaseUrl = EasyPreferences.Settings.GetNode("Credenciales").GetAttribute("URLBase")); }
             set
             {
-                _lastBaseUrl = "https://service.clinic.example/";
+                _lastBaseUrl = value;
             }
         }
 
@@ -188,7 +190,9 @@ namespace Zenvidor.Panacea.Gioconda.GestionaLinkService
             _readedBytes = readedBytes;
             _writtenBytes = writtenBytes;
             _result = result;
-            _params = parameters;
+            // Callers also hand typed arrays (new[] { album }, new string[] { cif }); the body is
+            // always an object[] of the parameters.
+            _params = parameters == null ? null : parameters.Cast<object>().ToArray();
             _method = method;
             string currentUrl = FullUrl + method;
             _currentWebRequest = (HttpWebRequest)WebRequest.Create(currentUrl);
@@ -356,22 +360,19 @@ namespace Zenvidor.Panacea.Gioconda.GestionaLinkService
         }
 
         /// <summary>
-        /// Collects the serializable types of the first loaded assembly whose name contains
-        /// "Gestiona", skipping names containing "ServiceChannel". They are passed as known types
-        /// so that descriptors inside the object[] can be serialized; if no such assembly is
-        /// loaded, the list is empty.
+        /// Collects the serializable contract types of the GestionaService namespace, skipping
+        /// names containing "ServiceChannel". They are passed as known types so that descriptors
+        /// inside the object[] can be serialized. The part's own assembly once held only these;
+        /// built into one assembly with the whole program, the namespace picks them out, and the
+        /// types that load are enough where the screens' types can't (Mono has no WPF).
         /// </summary>
         private static IEnumerable<Type> GetTypes()
         {
             var types = new List<Type>();
-            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                if(assembly.FullName.Contains("Gestiona"))
-                {
-                    types.AddRange(assembly.GetTypes().Where(type => !type.Name.Contains("ServiceChannel") && type.IsSerializable));
-                    break;
-                }
-            }
+            Type[] assemblyTypes;
+            try { assemblyTypes = typeof(GestionaRequest).Assembly.GetTypes(); }
+            catch (ReflectionTypeLoadException ex) { assemblyTypes = ex.Types.Where(type => type != null).ToArray(); }
+            types.AddRange(assemblyTypes.Where(type => type.Namespace == typeof(ExceptionDescriptor).Namespace && !type.Name.Contains("ServiceChannel") && type.IsSerializable));
             return types;
         }
 
@@ -535,6 +536,9 @@ namespace Zenvidor.Panacea.Gioconda.GestionaLinkService
                         }
                     }
                 }
+                // Closing the answer hands its connection back; unclosed ones run the host's
+                // connections out and later requests time out.
+                currentWebResponse.Close();
                 Result = result;
             }
             catch (Exception ex)

@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 
 namespace Zenvidor.Panacea.Gioconda.FenraNix
 {
-    public static class CustomNavigationDirectory
+    public partial class CustomNavigationDirectory
     {
         public enum IconSize
         {

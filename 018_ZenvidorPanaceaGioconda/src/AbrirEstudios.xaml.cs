@@ -8,13 +8,15 @@
  * scrollbars, enabling or disabling themselves as the offset reaches either end.
  */
 using Zenvidor.Panacea.Gioconda.Commons;
-using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
+using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.LicenseLinkService;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using Zenvidor.Panacea.Gioconda.Models.Treatment;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
 using Ookii.Dialogs;
+using Gio = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Gio;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -9,11 +9,9 @@
  */
 using Zenvidor;
 using Zenvidor.Panacea.Gioconda.Commons;
-using Zenvidor.Panacea.Gioconda.CommonMaster.SettingsMaster;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.LicenseLinkService;
 using Zenvidor.Panacea.Gioconda.LicenseLinkService.ServiceLicenseReference;
-using Zenvidor.Panacea.Gioconda.Main;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using Squirrel;
@@ -41,6 +39,10 @@ namespace Zenvidor.Panacea.Gioconda
                /// Login panel.
                /// </summary>
                public static bool MountedSession = false;
+               /// <summary>
+               /// E-mail that the evaluation edition's start error log names beside UserName.
+               /// </summary>
+               public static string EmailDirectorMuseo;
                /// <summary>
                /// Panel chosen in AppStartup from the license check and handed to MainMaster by
                /// InitGiocondaMenuInicial.
@@ -337,6 +339,10 @@ namespace Zenvidor.Panacea.Gioconda
                                var user = Settings.GetUsers().FirstOrDefault(el => el.Equals(UserName));
                                if (user != null) Settings.SetUser(UserName);
                        }
+                       // Without a signed-in user, a machine whose preferences hold several users
+                       // asks which one works before the initial menu.
+                       else if (_firstPanel == PanelesVentanas.MenuInicial && Settings.GetUsers().Count() > 1)
+                               _firstPanel = PanelesVentanas.MenuSelectUser;
                        
                        new MainMaster(_firstPanel);
                        // The license warnings are shown after MainMaster is created. Errors other
@@ -460,7 +466,7 @@ namespace Zenvidor.Panacea.Gioconda
                /// number, so "%1234" requests file 1234. Any other id, a null or empty id, or a
                /// result that is not a FicheroDescriptor gives null.
                /// </summary>
-               public static byte[] GetBytes(string associatedId, long? maxSizeKb)
+               public static byte[] GetBytes(string associatedId, long? maxSizeKb = null)
                {
                        byte[] imageBytes=null;
                        if (!string.IsNullOrEmpty(associatedId) && associatedId[0].Equals('%'))

@@ -24,7 +24,7 @@ using Entity = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Entity;
 using StructureEntity = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.StructureEntity;
 using Case = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Case;
 using Study = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Study;
-using OldCase = Zenvidor.Panacea.Gioconda.Models.Treatment.Case;
+using Treatment = Zenvidor.Panacea.Gioconda.Models.Treatment.Treatment;
 using DistinctivePointEntity1 = Zenvidor.Panacea.Gioconda.Models.Treatment.DistinctivePointEntity;
 using Entity1 = Zenvidor.Panacea.Gioconda.Models.Treatment.Entity;
 using CalibratedImage1 = Zenvidor.Panacea.Gioconda.Models.Treatment.CalibratedImage;
@@ -47,7 +47,7 @@ namespace Zenvidor.Panacea.Gioconda
         /// <remarks>
         /// Devuelve un par donde el que izquierda es el panel que se debe cargar, la derecha el caso inicializado.
         /// </remarks>
-        public static KeyValuePair<PanelesVentanas?, object> EditarEstudio(Configuration configuracion)
+        public static KeyValuePair<PanelesVentanas?, object> EditarEstudio(Models.NewTaxonomy.Configuration configuracion)
         {
             // A default pair has a null panel and a null value, and it is returned unchanged
             // whenever the configuration branch below is taken.
@@ -64,7 +64,7 @@ namespace Zenvidor.Panacea.Gioconda
             {
                 Study estudio = caso.ActiveStudy;
                 // The discard warning is shown only for StudyState 255; any other value skips it.
-                if (estudio.Cephalometry.StudyState == 255)
+                if ((int)estudio.Cephalometry.StudyState == 255)
                 {
                     dialogResult = CustomMessage.Show("Información",
                         "El estudio esta descartado, sí lo edita volvera al estado de pendiente. ¿Desea continuar?.",
@@ -134,7 +134,7 @@ namespace Zenvidor.Panacea.Gioconda
         /// <remarks>
         /// Se devolvera nulo si todo ha ido bien.
         /// </remarks>
-        public static PanelesVentanas? InicializarTreatment(ref Case caso, Configuration configuration)
+        public static PanelesVentanas? InicializarTreatment(ref Case caso, Models.NewTaxonomy.Configuration configuration)
         {
             // Null means success; the non-null values name the panel the caller should return to.
             PanelesVentanas? retorno = null;
@@ -216,7 +216,7 @@ namespace Zenvidor.Panacea.Gioconda
         /// InvalidOperationException when the collection is empty. Images are always copied, while
         /// points and structures are added only when a new-taxonomy match exists.
         /// </summary>
-        private static Case ConvertOlsTreatment_NewCase(Treatment treatment, ExplorationPatientClinic explorationPatientClinic, Configuration configuration)
+        private static Case ConvertOlsTreatment_NewCase(Treatment treatment, ExplorationPatientClinic explorationPatientClinic, Models.NewTaxonomy.Configuration configuration)
         {
             // The caller's clinic record is changed as a side effect: it is tied to the
             // configuration the new case is built with.

@@ -35,6 +35,8 @@ using Log = Zenvidor.Panacea.Gioconda.Commons.Log;
 using Page = Zenvidor.Panacea.Gioconda.Models.Taxonomy.Page;
 using Path = System.IO.Path;
 using Point = System.Windows.Point;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
+using Report = Zenvidor.Panacea.Gioconda.Models.Taxonomy.Reports.Report;
 
 namespace Zenvidor.Panacea.Gioconda {
     public static class Functions {
@@ -316,7 +318,7 @@ namespace Zenvidor.Panacea.Gioconda {
                 try {
                     cif = reader.ReadLine();
                     address = reader.ReadLine();
-                    address = "https://viewer.clinicrecords.example/";
+                    address = EasyPreferences.Settings.GetNode("Credenciales").GetAttribute("URLBase");
                     // The tax id is also put in application properties, even when it is null.
                     Application.Current.Properties["CIF"] = cif;
                 }
@@ -325,10 +327,11 @@ namespace Zenvidor.Panacea.Gioconda {
                     address = null;
                 }
                 // An empty, blank or unreadable stored value makes the licence service supply the
-                // tax id, with a different fixed address.
+                // tax id. Both addresses are the remote store's, from the Credenciales/URLBase
+                // preference.
                 if (String.IsNullOrWhiteSpace(cif)) {
                     cif = LicenseServiceCaller.GetCif();
-                    address = "https://clients.clinicrecords.example/";
+                    address = EasyPreferences.Settings.GetNode("Credenciales").GetAttribute("URLBase");
                 }
             }
         }

@@ -12,6 +12,8 @@ using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
 using Ookii.Dialogs;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
+using GestionaService = Zenvidor.Panacea.Gioconda.GestionaLinkService.GestionaService;
 namespace Zenvidor.Panacea.Gioconda
 {
     /// <summary>

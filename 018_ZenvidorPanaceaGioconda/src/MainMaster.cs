@@ -10,12 +10,9 @@
  * the window's top-right corner until every upload has finished.
  */
 using Zenvidor.Panacea.Gioconda.Commons;
-using Zenvidor.Panacea.Gioconda.Comparacion;
-using Zenvidor.Panacea.Gioconda.CommonMaster.SettingsMaster;
 using Zenvidor.Panacea.Gioconda.CephConfigModule;
 using Zenvidor.Panacea.Gioconda.Editing;
 using Zenvidor.Panacea.Gioconda.ReportResources;
-using Zenvidor.Panacea.Gioconda.EditorModule;
 using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.LicenseLinkService;
 using Zenvidor.Panacea.Gioconda.LicenseLinkService.ServiceLicenseReference;
@@ -64,6 +61,12 @@ using Exception = System.Exception;
 using Application = System.Windows.Application;
 using Clipboard = System.Windows.Clipboard;
 using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
+using Case = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Case;
+using Study = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Study;
+using StudyState = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.StudyState;
+using CalibratedImage = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.CalibratedImage;
+using Treatment = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Treatment;
+using Gio = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Gio;
 
 namespace Zenvidor.Panacea.Gioconda
 {
@@ -624,6 +627,9 @@ namespace Zenvidor.Panacea.Gioconda
             switch (panel)
             {
                 case PanelesVentanas.MenuInicial:
+                case PanelesVentanas.PanelAccion:   // first panel of the evaluation edition
+                case PanelesVentanas.Sesion:        // after signing in to the remote store
+                case PanelesVentanas.MenuPrincipal: // back from the open-cases screen
                     result = CreateMenuInicial();
                     break;
                 case PanelesVentanas.MenuCefalometria:
@@ -670,6 +676,10 @@ namespace Zenvidor.Panacea.Gioconda
                     result = importarEstudiosGio;
                     break;
                 case PanelesVentanas.MenuEditorCaso:
+                case PanelesVentanas.Identity:      // a case opened from the open-cases screen
+                case PanelesVentanas.Caso:          // back to the open case (the main menu without one)
+                case PanelesVentanas.CorreccionCaso:
+                case PanelesVentanas.PanelListadoStudios:
                     result = new EditorCaso(Window);
                     break;
                 case PanelesVentanas.MenuDatosPaciente:
@@ -693,10 +703,10 @@ namespace Zenvidor.Panacea.Gioconda
                 case PanelesVentanas.MenuImpresion:
                 case PanelesVentanas.MenuImpresionSuperposicion:
                     // Printing is refused only when custom is a Study and the active study has not
-                    // reached FinStudy. Any other custom goes straight to CreateImpresionMenu.
+                    // reached Done. Any other custom goes straight to CreateImpresionMenu.
                     if (Window.Case.ActiveStudy != null)
                     {
-                        if (Window.Case.ActiveStudy != null && custom is Study && (int)Window.Case.ActiveStudy.StudyState < (int)StudyState.FinStudy)
+                        if (Window.Case.ActiveStudy != null && custom is Study && (int)Window.Case.ActiveStudy.StudyState < (int)StudyState.Done)
                         {
                             CustomMessage.Show("No es posible llegar a la ventana de impresión", "El estudio debe estar finalizado para poder imprimirlo", MessageBoxButton.OK);
                         }
@@ -744,9 +754,11 @@ namespace Zenvidor.Panacea.Gioconda
                     result = new SelectUser(Window, (Case)custom);
                     break;
                 case PanelesVentanas.MenuSelectProductGioconda:
+                case PanelesVentanas.RegistroLicencia: // the start found no licence in force
                     result = new SelectProductGioconda();
                     break;
                 case PanelesVentanas.MenuGestionaGioconda:
+                case PanelesVentanas.Login:            // start under a Gestiona licence
                     result = new LoginGestiona(false);
                     break;
                 case PanelesVentanas.MenuEvolucion:
@@ -754,6 +766,9 @@ namespace Zenvidor.Panacea.Gioconda
                     break;
                 case PanelesVentanas.MenuAbrirEstudios:
                     result = new AbrirEstudios(Window);
+                    break;
+                case PanelesVentanas.SolicitudEstudioBuscar:
+                    result = new SolicitudEstudios(Window);
                     break;
                 case PanelesVentanas.MenuComparacionEstudios:
                     {
@@ -814,12 +829,12 @@ namespace Zenvidor.Panacea.Gioconda
                 IStudiable studiable;
                 Case caso = Window.Case;
                 // A Treatment request prints the current treatment. It gets a red secondary colour
-                // unless the treatment type is Prediccion, which gets none.
+                // unless the treatment type is Crecmiento (growth prediction), which gets none.
                 if (custom is Treatment)
                 {
                     studiable = caso.ActiveStudy.ActualTreatment;
                     Color? secondaryColor=null;
-                    if (caso.ActiveStudy.ActualTreatment.TreatmentType != TreatmentTypeEnum.Prediccion)
+                    if (caso.ActiveStudy.ActualTreatment.TreatmentType != TreatmentTypeEnum.Crecmiento)
                     {
                         secondaryColor = Colors.Red;
                     }
@@ -836,12 +851,12 @@ namespace Zenvidor.Panacea.Gioconda
 
                     reportDialog = new ReportDialog(studyValues, Window);
 
-                    // Opening the print view raises the study's state to VisualizacionImpresion,
+                    // Opening the print view raises the study's state to Printed,
                     // but never lowers a state that is already higher.
-                    if ((int) caso.ActiveStudy.StudyState < (int) StudyState.VisualizacionImpresion)
+                    if ((int) caso.ActiveStudy.StudyState < (int) StudyState.Printed)
                     {
-                        caso.ActiveStudy.Cephalometry.StudyState = StudyState.VisualizacionImpresion;
-                        ChangeStudyState(caso.Id, StudyState.VisualizacionImpresion);
+                        caso.ActiveStudy.Cephalometry.StudyState = StudyState.Printed;
+                        ChangeStudyState(caso.Id, StudyState.Printed);
                     }
 
                     reportDialog.BotonEnviarMail.Visibility = Visibility.Visible;
@@ -1026,10 +1041,10 @@ namespace Zenvidor.Panacea.Gioconda
         private GiocondaMenu CreateSeleccionConfigurationsMenu()
         {
             GiocondaMenu result;
-            var lConfiguration = new List<Configuration>();
+            var lConfiguration = new List<Models.NewTaxonomy.Configuration>();
             foreach (var report in NewGiocondaModel.GetNewGiocondaModel(false, false).GetNormalCurrentReports())
             {
-                var configuration = new Configuration
+                var configuration = new Models.NewTaxonomy.Configuration
                 {
                     Guid = report.Guid,
                     Name = report.Name               
@@ -1040,7 +1055,7 @@ namespace Zenvidor.Panacea.Gioconda
                     configuration
                 );
             }
-            Configuration conf = null;
+            Models.NewTaxonomy.Configuration conf = null;
 
             var menuSelectionConfiguration = new SelectionConfiguration(Window, lConfiguration, conf, null, false)
             {
@@ -1068,13 +1083,13 @@ namespace Zenvidor.Panacea.Gioconda
             GiocondaMenu result;
             var menuSeleccionImagenes = new MenuSeleccionImagenesEstudio(Window, false);
             menuSeleccionImagenes.GetConfigurations += () => {
-                var configurations = new List<Configuration>();
+                var configurations = new List<Models.NewTaxonomy.Configuration>();
 
                 foreach (var report in NewGiocondaModel.GetNewGiocondaModel(false, false).GetCurrentReports())
                 {
                     if (report.Guid != NewGiocondaModel.AuxiliarLateralGuid)
                     {
-                        var configuration = new Configuration
+                        var configuration = new Models.NewTaxonomy.Configuration
                             { 
                                 Name = report.Name
                             };
@@ -1278,6 +1293,16 @@ namespace Zenvidor.Panacea.Gioconda
         }
 
         /// <summary>
+        /// Asks the remote store for every folder of the study's patient, of any type: a List of
+        /// CarpetaAlmacenFicherosDescriptor, or whatever the request gave instead.
+        /// </summary>
+        private static object getResultCarpetas(Study study, GestionaRequest gestionaRequest)
+        {
+            return gestionaRequest.StartSyncRequest("GetCarpetasAlmacenFicheroDescriptorByIdPacienteIdClinica",
+                new object[] { study.ParentCase.GestionaIdPaciente.Value, null, null }, typeof(List<CarpetaAlmacenFicherosDescriptor>));
+        }
+
+        /// <summary>
         /// Builds one tree item per folder, with the descriptor in Tag, and recurses into the
         /// folders whose parent id matches. The parent links must form a tree, because a cycle
         /// would recurse without end. A folder of type albumPublicoSalud20 also publishes its id in
@@ -1448,7 +1473,7 @@ namespace Zenvidor.Panacea.Gioconda
         /// Applies the chosen configuration to both the window and the active study before
         /// InitializeTreatmentData, which reads the study, and then moves on to image selection.
         /// </summary>
-        void MenuSelectionConfigurationBottonClickSeleccionarConfiguracion(Configuration configuration)
+        void MenuSelectionConfigurationBottonClickSeleccionarConfiguracion(Models.NewTaxonomy.Configuration configuration)
         {
             Window.Configuration = configuration;
             Window.Case.ActiveStudy.Configuration = configuration;
@@ -1460,7 +1485,7 @@ namespace Zenvidor.Panacea.Gioconda
         /// Asks the window for the add-configuration panel and passes it an empty prescriptor
         /// array.
         /// </summary>
-        void MenuSelectionConfigurationBottonClickModificarConfiguracion(Configuration configuration)
+        void MenuSelectionConfigurationBottonClickModificarConfiguracion(Models.NewTaxonomy.Configuration configuration)
         {
             var prescriptor = new List<PrescriptorDescriptor>();
             Window.ShowPanel(PanelesVentanas.MenuAnadirConfiguration, prescriptor.ToArray());

@@ -5,11 +5,12 @@
  * button reverses that mapping before calling SetUser. Whether a case was passed to the
  * constructor decides which panel opens next.
  */
-using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
+using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.Models.OrthodonticModel;
 using Zenvidor.Panacea.Gioconda.Models.Preferences;
 using System.Windows;
 using System.Windows.Controls;
+using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 
 namespace Zenvidor.Panacea.Gioconda
 {

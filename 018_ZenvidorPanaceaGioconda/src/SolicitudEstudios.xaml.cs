@@ -13,11 +13,9 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Zenvidor.Panacea.Gioconda.Commons;
 using Zenvidor.Panacea.Gioconda.GiocondaServiceReference;
-using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
-using Zenvidor.Panacea.Gioconda.Main.ReconstruccionVolumetrica;
+using Zenvidor.Panacea.Gioconda.FenraNix;
 using Zenvidor.Panacea.Gioconda.ModulesCommons;
 using Path = System.IO.Path;
-using Zenvidor.Panacea.Gioconda.Commons.Classes;
 using System.IO;
 using Zenvidor.Panacea.Gioconda.Models.Preferences;
 
@@ -239,7 +237,7 @@ namespace Zenvidor.Panacea.Gioconda
         /// </summary>
         protected void ValidarFormulario()
         {
-            _validadorFechaNacimiento.Visibility = GlobalCommonFunctions.RequiredFieldValidator(CampoNacDesde.TextDate, GlobalCommonFunctions.TipoDatos.Date);
+            _validadorFechaNacimiento.Visibility = GlobalCommonFunctions.RequiredFieldValidator(CampoNacDesde.TextDate, GlobalCommonFunctions.TipoDatos.Fecha);
             _validadorAprllidos.Visibility = GlobalCommonFunctions.RequiredFieldValidator(apellidosPaciente.Text);
             _validadorEmail.Visibility = GlobalCommonFunctions.RequiredFieldValidator(emailRespuestaPaciente.Text, GlobalCommonFunctions.TipoDatos.Email);
             _validadorNombre.Visibility = GlobalCommonFunctions.RequiredFieldValidator(nombrePaciente.Text);

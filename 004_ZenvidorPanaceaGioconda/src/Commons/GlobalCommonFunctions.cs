@@ -171,7 +171,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons
             }
         }
 
-        public static Visibility RequiredFieldValidator(object value, TipoDatos tipoDatos)
+        public static Visibility RequiredFieldValidator(object value, TipoDatos tipoDatos = TipoDatos.String)
         {
             Visibility isValid = Visibility.Hidden;
 

@@ -61,9 +61,9 @@ namespace Zenvidor.Panacea.Gioconda.Configuration.Preferences
 
         private void anadirUsuario_Click(object sender, RoutedEventArgs e)
         {
-            string nuevoUsuario = nuevoUsuarioTextBox.Text.Trim();
-            // The name is trimmed first. Contains is case-sensitive, so names that differ only in
-            // case count as new.
+            string nuevoUsuario = nuevoUsuarioTextBox.Text.Trim().ToLower();
+            // The name is trimmed and lowercased, as Settings.AddUser stores it, so a name that
+            // differs from a stored one only in case is refused too.
             if (!String.IsNullOrEmpty(nuevoUsuario) && !(usuarios.Contains(nuevoUsuario)))
             {
                 Settings.AddUser(nuevoUsuario,false); //Se añade el nuevo usuario con las preferencias del usuario actual

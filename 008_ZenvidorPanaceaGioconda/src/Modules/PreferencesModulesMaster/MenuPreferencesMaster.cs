@@ -11,7 +11,7 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModulesMaster
     using System;
     using System.IO;
     using System.Windows;
-    using Zenvidor.Panacea.Gioconda.MelnelioCommonCustomControls;
+    using Zenvidor.Panacea.Gioconda.FenraNix;
     using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
     using Zenvidor.Panacea.Gioconda.Modules.PreferencesModule;
    
