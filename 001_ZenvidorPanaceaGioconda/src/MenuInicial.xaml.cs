@@ -162,7 +162,7 @@ namespace Zenvidor.Panacea.Gioconda
         /// </summary>
         private void BtnSuperposicion_Click(object sender, RoutedEventArgs e)
         {
-            ((GiocondaMainWindow)GiocondaMenu.ParentWindow).ShowPanel(PanelesVentanas.SearchOverlapping);
+            ((GiocondaMainWindow)GiocondaMenu.ParentWindow).ShowPanel(PanelesVentanas.MenuAbrirEstudios);
         }
 
         /// <summary>

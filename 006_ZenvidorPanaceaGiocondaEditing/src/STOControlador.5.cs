@@ -134,13 +134,13 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             var ctrl = new SuperposicionesVTO();
             ctrl.Initialize(Studiable as Treatment, null);
             // The control closes itself through this callback. A non-null argument also switches
-            // the parent window to the SuperposicionSTO panel with that argument, while null only
+            // the parent window to the superposition report (MenuDialogoImpresion) with that argument, while null only
             // closes the popup.
             ctrl.ClosePopupSuperposiciones += delegate(object custom)
             {
                 if (custom != null)
                 {
-                    _parentWindow.ShowPanelHidePrevious(PanelesVentanas.SuperposicionSTO, custom);
+                    _parentWindow.ShowPanelHidePrevious(PanelesVentanas.MenuDialogoImpresion, custom);
                 }
                 popupSuperposiciones.HideAndClose();
             };
@@ -215,59 +215,59 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                                              {
                                                  {
                                                      _globalControlVTOFinal.TextoDiscrepanciaInf,
-                                                     VTOValueType.MandibularDiscrepancy
+                                                     VTOValueType.DiscrepanciaInf
                                                      },
                                                  {
                                                      _globalControlVTOFinal.TextoEspaceDInf,
-                                                     VTOValueType.RightMandibleSpace
+                                                     VTOValueType.EspaceDInf
                                                      },
                                                  {
                                                      _globalControlVTOFinal.TextoEspaceIInf,
-                                                     VTOValueType.LeftMandibleSpace
+                                                     VTOValueType.EspaceIInf
                                                      },
                                                  {
                                                      _globalControlVTOFinal.TextoExpansionInf,
-                                                     VTOValueType.MandibleExpansionDistance
+                                                     VTOValueType.ExpansionInf
                                                      },
                                                  {
                                                      _globalControlVTOFinal.TextoExtraccionDInf,
-                                                     VTOValueType.RightMandibleExtraction
+                                                     VTOValueType.ExtraccionDInf
                                                      },
                                                  {
                                                      _globalControlVTOFinal.TextoExtraccionIInf,
-                                                     VTOValueType.LeftMandibleExtraction
+                                                     VTOValueType.ExtraccionIInf
                                                      },
                                                  {
                                                      _globalControlVTOFinal.TextoStrippingInf,
-                                                     VTOValueType.MandibleStrippingValue
+                                                     VTOValueType.StrippingInf
                                                      },
                                                  {
                                                      _globalControlVTOFinal.TextoDiscrepanciaSup,
-                                                     VTOValueType.MaxillaryDiscrepancy
+                                                     VTOValueType.DiscrepanciaSup
                                                      },
                                                  {
                                                      _globalControlVTOFinal.TextoEspaceDSup,
-                                                     VTOValueType.RigthMaxillarySpace
+                                                     VTOValueType.EspaceDSup
                                                      },
                                                  {
                                                      _globalControlVTOFinal.TextoEspaceISup,
-                                                     VTOValueType.LeftMaxillarySpace
+                                                     VTOValueType.EspaceISup
                                                      },
                                                  {
                                                      _globalControlVTOFinal.TextoExpansionSup,
-                                                     VTOValueType.MaxillaryExpansionDistance
+                                                     VTOValueType.ExpansionSup
                                                      },
                                                  {
                                                      _globalControlVTOFinal.TextoExtraccionDSup,
-                                                     VTOValueType.RightMaxillarExtraction
+                                                     VTOValueType.ExtraccionDSup
                                                      },
                                                  {
                                                      _globalControlVTOFinal.TextoExtraccionISup,
-                                                     VTOValueType.LeftMaxillarExtraction
+                                                     VTOValueType.ExtraccionISup
                                                      },
                                                  {
                                                      _globalControlVTOFinal.TextoStrippingSup,
-                                                     VTOValueType.MaxillaryStrippingValue
+                                                     VTOValueType.StrippingSup
                                                      }
                                              };
 

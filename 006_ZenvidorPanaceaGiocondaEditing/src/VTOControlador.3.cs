@@ -590,7 +590,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             superposicionesVTO.ClosePopupSuperposiciones += custom =>
             {
                 if (custom != null)
-                    _parentWindow.ShowPanelHidePrevious(PanelesVentanas.CustomOrtodonticTreatment, custom);
+                    _parentWindow.ShowPanelHidePrevious(PanelesVentanas.MenuDialogoImpresion, custom);
                 popupSuperposiciones.HideAndClose();
             };
             popupSuperposiciones.ShowPopup(superposicionesVTO, _parentWindow);

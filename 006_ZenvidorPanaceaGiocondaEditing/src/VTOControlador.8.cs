@@ -66,14 +66,14 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
         /// <summary>
         /// Rebuilds the maxillary outline and points from the original values stored under
-        /// PuntosMaxilares, rather than from their current positions. Every drag therefore yields
+        /// ContornoMaxilar, rather than from their current positions. Every drag therefore yields
         /// absolute positions and does not accumulate error.
         /// </summary>
         private void TransformMaxilar(Transform transform, Entity sender = null)
         {
             Point sella = GetPuntoFromLocalList(_puntosMaxilares, "0dc0843c-6dc5-4106-8295-79d077793414").Position;
             DistinctivePointEntity pointA = GetPuntoFromLocalList(_puntosMaxilares, "c67c271c-891e-4d19-bb50-21643d138ea6");
-            var vals = (Dictionary<string, Point>)Treatment.Values[VTOValueType.PuntosMaxilares];
+            var vals = (Dictionary<string, Point>)Treatment.Values[VTOValueType.ContornoMaxilar];
             Point AGuid = vals["c67c271c-891e-4d19-bb50-21643d138ea6"];
 
             // When A itself is dragged it has already moved. Only another sender needs A moved by
@@ -127,7 +127,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             UpdateVector(VTOValueType.DistanciaV, sella, pointA);
 
             
-            var vals = (Dictionary<string, Point>)Treatment.Values[VTOValueType.PerfilTejidosBlandosSuperior];
+            var vals = (Dictionary<string, Point>)Treatment.Values[VTOValueType.ContornoPorfilSuperior];
             Vector baseShiftvec = (Vector)Treatment.Values[VTOValueType.DistanciaV];
             Point NBlandPos;
 

@@ -408,12 +408,12 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             _dictionaryControlVTOFinal =
                 new Dictionary<TextBoxSampled, VTOValueType>()
                 {
-                    {_globalControlVTOFinal.TextoDiscrepancia, VTOValueType.Discrepancy},
+                    {_globalControlVTOFinal.TextoDiscrepancia, VTOValueType.Discrepancia},
                     {_globalControlVTOFinal.TextoEspaceD, VTOValueType.EspaceD},
                     {_globalControlVTOFinal.TextoEspaceI, VTOValueType.EspaceI},
                     {_globalControlVTOFinal.TextoExpansion, VTOValueType.Expansion},
-                    {_globalControlVTOFinal.TextoExtraccionD, VTOValueType.ExtraD},
-                    {_globalControlVTOFinal.TextoExtraccionI, VTOValueType.ExtraI},
+                    {_globalControlVTOFinal.TextoExtraccionD, VTOValueType.ExtraccionD},
+                    {_globalControlVTOFinal.TextoExtraccionI, VTOValueType.ExtraccionI},
                     {_globalControlVTOFinal.TextoStripping, VTOValueType.Stripping},
                 };
 

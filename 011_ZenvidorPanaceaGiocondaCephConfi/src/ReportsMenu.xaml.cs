@@ -419,7 +419,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
             // opens the attributes configurator.
             if (_isEditVTO)
             {
-                ShowOtherPanel(false, PanelesVentanas.Panel_Configurador_Vto);
+                ShowOtherPanel(false, PanelesVentanas.MenuCephConfCeph);
             }
             else
             {

@@ -485,10 +485,10 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
             }
             catch (Exception ex)
             {
-                // Any failure while building the pages sends the user back to the treatment list
+                // Any failure while building the pages sends the user back to the case screen
                 // with a message that asks for missing points, and logs the exception with code
                 // -1001. The finally block hides the loading window in every case.
-                GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.ListTreatmentMenu);
+                GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.MenuEditorCaso);
                 CustomMessage.Show("Error de informe", "Se ha producido un error al mostrar las páginas, verifique que ha introducido todos los puntos necesarios", MessageBoxButton.OK, CustomMessageType.Info);
                 GenericLog<Commons.Log>.AddException(ex, -1001, "Error al realizar el informe");
             }
@@ -1218,7 +1218,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
         {
             // When the study can print, the whole dialog is rebuilt. Otherwise, and only while the
             // dialog is visible, the user is told that points are missing and is sent to the
-            // computing panel for the case.
+            // tracing editor (MenuCefalometria).
             if (canPrint)
             {
                 this.Initialize();
@@ -1228,7 +1228,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                 if (this.IsVisible)
                 {
                     CustomMessage.Show("Debe completar los puntos que faltan", "Volverá a la pantalla de edición para introducir los puntos de la cefalometría", MessageBoxButton.OK);
-                    GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.ComputingMenu, ((GiocondaMainWindow)_mainWindow).Case);
+                    GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.MenuCefalometria, ((GiocondaMainWindow)_mainWindow).Case);
                 }
             }
         }

@@ -168,7 +168,7 @@ namespace Zenvidor.Panacea.Gioconda
         {
             var mainWindow = (GiocondaMainWindow) ParentWindow;
 
-            ShowOtherPanel(false, PanelesVentanas.DatosLocalizacionPaciente, mainWindow.Case);
+            ShowOtherPanel(false, PanelesVentanas.MenuDatosPaciente, mainWindow.Case);
         }
 
         #region Búsqueda
@@ -435,7 +435,7 @@ namespace Zenvidor.Panacea.Gioconda
         /// </summary>
         public override void Volver()
         {
-            ShowOtherPanel(false, PanelesVentanas.Comienzo, null);
+            ShowOtherPanel(false, PanelesVentanas.MenuInicial, null);
         }
 
         /// <summary>
@@ -518,7 +518,7 @@ namespace Zenvidor.Panacea.Gioconda
                 _parentWindow.Case.ActiveStudy = null;
             }
 
-            ShowOtherPanel(true, PanelesVentanas.DatosUltimosEstudiosPaciente, _parentWindow.Case);
+            ShowOtherPanel(true, PanelesVentanas.MenuEditorCaso, _parentWindow.Case);
         }
 
         private void ListBoxPopUpBusqueda_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)

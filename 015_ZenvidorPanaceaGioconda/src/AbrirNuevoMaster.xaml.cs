@@ -196,7 +196,7 @@ namespace Zenvidor.Panacea.Gioconda
             {
                 ((GiocondaMainWindow)AbrirNuevoMaster.ParentWindow).Case = null;
                 ((GiocondaMainWindow)AbrirNuevoMaster.ParentWindow).IsModifiedCase = false;
-                ShowOtherPanel(false, PanelesVentanas.GestionarPacienteIndex, null);
+                ShowOtherPanel(false, PanelesVentanas.MenuInicial, null);
             }
         }
 
@@ -206,7 +206,7 @@ namespace Zenvidor.Panacea.Gioconda
         public override bool CerrarEstudio()
         {
             // Closing from this panel always goes to the splash panel and reports success.
-            ShowOtherPanel(false, PanelesVentanas.SplashIndex, null);
+            ShowOtherPanel(false, PanelesVentanas.MenuInicial, null);
             return true;
         }
 
@@ -237,7 +237,7 @@ namespace Zenvidor.Panacea.Gioconda
         private void BtnNuevo_Click(object sender, RoutedEventArgs e)
         {
             ((GiocondaMainWindow)AbrirNuevoMaster.ParentWindow).Case = null;
-            ShowOtherPanel(false, PanelesVentanas.GuardarCasoIndex, null);
+            ShowOtherPanel(false, PanelesVentanas.MenuDatosPaciente, null);
         }
 
         private static void TextBox_TextChanged(object sender, EventArgs e)
@@ -286,7 +286,7 @@ namespace Zenvidor.Panacea.Gioconda
                         // ActiveStudy is cleared before the case is handed to the case-management
                         // panel as its argument.
                         caso.ActiveStudy = null;
-                        ShowOtherPanel(false, PanelesVentanas.IndicesTabGestionCasosIndex, caso);
+                        ShowOtherPanel(false, PanelesVentanas.MenuEditorCaso, caso);
                         Cargando.OcultarVentanaCargando();
                     }
 

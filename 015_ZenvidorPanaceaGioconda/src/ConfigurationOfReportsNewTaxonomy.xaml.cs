@@ -67,10 +67,10 @@ namespace Zenvidor.Panacea.Gioconda
         public void OnBottonClickGuardarConfiguraciones()
         {
             // Copying the delegate to a local keeps the null check and the call on the same
-            // subscriber list; afterwards the screen always returns to ConfigurarReports.
+            // subscriber list; afterwards the screen always returns to the reports screen (MenuCephConfPrincipal).
             var handler = BottonClickGuardarConfiguraciones;
             if (handler != null) handler(_configurationReports, _deleteConfigurations);
-            ((GiocondaMainWindow)ParentWindow).ShowPanel(PanelesVentanas.ConfigurarReports,null);
+            ((GiocondaMainWindow)ParentWindow).ShowPanel(PanelesVentanas.MenuCephConfPrincipal,null);
         }
 
         public override void InitializeHeader()
@@ -115,7 +115,7 @@ namespace Zenvidor.Panacea.Gioconda
             if (warningOutNoSave == MessageBoxResult.Yes)
             {
                 // From the edit panel, Yes only abandons the current edit and shows the list view
-                // again; from the list view it leaves for ConfigurarReports without raising the
+                // again; from the list view it leaves for MenuCephConfPrincipal without raising the
                 // save event, so every change made here is dropped.
                 if (_isPanelCrearNuevaConfiguracion)
                 {
@@ -136,7 +136,7 @@ namespace Zenvidor.Panacea.Gioconda
                 else
                 {
                     
-                     ((GiocondaMainWindow)ParentWindow).ShowPanel(PanelesVentanas.ConfigurarReports, null);
+                     ((GiocondaMainWindow)ParentWindow).ShowPanel(PanelesVentanas.MenuCephConfPrincipal, null);
                 }
             }
         }

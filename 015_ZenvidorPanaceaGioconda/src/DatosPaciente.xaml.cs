@@ -352,7 +352,7 @@ namespace Zenvidor.Panacea.Gioconda
                 // added and made active, so the new-case form has one to work on.
                 if (_parentWindow.Case.GetStudiesList().Any())
                 {
-                    ShowOtherPanel(false, PanelesVentanas.SeguimientoCaso, _case);
+                    ShowOtherPanel(false, PanelesVentanas.MenuEditorCaso, _case);
                 }
                 else
                 {
@@ -360,7 +360,7 @@ namespace Zenvidor.Panacea.Gioconda
                     _case.AddStudy(study);
                     _case.ActiveStudy = study;
 
-                    ShowOtherPanel(false, PanelesVentanas.FormularioAltaCaso, _case);
+                    ShowOtherPanel(false, PanelesVentanas.MenuSeleccionConfiguraciones, _case);
                 }
             }
             else
@@ -987,11 +987,11 @@ namespace Zenvidor.Panacea.Gioconda
 
                 if (_case != null)
                 {
-                    ShowOtherPanel(false, PanelesVentanas.SeguimientoCaso, _case);
+                    ShowOtherPanel(false, PanelesVentanas.MenuEditorCaso, _case);
                 }
                 else
                 {
-                    ShowOtherPanel(false, PanelesVentanas.BusquedaAvanzadaCaso, null);
+                    ShowOtherPanel(false, PanelesVentanas.MenuNuevoEstudio, null);
                 }
             }
         }
@@ -1011,7 +1011,7 @@ namespace Zenvidor.Panacea.Gioconda
             if (opcion == MessageBoxResult.Yes)
             {
                 _parentWindow.IsModifiedCase = false;
-                ShowOtherPanel(false, PanelesVentanas.BusquedaAvanzadaCaso, null);
+                ShowOtherPanel(false, PanelesVentanas.MenuNuevoEstudio, null);
             }
 
             return true;

@@ -92,14 +92,14 @@ namespace Zenvidor.Panacea.Gioconda
         {
             // Going back returns to the patient's case panel with the same case, without importing
             // anything.
-            GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.ES_PacientesCaso, _case);
+            GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.MenuEditorCaso, _case);
         }
 
         public override bool CerrarEstudio()
         {
             // Closing leads to the study management panel and always reports success by returning
             // true.
-            GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.ES_GestionarEstudios, _case);
+            GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.MenuEditorCaso, _case);
             return true;
         }
         public override void Dispose()
@@ -397,7 +397,7 @@ namespace Zenvidor.Panacea.Gioconda
                 CustomMessage.Show("Importacion realizada con éxito", "La importación se ha realizado con éxito. Los cambios se guardarán la próxima vez que guarde el caso.", MessageBoxButton.OK, CustomMessageType.Information);
                 // Clearing the active study makes the case panel open without a study selected.
                 _case.ActiveStudy = null;
-                GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.ES_PacientesCaso, _case);
+                GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.MenuEditorCaso, _case);
             }
             catch (Exception)
             {

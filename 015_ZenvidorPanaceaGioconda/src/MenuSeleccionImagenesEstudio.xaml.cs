@@ -153,7 +153,7 @@ namespace Zenvidor.Panacea.Gioconda
 		{
 			Log.AddEntry("BtnVolver_Click clicked MenuSeleccionImagenesEstudio", LogType.FullLog, VerboseMode.ApplicationState);
 			imagenesViewer.ClearWrapPanel();
-			GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.MenuCaso, ((GiocondaMainWindow)ParentWindow).Case);
+			GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.MenuEditorCaso, ((GiocondaMainWindow)ParentWindow).Case);
 		}
 
 		/// <summary>
@@ -164,7 +164,7 @@ namespace Zenvidor.Panacea.Gioconda
 		{
 			if (base.CerrarEstudio())
 			{
-				ShowOtherPanel(false, PanelesVentanas.MenuCaso, null);
+				ShowOtherPanel(false, PanelesVentanas.MenuEditorCaso, null);
 			}
 			return true;
 		}
@@ -1211,7 +1211,7 @@ namespace Zenvidor.Panacea.Gioconda
 		private void SeleccionarConfiguracionClick(object sender, RoutedEventArgs e)
 		{
 			SelectionConfiguration.panelVolver = PanelesVentanas.MenuEstudio;
-			ShowOtherPanel(false, PanelesVentanas.SeleccionConfiguracion,
+			ShowOtherPanel(false, PanelesVentanas.MenuSeleccionConfiguraciones,
 						   PanelesVentanas.MenuEstudio);
 		}
 

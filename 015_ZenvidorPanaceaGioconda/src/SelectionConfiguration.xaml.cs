@@ -284,7 +284,7 @@ namespace Zenvidor.Panacea.Gioconda
                 {
                     caso.RemoveStudy(study);
                 }
-                ShowOtherPanel(false, PanelesVentanas.ModuleMainMenu, caso);          
+                ShowOtherPanel(false, PanelesVentanas.MenuEditorCaso, caso);          
             }
         }
 

@@ -696,6 +696,15 @@ namespace Zenvidor.Panacea.Gioconda
                 case PanelesVentanas.MenuSeleccionConfiguraciones:
                     result = CreateSeleccionConfigurationsMenu();
                     break;
+                case PanelesVentanas.MenuAnadirConfiguration:          // modify button of the configuration selection
+                case PanelesVentanas.Panel_Configurador_Prescriptores: // header action of the reports screen
+                    // The configuration editor works on a copy of the configurations saved in this
+                    // session (at first the model's local ones); saving keeps its list.
+                    var configurationsMenu = new ConfigurationOfReportsNewTaxonomy(Window);
+                    configurationsMenu.Initialize(new List<Models.NewTaxonomy.Configuration>(GiocondaMainWindow._nuevasConfiguraciones ?? NewGiocondaModel.GetNewGiocondaModel(false, false).GetCurrentConfigurations()));
+                    configurationsMenu.BottonClickGuardarConfiguraciones += (configurations, deleteConfigurations) => GiocondaMainWindow._nuevasConfiguraciones = configurations;
+                    result = configurationsMenu;
+                    break;
                 case PanelesVentanas.MenuSendEmail:
                     string prescriptorEmail = custom != null ? custom.ToString() : "";
                     result = SendEmail(prescriptorEmail);

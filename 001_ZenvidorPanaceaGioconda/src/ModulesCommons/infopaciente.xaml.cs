@@ -165,7 +165,7 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons
 
     private void EvolucionPaciente_Click(object sender, RoutedEventArgs e)
     {
-      KayCommonCustomControls.GiocondaMenu.ShowOtherPanel(true, KayCommonCustomControls.PanelesVentanas.VisorClinico, _case);
+      KayCommonCustomControls.GiocondaMenu.ShowOtherPanel(true, KayCommonCustomControls.PanelesVentanas.MenuEvolucion, _case);
     }
   }
 }

@@ -1025,14 +1025,14 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
 
 		/// <summary>
 		/// Creates an empty study for the case, adds it and makes it active, then opens
-		/// FileHomeInformeHojaPages with PatientInfo as its argument.
+		/// the configuration selection for it.
 		/// </summary>
 		private void NuevoEstudio_Click(object sender, RoutedEventArgs e)
 		{
 			var study = new Study(null, _parentWindow.Case);
 			_parentWindow.Case.AddStudy(study);
 			_parentWindow.Case.ActiveStudy = study;
-			GiocondaMenu.ShowOtherPanel(true, PanelesVentanas.FileHomeInformeHojaPages, PanelesVentanas.PatientInfo);
+			GiocondaMenu.ShowOtherPanel(true, PanelesVentanas.MenuSeleccionConfiguraciones, PanelesVentanas.PatientInfo);
 		}
 
 		/// <summary>
@@ -1052,11 +1052,11 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
 		}
 
 		/// <summary>
-		/// Opens the SendMail panel with the current case.
+		/// Opens the study request form (SolicitudEstudioBuscar).
 		/// </summary>
 		private void SolcitarEstudio_Click(object sender, RoutedEventArgs e)
 		{
-            GiocondaMenu.ShowOtherPanel(true, PanelesVentanas.SendMail, _parentWindow.Case);
+            GiocondaMenu.ShowOtherPanel(true, PanelesVentanas.SolicitudEstudioBuscar, _parentWindow.Case);
 		}
 	}
 }

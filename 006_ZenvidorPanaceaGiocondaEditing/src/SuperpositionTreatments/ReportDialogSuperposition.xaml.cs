@@ -140,9 +140,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing.SuperpositionTreatments
             }
             catch 
             {
-                // Any exception while building the pages sends the user back to the superposition
-                // panel with a warning; the loading window is hidden in finally either way.
-                ShowOtherPanel(false, PanelesVentanas.Superposition);
+                // Any exception while building the pages sends the user back to the case screen
+                // with a warning; the loading window is hidden in finally either way.
+                ShowOtherPanel(false, PanelesVentanas.MenuEditorCaso);
                 CustomMessage.Show("Error de informe",
                                    "Se ha producido un error al mostrar las páginas, verifique que ha introducido todos los puntos necesarios"
                                    ,MessageBoxButton.OK
@@ -1229,7 +1229,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing.SuperpositionTreatments
             // returns true itself.
             if (base.CerrarEstudio())
             {
-                ShowOtherPanel(false, PanelesVentanas.InitialPanel);
+                ShowOtherPanel(false, PanelesVentanas.MenuInicial);
             }
             
             return true;

@@ -189,7 +189,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing.SuperpositionTreatments
                     // Unboxes the stored value. A null entry, or a value of 0 or below, skips the
                     // growth study. Example: a value of 14 produces the label "Cefalometría con
                     // crecimiento (14 años)".
-                    double? ageOfFinalizacion = (double?)_treatment.Values[VTOValueType.AgeFinalizacion];
+                    double? ageOfFinalizacion = (double?)_treatment.Values[VTOValueType.Crecimiento];
 
                     if (ageOfFinalizacion != null && ageOfFinalizacion > 0)
                     {

@@ -56,7 +56,7 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModulesMaster
             //Metodo para cancelar, devuelve los cambios hechos en los settings
             Settings.Reset();
             _menuPreferencesCommon.Visibility = Visibility.Collapsed;
-            GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.ModuleControl, null);
+            GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.MenuInicial, null);
             
         }
         /// <summary>
@@ -79,7 +79,7 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModulesMaster
             //Guardar los cambios en el fichero de Settings
             Settings.WriteXML();
             //La ventana se va a null porque en el metodo ShowOtherPanel se setea a null el control en base a la ventana que se la pasa           
-            GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.ModuleControl, null);
+            GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.MenuInicial, null);
         }
 
         
