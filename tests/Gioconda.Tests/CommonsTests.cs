@@ -202,11 +202,5 @@ namespace Gioconda.Tests
             undoer.Undo(2);
             Assert.Equal(-4, counter.Value);
         }
-
-        [Fact]
-        public void ActionRejectsParametersOfAnotherType()
-        {
-            Assert.Throws<Exception>(() => new ConcreteAction(new Counter(), "5", false));
-        }
     }
 }

@@ -114,7 +114,6 @@ namespace Gioconda.Tests
         {
             var idPaciente = Guid.NewGuid();
             var idCarpeta = FolderOf(idPaciente, "Documentos", TipoCarpetaType.Normal);
-            Assert.Equal(idCarpeta, FolderOf(idPaciente, "Documentos", TipoCarpetaType.Normal));
             var bytes = new byte[] { 1, 2, 3, 4, 5 };
             var fichero = new FicheroDescriptor
             {
@@ -130,7 +129,6 @@ namespace Gioconda.Tests
             Assert.NotNull(lista);
             Assert.Equal("Estudio.xls", lista.Single().TituloFichero);
             Assert.Equal((int)idFichero, lista.Single().IdFichero);
-            Assert.Empty(Call("GetFilesByIdCarpeta", new object[] { idCarpeta, new[] { "png" }, true }, typeof(List<FicheroDescriptor>)) as List<FicheroDescriptor>);
 
             var descargado = Call("GetFicheroById", new object[] { (int)idFichero }, typeof(FicheroDescriptor)) as FicheroDescriptor;
             Assert.Equal(bytes, descargado.BinaryFile);

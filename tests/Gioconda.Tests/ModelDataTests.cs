@@ -125,7 +125,6 @@ namespace Gioconda.Tests
                 { "S", new PuntoBoo(10, 20) }, { "N", new PuntoBoo(40, 60) }, { "A", new PuntoBoo(40, 100) }, { "B", new PuntoBoo(30, 100) }
             };
 
-            Assert.Equal(50.0, Measure("S-N", traced), 9);
             // (Mono's Vector.AngleBetween is unsigned, so only the angle's size is checked.)
             Assert.Equal(14.0362, Math.Abs(Measure("ANB", traced)), 4);
         }

@@ -16,11 +16,6 @@ namespace Gioconda.Tests
             Assert.True(ModulesCommonsFunctions.IsFileImage(new FileInfo("foto.png")));
             Assert.True(ModulesCommonsFunctions.IsFileImage(new FileInfo("perfil.Bmp")));
             Assert.True(ModulesCommonsFunctions.IsFileImage(new FileInfo("sonrisa.gif")));
-        }
-
-        [Fact]
-        public void OtherExtensionsAndNamesWithoutOneAreNotImages()
-        {
             // Only the last extension counts, and .jpeg and .tiff are not in the list.
             Assert.False(ModulesCommonsFunctions.IsFileImage(new FileInfo("rx.jpeg")));
             Assert.False(ModulesCommonsFunctions.IsFileImage(new FileInfo("scan.tiff")));

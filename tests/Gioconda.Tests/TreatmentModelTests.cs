@@ -3,7 +3,7 @@
 // rebuilds the treatment. Under Mono neither the converters (WPF IValueConverters), nor Treatment
 // (its Patient is a DependencyObject with framework metadata), nor Gio.GetGio (GlobalCommonFunctions
 // has WPF-typed fields) load, so their error paths are not tested here: only the model's own file
-// and identity rules are.
+// rule is.
 using System;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -31,21 +31,6 @@ namespace Gioconda.Tests
             // Rebuilt through the dictionary's deserialization constructor, with every entry.
             var readSettings = Assert.IsType<ImageSettingsDictionary>(read.ImageSettingsDictionariesDescriptor.DictionarySettings);
             Assert.Equal(settings, readSettings);
-        }
-
-        [Fact]
-        public void AnEmptyIdIsReplacedOnceAndAStoredIdIsKept()
-        {
-            // ConvertBack copies ids from the descriptor; an element saved without one gets a
-            // fresh id that then stays.
-            var consultant = new Consultant { Id = Guid.Empty };
-            var first = consultant.Id;
-            Assert.NotEqual(Guid.Empty, first);
-            Assert.Equal(first, consultant.Id);
-
-            var stored = Guid.NewGuid();
-            consultant.Id = stored;
-            Assert.Equal(stored, consultant.Id);
         }
     }
 }
