@@ -63,6 +63,7 @@ namespace Zenvidor.Panacea.Gioconda {
                 if (File.Exists(arg) &&
                     App.TipoLicencia != LicenseType.ProfesionalSesion) {
                     caseFromArgs = Models.OrthodonticModel.Gio.GetCaseFromGioPath(arg);
+                    if (caseFromArgs != null) caseFromArgs.FileName = arg;
 
                 }
                 else if (arg.StartsWith("gioconda://")) {

@@ -169,8 +169,9 @@ namespace Zenvidor.Panacea.Gioconda
             string[] args = (string[]) Application.Current.Properties["args"];
 
             // When ProcessArgs builds a case from the arguments, that case is loaded and the
-            // editor panel replaces the requested initial panel.
-            var caso = Functions.ProcessArgs(args);
+            // editor panel replaces the requested initial panel. A start stopped on licence
+            // registration reads no case from them.
+            var caso = initPanel == PanelesVentanas.RegistroLicencia ? null : Functions.ProcessArgs(args);
             if (caso != null)
             {
                 Window.Case = caso;
@@ -680,7 +681,7 @@ namespace Zenvidor.Panacea.Gioconda
                 case PanelesVentanas.Caso:          // back to the open case (the main menu without one)
                 case PanelesVentanas.CorreccionCaso:
                 case PanelesVentanas.PanelListadoStudios:
-                    result = new EditorCaso(Window);
+                    result = Window.Case == null ? CreateMenuInicial() : new EditorCaso(Window);
                     break;
                 case PanelesVentanas.MenuDatosPaciente:
                     result = App.TipoLicencia == LicenseType.ConsultaGratuita ? new DatosPaciente(Window.Case, Window) : new DatosPaciente(Window.Case, Window);

@@ -50,8 +50,15 @@ namespace Zenvidor.Panacea.Gioconda
 			if(!String.IsNullOrWhiteSpace(this.email_textbox.Text))
 			{
 				this.email_validador.Visibility = Visibility.Hidden;
-				// The result of the request is not handled on this panel.
-				LicenseServiceCaller.GetLicense(this.email_textbox.Text);
+				// A licence that came is checked by the start after a restart, as DeleteLicense does.
+				if (LicenseServiceCaller.GetLicense(this.email_textbox.Text))
+				{
+					CustomMessage.Show("Licencia descargada", "Se va a reiniciar Gioconda OrthoCeph para comprobar la nueva licencia. Gracias", MessageBoxButton.OK, CustomMessageType.Info);
+					Process.Start(Application.ResourceAssembly.Location);
+					Application.Current.Shutdown();
+				}
+				else
+					CustomMessage.Show("Licencia no descargada", "No se ha podido descargar una licencia para el e-mail introducido. Compruebe el e-mail y la conexión o póngase en contacto con el distribuidor del producto.", MessageBoxButton.OK, CustomMessageType.Error);
 			}
 			else
 				this.email_validador.Visibility = Visibility.Visible;

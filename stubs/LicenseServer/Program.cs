@@ -1,6 +1,6 @@
 /*
  * Stand-in for the maker's licence server, which can't be had. It listens on the address given as
- * its argument (the client's "LicenseServerUrl" setting, by default http://localhost:8765/) and
+ * its argument (the client's "LicenseServerUrl" setting, by default http://127.0.0.1:8765/) and
  * refuses every method the licence client calls (GetLicense, VerifyLicense, RegistrarAcceso,
  * RegistrarGio): it issues no licence and confirms none.
  */
@@ -15,7 +15,7 @@ namespace LicenseServer
         public static void Main(string[] args)
         {
             var listener = new HttpListener();
-            listener.Prefixes.Add(args.Length > 0 ? args[0] : "http://localhost:8765/");
+            listener.Prefixes.Add(args.Length > 0 ? args[0] : "http://127.0.0.1:8765/");
             listener.Start();
             Console.WriteLine("Licence server stand-in refusing every call on " + string.Join(" ", listener.Prefixes));
             while (true)
