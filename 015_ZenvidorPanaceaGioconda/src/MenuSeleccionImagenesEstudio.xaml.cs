@@ -470,12 +470,32 @@ namespace Zenvidor.Panacea.Gioconda
 		private void RenombrarImagen(object ficha)
 		{
 			Cargando.MostrarVentanaCargando("Renombrando imagen...");
-			GestionaRequest gestionaService = new GestionaRequest(5000);
+			GestionaRequest gestionaService = new GestionaRequest(30000);
 			Ficha fichaLocal = ficha as Ficha;
 			fichaLocal.NombreFicha = PopupRenombrar.TextBox.Text;
+			bool renombrada = true;
 
+			// Una imagen de Gestiona ("%" + id del fichero) se renombra también en el almacén
+			if (!string.IsNullOrEmpty(fichaLocal.AssociatedId) && fichaLocal.AssociatedId.StartsWith("%"))
+			{
+				var fichero = gestionaService.StartSyncRequest("GetFicheroById", new object[] { Convert.ToInt32(fichaLocal.AssociatedId.Substring(1)) }, typeof(FicheroDescriptor)) as FicheroDescriptor;
+				if (fichero != null)
+				{
+					fichero.TituloFichero = fichaLocal.NombreFicha;
+				}
+				renombrada = fichero != null && new GestionaRequest(30000).StartSyncRequest("SetFichero", new object[] { fichero, true }, typeof(int)) is int;
+			}
+
+			if (renombrada)
+			{
 				CustomMessage.Show("Renombrado con éxito", "La imagen ha sido renombrada con exito.\n Nuevo nombre:" + fichaLocal.NombreFicha,
 				MessageBoxButton.OK, CustomMessageType.Info);
+			}
+			else
+			{
+				CustomMessage.Show("Error", "Se ha producido un error al renombrar la imagen.",
+				MessageBoxButton.OK, CustomMessageType.Warning);
+			}
 
 			Cargando.OcultarVentanaCargando();
 		}

@@ -617,6 +617,9 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
                 }
                 SolcitarEstudio.Visibility = Visibility.Collapsed;
 
+                // Comparativas de casos
+				ComparativaButton.Visibility = Visibility.Collapsed;
+
 				// Recargar estudios para juntar estudios de diferentes ficheros del mismo paciente
 				if (ReloadAllStudiesForPatientEvent != null)
 				{

@@ -308,8 +308,10 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
                 bool changueActiveStudy = false;
                 GiocondaMainWindow main = ((GiocondaMainWindow)(this._parentWindow));
                 // Whether the deleted study was active is recorded before removal, because
-                // afterwards it can no longer be compared with the active study.
-                if ((main.ActiveStudy == this._study)) {
+                // afterwards it can no longer be compared with the active study. The case screen
+                // lists every study, so it is shown again also when it is the current panel.
+                if (((main.ActiveStudy == this._study) 
+                            || (NavigationHeaderExpander.CurrentPanel == KayCommonCustomControls.PanelesVentanas.MenuEditorCaso))) {
                     changueActiveStudy = true;
                 }
                 main.Case.RemoveStudy(this._study);

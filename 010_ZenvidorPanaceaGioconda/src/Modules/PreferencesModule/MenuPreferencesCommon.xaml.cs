@@ -4,7 +4,7 @@
  * overload reuses a panel cached in MenusCargados or creates and caches a new one, then swaps it
  * into preferencesStackPanel. The main window's header supplies the Save action, which raises
  * Guardar. Volver asks for confirmation before raising Cancelar. InitializeHeader hooks the
- * header's action and Dispose unhooks it, so they are meant to be called as a pair.
+ * header's action and Dispose clears it, so they are meant to be called as a pair.
  */
 namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
 {
@@ -264,7 +264,7 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
                 false);
 
 
-            ((GiocondaMainWindow)ParentWindow).Header.ActionClick += Header_ActionClick;
+            ((GiocondaMainWindow)ParentWindow).Header.ActionClick = Header_ActionClick;
         }
         /// <summary>
         /// Only OK raises Cancelar. Choosing Cancel leaves the screen open with its unsaved edits
@@ -289,7 +289,7 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
         /// </summary>
         public override void Dispose()
         {
-            ((GiocondaMainWindow)ParentWindow).Header.ActionClick -= Header_ActionClick;
+            ((GiocondaMainWindow)ParentWindow).Header.ActionClick = null;
 
         }
     }
