@@ -188,8 +188,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                         PressButton(ButtonId.BloquearPerfiles, false);
                         ChangeState(States.Moving);
                         //Si solo hizo el trazado automático cambia el estado del estudio
-                        if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.CalibratedImages)
-                            Cephalometry.StudyState = Models.OrthodonticModel.StudyState.CalibratedImages;
+                        if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.Contours)
+                            Cephalometry.StudyState = Models.OrthodonticModel.StudyState.Contours;
                     }
                     else
                     {
@@ -212,9 +212,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     // remaining points.
                     this.InsertPoints(_distinctivePointsRelated.NotInsertedNotCalculatedPointsRelated);
 
-                    //En caso de estar trazando la radiografía cambia el estado del estudio a Traced
-                    if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.CalibratedImages)
-                        Cephalometry.StudyState = Models.OrthodonticModel.StudyState.CalibratedImages;
+                    //En caso de estar trazando la radiografía cambia el estado del estudio a Contours
+                    if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.Contours)
+                        Cephalometry.StudyState = Models.OrthodonticModel.StudyState.Contours;
                     break;
 
                 case Stages.InsertCalculatePoints:
@@ -234,9 +234,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                         this.AutoCalculatePoints();
                         ChangeStage(stage + 1);
                     }
-                    //En caso de estar trazando la radiografía cambia el estado del estudio a Traced
-                    if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.CalibratedImages)
-                        Cephalometry.StudyState = Models.OrthodonticModel.StudyState.CalibratedImages;
+                    //En caso de estar trazando la radiografía cambia el estado del estudio a Contours
+                    if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.Contours)
+                        Cephalometry.StudyState = Models.OrthodonticModel.StudyState.Contours;
                     break;
 
                 // Collects calculated points that AutoCalculatePoints could not place, so the user
@@ -261,9 +261,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
                     // With no missing calculated points, this advances straight to the next stage.
                     this.InsertPoints(_distinctivePointsRelated.NotInsertedCalculatedPointsRelated);
-                    //En caso de estar trazando la radiografía cambia el estado del estudio a Traced
-                    if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.CalibratedImages)
-                        Cephalometry.StudyState = Models.OrthodonticModel.StudyState.CalibratedImages;
+                    //En caso de estar trazando la radiografía cambia el estado del estudio a Contours
+                    if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.Contours)
+                        Cephalometry.StudyState = Models.OrthodonticModel.StudyState.Contours;
                     break;
 
                 case Stages.Ended:
@@ -307,9 +307,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     CreateStructures();
                     ChangeState(States.Moving);
 
-                    //Si estaba en estado traced lo pone en estado Localized
-                    if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.CalibratedImages)
-                        Cephalometry.StudyState = Models.OrthodonticModel.StudyState.CalibratedImages;
+                    //Si estaba en estado Contours lo pone en estado Done
+                    if (Cephalometry.StudyState < Models.OrthodonticModel.StudyState.Done)
+                        Cephalometry.StudyState = Models.OrthodonticModel.StudyState.Done;
 
                     if (!_isDBO)
                     {

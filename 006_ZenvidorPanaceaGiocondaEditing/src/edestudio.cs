@@ -1628,6 +1628,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
         {
             // Set before controlNavigation is removed from one parent and inserted into another.
             controlNavigation.PreventDispose = true;
+            // Ventana's own parent is the root grid of the markup, which CaseGiocondaMenu wraps in
+            // another grid; it is read before Ventana is removed, because Parent is null afterwards.
+            Grid ventanaParent = Ventana.Parent as Grid;
             // Maximizing moves the navigation control and the phase texts into Ventana spanning
             // every column, hides the splitter, and stretches Ventana over both rows. Ventana is
             // re-added last so it draws above the shortcut bar and the viewer. Restoring reverses
@@ -1647,8 +1650,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                 Grid.SetColumn(BotonesPie, 0);
                 Grid.SetRow(Ventana, 0);
                 Grid.SetRowSpan(Ventana, 2);
-                (this.Content as Grid).Children.Remove(Ventana);
-                (this.Content as Grid).Children.Add(Ventana);
+                ventanaParent.Children.Remove(Ventana);
+                ventanaParent.Children.Add(Ventana);
             }
             else
             {
@@ -1663,8 +1666,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                 Grid.SetColumn(BotonesPie, 1);
                 Grid.SetRow(Ventana, 1);
                 Grid.SetRowSpan(Ventana, 1);
-                (this.Content as Grid).Children.Remove(Ventana);
-                (this.Content as Grid).Children.Insert(0, Ventana);
+                ventanaParent.Children.Remove(Ventana);
+                ventanaParent.Children.Insert(0, Ventana);
 
             }
         }
