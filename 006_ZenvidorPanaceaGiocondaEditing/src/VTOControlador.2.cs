@@ -164,6 +164,12 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 case VTOValueType.DesplazamientoMaxilarSuperior:
                     UpdateStructure(VTOValue, _maxilarEntity, transform);
                     break;
+                case VTOValueType.MandibulaEntity:
+                    UpdateStructure(VTOValue, _mandibulaEntity, transform);
+                    break;
+                case VTOValueType.PerfilMandibular:
+                    UpdateStructure(VTOValue, _sinfisisEntity, transform);
+                    break;
                 case VTOValueType.IneciviInfPos:
                     punto = GetPuntoFromLocalList(_puntosDentalesIncisivoInferior, "0ea578fa-99dc-45d5-9cc7-b294024283aa");
                     UpdatePoint(VTOValue, punto, transform);

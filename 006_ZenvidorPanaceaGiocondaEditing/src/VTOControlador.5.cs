@@ -400,15 +400,16 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
             // Added only when absent, so the profile stored by the first call stays in place and
             // later calls do not overwrite it.
-            if (!Treatment.Values.ContainsKey(VTOValueType.PERFIL_SUPERIOR))
+            if (!Treatment.Values.ContainsKey(VTOValueType.DesplazamientoPerfilSuperior))
             {
-                Treatment.Values.Add(VTOValueType.PERFIL_SUPERIOR, _perfilSuperiorEntity.PointCollection.GetPoints);
+                Treatment.Values.Add(VTOValueType.DesplazamientoPerfilSuperior, _perfilSuperiorEntity.PointCollection.GetPoints);
             }
 
-            // ISPOINT is stored only when the matching point was found and no value is stored yet.
-            if (tmpPoint != null && !Treatment.Values.ContainsKey(VTOValueType.ISPOINT))
+            // IneciviSupPos is stored only when the matching point was found and no value is stored
+            // yet.
+            if (tmpPoint != null && !Treatment.Values.ContainsKey(VTOValueType.IneciviSupPos))
             {
-                Treatment.Values.Add(VTOValueType.ISPOINT, tmpPoint.Position);
+                Treatment.Values.Add(VTOValueType.IneciviSupPos, tmpPoint.Position);
             }
         }
 

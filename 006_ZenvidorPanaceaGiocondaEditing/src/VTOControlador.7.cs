@@ -310,7 +310,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 		/// <summary>
 		/// Builds a Dg-type transform that uses the position of a point from the lower-incisor list
 		/// as its reference. It applies the transform to the whole lower incisor and records it
-		/// under VTOValueType.Ii.
+		/// under VTOValueType.DesplazamientoII.
 		/// </summary>
 		private void PuntoIIMoving(Entity sender, Point distance)
 		{
@@ -322,7 +322,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 			DistinctivePointEntity puntoII = GetPuntoFromLocalList(_puntosDentalesIncisivoInferior, "63eb8721-4610-463e-b75e-e69b53665df0");
 			Transform transform = GetTransform(distance, sender, ShiftType.Dg, puntoII.Position);
 			TransformIncisivoInferior(transform, sender);
-			UpdateEnumVTO(VTOValueType.Ii, transform);
+			UpdateEnumVTO(VTOValueType.DesplazamientoII, transform);
 		}
 
 		/// <summary>
@@ -342,7 +342,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
         /// <summary>
         /// Uses the two-argument GetTransform, with no shift type or reference point, and records
-        /// the result under VTOValueType.Ii.
+        /// the result under VTOValueType.DesplazamientoII.
         /// </summary>
         private void PuntoLIMoving(Entity sender, Point distance)
 		{
@@ -351,7 +351,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
             Transform transform = GetTransform(distance, sender, ShiftType.None, new Point(0, 0));
 			TransformIncisivoInferior(transform, sender);
-			UpdateEnumVTO(VTOValueType.Ii, transform);
+			UpdateEnumVTO(VTOValueType.DesplazamientoII, transform);
 		}
 
 		/// <summary>
@@ -387,7 +387,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 				// Treatment.Values, not against the previous drag step. This makes the profile
 				// shift depend only on where the tooth ends up.
 				Point puntoCHI = GetPuntoFromLocalList(_puntosDentalesIncisivoInferior, "0ea578fa-99dc-45d5-9cc7-b294024283aa").Position;
-				Vector diferencias = puntoCHI - (Point)((Dictionary<Enum, object>)Treatment.Values)[VTOValueType.IncisivoInferiorPositionOriginal];
+				Vector diferencias = puntoCHI - (Point)((Dictionary<Enum, object>)Treatment.Values)[VTOValueType.IneciviInfPos];
 
 				GenericLog<Commons.Log>.AddEntry("GetPuntoFromLocalList",103);
 				DistinctivePointEntity punto_b_blando = GetPuntoFromLocalList(_puntosBlandosPerfilInferior, "2c837254-13fb-40a1-a5da-42faa7770a4c");
@@ -409,7 +409,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
 				GenericLog<Commons.Log>.AddEntry("GetPuntoFromLocalList",103);
 				GenericLog<Commons.Log>.AddEntry("Treatment InicialPointsPerfilInferior First",103);
-			    Point positionPorMoverPuntoI = ((List<Point>) ((Dictionary<Enum, object>) Treatment.Values)[VTOValueType.InicialPointsPerfilInferior]).First();
+			    Point positionPorMoverPuntoI = ((List<Point>) ((Dictionary<Enum, object>) Treatment.Values)[VTOValueType.DesplazamientoPerfilInferior]).First();
 				GenericLog<Commons.Log>.AddEntry("Treatment InicialPointsPerfilInferior First",103);
 				// Soft tissue follows two thirds of the incisor's horizontal displacement and none
 				// of its vertical one. For example, an incisor moved 3 units in X shifts the
@@ -417,7 +417,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 				TranslateTransform tt = new TranslateTransform((diferencias.X * 2) / 3, 0);
 				List<Point> newPointsPerfilInferior = new List<Point>();
 				GenericLog<Commons.Log>.AddEntry("Treatment InicialPointsPerfilInferior",103);
-				List<Point> puntosIniciales = (List<Point>) ((Dictionary<Enum, object>) Treatment.Values)[VTOValueType.InicialPointsPerfilInferior];
+				List<Point> puntosIniciales = (List<Point>) ((Dictionary<Enum, object>) Treatment.Values)[VTOValueType.DesplazamientoPerfilInferior];
 				GenericLog<Commons.Log>.AddEntry("Treatment InicialPointsPerfilInferior",103);
 				// Walks the initial points three at a time, taking the neighbours at i-1 and i+1
 				// around each index. The list is rebuilt in its original order. For 7 points, i =
@@ -469,7 +469,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 			    // Each soft point is reset from its stored initial position, keyed by its taxonomy
 			    // GUID string. It is then shifted with the same rule as the profile curve, so the
 			    // points stay on the moved curve.
-			    Dictionary<string, Point> puntosLocalesIniciales = (Dictionary<string, Point>) ((Dictionary<Enum, object>) Treatment.Values)[VTOValueType.DistintivePointsPerfilInferior];
+			    Dictionary<string, Point> puntosLocalesIniciales = (Dictionary<string, Point>) ((Dictionary<Enum, object>) Treatment.Values)[VTOValueType.PerfilBlandoInferior];
 				GenericLog<Commons.Log>.AddEntry("Treatment DistintivePointsPerfilInferior",103);
 				// When a point's GUID is missing from the dictionary, the base cephalometry's
 				// point with the fixed GUID is fetched, hidden, and added to the stored dictionary
@@ -505,7 +505,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
 		/// <summary>
 		/// Mirrors PuntoIIMoving for the upper incisor. It uses a Dg-type transform based on a
-		/// point of the upper-incisor list and records it under VTOValueType.Is.
+		/// point of the upper-incisor list and records it under VTOValueType.DesplazamientoISS.
 		/// </summary>
 		private void PuntoISMoving(Entity sender, Point distance)
 		{
@@ -515,12 +515,12 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             DistinctivePointEntity puntoIS = GetPuntoFromLocalList(_puntosDentalesIncisivoSuperior, "8a9db6bb-cca9-41c7-8e54-69b48a83bfbd");
 			Transform transform = GetTransform(distance, sender, ShiftType.Dg, puntoIS.Position);
 			TransformIncisivoSuperior(transform, sender);
-			UpdateEnumVTO(VTOValueType.Is, transform);
+			UpdateEnumVTO(VTOValueType.DesplazamientoISS, transform);
 		}
 
 		/// <summary>
 		/// Uses the two-argument GetTransform, with no shift type or reference point, and records
-		/// the result under VTOValueType.Is.
+		/// the result under VTOValueType.DesplazamientoISS.
 		/// </summary>
 		private void PuntoLSMoving(Entity sender, Point distance)
 		{
@@ -529,7 +529,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
             Transform transform = GetTransform(distance, sender, ShiftType.None, new Point(0, 0));
 			TransformIncisivoSuperior(transform, sender);
-			UpdateEnumVTO(VTOValueType.Is, transform);
+			UpdateEnumVTO(VTOValueType.DesplazamientoISS, transform);
 		}
 
 		/// <summary>
@@ -587,7 +587,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
 		/// <summary>
 		/// Public, unlike the other handlers. It uses the two-argument GetTransform and records the
-		/// move under VTOValueType.DmS.
+		/// move under VTOValueType.DesplazamientoMOS.
 		/// </summary>
 		public void PuntoDMSMoving(Entity sender, Point distance)
 		{
@@ -596,7 +596,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
             Transform transform = GetTransform(distance, sender, ShiftType.None, new Point(0, 0));
 			TransformMolarSuperior(transform, sender);
-			UpdateEnumVTO(VTOValueType.DmS, transform);
+			UpdateEnumVTO(VTOValueType.DesplazamientoMOS, transform);
 		}
 
 		/// <summary>
@@ -635,7 +635,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
 		/// <summary>
 		/// Uses the two-argument GetTransform for the lower molar. The move is recorded under
-		/// VTOValueType.DmI without passing the transform.
+		/// VTOValueType.DesplazamientoIS.
 		/// </summary>
 		private void PuntoDMIMoving(Entity sender, Point distance)
 		{
@@ -644,7 +644,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
             Transform transform = GetTransform(distance, sender, ShiftType.None, new Point(0, 0));
 			TransformMolarInferior(transform, sender);
-			UpdateEnumVTO(VTOValueType.DmI, transform);
+			UpdateEnumVTO(VTOValueType.DesplazamientoIS, transform);
 		}
 		#endregion
 	}

@@ -61,7 +61,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
             Transform tr = GetTransform(distance, sender, ShiftType.None, new Point(0, 0));
             TransformMaxilar(tr, sender);           
-            UpdateEnumVTO(VTOValueType.DistanciaV, null, null, null);
+            UpdateEnumVTO(VTOValueType.DesplazamientoA, null, null, null);
         }
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             { new KeyValuePair<double,Transform>(sella.Y + 2, new TranslateTransform(ATrans.X, ATrans.Y)), 
                 new KeyValuePair<double,Transform>(double.MaxValue,new TranslateTransform()) };
 
-            List<Point> rectapoints = Transform(Treatment.Values[VTOValueType.PerfilMaxilarSuperior] as List<Point>, transforms.ToList(), true, true);
+            List<Point> rectapoints = Transform(Treatment.Values[VTOValueType.DesplazamientoMaxilarSuperior] as List<Point>, transforms.ToList(), true, true);
             _maxilarEntity.PointCollection = new PointCollection(rectapoints);
 
             // The sender, point A and the point with the other skipped GUID are left alone,
@@ -119,12 +119,12 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         /// </summary>
         private void RedrawUpperTissue()
         {
-            Point sella = (Point)Treatment.Values[VTOValueType.Silla];
+            Point aInicial = (Point)Treatment.Values[VTOValueType.A];
             DistinctivePointEntity pointA = GetPuntoFromLocalList(_puntosMaxilares, "c67c271c-891e-4d19-bb50-21643d138ea6");
 
-            // DistanciaV is refreshed from sella and the current A before it is read back as the
-            // base shift, so the profile follows the latest A.
-            UpdateVector(VTOValueType.DistanciaV, sella, pointA);
+            // DistanciaV is refreshed from the A stored at the growth step and the current A before
+            // it is read back as the base shift, so the profile follows the latest A.
+            UpdateVector(VTOValueType.DistanciaV, aInicial, pointA);
 
             
             var vals = (Dictionary<string, Point>)Treatment.Values[VTOValueType.ContornoPorfilSuperior];
@@ -148,9 +148,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
             // hallo la longitud del incivisvo: 
             var incPos = GetPuntoFromLocalList(_puntosDentalesIncisivoSuperior, "52c4ed1d-2772-4a3e-82f3-6f82ebc99586");
-            // Horizontal incisor length: the current incisor point X minus the stored apex X. For
+            // Horizontal incisor length: the current incisor point X minus its stored X. For
             // example, 120 - 105 = 15.
-            double LenInci = incPos.Position.X - ((Point)Treatment.Values[VTOValueType.ApiceIncisivoSuperior]).X;
+            double LenInci = incPos.Position.X - ((Point)Treatment.Values[VTOValueType.IneciviSupPos]).X;
 
             Point APos = GetPuntoFromLocalList(_puntosMaxilares, "c67c271c-891e-4d19-bb50-21643d138ea6").Position;
             Point LAPos;
@@ -163,7 +163,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
             Point PalatinaPos;
 
-            PalatinaPos = (Treatment.Values[VTOValueType.PerfilMaxilar] as List<Point>).Last();
+            PalatinaPos = (Treatment.Values[VTOValueType.DesplazamientoPerfilSuperior] as List<Point>).Last();
             Vector maxidist = APos - PalatinaPos;
             Vector newdist = APos - (new Point(PalatinaPos.X + LenInci, PalatinaPos.Y));
             double angle = Vector.AngleBetween(maxidist, newdist);
@@ -185,7 +185,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 new KeyValuePair<double, Transform>(NBlandPos.Y + 2, vt)
             };
 
-            var rectapoints = Transform((List<Point>)Treatment.Values[VTOValueType.PerfilMaxilar], shiftPerfil, true, false);
+            var rectapoints = Transform((List<Point>)Treatment.Values[VTOValueType.DesplazamientoPerfilSuperior], shiftPerfil, true, false);
             _perfilSuperiorEntity.PointCollection = new PointCollection(rectapoints);
 
             // The flag is set before the soft-tissue points are repositioned below.
@@ -220,7 +220,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             Transform tr = GetTransform(distance, sender, ShiftType.Dg, gndp.Position);
             TransformMandible(tr, sender);
 
-            UpdateEnumVTO(VTOValueType.DistanciaH, tr, null, null);           
+            UpdateEnumVTO(VTOValueType.eitBdelplandientouceroMax, tr, null, null);           
         }
 
         private void PuntoDCMoving(Entity sender, Point distance)
@@ -231,7 +231,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             Transform tr = GetTransform(distance, sender, ShiftType.None, new Point(0, 0));
             TransformMandible(tr, sender);
          
-            UpdateEnumVTO(VTOValueType.NL, null, null, null);
+            UpdateEnumVTO(VTOValueType.DesplazamientoD, null, null, null);
         }
 
         /// <summary>
@@ -341,11 +341,11 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             // The same transform is passed for each value type, so the stored values follow the
             // drawn entities.
             UpdateEnumVTO(VTOValueType.MandibulaEntity, transform, null, null);
-            UpdateEnumVTO(VTOValueType.MolaresInferiores, transform, null, null);
-            UpdateEnumVTO(VTOValueType.IncisivosInferiores, transform, null, null);
-            UpdateEnumVTO(VTOValueType.PerfilInferiorEntity, transform, null, null);
+            UpdateEnumVTO(VTOValueType.MolarIferpios, transform, null, null);
+            UpdateEnumVTO(VTOValueType.IneciviInfPos, transform, null, null);
+            UpdateEnumVTO(VTOValueType.DesplazamientoPerfilInferior, transform, null, null);
             UpdateEnumVTO(VTOValueType.PerfilMandibular, transform, null, null);
-            UpdateEnumVTO(VTOValueType.PerfilTejidosBlandosInferior, transform, null, null);
+            UpdateEnumVTO(VTOValueType.PerfilBlandoInferior, transform, null, null);
 
             CalculateLinesMorphing();
         }       
@@ -396,7 +396,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 Point a = GetPuntoByGuid("c67c271c-891e-4d19-bb50-21643d138ea6", vtoCeph).Position;                
                 var d1 = new Dictionary<string,object>();
                 d1.Add("R1", new Recta(new PuntoBoo(a.X, a.Y), new PuntoBoo(a.X + 50, a.Y)));
-                d1.Add("E1", new PointCollection(Treatment.Values[VTOValueType.PerfilMaxilar] as List<Point>));
+                d1.Add("E1", new PointCollection(Treatment.Values[VTOValueType.DesplazamientoPerfilSuperior] as List<Point>));
 
                 d1.Add("IsReversed", 0);
                 d1.Add("NCorte", 1);

@@ -457,11 +457,11 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                             _puntosDentalesMolarInferior, _puntosDentalesMolarSuperior, _puntosBlandosPerfilSuperior,
                             _puntosBlandosPerfilInferior);
                         // The distinctive points are organised again after the growth calculation,
-                        // and the two convexity heights are recalculated before the dependants are
-                        // drawn.
+                        // and the point A and DC displacements are recalculated before the dependants
+                        // are drawn.
                         OrganizeDistinctivePoints(_growthCeph);
-                        UpdateEnumVTO(VTOValueType.AlturaConvexidadTubArticular, null, null, null);
-                        UpdateEnumVTO(VTOValueType.AlturaConvexidadTubArticularBn, null, null, null);
+                        UpdateEnumVTO(VTOValueType.DesplazamientoA, null, null, null);
+                        UpdateEnumVTO(VTOValueType.DesplazamientoD, null, null, null);
                         _growthCeph.CalculateDrawDependants();
                         _growthCeph.CalculatePointDependants();
                         LinkCephalometry(Treatment.Cephalometry, _vtoDiapocanvas);
@@ -596,18 +596,20 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         {
             #region CEFALOMETRÍA
 
-            UpdateEnumVTO(VTOValueType.UpperDentalArchWidth, transform);
-            UpdateEnumVTO(VTOValueType.LowerDentalArchWidth, transform);
-            UpdateEnumVTO(VTOValueType.U1ToFH, transform);
-            UpdateEnumVTO(VTOValueType.U1ToANS_PNS, transform);
-            UpdateEnumVTO(VTOValueType.LI_apodO1_O2, transform);
-            UpdateEnumVTO(VTOValueType.L1ToMP, transform);
-            UpdateEnumVTO(VTOValueType.L6Vertical, transform);
-            UpdateEnumVTO(VTOValueType.Convexity, transform);
-            UpdateEnumVTO(VTOValueType.Downs_MP_NB, transform);
-            UpdateEnumVTO(VTOValueType.IncisionCentralAlturaCervical, transform);
-            UpdateEnumVTO(VTOValueType.NormalUpperLipRelationship, transform);
-            UpdateEnumVTO(VTOValueType.NormalLowerLipRelationship, transform);
+            // Each point, contour or angle baseline comes before the displacement measured from it.
+            // A null transform (the growth step) records every baseline from the traced case.
+            UpdateEnumVTO(VTOValueType.VectorSuperiorDesMolarSup, transform);
+            UpdateEnumVTO(VTOValueType.MolarIferpios, transform);
+            UpdateEnumVTO(VTOValueType.VectorSuperioDesIncisivoSuperior, transform);
+            UpdateEnumVTO(VTOValueType.IneciviSupPos, transform);
+            UpdateEnumVTO(VTOValueType.IneciviInfPos, transform);
+            UpdateEnumVTO(VTOValueType.DesplazamientoII, transform);
+            UpdateEnumVTO(VTOValueType.DesplazamientoIS, transform);
+            UpdateEnumVTO(VTOValueType.A, transform);
+            UpdateEnumVTO(VTOValueType.B, transform);
+            UpdateEnumVTO(VTOValueType.DesplazamientoISS, transform);
+            UpdateEnumVTO(VTOValueType.ContornoPorfilSuperior, transform);
+            UpdateEnumVTO(VTOValueType.PerfilBlandoInferior, transform);
 
             // VTO-final values are updated together with the text box that edits each one, taken
             // from the map built in InitVTO.
@@ -616,14 +618,16 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 UpdateEnumVTO(control.Value, transform, control.Key);
             }
 
-            UpdateEnumVTO(VTOValueType.N_Ref_Pg_Ref, transform);
-            UpdateEnumVTO(VTOValueType.N_Perp_Pg_Ref, transform);
-            UpdateEnumVTO(VTOValueType.Nl_Perp_Pg, transform);
-            UpdateEnumVTO(VTOValueType.Prdl_Perp_H, transform);
-            UpdateEnumVTO(VTOValueType.AlturaConvexidadTubArticular, transform);
-            UpdateEnumVTO(VTOValueType.H_Prdl_B, transform);
-            UpdateEnumVTO(VTOValueType.AlturaConvexidadTubArticularBn, transform);
-            UpdateEnumVTO(VTOValueType.Downs_MP_FH, transform);
+            UpdateEnumVTO(VTOValueType.DesplazamientoPerfilSuperior, transform);
+            UpdateEnumVTO(VTOValueType.DesplazamientoPerfilInferior, transform);
+            UpdateEnumVTO(VTOValueType.DesplazamientoMaxilarSuperior, transform);
+            UpdateEnumVTO(VTOValueType.ContornoMaxilar, transform);
+            UpdateEnumVTO(VTOValueType.DesplazamientoA, transform);
+            UpdateEnumVTO(VTOValueType.DesplazamientoMOS, transform);
+            UpdateEnumVTO(VTOValueType.DesplazamientoD, transform);
+            UpdateEnumVTO(VTOValueType.eitBdelplandientouceroMax, transform);
+            UpdateEnumVTO(VTOValueType.MandibulaEntity, transform);
+            UpdateEnumVTO(VTOValueType.PerfilMandibular, transform);
 
 
             #endregion
