@@ -60,19 +60,13 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         Cabecera,
         Pie,
         Subtabla,
-        Medida,
-        CuerpoAlterno,
-        CuerpoNoAlterno,
-        TextAlignColumn0
+        Medida
     }
 
     public enum TypeImpresion
     {
         Normal,
-        Trasparencia,
-        Negro,
-        TRAZADO,
-        TABLA
+        Trasparencia
     }
 
     /// <summary>
@@ -100,18 +94,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         DifRetrazado,
         Precision,
         NormAndDeviation,
-        ClinicalTableColumn,
-        StudyClinicDiffColumn,
-        StandDeviationColumn,
-        NewUCLAEvaluationColumn,
-        StandardDeviationToken,
-        StandardDeviationPlusToken,
-        StandardDeviationLessToken,
-        MinMcNamara,
-        MaxMcNamara,
-        InterpretationMcNamara,
-        Media,
-        Parameter
+        NewUCLAEvaluationColumn
     }
 
     public enum ResultType
@@ -138,16 +121,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         MeasureAngle,
         FullMeasure,
         RepeaterStart,
-        RepeaterEnd,
-        Label,
-        Top,
-        LIST,
-        IReference,
-        SwitcherParameter,
-        Located,
-        Centroid,
-        Incentroid,
-        Linked
+        RepeaterEnd
     }
 
     public enum NewRace

@@ -223,7 +223,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 };
                 NewColumn studentClinicColumn = new NewColumn()
                 {
-                    ColumnType = NewColumnType.ClinicalTableColumn,
+                    ColumnType = NewColumnType.StudyBaseValue,
                     Header = "Clínica",
                     SubHeader = "",
                     Width = 18,
@@ -240,7 +240,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 {
                     NewColumn studentDiffColumn = new NewColumn()
                     {
-                        ColumnType = NewColumnType.StudyClinicDiffColumn,
+                        ColumnType = NewColumnType.DifRetrazado,
                         Header = "Dif.",
                         SubHeader = "",
                         Width = 18,
@@ -256,7 +256,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     };
                     NewColumn studentEvaluationColumn = new NewColumn()
                     {
-                        ColumnType = NewColumnType.StandDeviationColumn,
+                        ColumnType = NewColumnType.Precision,
                         Header = "Precisión",
                         SubHeader = "",
                         Width = 25,
@@ -560,7 +560,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     text = "N.D.";
                 }
             }
-            else if (columnEntity.ColumnType == NewColumnType.ClinicalTableColumn)
+            else if (columnEntity.ColumnType == NewColumnType.StudyBaseValue)
             {
 
                 // The clinic column solves the measure again against the given study's
@@ -583,7 +583,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 }
 
             }
-            else if (columnEntity.ColumnType == NewColumnType.StudyClinicDiffColumn)
+            else if (columnEntity.ColumnType == NewColumnType.DifRetrazado)
             {
                 // The difference is the row's value minus the study cephalometry value: 82.40
                 // against 81.90 prints "0.50". If either one is not a double, the cell shows
@@ -601,7 +601,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     text = "N.D.";
                 }
             }
-            else if (columnEntity.ColumnType == NewColumnType.StandDeviationColumn)
+            else if (columnEntity.ColumnType == NewColumnType.Precision)
             {
                 // The precision column grades that same difference against the norm's deviation;
                 // with no norm deviation it shows "-".
@@ -668,13 +668,13 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     text = "-";
                 }
             }
-            else if (columnEntity.ColumnType == NewColumnType.StandardDeviationToken || columnEntity.ColumnType == NewColumnType.StandardDeviationPlusToken || columnEntity.ColumnType == NewColumnType.StandardDeviationLessToken)
+            else if (columnEntity.ColumnType == NewColumnType.Braqui || columnEntity.ColumnType == NewColumnType.Meso || columnEntity.ColumnType == NewColumnType.Dolico)
             {
                 // A non-double value counts as 0, and a missing norm or deviation becomes 0 or 1.
                 // The deviation count is truncated toward zero: 85 with norm 80 and deviation 2
-                // gives 2.5, so two bullets in the StandardDeviationToken column; 79 gives -0.5,
-                // truncated to 0, so the StandardDeviationPlusToken column gets its single bullet;
-                // 74 gives -3, so three bullets in the StandardDeviationLessToken column.
+                // gives 2.5, so two bullets in the Braqui column; 79 gives -0.5,
+                // truncated to 0, so the Meso column gets its single bullet;
+                // 74 gives -3, so three bullets in the Dolico column.
                 double value = studyValue as double? ?? 0;
                 var cuenta = normaDeviation;
                 double standardValue = cuenta.Key ?? 0;
@@ -683,11 +683,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 // A zero deviation divides to infinity, which is replaced by 0 before truncation.
                 fails = double.IsInfinity(fails) ? 0 : fails;
                 int tokenValue = Convert.ToInt16(Math.Truncate(fails));
-                if (columnEntity.ColumnType == NewColumnType.StandardDeviationToken)
+                if (columnEntity.ColumnType == NewColumnType.Braqui)
                     text = tokenValue >= 1 ? new string('●', tokenValue) : "";
-                else if (columnEntity.ColumnType == NewColumnType.StandardDeviationPlusToken)
+                else if (columnEntity.ColumnType == NewColumnType.Meso)
                     text = tokenValue == 0 ? "●" : "";
-                else if (columnEntity.ColumnType == NewColumnType.StandardDeviationLessToken)
+                else if (columnEntity.ColumnType == NewColumnType.Dolico)
                     text = tokenValue <= -1 ? new string('●', -tokenValue) : "";
             }
             else if (columnEntity.ColumnType == NewColumnType.Interpretacion)
@@ -717,7 +717,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     }
                 }
             }
-            else if (columnEntity.ColumnType == NewColumnType.MaxMcNamara || columnEntity.ColumnType == NewColumnType.MinMcNamara || columnEntity.ColumnType == NewColumnType.InterpretationMcNamara)
+            else if (columnEntity.ColumnType == NewColumnType.DMixta || columnEntity.ColumnType == NewColumnType.DPermanteHombre || columnEntity.ColumnType == NewColumnType.DPermanteMujer)
             {
                 // Norms of another race are dropped and those without a race are kept. The rest
                 // are split by sex in ascending age order, so the last entry of each list is the
@@ -759,21 +759,21 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
                     switch (columnEntity.ColumnType)
                     {
-                        // MaxMcNamara shows the first sex-less norm as minimum/maximum.
-                        // MinMcNamara reads the male list and InterpretationMcNamara the female
+                        // DMixta shows the first sex-less norm as minimum/maximum.
+                        // DPermanteHombre reads the male list and DPermanteMujer the female
                         // list, both through GetTextMcNamara.
-                        case NewColumnType.MaxMcNamara:
+                        case NewColumnType.DMixta:
                             if (standardDatasNull.FirstOrDefault() != null)
                             {
                                 text = standardDatasNull.FirstOrDefault().ValorMinimo + "/" + standardDatasNull.FirstOrDefault().ValorMaximo;
                             }
                             break;
 
-                        case NewColumnType.MinMcNamara:
+                        case NewColumnType.DPermanteHombre:
                             text = GetTextMcNamara(standardDatasMale);
                             break;
 
-                        case NewColumnType.InterpretationMcNamara:
+                        case NewColumnType.DPermanteMujer:
                             text = GetTextMcNamara(standardDatasFemale);
                             break;
                     }

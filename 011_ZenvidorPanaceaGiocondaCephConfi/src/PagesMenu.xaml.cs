@@ -1336,14 +1336,14 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
 
         /// <summary>
         /// Adds to the print job, in report page order, every sample entity whose print type is
-        /// TABLA. It relies on _samplePageEntities being filled, which happens only during
+        /// Normal. It relies on _samplePageEntities being filled, which happens only during
         /// ButtonImprimirMuestra.
         /// </summary>
         private void SelectTablas()
         {
             foreach (var pageEntity in _samplePageEntities)
             {
-                if (pageEntity.TypeImpresion == TypeImpresion.TABLA)
+                if (pageEntity.TypeImpresion == TypeImpresion.Normal)
                 {
                     _pagesForPrint.Add(pageEntity);
                 }
@@ -1353,14 +1353,14 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
         }
 
         /// <summary>
-        /// Adds every sample entity whose print type is TRAZADO, in report page order, with the
+        /// Adds every sample entity whose print type is Trasparencia, in report page order, with the
         /// same reliance on _samplePageEntities as SelectTablas.
         /// </summary>
         private void SelectTrazados()
         {
             foreach (var pageEntity in _samplePageEntities)
             {
-                if (pageEntity.TypeImpresion == TypeImpresion.TRAZADO)
+                if (pageEntity.TypeImpresion == TypeImpresion.Trasparencia)
                 {
                     _pagesForPrint.Add(pageEntity);
                 }

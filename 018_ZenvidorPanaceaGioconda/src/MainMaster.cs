@@ -130,6 +130,8 @@ namespace Zenvidor.Panacea.Gioconda
             // Lets Converts obtain a report's bytes, version and hash from
             // GetReportValuesForSaveInBdd.
             Converts.GetReportValues = GetReportValuesForSaveInBdd;
+            // The model's configurations are those saved in the configuration editor this session.
+            NewGiocondaModel.GetLocalConfiguration = () => GiocondaMainWindow._nuevasConfiguraciones ?? new List<Models.NewTaxonomy.Configuration>();
             if (App.TipoLicencia != null && App.TipoLicencia.Value == LicenseType.ConsultaGratuita)
             {
                 NewGiocondaModel.GetReportsFromServer = getReportsFromServer;
@@ -1043,8 +1045,9 @@ namespace Zenvidor.Panacea.Gioconda
         }
 
         /// <summary>
-        /// Offers every normal current report as its own one-report Configuration, with multiple
-        /// selection on and the modify button hidden. Selecting one goes through
+        /// Offers every normal current report as its own one-report Configuration, and beside them
+        /// the configurations saved in the configuration editor, with multiple selection on and
+        /// the modify button hidden. Selecting one goes through
         /// MenuSelectionConfigurationBottonClickSeleccionarConfiguracion.
         /// </summary>
         private GiocondaMenu CreateSeleccionConfigurationsMenu()
@@ -1064,6 +1067,7 @@ namespace Zenvidor.Panacea.Gioconda
                     configuration
                 );
             }
+            lConfiguration.AddRange(NewGiocondaModel.GetNewGiocondaModel(false, false).GetCurrentConfigurations());
             Models.NewTaxonomy.Configuration conf = null;
 
             var menuSelectionConfiguration = new SelectionConfiguration(Window, lConfiguration, conf, null, false)

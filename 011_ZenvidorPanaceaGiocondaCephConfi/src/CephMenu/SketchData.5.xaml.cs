@@ -81,7 +81,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                 // the definition for the current step.
                 var parameterType = _newMeasure.Calculus.Operation.Parameters[_measureStep].ParameterType;
                 // Parameter types 5 to 7 by numeric value take the picked measure's Calculus, and
-                // LIST takes the Measure itself. Both casts to MeasureDraw throw
+                // FullMeasure takes the Measure itself. Both casts to MeasureDraw throw
                 // InvalidCastException if another kind of element was picked.
                 if ((int)parameterType >= 5 && (int)parameterType <= 7)
                 {
@@ -92,7 +92,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                                   PositionRepeater = _repeaterStep
                               };
                 }
-                else if (parameterType == ParameterType.LIST)
+                else if (parameterType == ParameterType.FullMeasure)
                 {
                     par = new CalculatedParameter
                     {

@@ -156,11 +156,11 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
       else if (IsCreatingMeasure && giocondaElement != null)
       {
         CalculatedParameter newParameter;
-        // The parameter expected at _measureStep decides what is stored: Distance, Label and Angle
-        // take the chosen measure's Calculus, Top takes the Measure itself. Both branches require
+        // The parameter expected at _measureStep decides what is stored: Distance, Measure and Angle
+        // take the chosen measure's Calculus, FullMeasure takes the Measure itself. Both branches require
         // the item to be a MeasureDraw, because the direct cast throws otherwise.
         if ((_newMeasure.Calculus.Operation.Parameters[_measureStep].ParameterType == ParameterType.MeasureScalar) ||
-            (_newMeasure.Calculus.Operation.Parameters[_measureStep].ParameterType == ParameterType.Label) ||
+            (_newMeasure.Calculus.Operation.Parameters[_measureStep].ParameterType == ParameterType.Measure) ||
             (_newMeasure.Calculus.Operation.Parameters[_measureStep].ParameterType == ParameterType.MeasureAngle))
         {
           // PositionRepeater records which repetition of a repeated step this value belongs to.
@@ -171,7 +171,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             PositionRepeater = _repeaterStep
           };
         }
-        else if (_newMeasure.Calculus.Operation.Parameters[_measureStep].ParameterType == ParameterType.Top)
+        else if (_newMeasure.Calculus.Operation.Parameters[_measureStep].ParameterType == ParameterType.FullMeasure)
         {
           newParameter = new CalculatedParameter
           {

@@ -269,7 +269,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
         /// <summary>
         /// The pending pair holds the measure being edited as key and the parameter being replaced
         /// as value. The parameter's type decides what is stored: the measure's Calculus for
-        /// Located, Centroid and Incentroid, the Measure itself for Linked, and the element itself
+        /// Measure, MeasureScalar and MeasureAngle, the Measure itself for FullMeasure, and the element itself
         /// otherwise. The swap state is then cleared, the UI is re-enabled and the measure's
         /// properties are reopened.
         /// </summary>
@@ -280,13 +280,13 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             var par = _sustituyendoParametro.Value.Value;
 
             var parameterType = par.ParameterBase.ParameterType;
-            if (parameterType == ParameterType.Located
-                || parameterType == ParameterType.Centroid
-                || parameterType == ParameterType.Incentroid)
+            if (parameterType == ParameterType.Measure
+                || parameterType == ParameterType.MeasureScalar
+                || parameterType == ParameterType.MeasureAngle)
             {
                 par.GiocondaElement = ((MeasureDraw)giocondaElement).Measure.Calculus;
             }
-            else if (parameterType == ParameterType.Linked)
+            else if (parameterType == ParameterType.FullMeasure)
             {
                 par.GiocondaElement = ((MeasureDraw)giocondaElement).Measure;
             }

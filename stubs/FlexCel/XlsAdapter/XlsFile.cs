@@ -111,7 +111,7 @@ namespace FlexCel.XlsAdapter
             {
                 throw new IOException("File " + fileName + " already exists.");
             }
-            using (var file = new FileStream(fileName, FileMode.Create, FileAccess.Write))
+            using (var file = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite))
             {
                 Save(file);
             }

@@ -56,7 +56,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                 OrientacionVertical.IsChecked = true;
             }
             //Cargamos el estado inicial
-            if (_pagina.TypeImpresion == TypeImpresion.Negro)
+            if (_pagina.TypeImpresion == TypeImpresion.Normal)
             {
                 impresionNormal.IsChecked = true;
             }
@@ -113,7 +113,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             switch (radio.Name)
             {
                 case "impresionNormal":
-                    _pagina.TypeImpresion = TypeImpresion.Negro;
+                    _pagina.TypeImpresion = TypeImpresion.Normal;
                     break;
                 case "impresionTrasparente":
                     _pagina.TypeImpresion = TypeImpresion.Trasparencia;

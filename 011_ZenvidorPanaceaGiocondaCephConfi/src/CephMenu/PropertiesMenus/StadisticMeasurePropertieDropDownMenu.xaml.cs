@@ -146,11 +146,11 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             // The new group goes one past the highest position in use; with positions 0, 1 and 2
             // present it gets 3.
             var pos = _measure.Calculus.Parameters.Max(e => e.PositionRepeater)+1;
-            // Only script parameters whose name contains '#' and that are neither IReference nor
-            // SwitcherParameter make up a repeated group.
+            // Only script parameters whose name contains '#' and that are neither RepeaterStart nor
+            // RepeaterEnd make up a repeated group.
             foreach (var item in Estadistico.Parameters.Where(e=>
-                e.ParameterType != ParameterType.IReference && 
-                e.ParameterType != ParameterType.SwitcherParameter && 
+                e.ParameterType != ParameterType.RepeaterStart && 
+                e.ParameterType != ParameterType.RepeaterEnd && 
                 e.NameForScript.Contains("#")))
             {
                 // Fixed parameters start from their default value; the rest are calculated from

@@ -122,23 +122,23 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             puchero.RichText = _table.StyleTable.TextoCabecera;
             DockPanel_Personalizado.Children.Add(puchero);
 
-            // Adds one editor per table part: header, plain body rows, alternate body rows and
-            // first-column alignment. All of them share the same style object.
+            // Adds one editor per table part: header, measure rows, subtable
+            // rows and footer. All of them share the same style object.
             ParteTablaPreferences parteTablaPersonalizable =
                     new ParteTablaPreferences(TableParts.Cabecera, _table.StyleTable);
             DockPanel_Personalizado.Children.Add(parteTablaPersonalizable);
 
             //Cuerpo de la tabla
             parteTablaPersonalizable =
-                new ParteTablaPreferences(TableParts.CuerpoNoAlterno, _table.StyleTable);
+                new ParteTablaPreferences(TableParts.Medida, _table.StyleTable);
             DockPanel_Personalizado.Children.Add(parteTablaPersonalizable);
 
             parteTablaPersonalizable =
-                new ParteTablaPreferences(TableParts.CuerpoAlterno, _table.StyleTable);
+                new ParteTablaPreferences(TableParts.Subtabla, _table.StyleTable);
             DockPanel_Personalizado.Children.Add(parteTablaPersonalizable);
 
             parteTablaPersonalizable =
-                new ParteTablaPreferences(TableParts.TextAlignColumn0, _table.StyleTable);
+                new ParteTablaPreferences(TableParts.Pie, _table.StyleTable);
             DockPanel_Personalizado.Children.Add(parteTablaPersonalizable);
 
             DockPanel_Defecto.Visibility = Visibility.Collapsed;

@@ -165,13 +165,13 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                     return "D. Permanente Hombre";
                 case NewColumnType.DPermanteMujer:
                     return "D. Permanente Mujer";
-                case NewColumnType.Parameter:
+                case NewColumnType.MeasureName:
                     return "Parámetro";
                 case NewColumnType.Meso:
                     return "Meso";
                 case NewColumnType.Norm:
                     return "Norma";
-                case NewColumnType.Media:
+                case NewColumnType.NormAndDeviation:
                     return "Media";
                 case NewColumnType.StudyValue:
                     return "Valor";
@@ -210,13 +210,13 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                 case "D. Permanente Mujer":
                     return NewColumnType.DPermanteMujer;
                 case "Parámetro":
-                    return NewColumnType.Parameter;
+                    return NewColumnType.MeasureName;
                 case "Meso":
                     return NewColumnType.Meso;
                 case "Norma":
                     return NewColumnType.Norm;
                 case "Media":
-                    return NewColumnType.Media;
+                    return NewColumnType.NormAndDeviation;
                 case "Valor":
                     return NewColumnType.StudyValue;
                 case "Interpretación":
