@@ -45,8 +45,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             _controlName.TextoNombreSTO.SetBinding(TextBoxSampled.TextProperty, mapperSTOName);
         }
         /// <summary>
-        /// Arriving from the CoordinationArcades stage, it first carries the whole maxilla from its
-        /// VTO cephalometry position to the morphing result. In every case it then registers the
+        /// Arriving from the CoordinationArcades stage, it first carries the whole maxilla back to
+        /// the positions Arcadas kept when that stage began. In every case it then registers the
         /// three maxillary drag handles and their rotation centers.
         /// </summary>
         private void MaxillarySurgicalChanges()
@@ -54,7 +54,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             if (_previousStage == StagesSTO.CoordinationArcades)
             {
                 DistinctivePointEntity mid3 = this.GetPuntoByGuid("546a9e32-0e9c-4595-93fa-af1dbe68e38f", _vtoCeph);
-                Dictionary<string, Point> _valuesMorphing = (Dictionary<string, Point>)Treatment.Values[STOValueType.MorphingVTO];
+                Dictionary<string, Point> _valuesMorphing = (Dictionary<string, Point>)Treatment.Values[STOValueType.Arcadas];
                 Point mid3POS = mid3.Position;
                 Point newMid3 = _valuesMorphing["546a9e32-0e9c-4595-93fa-af1dbe68e38f"];
                 Point initialAnsPPos = this.GetPuntoByGuid("52c4ed1d-2772-4a3e-82f3-6f82ebc99586", _vtoCeph).Position;
@@ -303,14 +303,14 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         }
         private void RedrawUpperTissue()
         {
-            Dictionary<string, Point> valuesMorphin = (Dictionary<string, Point>)Treatment.Values[STOValueType.MorphingVTOSoft];
-            Dictionary<string, Point> values = (Dictionary<string, Point>)Treatment.Values[STOValueType.MorphingVTO];
-            // A soft-tissue key missing from MorphingVTOSoft falls back to (0,0).
+            Dictionary<string, Point> valuesMorphin = (Dictionary<string, Point>)Treatment.Values[STOValueType.PerfilBlandoSup];
+            Dictionary<string, Point> values = (Dictionary<string, Point>)Treatment.Values[STOValueType.Arcadas];
+            // A soft-tissue key missing from PerfilBlandoSup falls back to (0,0).
             Point aProsterizor = valuesMorphin.ContainsKey("e42d8fa9-870c-4b3e-b756-1ab060be2299") ? valuesMorphin["e42d8fa9-870c-4b3e-b756-1ab060be2299"] : new Point();//Point a PROST SUP
             Point ptosterizor = valuesMorphin.ContainsKey("5545de42-8ae3-4535-9c63-d1bd411fd558") ? valuesMorphin["5545de42-8ae3-4535-9c63-d1bd411fd558"] : new Point();//Point PT PROST SUP
             Point aRJScontinuoInferior = valuesMorphin.ContainsKey("83f20595-2300-4804-9d95-a633624664b5") ? valuesMorphin["83f20595-2300-4804-9d95-a633624664b5"] : new Point();//Reborde nazonasial
             Point pmeninges = valuesMorphin.ContainsKey("c1d86745-13c0-4f94-8b52-2949d2a2be42") ? valuesMorphin["c1d86745-13c0-4f94-8b52-2949d2a2be42"] : new Point();//Punto meninges
-            // These four keys are read without a check, so they must be present in MorphingVTO.
+            // These four keys are read without a check, so they must be present in Arcadas.
             Point ansSTD = values["0dc0843c-6dc5-4106-8295-79d077793414"];
             Point ansSTDTranslate = new Point();
             Point ptSTD = values["c67c271c-891e-4d19-bb50-21643d138ea6"];
@@ -360,7 +360,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             if (aRJScontinuoInferior == default(Point))
                 aRJScontinuoInferior = GetPuntoABlandoPostion("83f20595-2300-4804-9d95-a633624664b5", Treatment.Cephalometry);
 
-            var dics = (List<Point>)Treatment.Values[STOValueType.Pretreatment_UpperTissue];
+            var dics = (List<Point>)Treatment.Values[STOValueType.PuntosIniciales];
             // Each pair links a Y value, offset a few units from a soft-tissue point, with the
             // translation derived for that region of the profile.
             var defects = new List<KeyValuePair<double, Transform>>()
@@ -376,7 +376,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             var ts = Transform(dics, defects, true, false);
             foreach (DistinctivePointEntity entity in this._puntosBlandosPerfilSuperior)
             {
-                // Every upper-profile point needs a MorphingVTOSoft entry, or the indexer throws
+                // Every upper-profile point needs a PerfilBlandoSup entry, or the indexer throws
                 // KeyNotFoundException.
                 Point postMorphing = valuesMorphin[entity.BoundTaxonomyElement.Guid.ToString()];
                 Transform trans = null;

@@ -48,7 +48,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
         /// for the same inputs.
         /// </summary>
         private void RedrawLowerTissue() {
-            var values = (Dictionary<string, Point>)Treatment.Values[STOValueType.PuntosFijadosPerfilInferior];
+            var values = (Dictionary<string, Point>)Treatment.Values[STOValueType.PerfilBlandoInf];
             // Any fixed point missing from the dictionary falls back to (0,0), which then feeds
             // its Y threshold below.
             var dG = (values.ContainsKey("39fbfdb1-2333-464a-bac8-7a0eb5033f75") ? values["39fbfdb1-2333-464a-bac8-7a0eb5033f75"] : new Point());
@@ -77,9 +77,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
             // Each vector runs from a stored reference value to a current point position. Both
             // transforms keep these references in step with the jaw, so the vectors measure only
             // movement made by other means.
-            var ArrowANSDistance = (ansPoint - ((Point)Treatment.Values[STOValueType.PuntoXPlaneOclusal]));
-            var ArrowPDistance = (pPoint - ((Point)Treatment.Values[STOValueType.IncisivePuntoX]));
-            var ArrowInciDistance = (incisivePoint - ((Point)Treatment.Values[STOValueType.IncisivePuntoDown]));
+            var ArrowANSDistance = (ansPoint - ((Point)Treatment.Values[STOValueType.Plan2]));
+            var ArrowPDistance = (pPoint - ((Point)Treatment.Values[STOValueType.Plan3]));
+            var ArrowInciDistance = (incisivePoint - ((Point)Treatment.Values[STOValueType.Plan4]));
 
             // The three displacements become three translations, each scaled by the percentage row
             // keyed by the given point.
@@ -93,7 +93,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                 dPG = GetPuntoBBlandoPostion("2c837254-13fb-40a1-a5da-42faa7770a4c", Treatment.Cephalometry);
             }
 
-            var lstNp = (List<Point>)Treatment.Values[STOValueType.PuntosPerfilInferior];
+            var lstNp = (List<Point>)Treatment.Values[STOValueType.PuntosInicialesInf];
             // Each pair holds a Y value taken from a fixed point, shifted by a small offset,
             // together with the translation used near that height. The Transform helper below
             // reads these pairs when it moves each profile point.
@@ -190,23 +190,23 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                 } else
                     d.Position = transform.Transform(d.Position);
             }
-            var values = (Dictionary<string, Point>)Treatment.Values[STOValueType.PuntosFijadosPerfilInferior];
+            var values = (Dictionary<string, Point>)Treatment.Values[STOValueType.PerfilBlandoInf];
             // Keys are copied to a list first because in this framework even overwriting an
             // existing key during enumeration makes the enumerator throw.
             foreach (string guid in values.Keys.ToList()) {
                 values[guid] = transform.Transform(values[guid]);
             }
-            Treatment.Values[STOValueType.PuntoXPlaneOclusal] = transform.Transform(((Point)Treatment.Values[STOValueType.PuntoXPlaneOclusal]));
-            Treatment.Values[STOValueType.IncisivePuntoX] = transform.Transform((Point)Treatment.Values[STOValueType.IncisivePuntoX]);
-            Treatment.Values[STOValueType.IncisivePuntoDown] = transform.Transform((Point)Treatment.Values[STOValueType.IncisivePuntoDown]);
+            Treatment.Values[STOValueType.Plan2] = transform.Transform(((Point)Treatment.Values[STOValueType.Plan2]));
+            Treatment.Values[STOValueType.Plan3] = transform.Transform((Point)Treatment.Values[STOValueType.Plan3]);
+            Treatment.Values[STOValueType.Plan4] = transform.Transform((Point)Treatment.Values[STOValueType.Plan4]);
             // The stored profile list is replaced with a new list of transformed points rather
             // than changed in place.
-            var lsEN = (List<Point>)Treatment.Values[STOValueType.PuntosPerfilInferior];
+            var lsEN = (List<Point>)Treatment.Values[STOValueType.PuntosInicialesInf];
             var lsMorphNew = new List<Point>();
             foreach (var pD in lsEN) {
                 lsMorphNew.Add(transform.Transform(pD));
             }
-            Treatment.Values[STOValueType.PuntosPerfilInferior] = lsMorphNew;
+            Treatment.Values[STOValueType.PuntosInicialesInf] = lsMorphNew;
 
             this._incisivoInfEntity.IsInvariant = false;
             this._incisivoInfEntity.Redraw();
@@ -296,19 +296,19 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
             _perfilInferiorEntity.Redraw();
             // The stored references turn with the entities, so RedrawLowerTissue measures
             // displacement against the rotated frame.
-            var values = (Dictionary<string, Point>)Treatment.Values[STOValueType.PuntosFijadosPerfilInferior];
+            var values = (Dictionary<string, Point>)Treatment.Values[STOValueType.PerfilBlandoInf];
             foreach (string guid in values.Keys.ToList()) {
                 values[guid] = transform.Transform(values[guid]);
             }
-            Treatment.Values[STOValueType.PuntoXPlaneOclusal] = transform.Transform(((Point)Treatment.Values[STOValueType.PuntoXPlaneOclusal]));
-            Treatment.Values[STOValueType.IncisivePuntoX] = transform.Transform((Point)Treatment.Values[STOValueType.IncisivePuntoX]);
-            Treatment.Values[STOValueType.IncisivePuntoDown] = transform.Transform((Point)Treatment.Values[STOValueType.IncisivePuntoDown]);
-            var lsEN = (List<Point>)Treatment.Values[STOValueType.PuntosPerfilInferior];
+            Treatment.Values[STOValueType.Plan2] = transform.Transform(((Point)Treatment.Values[STOValueType.Plan2]));
+            Treatment.Values[STOValueType.Plan3] = transform.Transform((Point)Treatment.Values[STOValueType.Plan3]);
+            Treatment.Values[STOValueType.Plan4] = transform.Transform((Point)Treatment.Values[STOValueType.Plan4]);
+            var lsEN = (List<Point>)Treatment.Values[STOValueType.PuntosInicialesInf];
             var lsMorphNew = new List<Point>();
             foreach (var pD in lsEN) {
                 lsMorphNew.Add(transform.Transform(pD));
             }
-            Treatment.Values[STOValueType.PuntosPerfilInferior] = lsMorphNew;
+            Treatment.Values[STOValueType.PuntosInicialesInf] = lsMorphNew;
 
             _puntoMolarInferiorPivote.Position = transform.Transform(_puntoMolarInferiorPivote.Position);
         }
@@ -430,7 +430,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                     // example, (120,300) gives a line from (120,300) to (170,300), so the cut is
                     // at Y = 300.
                     dic.Add("R1", new Recta(new PuntoBoo(pP.X, pP.Y), new PuntoBoo(pP.X + 50, pP.Y)));
-                    dic.Add("E1", new PointCollection(Treatment.Values[STOValueType.PuntosPerfilInferior] as List<Point>));
+                    dic.Add("E1", new PointCollection(Treatment.Values[STOValueType.PuntosInicialesInf] as List<Point>));
                     dic.Add("IsReversed", 0);
                     dic.Add("NCorte", 1);
                     // The script writes its output into the same dictionary under ResultPoint,
@@ -462,7 +462,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
 
                     var dic = new Dictionary<string, object>();
                     dic.Add("R1", new Recta(new PuntoBoo(pP.X, pP.Y), new PuntoBoo(pP.X + 50, pP.Y)));
-                    dic.Add("E1", new PointCollection(Treatment.Values[STOValueType.PuntosPerfilSuperior] as List<Point>));
+                    dic.Add("E1", new PointCollection(Treatment.Values[STOValueType.PuntosIniciales] as List<Point>));
                     dic.Add("IsReversed", 0);
                     dic.Add("NCorte", 1);
                     Scripts.Execute(dic, "NPuntoCorte(E1,R1,NCorte,IsReversed)", out dic);

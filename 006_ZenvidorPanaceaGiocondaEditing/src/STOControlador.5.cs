@@ -87,9 +87,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     // R1 runs horizontally through ptA, ending 50 units to its right at the same
                     // Y. For example, ptA (120, 340) gives a Recta from (120, 340) to (170, 340).
                     d.Add("R1", new Recta(new PuntoBoo(ptA.X, ptA.Y), new PuntoBoo(ptA.X + 50, ptA.Y)));
-                    // E1 wraps the list stored under JarabeADientesBajo. The as-cast passes null
+                    // E1 wraps the list stored under PuntosInicialesInf. The as-cast passes null
                     // if the stored value is not a List<Point>.
-                    d.Add("E1", new Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.PointCollection(Treatment.Values[STOValueType.JarabeADientesBajo] as List<Point>));
+                    d.Add("E1", new Zenvidor.Panacea.Gioconda.Commons.ScriptCommons.PointCollection(Treatment.Values[STOValueType.PuntosInicialesInf] as List<Point>));
                     // NCorte and IsReversed are handed to the script by name, as are E1 and R1.
                     d.Add("IsReversed", 0);
                     d.Add("NCorte", 1);

@@ -68,6 +68,16 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 dpeAI.Moving += PuntoAIMoving; 
                 dpeLI.Moving += PuntoLIMoving; 
             } 
+
+            // As in UpperDentalChanges, the first call records the starting incisor point, lower
+            // profile and lower soft points that TransformIncisivoInferior moves from.
+            if (dpeII != null)
+                if (!Treatment.Values.ContainsKey(VTOValueType.BasionOriginal))
+                    Treatment.Values.Add(VTOValueType.BasionOriginal, dpeII.Position);
+            if (!Treatment.Values.ContainsKey(VTOValueType.Y6))
+                Treatment.Values.Add(VTOValueType.Y6, _perfilInferiorEntity.PointCollection.GetPoints);
+            if (!Treatment.Values.ContainsKey(VTOValueType.Y8))
+                Treatment.Values.Add(VTOValueType.Y8, _puntosBlandosPerfilInferior.ToDictionary(p => p.BoundTaxonomyElement.Guid.ToString(), p => p.Position));
         }
 
         /// <summary>
@@ -588,6 +598,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     Treatment.Values.Add( 
                         VTOValueType.InitialMidIncisorLineTop, 
                         dpeISPr.Position); 
+            // The upper soft points are kept the same way, by Guid text, for RedrawUpperTissueVTO.
+            if (!Treatment.Values.ContainsKey(VTOValueType.Y9))
+                Treatment.Values.Add(VTOValueType.Y9, _puntosBlandosPerfilSuperior.ToDictionary(p => p.BoundTaxonomyElement.Guid.ToString(), p => p.Position));
         }
 
         /// <summary> 

@@ -425,9 +425,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 			{
 				A2 = ((DistinctivePointEntity)GetPuntoFromLocalList(_puntosDentalesIncisivoSuperior, "9cb37e17-e0b8-41b5-a766-1496b1e8efd7")).Position;
 			}
-			// Example: an incisor point at X 130 with A1.X 124 gives deltaX 6, so invt shifts by
-			// 4.
-			double deltaX = ((DistinctivePointEntity)GetPuntoFromLocalList(_puntosDentalesIncisivoSuperior, "52c4ed1d-2772-4a3e-82f3-6f82ebc99586")).Position.X - ((Point)Treatment.Values[VTOValueType.A1]).X;
+			// Example: an incisor point at X 130 with InitialMidIncisorLineTop.X 124 gives deltaX 6,
+			// so invt shifts by 4.
+			double deltaX = ((DistinctivePointEntity)GetPuntoFromLocalList(_puntosDentalesIncisivoSuperior, "52c4ed1d-2772-4a3e-82f3-6f82ebc99586")).Position.X - ((Point)Treatment.Values[VTOValueType.InitialMidIncisorLineTop]).X;
 			Point d = ((DistinctivePointEntity)GetPuntoFromLocalList(_puntosMaxilares, "c67c271c-891e-4d19-bb50-21643d138ea6")).Position;
 			Point D;
 			if (vtoPropValues.ContainsKey("83f20595-2300-4804-9d95-a633624664b5"))
@@ -438,9 +438,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 			{
 				D = d;
 			}
-			var perfil = Treatment.Values[VTOValueType.Y7] as List<Point>;
-			// Last throws on an empty Y7 list, and perfil is null if Y7 is not a List<Point>;
-			// neither is caught here.
+			var perfil = Treatment.Values[VTOValueType.InitialOclusalLineTop] as List<Point>;
+			// Last throws on an empty InitialOclusalLineTop list, and perfil is null if it is not a
+			// List<Point>; neither is caught here.
 			Point pN = perfil.Last();
 
 			Vector v1 = d - pN;
@@ -461,8 +461,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 				new KeyValuePair<double, Transform>(D.Y + 2, group),
 				new KeyValuePair<double, Transform>(A.Y + 2, noTranslate)
 			};
-			// Always starts from the stored Y7 curve, so repeated drags do not accumulate shifts.
-			var result = this.Transform((List<Point>)Treatment.Values[VTOValueType.Y7], parameters, true);
+			// Always starts from the stored InitialOclusalLineTop curve, so repeated drags do not
+			// accumulate shifts.
+			var result = this.Transform((List<Point>)Treatment.Values[VTOValueType.InitialOclusalLineTop], parameters, true);
 
 			_perfilSuperiorEntity.PointCollection = new PointCollection(result);
 

@@ -1,7 +1,7 @@
 /*
  * Keeps a panel of H, V and degree boxes for each jaw segment in step with the moved landmark
  * points, in both directions. UpdateValuesFromPoints compares each segment's current point
- * positions, taken from the controller, with the initial positions stored under EjePuntosCustom,
+ * positions, taken from the controller, with the initial positions stored under Arcadas,
  * and writes the resulting shifts into the boxes. A box edit reaches UpdatePointsFromValues, which
  * takes the difference between the typed shift and the point-derived shift, turns it into a
  * translate-plus-rotate transform for the controller to apply, and then re-measures the boxes from
@@ -255,7 +255,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
             // Initial positions keyed by point id. Every id handed to GetValues must be a key
             // here, or the dictionary indexer throws KeyNotFoundException.
-            var customPoints = (Dictionary<string, Point>)_controlador.TreatmentForControler.Values[STOValueType.EjePuntosCustom];
+            var customPoints = (Dictionary<string, Point>)_controlador.TreatmentForControler.Values[STOValueType.Arcadas];
 
             _isPointsCangedNotified = false;
             _isTextCangedNotified = false;
@@ -559,7 +559,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         private void UpdatePointsFromValues() //eje5 to points
         {
             if (!_isTextCangedNotified) return;
-            var customPoints = (Dictionary<string, Point>)_controlador.TreatmentForControler.Values[STOValueType.EjePuntosCustom];
+            var customPoints = (Dictionary<string, Point>)_controlador.TreatmentForControler.Values[STOValueType.Arcadas];
             _isPointsCangedNotified = false;
             _isTextCangedNotified = false;
             // FullMaxilarShift, en el caso de que se cambie el fullmaxillar no acepto los cambios a partir de ahí, no puedo tener un maxilar superior cambiado sin fullmaxillar
@@ -859,7 +859,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         internal Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Line GetReferenceLine(bool isHorizontal)
         {
             var selectedItem = ((RectaReferencia) ComboRecta.SelectedItem);
-            var points = (Dictionary<string, Point>)_controlador.TreatmentForControler.Values[STOValueType.EjePuntosCustom];
+            var points = (Dictionary<string, Point>)_controlador.TreatmentForControler.Values[STOValueType.Arcadas];
             Point pointBase;
             Vector vector;
             if (points.ContainsKey(selectedItem.PointA) && points.ContainsKey(selectedItem.PointB))

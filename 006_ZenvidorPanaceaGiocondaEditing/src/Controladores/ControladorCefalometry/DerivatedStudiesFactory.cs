@@ -458,10 +458,13 @@ namespace Zenvidor.Panacea.Gioconda.Editing.Controladores.ControladorCefalometry
     }
 
     /// <summary>
-    /// The X-ray is always replaced. The photo is replaced only when the clone has a secondary
-    /// image, although _warpedPhoto is produced in both cases.
+    /// The X-ray is replaced only when Direct3D can warp it; otherwise, as TreatmentControlador
+    /// skips its own warping, the clone keeps its unwarped images. The photo is replaced only when
+    /// the clone has a secondary image, although _warpedPhoto is produced in both cases.
     /// </summary>
     private void ReplaceImages(Study clonedStudy) {
+      if (!D3DX11ImageSource.IsDirectxRightInstalled(clonedStudy.MainImage.GetCalibrateBitmap()))
+        return;
       GenerateWarpedBytes(clonedStudy);
 
       CalibratedImage newRx = CreateWarpedCalibratedImage(_warpedRx, clonedStudy.MainImage);
