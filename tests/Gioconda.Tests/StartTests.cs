@@ -8,6 +8,10 @@ using System.IO;
 using Xunit;
 using Zenvidor.Panacea.Gioconda.LicenseLinkService;
 
+// Mono's loader has crashed the test host when test classes loaded the program in parallel, so
+// the classes run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Gioconda.Tests
 {
     public class StartTests : IDisposable
