@@ -53,7 +53,7 @@ namespace Zenvidor.Panacea.Gioconda
 				// A licence that came is checked by the start after a restart, as DeleteLicense does.
 				if (LicenseServiceCaller.GetLicense(this.email_textbox.Text))
 				{
-					CustomMessage.Show("Licencia descargada", "Se va a reiniciar Gioconda OrthoCeph para comprobar la nueva licencia. Gracias", MessageBoxButton.OK, CustomMessageType.Info);
+					CustomMessage.Show("Licencia descargada", "Se va a reiniciar el programa para comprobar la nueva licencia. Gracias", MessageBoxButton.OK, CustomMessageType.Info);
 					Process.Start(Application.ResourceAssembly.Location);
 					Application.Current.Shutdown();
 				}
