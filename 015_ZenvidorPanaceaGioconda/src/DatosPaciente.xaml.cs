@@ -1,7 +1,7 @@
 /*
  * Drives the patient-data form used both to create a patient and to edit the patient of an open
  * case, then hands the case on to its studies screen. Initialize reads the licence type, and
- * FillDatosPaciente fills the form. With a SAAS licence it loads the patient and clinics from the
+ * FillDatosPaciente fills the form. With a ConsultaGratuita licence it loads the patient and clinics from the
  * practice-management service, and each clinic choice starts asynchronous loads of professionals,
  * insurers and the next record number; these callbacks share the static pending-request counter
  * _activePetitions. Without that licence the service-only blocks are hidden and the form is read
@@ -60,7 +60,7 @@ namespace Zenvidor.Panacea.Gioconda
         /// </summary>
         private Case _case = null;
         /// <summary>
-        /// Read once in Initialize from the application properties; only the SAAS value turns on
+        /// Read once in Initialize from the application properties; only the ConsultaGratuita value turns on
         /// the service-backed fields and checks.
         /// </summary>
         private LicenseType? _tipoLicencia;
@@ -215,7 +215,7 @@ namespace Zenvidor.Panacea.Gioconda
             // A missing LicenseType property gives null, which takes the local-licence branch.
             _tipoLicencia = (LicenseType?)Current.Properties["LicenseType"];
 
-            if (_tipoLicencia != null && _tipoLicencia == LicenseType.SAAS)
+            if (_tipoLicencia != null && _tipoLicencia == LicenseType.ConsultaGratuita)
             {
                 // Counts the load started by FillDatosPaciente as pending before it runs.
                 lock (_activePetitions) { _activePetitions = (int)_activePetitions + 1; }
@@ -243,7 +243,7 @@ namespace Zenvidor.Panacea.Gioconda
 
         /// <summary>
         /// Header action button. When Validate passes, it saves the patient (through the service
-        /// with a SAAS licence, into the local case otherwise), publishes the case on the main
+        /// with a ConsultaGratuita licence, into the local case otherwise), publishes the case on the main
         /// window and opens its studies. When Validate fails, it shows an error message.
         /// </summary>
         private void Header_ActionClick(object sender)
@@ -252,7 +252,7 @@ namespace Zenvidor.Panacea.Gioconda
             {
                 // In this branch Validate has already required a selected clinic, professional and
                 // insurer, which the casts in the descriptor below depend on.
-                if (_tipoLicencia != null && _tipoLicencia == LicenseType.SAAS)
+                if (_tipoLicencia != null && _tipoLicencia == LicenseType.ConsultaGratuita)
                 {
                     // Synchronous request object; the create and edit calls below block until the
                     // service answers.
@@ -799,9 +799,9 @@ namespace Zenvidor.Panacea.Gioconda
         }
 
         /// <summary>
-        /// Fills the form in one of three ways. An existing SAAS patient is fetched synchronously
+        /// Fills the form in one of three ways. An existing store patient is fetched synchronously
         /// by service id, shown in the fields and used to start the clinic, professional and
-        /// insurer loads. A local patient is read from _case.Patient. A new SAAS patient only
+        /// insurer loads. A local patient is read from _case.Patient. A new store patient only
         /// starts the clinic-list request, whose callback continues the chain, while a new local
         /// patient keeps the form as Initialize left it.
         /// </summary>
@@ -813,7 +813,7 @@ namespace Zenvidor.Panacea.Gioconda
 
                 Zenvidor.Panacea.Gioconda.Models.Treatment.Patient patientTreatment = _case.Patient;
 
-                if (_tipoLicencia != null && _tipoLicencia == LicenseType.SAAS)
+                if (_tipoLicencia != null && _tipoLicencia == LicenseType.ConsultaGratuita)
                 {
                     var gestionaRequest = new GestionaRequest(10000);
                     // Blocks until the service answers; a reply that is not a PacienteDescriptor
@@ -916,9 +916,9 @@ namespace Zenvidor.Panacea.Gioconda
             }
             else
             {
-                // New patient with a SAAS licence: the chain continues in
+                // New patient with a ConsultaGratuita licence: the chain continues in
                 // LoadedClinicasForNewPatient.
-                if (_tipoLicencia != null && _tipoLicencia == LicenseType.SAAS)
+                if (_tipoLicencia != null && _tipoLicencia == LicenseType.ConsultaGratuita)
                 {
                     lock (_activePetitions) { _activePetitions = (int)_activePetitions + 1; }
                     GestionaRequest clinicaRequest = new GestionaRequest(10000);
@@ -1038,7 +1038,7 @@ namespace Zenvidor.Panacea.Gioconda
 
         /// <summary>
         /// Marks every invalid field and returns true only when name, surnames and birth date are
-        /// valid and, with a SAAS licence, so are the record number, clinic, insurer and
+        /// valid and, with a ConsultaGratuita licence, so are the record number, clinic, insurer and
         /// professional.
         /// </summary>
         public override bool Validate()
@@ -1069,7 +1069,7 @@ namespace Zenvidor.Panacea.Gioconda
 
             this.CampoNacDesde.BorderBrush = CampoNacDesde_Color;
 
-            if (_tipoLicencia != null && _tipoLicencia == LicenseType.SAAS)
+            if (_tipoLicencia != null && _tipoLicencia == LicenseType.ConsultaGratuita)
             {
                 Guid? GestionaIdPaciente = null;
                 if (_case != null)

@@ -15,7 +15,6 @@ namespace Zenvidor.Panacea.Gioconda.LicenseLinkService.ServiceLicenseReference
         Trial,
         kVisorTrial,
         Laboratory,
-        SAAS,
         Gestiona,
         ConsultaGratuita,
         ConsultaPro,
