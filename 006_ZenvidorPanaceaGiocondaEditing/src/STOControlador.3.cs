@@ -45,16 +45,16 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             _controlName.TextoNombreSTO.SetBinding(TextBoxSampled.TextProperty, mapperSTOName);
         }
         /// <summary>
-        /// Arriving from the CoordinationArcades stage, it first carries the whole maxilla back to
-        /// the positions Arcadas kept when that stage began. In every case it then registers the
-        /// three maxillary drag handles and their rotation centers.
+        /// Arriving from the CoordinationArcades stage, it first carries the whole maxilla to the
+        /// positions ArcadasCoordinadas kept when that stage was left. In every case it then
+        /// registers the three maxillary drag handles and their rotation centers.
         /// </summary>
         private void MaxillarySurgicalChanges()
         {
             if (_previousStage == StagesSTO.CoordinationArcades)
             {
                 DistinctivePointEntity mid3 = this.GetPuntoByGuid("546a9e32-0e9c-4595-93fa-af1dbe68e38f", _vtoCeph);
-                Dictionary<string, Point> _valuesMorphing = (Dictionary<string, Point>)Treatment.Values[STOValueType.Arcadas];
+                Dictionary<string, Point> _valuesMorphing = (Dictionary<string, Point>)Treatment.Values[STOValueType.ArcadasCoordinadas];
                 Point mid3POS = mid3.Position;
                 Point newMid3 = _valuesMorphing["546a9e32-0e9c-4595-93fa-af1dbe68e38f"];
                 Point initialAnsPPos = this.GetPuntoByGuid("52c4ed1d-2772-4a3e-82f3-6f82ebc99586", _vtoCeph).Position;

@@ -270,6 +270,10 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             // stage change from re-entering the same stage.
             _previousStage = _actualStage;
             _actualStage = stage;
+            // Leaving coordination records where the user left the maxilla, replacing any earlier
+            // record, so MaxillarySurgicalChanges keeps the coordination.
+            if (_previousStage == StagesSTO.CoordinationArcades && stage != StagesSTO.CoordinationArcades)
+                Treatment.Values[STOValueType.ArcadasCoordinadas] = Treatment.Cephalometry.AddedDistinctivePoints.ToDictionary(p => p.BoundTaxonomyElement.Guid.ToString(), p => p.Position);
             // Resets the navigation buttons to visible and enabled on every stage; the Final case
             // disables Siguiente and SiguienteEnd again afterwards.
             ShowButton(ButtonId.SiguienteEnd, true);
@@ -323,6 +327,10 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     // from InsertDentalChanges passes true, while re-entering CoordinationArcades
                     // passes false.
                     CoordinationArcades(!(_previousStage == _actualStage));
+                    // Initialize is not run here, so the reference line gets UpdateBoxes' default
+                    // for the H and V drags.
+                    if (_controlSTOFinal.ComboRecta.SelectedItem == null)
+                        _controlSTOFinal.ComboRecta.SelectedIndex = 0;
 
                     SetSketch(_sketchSTO2);
                     break;

@@ -137,11 +137,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 Treatment.Values.Add(VTOValue, points);
             else
             {
-                // Points are overwritten in place in the same list object, which is then stored
-                // again under the key.
-                for (int i = 0; i < result.Count; i++)
-                    result[i] = appliedTransform.Transform(result[i]);
-                Treatment.Values.Add(VTOValue, result);
+                // A new list of transformed points is stored, so an undo snapshot keeps the old
+                // list.
+                Treatment.Values.Add(VTOValue, result.Select(p => appliedTransform.Transform(p)).ToList());
             }
         }
 

@@ -14,6 +14,6 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         Arcadas, EjePuntosCustom, IncisivePuntoDown, IncisivePuntoX, JarabeADientesBajo, MorphingVTO,
         MorphingVTOSoft, PerfilBlandoInf, PerfilBlandoSup, Plan2, Plan3, Plan4, Pretreatment_UpperTissue,
         PuntoXPlaneOclusal, PuntosFijadosPerfilInferior, PuntosIniciales, PuntosInicialesInf,
-        PuntosPerfilInferior, PuntosPerfilSuperior
+        PuntosPerfilInferior, PuntosPerfilSuperior, ArcadasCoordinadas
     }
 }
