@@ -12,6 +12,7 @@ using System.Resources;
 using System.Runtime.Serialization.Formatters.Binary;
 using Xunit;
 using Zenvidor.Panacea.Gioconda.Commons.ScriptCommons;
+using Zenvidor.Panacea.Gioconda.Editing.AuxClasses;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
 using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Descriptors;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
@@ -101,9 +102,9 @@ namespace Gioconda.Tests
             var tableElement = (TableElementDescriptor)ricketts.Pages[0].Children.Single();
             Assert.Same(table, tableElement.Table);
             Assert.Equal(TableElement.DefaultColumnStyle.Ricketts, tableElement.ColumnDefault);
-            // The tracing draws the structure, the S-N line and both measures, and a tracing page prints it.
+            // The tracing draws the structures, the reference lines and both measures, and a tracing page prints it.
             var sketch = ricketts.Cephalometries.Single().Sketches.Single();
-            Assert.Equal(4, sketch.Children.Count);
+            Assert.Equal(2, sketch.Children.OfType<MeasureDrawDescriptor>().Count());
             var tracing = ricketts.Pages.Single(p => p.TypeImpresion == TypeImpresion.Trasparencia);
             Assert.Same(sketch, tracing.Children.OfType<SketchElementDescriptor>().Single().Sketch);
 
@@ -183,6 +184,33 @@ namespace Gioconda.Tests
                 Assert.NotEqual(default(System.Windows.Point), point.SamplePosition);
             }
             Assert.All(VtoStructures, guid => Assert.Equal(lateral, commons.Structures.Single(e => e.Guid == new Guid(guid)).GuidProjection));
+
+            // Every lateral report traces the VTO report's outlines and reference lines, which the STO and
+            // growth read from a study's tracing without a check.
+            var vto = Report("_6711a0a8_aca5_414f_9955_30a2c61c0a91").Cephalometries.Single().Sketches[0].Children;
+            Assert.Equal(VtoStructures.Select(e => new Guid(e)).OrderBy(e => e), vto.OfType<StructureDrawDescriptor>().Select(e => e.NewStructure.Guid).OrderBy(e => e));
+            var reports = ReportNames().Select(Report).Where(r => r.GuidProjection == lateral).ToList();
+            Assert.Equal(21, reports.Count);
+            foreach (var report in reports)
+            {
+                var children = report.Cephalometries.Single().Sketches[0].Children;
+                Assert.Equal(vto.OfType<StructureDrawDescriptor>().Select(e => e.NewStructure.Guid),
+                    children.OfType<StructureDrawDescriptor>().Select(e => e.NewStructure.Guid));
+                Assert.Equal(vto.OfType<ReferenceLineDrawDescriptor>().Select(e => e.GuideLine.Guid),
+                    children.OfType<ReferenceLineDrawDescriptor>().Select(e => e.GuideLine.Guid));
+            }
+
+            // The default contour mode draws each such outline through the landmarks ManualStructurePoints
+            // lists for it, taking each with First() among the tracing's landmarks, which the commons give.
+            foreach (var outline in ManualStructurePoints.List.Where(e => commons.Structures.Any(s => s.Guid == new Guid(e.Key))))
+            {
+                foreach (var guid in outline.Value)
+                {
+                    var point = commons.Points.Single(e => e.Guid == new Guid(guid));
+                    Assert.Equal(lateral, point.GuidProjection);
+                    Assert.NotEqual(default(System.Windows.Point), point.SamplePosition);
+                }
+            }
 
             // The growth prediction turns about CC (taken with First() among the model's landmarks) at
             // its calculated position: where Ba-N crosses Pt-Gn, here on the template.

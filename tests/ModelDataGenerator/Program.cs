@@ -167,6 +167,24 @@ namespace Gioconda.ModelDataGenerator
             var bb = Landmark(NewDistinctivePoint.PUNTO_B_BLANDOGUID, "B'", "Punto B blando", 138, 171, true);
             var pg2 = Landmark(NewDistinctivePoint.POGONION_BLANDOGUID, "Pg'", "Pogonion blando", 140, 186, true);
             var me2 = Landmark(NewDistinctivePoint.MENTON_BLANDOGUID, "Me'", "Mentón blando", 127, 203, true);
+            // The other landmarks that ManualStructurePoints lists for the profiles, symphysis, mandible and
+            // maxilla, which the default contour mode draws through: each between its neighbours there.
+            var pn = Landmark(NewDistinctivePoint.PUENTE_NASALGUID, "PN", "Puente nasal", 151, 86, true);
+            var stms = Landmark(NewDistinctivePoint.STOMION_SUPERIORGUID, "STMS", "Stomion superior", 142, 150, true);
+            var stmi = Landmark(NewDistinctivePoint.STOMION_INFERIORGUID, "STMI", "Stomion inferior", 142, 152, true);
+            var ntp = Landmark(NewDistinctivePoint.CUELLOGUID, "NTP", "Cuello", 102, 206, true);
+            var ads = Landmark(NewDistinctivePoint.ANTERIOR_DENTAL_DE_LA_SINFISISGUID, "ADS", "Anterior dental de la sínfisis", 127, 160);
+            var ps = Landmark(NewDistinctivePoint.POSTERIOR_DE_LA_SINFISISGUID, "PS", "Posterior de la sínfisis", 105, 182);
+            var pds = Landmark(NewDistinctivePoint.POSTERIOR_DENTAL_DE_LA_SINFISISGUID, "PDS", "Posterior dental de la sínfisis", 119, 158);
+            var ra = Landmark(NewDistinctivePoint.RAMA_ASCENDENTEGUID, "RA", "Rama ascendente", 53, 152);
+            var ar = Landmark(NewDistinctivePoint.ARTICULAREGUID, "Ar", "Articulare", 53, 126);
+            var pc = Landmark(NewDistinctivePoint.POSTERIOR_DEL_CONDILOGUID, "Pc", "Posterior del cóndilo", 51, 115);
+            var sc = Landmark(NewDistinctivePoint.SUPERIOR_DEL_CONDILOGUID, "SC", "Superior del cóndilo", 56, 109);
+            var es = Landmark(NewDistinctivePoint.ESCOTADURA_SIGMOIDEAGUID, "ES", "Escotadura sigmoidea", 66, 121);
+            var cr = Landmark(NewDistinctivePoint.CORONOIDESGUID, "CR", "Coronoides", 76, 112);
+            var r1 = Landmark(NewDistinctivePoint.INTERNO_RAMA_ASCENDENTEGUID, "R1", "Interno rama ascendente", 76, 140);
+            var adm = Landmark(NewDistinctivePoint.ANTERIOR_DENTAL_DE_MAXILARGUID, "ADM", "Anterior dental de maxilar", 134, 137);
+            var pdm = Landmark(NewDistinctivePoint.POSTERIOR_DENTAL_MAXILARGUID, "PDM", "Posterior dental maxilar", 94, 134);
             // CC, where Ba-N crosses the facial axis Pt-Gn, is calculated (the growth prediction turns
             // about it): its template position is that crossing.
             var crossing = Operation("6a0f3c2e-1d4b-4e7a-8c5f-2b9d0e1a7c03", "Intersección de dos rectas", ResultType.Point,
@@ -232,7 +250,8 @@ namespace Gioconda.ModelDataGenerator
             {
                 Version = Version,
                 Points = new List<NewDistinctivePointDescriptor> { s, n, a, b2, ba, pt, gn, cc, dc, xi, pm, pg, me, ag, go, r2, ans, pns, or, pr,
-                    a1, a1l, a1r, b1, b1l, b1r, a6, b6, ocm, occ, g, n2, en, cl, sn2, a2, ul, ll, bb, pg2, me2, jr, jl },
+                    a1, a1l, a1r, b1, b1l, b1r, a6, b6, ocm, occ, g, n2, en, cl, sn2, a2, ul, ll, bb, pg2, me2,
+                    pn, stms, stmi, ntp, ads, ps, pds, ra, ar, pc, sc, es, cr, r1, adm, pdm, jr, jl },
                 Structures = structures,
                 GuideLines = lines,
                 Measures = new List<MeasureDescriptor> { anb, sn, jj },
@@ -264,12 +283,13 @@ namespace Gioconda.ModelDataGenerator
                 var guid = Guid.Parse(entry.TrimStart('_').Replace('_', '-'));
                 string name = names.ContainsKey(guid) ? names[guid] : "Informe " + (++other);
                 // Every report traces and measures on a page of its table; the VTO draws all the structures
-                // and lines in each of its steps, the lateral others the sella and S-N.
+                // and lines in each of its steps, the lateral others in their one sketch (the STO and growth
+                // run on the outlines a study's tracing holds).
                 var report = guid == frontalGuid
                     ? Report(guid, name, rxFrontal, new[] { "Trazado" }, new NewStructureDescriptor[0], new NewGuideLineDescriptor[0], jj)
                     : guid == vtoGuid
                     ? Report(guid, name, rxLateral, Enumerable.Range(1, 5).Select(i => "VTO Paso " + i).ToArray(), structures, lines, anb, sn)
-                    : Report(guid, name, rxLateral, new[] { "Trazado" }, new[] { sella }, new[] { lines[0] }, anb, sn);
+                    : Report(guid, name, rxLateral, new[] { "Trazado" }, structures, lines, anb, sn);
                 // Ricketts prints its tracing; the superposition report overlays tracings on S and S-N,
                 // as SeleccionSuperposiciones and the treatment superpositions look for.
                 if (guid == rickettsGuid || guid == superpositionGuid)
