@@ -438,8 +438,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
         public object UnInsertDistinctivePoint(object parametros)
         {
-            // Any study state at Estructured or beyond drops back to Located once a point is
-            // removed.
+            // A study past calibration (its points located, or contoured) drops back to
+            // CalibratedImages once a point is removed.
             if (Studiable.Cephalometry.StudyState >= Models.OrthodonticModel.StudyState.CalibratedImages)
             {
                 Studiable.Cephalometry.StudyState = Models.OrthodonticModel.StudyState.CalibratedImages;
