@@ -1076,11 +1076,11 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
 
             double heightMm, widthMm;
 
-            // A portrait page on a clip area taller than wide is rotated 90 degrees. The
+            // A landscape page on a clip area taller than wide is rotated 90 degrees. The
             // translation by the clip width plus the printable left offset moves the rotated
             // drawing back onto the sheet. Because of the rotation, width and height in
             // millimetres come from PrintableArea height and width swapped.
-            if (_pagesForPrint[_printingNumberPage].Orientation == Orientation.Vertical && e.Graphics.VisibleClipBounds.Height > e.Graphics.VisibleClipBounds.Width)
+            if (_pagesForPrint[_printingNumberPage].Orientation == Orientation.Horizontal && e.Graphics.VisibleClipBounds.Height > e.Graphics.VisibleClipBounds.Width)
             {
                 e.Graphics.TranslateTransform(e.Graphics.VisibleClipBounds.Width + e.PageSettings.PrintableArea.Left, -e.PageSettings.PrintableArea.Top);
                 e.Graphics.RotateTransform(90);

@@ -198,22 +198,15 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
         //Se oculta el botón de configuración
         bool _isCabeceraDBO = false;
         /// <summary>
-        /// Stores the negation of the value and rebuilds the header at once: false selects the
-        /// plain sub-header, true selects the one carrying the prescriber configuration labels and
-        /// the 150-wide action button.
+        /// Stores the value and rebuilds the header at once: true selects the plain sub-header,
+        /// false selects the one carrying the prescriber configuration labels and the 150-wide
+        /// action button.
         /// </summary>
         public bool IsHiddenBotonConfiguracionReports
         {
             set
             {
-                if (value)
-                {
-                    _isCabeceraDBO = false;
-                }
-                else
-                {
-                    _isCabeceraDBO = true;
-                }
+                _isCabeceraDBO = value;
                 InitializeHeader();
             }
         }

@@ -467,8 +467,8 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
 
                 // The license type comes from the application properties. Mail is hidden when
                 // there is no license type, except in the DBO build. The three remote-service
-                // export buttons stay visible only when a license type is present and equals the
-                // enum's default value.
+                // export buttons stay visible only under the licence that keeps cases in the
+                // remote store.
                 var licenseType = System.Windows.Application.Current.Properties["LicenseType"];
                 if (licenseType == null && !IsDBO)
                 {
@@ -476,7 +476,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                 }
 
                 if (licenseType == null
-                    || (LicenseLinkService.ServiceLicenseReference.LicenseType)licenseType != default(LicenseLinkService.ServiceLicenseReference.LicenseType))
+                    || (LicenseLinkService.ServiceLicenseReference.LicenseType)licenseType != LicenseLinkService.ServiceLicenseReference.LicenseType.ConsultaGratuita)
                 {
                     botonExportarGestionaJPGs.Visibility = Visibility.Collapsed;
                     botonExportarGestionaXLS.Visibility = Visibility.Collapsed;

@@ -89,7 +89,7 @@ namespace Zenvidor.Panacea.Gioconda
 			}
 			else
 			{
-				if ((state == null || state == LicenseType.Beta) && !titleAssembly.Equals("MainDemo"))
+				if ((state == null || state == LicenseType.ConsultaGratuita) && !titleAssembly.Equals("MainDemo"))
 				{
 					var bytes = CalibratedImage.GetBytesEvent(ficha.AssociatedId, null);
 					var ms = new MemoryStream(bytes);
@@ -225,7 +225,7 @@ namespace Zenvidor.Panacea.Gioconda
 		   	InitializeHeader();
 
 			LicenseType? licenseType = (LicenseType?)Application.Current.Properties["LicenseType"];
-			if (licenseType != LicenseType.Beta)
+			if (licenseType != LicenseType.ConsultaGratuita)
 			{
 				gridSplitterAlbum.Visibility = Visibility.Collapsed;
 			}
@@ -1121,7 +1121,7 @@ namespace Zenvidor.Panacea.Gioconda
 					}
 				}
 
-				if ((LicenseType?)Application.Current.Properties["LicenseType"] == LicenseType.Beta)
+				if ((LicenseType?)Application.Current.Properties["LicenseType"] == LicenseType.ConsultaGratuita)
 				{
 					SetCalibrateImage(photo, "Imagén escaneada.jpg", bytes, _treeViewItem, 1, 1);
 				}

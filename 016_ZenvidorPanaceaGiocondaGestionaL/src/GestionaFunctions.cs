@@ -156,10 +156,9 @@ namespace Zenvidor.Panacea.Gioconda.GestionaLinkService
             {
                 foreach (var guid in lastGuids.Split(','))
                 {
-                    // Only the report side is upper-cased, so an entry matches only when it is
-                    // stored in uppercase with no surrounding spaces; a GUID listed twice adds its
-                    // report twice.
-                    var report = NewGiocondaModel.GetNewGiocondaModel(false, false).GetNormalCurrentReports().FirstOrDefault(e => e.Guid.ToString().ToUpper() == guid.ToString());
+                    // Both sides are upper-cased, so the case the GUID is stored in doesn't
+                    // matter; a GUID listed twice adds its report twice.
+                    var report = NewGiocondaModel.GetNewGiocondaModel(false, false).GetNormalCurrentReports().FirstOrDefault(e => e.Guid.ToString().ToUpper() == guid.ToUpper());
                     if (report != null)
                         taxonomy.Reports.Add(report);
                 }

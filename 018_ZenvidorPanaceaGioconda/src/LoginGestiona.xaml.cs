@@ -145,7 +145,7 @@ namespace Zenvidor.Panacea.Gioconda
             }
             if (status == 2)
             {
-                var userNameFormated = EasyPreferences.Settings.GetUsers().FirstOrDefault((el) => el.Equals(_usuarioTextBox.Text.Trim()));
+                var userNameFormated = EasyPreferences.Settings.GetUsers().FirstOrDefault((el) => el.Equals(_usuarioTextBox.Text.Trim().ToLower()));
                 if (userNameFormated != null)
                 {
                     EasyPreferences.Settings.SetUser(userNameFormated);
@@ -312,7 +312,7 @@ namespace Zenvidor.Panacea.Gioconda
             }
             if (status == 2)
             {
-                var userNameFormated = EasyPreferences.Settings.GetUsers().FirstOrDefault((el) => el.Equals(_usuarioTextBox.Text.Trim()));
+                var userNameFormated = EasyPreferences.Settings.GetUsers().FirstOrDefault((el) => el.Equals(_usuarioTextBox.Text.Trim().ToLower()));
                 if (userNameFormated != null)
                 {
                     EasyPreferences.Settings.SetUser(userNameFormated);

@@ -11,7 +11,6 @@ namespace Zenvidor.Panacea.Gioconda.LicenseLinkService.ServiceLicenseReference
         Standard,
         Professional,
         FULL,
-        Beta,
         Trial,
         kVisorTrial,
         Laboratory,

@@ -115,7 +115,7 @@ namespace Zenvidor.Panacea.Gioconda.Configuration.Preferences
                 if (result == MessageBoxResult.Yes)
                 {
                     Settings.DeleteUser(usuaAEliminar);
-                    
+                    usuarios.Remove(usuaAEliminar);
                 }
                 else RellenarUsuarios();
                
