@@ -505,10 +505,12 @@ namespace Zenvidor.Panacea.Gioconda
                 if (mainWindow.Case == null) return;
                 mainWindow.IsModifiedCase = false;
                 mainWindow.ActiveStudy = null;
-                // A blank exploration dated now, defaulting to male and an undefined race (Other),
-                // carrying the prescriber data and the current user.
+                // An exploration dated now with the case patient's name, birth date and race (which
+                // a new study copies back to the patient), carrying the prescriber data and the
+                // current user.
+                var patient = mainWindow.Case.Patient;
                 mainWindow.ExplorationPatientClinic =
-                    new ExplorationPatientClinic(0, "", "", DateTime.Now, Sex.Male, Race.Other, 0, 0, "", 0,
+                    new ExplorationPatientClinic(0, patient.PatientName, patient.PatientLastName, patient.BirthDay, Sex.Male, patient.Race, 0, 0, "", 0,
                         _datosPrescriptor, DateTime.Now, Models.Preferences.EasyPreferences.Settings.GetCurrentUser(), "", 0);
             }
             // Both paths clear the active study before the latest-studies panel opens with the

@@ -544,7 +544,7 @@ namespace Zenvidor.Panacea.Gioconda
                     mainWindow.IsModifiedCase = false;
 
                     mainWindow.ActiveStudy = mainWindow.Case.ActiveStudy;
-                    mainWindow.ExplorationPatientClinic = new ExplorationPatientClinic(0, "", "", new DateTime?(DateTime.Now), Sex.Male, Race.Other, 0, 0, "", 0, _datosPrescriptor, DateTime.Now, EasyPreferences.Settings.GetCurrentUser(), "", 0);
+                    mainWindow.ExplorationPatientClinic = new ExplorationPatientClinic(0, _case.Patient.PatientName, _case.Patient.PatientLastName, _case.Patient.BirthDay, Sex.Male, _case.Patient.Race, 0, 0, "", 0, _datosPrescriptor, DateTime.Now, EasyPreferences.Settings.GetCurrentUser(), "", 0);
                 }
                 else
                 {

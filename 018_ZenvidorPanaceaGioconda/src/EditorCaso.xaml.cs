@@ -3,7 +3,8 @@
  * line or from the open-cases screen lands. Its header navigator (CaseGiocondaMenu) offers the
  * studies, patient data, comparisons and superpositions; below it the case's studies are listed,
  * newest first: a double click makes one the active study and opens its tracing, and "Nuevo
- * estudio" starts a new study in the case. Without an open case it hands on to the main menu.
+ * estudio" starts a new study in the case. Without an open case it hands on to the main menu,
+ * also when the header's "Cerrar" drops the case after another panel has closed its study here.
  */
 using System.Windows;
 using System.Windows.Input;
@@ -19,6 +20,7 @@ namespace Zenvidor.Panacea.Gioconda
             : base(parentWindow, PanelesVentanas.MenuEditorCaso)
         {
             InitializeComponent();
+            Loaded += (sender, e) => { if (MainWindow.Case == null) ShowOtherPanel(false, PanelesVentanas.MenuInicial); };
         }
 
         private GiocondaMainWindow MainWindow
@@ -48,13 +50,23 @@ namespace Zenvidor.Panacea.Gioconda
             ShowOtherPanel(false, PanelesVentanas.MenuInicial);
         }
 
+        public override bool CerrarEstudio()
+        {
+            if (base.CerrarEstudio())
+                ShowOtherPanel(false, PanelesVentanas.MenuInicial);
+            return true;
+        }
+
         public override void Dispose()
         {
         }
 
         private void NuevoEstudio_Click(object sender, RoutedEventArgs e)
         {
-            ShowOtherPanel(false, PanelesVentanas.MenuNuevoEstudio, MainWindow.Case);
+            var study = new Study(null, MainWindow.Case);
+            MainWindow.Case.AddStudy(study);
+            MainWindow.Case.ActiveStudy = study;
+            ShowOtherPanel(true, PanelesVentanas.MenuSeleccionConfiguraciones, PanelesVentanas.PatientInfo);
         }
 
         private void ListaEstudios_MouseDoubleClick(object sender, MouseButtonEventArgs e)
