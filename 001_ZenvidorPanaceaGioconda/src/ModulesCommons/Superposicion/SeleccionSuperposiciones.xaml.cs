@@ -41,9 +41,9 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons.Superposicion
         {
             _iStudiables = studiables;
 
-            // Index 0 is a prompt string, so while it is selected SelectedItem is not a Report and
-            // the study list stays empty.
-            ComboBox_Reports.Items.Add("- Seleccione la superposción a realizar -");
+            // Index 0 is a prompt item shown by its Name, so while it is selected SelectedItem is
+            // not a Report and the study list stays empty.
+            ComboBox_Reports.Items.Add(new { Name = "- Seleccione la superposción a realizar -" });
             foreach (Report superposition in NewGiocondaModel.GetNewGiocondaModel(false, false).GetCurrentReports())
             {
                 // Only reports with at least one sketch element that carries a superposition point
