@@ -4,8 +4,8 @@
  * fills the list and resets the image choice; the row checkboxes, the image radio buttons and the
  * select-all button keep each other in step through the button's title text. Importing walks the
  * checked rows in panel order, creates one album per study with CrearSubAlbumEstudio and, under
- * the standard licence, uploads each image with UploadImageToGestiona and rewrites its associated
- * id. Afterwards the window is flagged as modified and the patient-case panel is shown again.
+ * the store licence (ConsultaGratuita), uploads each image with UploadImageToGestiona and
+ * rewrites its associated id. Afterwards the window is flagged as modified and the patient-case panel is shown again.
  */
 using Zenvidor.Panacea.Gioconda.GestionaLinkService.GestionaService;
 using Zenvidor.Panacea.Gioconda.UserControls;
@@ -246,7 +246,7 @@ namespace Zenvidor.Panacea.Gioconda
         private void BtnImportarEstudios_Click(object sender, RoutedEventArgs e)
         {
             // The licence type is read from application-wide properties; if no value is stored the
-            // cast yields null, which behaves like a non-standard licence below.
+            // cast yields null, which behaves like a licence without the store below.
             LicenseLinkService.ServiceLicenseReference.LicenseType? tipoLicencia = (LicenseLinkService.ServiceLicenseReference.LicenseType?)Application.Current.Properties["LicenseType"];
 
             try
@@ -267,7 +267,7 @@ namespace Zenvidor.Panacea.Gioconda
                     if (control.IsCheckedImportarEstudio)
                     {
                         // Called for every checked study whatever the licence; outside the
-                        // standard licence it returns 1 without contacting the service.
+                        // store licence it returns 1 without contacting the service.
                         int idgestionaArchivos = this.CrearSubAlbumEstudio(control.StudyImportar.Name, control.StudyImportar.Date);
 
                         foreach (CalibratedImage imagen in control.StudyImportar.ImageList)
@@ -276,7 +276,7 @@ namespace Zenvidor.Panacea.Gioconda
                             // Contains check compares against the original ids of the imported
                             // case.
                             listAsociatedIds.Add(imagen.AssociatedId);
-                            if (tipoLicencia != null && tipoLicencia == LicenseType.Standard)
+                            if (tipoLicencia != null && tipoLicencia == LicenseType.ConsultaGratuita)
                             {
                                 // Stays "jpg" when the decoded format matches none of the
                                 // ImageFormat properties.
@@ -345,7 +345,7 @@ namespace Zenvidor.Panacea.Gioconda
                                 // The "Imágenes adicionales" album is created lazily, at most
                                 // once, and only if at least one extra image exists.
                                 folderId = folderId ?? CrearSubAlbumEstudio("Imágenes adicionales", DateTime.Now);
-                                if (tipoLicencia != null && tipoLicencia == LicenseType.Standard)
+                                if (tipoLicencia != null && tipoLicencia == LicenseType.ConsultaGratuita)
                                 {
                                     string imageExtension = "jpg";
 
@@ -380,8 +380,8 @@ namespace Zenvidor.Panacea.Gioconda
                                 }
                                 else
                                 {
-                                    // Only under a non-standard licence is the image added to the
-                                    // open case; under the standard licence it is uploaded and its
+                                    // Only under a licence without the store is the image added to the
+                                    // open case; under the store licence it is uploaded and its
                                     // id rewritten instead.
                                     _case.AddImage(imagen);
                                 }
@@ -459,7 +459,7 @@ namespace Zenvidor.Panacea.Gioconda
         }
 
         /// <summary>
-        /// Under the standard licence, finds or creates the patient's root album and then creates a
+        /// Under the store licence, finds or creates the patient's root album and then creates a
         /// study album beneath it, returning its id or -1 on error. Any other licence returns 1
         /// without calling the service.
         /// </summary>
@@ -467,7 +467,7 @@ namespace Zenvidor.Panacea.Gioconda
         {
             LicenseType? tipoLicencia = (LicenseType?)Application.Current.Properties["LicenseType"];
 
-            if (tipoLicencia != null && tipoLicencia == LicenseType.Standard)
+            if (tipoLicencia != null && tipoLicencia == LicenseType.ConsultaGratuita)
             {
 
 

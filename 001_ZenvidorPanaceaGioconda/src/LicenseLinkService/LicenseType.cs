@@ -8,7 +8,6 @@ namespace Zenvidor.Panacea.Gioconda.LicenseLinkService.ServiceLicenseReference
 {
     public enum LicenseType
     {
-        Standard,
         Professional,
         FULL,
         Trial,
