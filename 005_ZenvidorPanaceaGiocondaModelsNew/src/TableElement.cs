@@ -29,8 +29,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             Ricketts,
             Jaraback,
             Steiner,
-            McNamara,
-            Custom
+            McNamara
         }
 
         protected static BitmapSource _icon;

@@ -86,8 +86,9 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             }
 
             // Checking a radio button raises its Checked handler: Personalizado sets ColumnDefault
-            // to Custom, and Predefinido applies the combo's current entry.
-            if (_table.ColumnDefault == TableElement.DefaultColumnStyle.Custom)
+            // to None, the table's own column list, and Predefinido applies the combo's current
+            // entry.
+            if (_table.ColumnDefault == TableElement.DefaultColumnStyle.None)
             {
                 Personalizado.IsChecked = true;
             }
@@ -106,12 +107,12 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             // entry 2, and any value below 1 falls back to entry 0.
             var index = (int) table.ColumnDefault - 1;
             // In custom mode the handler is detached while the index is set; otherwise
-            // RecargaListaPredefinidos would replace Custom with that entry's style and reload its
+            // RecargaListaPredefinidos would replace None with that entry's style and reload its
             // columns.
-            if (_table.ColumnDefault == TableElement.DefaultColumnStyle.Custom)
+            if (_table.ColumnDefault == TableElement.DefaultColumnStyle.None)
                 ComboPredefinidos.SelectionChanged -= ComboPredefinidos_SelectionChanged;
             ComboPredefinidos.SelectedIndex = index < 0 ? 0 : index;
-            if (_table.ColumnDefault == TableElement.DefaultColumnStyle.Custom)
+            if (_table.ColumnDefault == TableElement.DefaultColumnStyle.None)
                 ComboPredefinidos.SelectionChanged += ComboPredefinidos_SelectionChanged;
 
 
@@ -456,13 +457,14 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
         }
 
         /// <summary>
-        /// Switching to custom keeps the listed columns and only marks the table's style as Custom.
+        /// Switching to custom sets the table's style to None, which keeps the listed columns: the
+        /// setter copies the preset's columns into the table's own list, where added ones stay.
         /// </summary>
         private void Personalizado_Checked(object sender, RoutedEventArgs e)
         {
             panelPersonalizado.Visibility = Visibility.Visible;
             panelPredefinido.Visibility = Visibility.Collapsed;
-            _table.ColumnDefault = TableElement.DefaultColumnStyle.Custom;
+            _table.ColumnDefault = TableElement.DefaultColumnStyle.None;
         }
 
         private void ComboPredefinidos_SelectionChanged(object sender, SelectionChangedEventArgs e)
