@@ -134,10 +134,10 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             {
                 // Growth is reapplied only when the growth entries of the two snapshots compare
                 // unequal, because AplicarCrecimiento rebuilds the growth prediction. The text box
-                // is then set to the restored growth.
-                AplicarCrecimiento(_controlCrecimiento);
+                // is set to the restored growth first, since AplicarCrecimiento reads it.
                 _controlCrecimiento.TextoCrecimiento.DoubleValue =
                     (double?) parametros.PreviousValues[VTOValueType.Crecimiento];
+                AplicarCrecimiento(_controlCrecimiento);
             }
 
             //Save current state
