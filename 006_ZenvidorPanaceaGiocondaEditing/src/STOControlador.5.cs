@@ -284,33 +284,24 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         /// </summary>
         private void UpdateEnums(Transform transform = null)
         {
-            UpdateEnumVTO(VTOValueType.DistanciaPuntoIncisivoALinearRefVertical, transform);
-            UpdateEnumVTO(VTOValueType.Rigth1RightProlongOrgE1, transform);
-            UpdateEnumVTO(VTOValueType.PuntoAonA, transform);
-            UpdateEnumVTO(VTOValueType.PuntoA2PlanoBaseCraneal, transform);
-            UpdateEnumVTO(VTOValueType.PuntoPogonionProyectadoPlanoBasePogon, transform);
-            UpdateEnumVTO(VTOValueType.PuntoGnonionProyectadoPlanoBasePogon, transform);
-            UpdateEnumVTO(VTOValueType.DistanciaPuntoMentoPlanoBasePogon, transform);
-            UpdateEnumVTO(VTOValueType.Rigth1BetweenLagPointAO2PProlongOrgE1, transform);
-            UpdateEnumVTO(VTOValueType.Right1Position, transform);
-            UpdateEnumVTO(VTOValueType.Right6Position, transform);
-            UpdateEnumVTO(VTOValueType.Left1Position, transform);
-            UpdateEnumVTO(VTOValueType.Left6Position, transform);
+            // Each incisor and molar baseline comes before the displacement measured from it. The
+            // reset records them from the freshly cloned teeth; identity calls keep them, and the
+            // drags call only the displacements.
+            UpdateEnumVTO(VTOValueType.STOIncisivoInf, transform);
+            UpdateEnumVTO(VTOValueType.STOIncisivoSup, transform);
+            UpdateEnumVTO(VTOValueType.STOSegmentMolarInf, transform);
+            UpdateEnumVTO(VTOValueType.STOSegmentMolarSup, transform);
             // Values bound to text boxes pass their box as the third argument, so each box is
             // updated together with its value. This throws if InitVTO has not yet built the map.
             foreach (var kv in _dictionaryControlVTOFinal)
             {
                 UpdateEnumVTO(kv.Value, transform, kv.Key);
             }
-            // DiscrepancyValue is refreshed here and again two lines further down.
-            UpdateEnumVTO(VTOValueType.DiscrepancyValue, transform);
-            UpdateEnumVTO(VTOValueType.SUPDiscpresency, transform);
-            UpdateEnumVTO(VTOValueType.UDDimensionOriginal, transform);
-            UpdateEnumVTO(VTOValueType.AfterSUPDDimensions, transform);
-            UpdateEnumVTO(VTOValueType.UDStripping, transform);
-            UpdateEnumVTO(VTOValueType.DiscrepancyValue, transform);
-            UpdateEnumVTO(VTOValueType.UDDiscpresency, transform);
-            UpdateEnumVTO(VTOValueType.Left6PositionBehind, transform);
+            // Each displacement writes its incisor or molar boxes and attaches their handlers.
+            UpdateEnumVTO(VTOValueType.STOIncisivosInf, transform);
+            UpdateEnumVTO(VTOValueType.STOIncisivosSup, transform);
+            UpdateEnumVTO(VTOValueType.STOMolarINFDerecho, transform);
+            UpdateEnumVTO(VTOValueType.STOMolarSUPIzquierdo, transform);
         }
 
         #endregion

@@ -648,10 +648,10 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             // and its position is passed to GetTransform with ShiftType.Dg.
             var aum = GetPuntoFromLocalList(_puntosDentalesIncisivoInferior, "63eb8721-4610-463e-b75e-e69b53665df0");
             var transform = GetTransform(distance, sender, ShiftType.Dg, aum.Position);
-            // The same transform moves the incisor and is then recorded under IncisivoInfRotacion,
-            // so the drawing and the VTO value stay in step.
+            // The rotation moves the incisor tip, so STOIncisivosInf then measures it from its
+            // baseline and writes the boxes, keeping the drawing and the boxes in step.
             TransformIncisivoInferior(transform, sender);
-            UpdateEnumVTO(VTOValueType.IncisivoInfRotacion, transform);
+            UpdateEnumVTO(VTOValueType.STOIncisivosInf, transform);
         }
     }
 }

@@ -62,9 +62,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
 			TransformIncisivoInferior(globalTransform, sender);
 
-			// The same transform is recorded under Y19 after the outline has moved; a drag through
+			// STOIncisivosInf is recorded after the outline has moved; a drag through
 			// PuntoAIMoving records nothing.
-			this.UpdateEnumVTO(VTOValueType.Y19, globalTransform);
+			this.UpdateEnumVTO(VTOValueType.STOIncisivosInf, globalTransform);
 		}
 
 		#endregion PuntoLIMoving
@@ -207,8 +207,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 			// is not a Transform.
 			TransformIncisivoSuperior((Transform)gtIS, sender);
 			
-			// The IS and LS drags both record Y15; an AS drag records nothing.
-			UpdateEnumVTO(VTOValueType.Y15, (Transform)gtIS);
+			// The IS and LS drags both record STOIncisivosSup; an AS drag records nothing.
+			UpdateEnumVTO(VTOValueType.STOIncisivosSup, (Transform)gtIS);
 		}
 
 		#endregion PuntoISMoving
@@ -229,7 +229,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 			
 			TransformIncisivoSuperior((Transform)gtLS, sender);
 
-			UpdateEnumVTO(VTOValueType.Y15, (Transform)gtLS);
+			UpdateEnumVTO(VTOValueType.STOIncisivosSup, (Transform)gtLS);
 		}
 
 		#endregion PuntoLSMoving
@@ -332,8 +332,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 			
 			TransformMolarSuperior((Transform)gtMS, sender);
 
-			// The DMS drag records the transform under Y10; the AMS drag records nothing.
-			this.UpdateEnumVTO(VTOValueType.Y10, (Transform)gtMS);
+			// The DMS drag records STOMolarSUPIzquierdo; the AMS drag records nothing.
+			this.UpdateEnumVTO(VTOValueType.STOMolarSUPIzquierdo, (Transform)gtMS);
 		}
 
 		#endregion PuntoDMSMoving
@@ -375,8 +375,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 			
 			TransformMolarInferior((Transform)gtMI, sender);
 
-			// Y11 is recorded with null instead of the transform used.
-			this.UpdateEnumVTO(VTOValueType.Y11, null);
+			// STOMolarINFDerecho is recorded with null instead of the transform used.
+			this.UpdateEnumVTO(VTOValueType.STOMolarINFDerecho, null);
 		}
 
 		private void TransformMolarInferior(Transform transform, Entity sender = null)
