@@ -1,8 +1,8 @@
 /*
  * Drives the patient-data form used both to create a patient and to edit the patient of an open
  * case, then hands the case on to its studies screen. Initialize reads the licence type, and
- * FillDatosPaciente fills the form. With a ConsultaGratuita licence it loads the patient and clinics from the
- * practice-management service, and each clinic choice starts asynchronous loads of professionals,
+ * FillDatosPaciente fills the form. With a ConsultaGratuita licence it loads the patient and
+ * clinics from the practice-management service, and each clinic choice starts asynchronous loads of professionals,
  * insurers and the next record number; these callbacks share the static pending-request counter
  * _activePetitions. Without that licence the service-only blocks are hidden and the form is read
  * from the local Patient. Header_ActionClick runs Validate, saves through the service or into the
@@ -60,8 +60,8 @@ namespace Zenvidor.Panacea.Gioconda
         /// </summary>
         private Case _case = null;
         /// <summary>
-        /// Read once in Initialize from the application properties; only the ConsultaGratuita value turns on
-        /// the service-backed fields and checks.
+        /// Read once in Initialize from the application properties; only the ConsultaGratuita value
+        /// turns on the service-backed fields and checks.
         /// </summary>
         private LicenseType? _tipoLicencia;
 
@@ -243,8 +243,8 @@ namespace Zenvidor.Panacea.Gioconda
 
         /// <summary>
         /// Header action button. When Validate passes, it saves the patient (through the service
-        /// with a ConsultaGratuita licence, into the local case otherwise), publishes the case on the main
-        /// window and opens its studies. When Validate fails, it shows an error message.
+        /// with a ConsultaGratuita licence, into the local case otherwise), publishes the case on
+        /// the main window and opens its studies. When Validate fails, it shows an error message.
         /// </summary>
         private void Header_ActionClick(object sender)
         {
@@ -1038,8 +1038,8 @@ namespace Zenvidor.Panacea.Gioconda
 
         /// <summary>
         /// Marks every invalid field and returns true only when name, surnames and birth date are
-        /// valid and, with a ConsultaGratuita licence, so are the record number, clinic, insurer and
-        /// professional.
+        /// valid and, with a ConsultaGratuita licence, so are the record number, clinic, insurer
+        /// and professional.
         /// </summary>
         public override bool Validate()
         {

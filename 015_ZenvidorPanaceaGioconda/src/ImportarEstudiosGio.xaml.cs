@@ -5,7 +5,8 @@
  * select-all button keep each other in step through the button's title text. Importing walks the
  * checked rows in panel order, creates one album per study with CrearSubAlbumEstudio and, under
  * the store licence (ConsultaGratuita), uploads each image with UploadImageToGestiona and
- * rewrites its associated id. Afterwards the window is flagged as modified and the patient-case panel is shown again.
+ * rewrites its associated id. Afterwards the window is flagged as modified and the patient-case
+ * panel is shown again.
  */
 using Zenvidor.Panacea.Gioconda.GestionaLinkService.GestionaService;
 using Zenvidor.Panacea.Gioconda.UserControls;
@@ -380,9 +381,9 @@ namespace Zenvidor.Panacea.Gioconda
                                 }
                                 else
                                 {
-                                    // Only under a licence without the store is the image added to the
-                                    // open case; under the store licence it is uploaded and its
-                                    // id rewritten instead.
+                                    // Only under a licence without the store is the image
+                                    // added to the open case; under the store licence it is
+                                    // uploaded and its id rewritten instead.
                                     _case.AddImage(imagen);
                                 }
                             }

@@ -20,7 +20,13 @@ namespace Zenvidor.Panacea.Gioconda
             : base(parentWindow, PanelesVentanas.MenuEditorCaso)
         {
             InitializeComponent();
-            Loaded += (sender, e) => { if (MainWindow.Case == null) ShowOtherPanel(false, PanelesVentanas.MenuInicial); };
+            Loaded += EditorCaso_Loaded;
+        }
+
+        private void EditorCaso_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (MainWindow.Case == null)
+                ShowOtherPanel(false, PanelesVentanas.MenuInicial);
         }
 
         private GiocondaMainWindow MainWindow
