@@ -53,13 +53,14 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         }
 
         /// <summary>
-        /// A null center is passed through as is; false is always given for the second argument of
-        /// Do.
+        /// A null center is passed through as is. alredyDo is passed through to Do; an accepted
+        /// slider rotation passes true, because the slider has already turned everything, and the
+        /// action then holds the negated angle, as the doer leaves it, so undo turns it back.
         /// </summary>
-        internal void RotateImage(double angle, Point? center)
+        internal void RotateImage(double angle, Point? center, bool alredyDo = false)
         {
-            var param = new ParametrosRotarImagenes { NewAngle = angle, NewCenter = center };
-            Deshacer.Do(new ConcreteAction(UndoableActions.RotateImages, param, false), false);
+            var param = new ParametrosRotarImagenes { NewAngle = alredyDo ? -angle : angle, NewCenter = center };
+            Deshacer.Do(new ConcreteAction(UndoableActions.RotateImages, param, false), alredyDo);
 
         }
 

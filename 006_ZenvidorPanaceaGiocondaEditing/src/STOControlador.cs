@@ -327,10 +327,12 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     // from InsertDentalChanges passes true, while re-entering CoordinationArcades
                     // passes false.
                     CoordinationArcades(!(_previousStage == _actualStage));
-                    // Initialize is not run here, so the reference line gets UpdateBoxes' default
-                    // for the H and V drags.
+                    // Initialize is not run here, so the reference line for the H and V drags is
+                    // chosen as UpdateBoxes chooses it: the stored one, else the first.
                     if (_controlSTOFinal.ComboRecta.SelectedItem == null)
-                        _controlSTOFinal.ComboRecta.SelectedIndex = 0;
+                        _controlSTOFinal.ComboRecta.SelectedItem = _controlSTOFinal.ComboRecta.Items.Cast<STOFinal.RectaReferencia>()
+                            .FirstOrDefault(rr => Treatment.Values.ContainsKey(STOValueType.RectaReferencia) && rr.RectaReferenciaTypes == (STOFinal.RectaReferenciaTypes)Treatment.Values[STOValueType.RectaReferencia])
+                            ?? _controlSTOFinal.ComboRecta.Items[0];
 
                     SetSketch(_sketchSTO2);
                     break;

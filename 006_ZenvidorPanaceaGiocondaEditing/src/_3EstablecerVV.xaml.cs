@@ -93,9 +93,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
     /// </summary>
     private void CancelRotarOrVVButton_Click(object sender, RoutedEventArgs e)
     {
-      // M11 is the cosine of the accumulated rotation, so Acos gives its size in degrees, in the
-      // range 0 to 180.
-      double angle = Math.Acos(_combinedRotation.M11) * 180 / Math.PI;
+      // M11 and M12 are the cosine and sine of the accumulated rotation, so Atan2 gives its
+      // signed size in degrees, in the range -180 to 180.
+      double angle = Math.Atan2(_combinedRotation.M12, _combinedRotation.M11) * 180 / Math.PI;
 
       // The pivot is the fixed point of the matrix, found by solving x(1-c)+y·s=OffsetX and
       // -x·s+y(1-c)=OffsetY with c=M11 and s=M12. Example: a 90° turn about (10,0) has OffsetX 10
@@ -194,6 +194,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
       // a change made in code and raises no DragCompleted.
       Thu.DragCompleted -= rotationChanged;
       _3ActionControlNew.SliderRotacion.Value = 0;
+      _lastValue = 0;
       Thu.DragCompleted += rotationChanged;
 
 
@@ -232,7 +233,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
     /// <summary>
     /// All automatic and accepted rotations go through the controller; only the slider and Cancel
-    /// push rotations onto the images directly.
+    /// push rotations onto the images directly, and Accept registers the slider's as done.
     /// </summary>
     private void Rotar(double angle, Point? center)
     {
@@ -335,12 +336,13 @@ namespace Zenvidor.Panacea.Gioconda.Editing
     }
 
     /// <summary>
-    /// Applies the accumulated slider rotation through the controller, using the same angle and
-    /// fixed-point pivot recovery as CancelRotarOrVVButton_Click, and then closes the step.
+    /// Registers the accumulated slider rotation, already applied by rotationChanged, with the
+    /// controller's undo, using the same angle and fixed-point pivot recovery as
+    /// CancelRotarOrVVButton_Click, and then closes the step.
     /// </summary>
     private void AcceptRotarManual()
     {
-      double angle = Math.Acos(_combinedRotation.M11) * 180 / Math.PI;
+      double angle = Math.Atan2(_combinedRotation.M12, _combinedRotation.M11) * 180 / Math.PI;
 
       double x = ((_combinedRotation.OffsetX * (1 - _combinedRotation.M11) - _combinedRotation.M12 * _combinedRotation.OffsetY) / (Math.Pow(1 - _combinedRotation.M11, 2) + Math.Pow(_combinedRotation.M12, 2)));
       double y = (_combinedRotation.OffsetY + (x * _combinedRotation.M12)) / (1 - _combinedRotation.M11);
@@ -350,7 +352,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         y = 0;
       }
 
-      Rotar(angle, new Point(x, y));
+      _controlador.RotateImage(angle, new Point(x, y), true);
       Finish();
     }
    
