@@ -76,6 +76,10 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
                 p.Position = transform.Transform(p.Position);
             }
+            UpdateEnumVTO(VTOValueType.STOIncisivoInf, (Transform)transform);
+            UpdateEnumVTO(VTOValueType.STOIncisivoSup, (Transform)transform);
+            UpdateEnumVTO(VTOValueType.STOSegmentMolarInf, (Transform)transform);
+            UpdateEnumVTO(VTOValueType.STOSegmentMolarSup, (Transform)transform);
 
             _incisivoSuperiorEntity.IsInvariant = false;
             _incisivoSuperiorEntity.Redraw();
@@ -375,10 +379,10 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         }
 
         /// <summary>
-        /// Moves only the maxilla, the upper tooth entities and the upper dental and maxillary
-        /// points. Unlike TransformOcclusalPlaneSurgical, it leaves the mandible, the profiles and
-        /// the stored snapshots untouched. The sender is skipped, and the tooth entities are
-        /// unmarked and redrawn only after all points have moved.
+        /// Moves only the maxilla, the upper tooth entities, the upper dental and maxillary points
+        /// and the upper teeth's stored baselines. Unlike TransformOcclusalPlaneSurgical, it leaves
+        /// the mandible, the profiles and the profile snapshots untouched. The sender is skipped,
+        /// and the tooth entities are unmarked and redrawn only after all points have moved.
         /// </summary>
         private void TransformCompleteMaxilar(Entity sender, GeneralTransform transform)
         {
@@ -397,6 +401,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
                 p.Position = transform.Transform(p.Position);
             }
+            UpdateEnumVTO(VTOValueType.STOIncisivoSup, (Transform)transform);
+            UpdateEnumVTO(VTOValueType.STOSegmentMolarSup, (Transform)transform);
 
             _incisivoSuperiorEntity.IsInvariant = false;
             _molarSuperiorEntity.IsInvariant = false;

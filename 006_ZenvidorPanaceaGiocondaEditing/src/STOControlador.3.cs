@@ -159,6 +159,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     continue;
                 entity.Position = transform.Transform(entity.Position);
             }
+            this.UpdateEnumVTO(VTOValueType.STOIncisivoSup, (Transform)transform);
+            this.UpdateEnumVTO(VTOValueType.STOSegmentMolarSup, (Transform)transform);
             this._incisivoSuperiorEntity.IsInvariant = false;
             this._incisivoSuperiorEntity.Redraw();
             this._molarSuperiorEntity.IsInvariant = false;
@@ -236,6 +238,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             {
                 entity.Position = transform.Transform(entity.Position);
             }
+            this.UpdateEnumVTO(VTOValueType.STOSegmentMolarSup, (Transform)transform);
             this._molarSuperiorEntity.IsInvariant = false;
             this._molarSuperiorEntity.Redraw();
             foreach (DistinctivePointEntity entity in this._puntosOclusales)
@@ -285,6 +288,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             {
                 entity.Position = transform.Transform(entity.Position);
             }
+            this.UpdateEnumVTO(VTOValueType.STOIncisivoSup, (Transform)transform);
             this._incisivoSuperiorEntity.IsInvariant = false;
             this._incisivoSuperiorEntity.Redraw();
             foreach (DistinctivePointEntity entity in this._puntosMaxilares.Where(

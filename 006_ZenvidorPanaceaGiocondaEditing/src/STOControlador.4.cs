@@ -190,6 +190,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                 } else
                     d.Position = transform.Transform(d.Position);
             }
+            this.UpdateEnumVTO(VTOValueType.STOIncisivoInf, (Transform)transform);
+            this.UpdateEnumVTO(VTOValueType.STOSegmentMolarInf, (Transform)transform);
             var values = (Dictionary<string, Point>)Treatment.Values[STOValueType.PerfilBlandoInf];
             // Keys are copied to a list first because in this framework even overwriting an
             // existing key during enumeration makes the enumerator throw.
@@ -284,6 +286,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                 } else
                     d.Position = transform.Transform(d.Position);
             }
+            this.UpdateEnumVTO(VTOValueType.STOIncisivoInf, (Transform)transform);
+            this.UpdateEnumVTO(VTOValueType.STOSegmentMolarInf, (Transform)transform);
 
             this._molarInfEntity.Transform(transform);
             _molarInfEntity.RecalculateStructure(false);

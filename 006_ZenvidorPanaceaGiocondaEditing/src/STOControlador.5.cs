@@ -285,8 +285,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         private void UpdateEnums(Transform transform = null)
         {
             // Each incisor and molar baseline comes before the displacement measured from it. The
-            // reset records them from the freshly cloned teeth; identity calls keep them, and the
-            // drags call only the displacements.
+            // reset records them from the freshly cloned teeth; identity calls keep them, the
+            // dental drags call only the displacements, and the jaw and segment moves carry each
+            // baseline with its tooth, so the displacements keep the dental movement alone.
             UpdateEnumVTO(VTOValueType.STOIncisivoInf, transform);
             UpdateEnumVTO(VTOValueType.STOIncisivoSup, transform);
             UpdateEnumVTO(VTOValueType.STOSegmentMolarInf, transform);
