@@ -331,7 +331,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     // chosen as UpdateBoxes chooses it: the stored one, else the first.
                     if (_controlSTOFinal.ComboRecta.SelectedItem == null)
                         _controlSTOFinal.ComboRecta.SelectedItem = _controlSTOFinal.ComboRecta.Items.Cast<STOFinal.RectaReferencia>()
-                            .FirstOrDefault(rr => Treatment.Values.ContainsKey(STOValueType.RectaReferencia) && rr.RectaReferenciaTypes == (STOFinal.RectaReferenciaTypes)Treatment.Values[STOValueType.RectaReferencia])
+                            .FirstOrDefault(rr => Treatment.Values.ContainsKey(STOValueType.RectaReferencia)
+                                && rr.RectaReferenciaTypes == (STOFinal.RectaReferenciaTypes)Treatment.Values[STOValueType.RectaReferencia])
                             ?? _controlSTOFinal.ComboRecta.Items[0];
 
                     SetSketch(_sketchSTO2);
