@@ -226,6 +226,7 @@ namespace Zenvidor.Panacea.Gioconda
             {
                 // An existing window is restored if minimised, brought forward and refilled with
                 // the given case.
+                SingleInstance.SuspenderRecargaPorActivacion();
                 if (SingleInstance.WindowState == WindowState.Minimized)
                 {
                     SingleInstance.WindowState = WindowState.Normal;
@@ -250,6 +251,22 @@ namespace Zenvidor.Panacea.Gioconda
             // again; ShowVisorImagenes builds a fresh window once this one is unloaded.
             this.imagesViewer = null;
             Close();
+        }
+
+        private void SuspenderRecargaPorActivacion()
+        {
+            this.Activated -= new EventHandler(EdVisorImagenes_Activated);
+            if (!_timer.IsEnabled)
+            {
+                _timer.Tick += new EventHandler(this.AddActivatedEvent);
+                _timer.Interval = new TimeSpan(0, 0, 30);
+                _timer.Start();
+            }
+            else
+            {
+                _timer.Stop();
+                _timer.Start();
+            }
         }
 
         private void DragForm(object sender, MouseButtonEventArgs e)
