@@ -168,9 +168,17 @@ namespace Zenvidor.Panacea.Gioconda
                     if (!isOnlyHide)
                     {
                         oldMenu.Dispose();
+                        if (oldMenu == _previousmenu)
+                            _previousmenu = null;
                     }
                     else
+                    {
+                        if (_previousmenu != null && _previousmenu != oldMenu)
+                        {
+                            _previousmenu.Dispose();
+                        }
                         _previousmenu = (GiocondaMenu)this.panelContenedorPantallas.Children[0];
+                    }
 
                     this.panelContenedorPantallas.Children.RemoveAt(0);
                 }
