@@ -46,7 +46,8 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons
         /// Dependency property registered under the name "IsModifiedCase", default false, calling
         /// OnIsModifiedCase on change; IsModifiedCase reads and writes it.
         /// </summary>
-        public DependencyProperty TextoObservacionesProperty = DependencyProperty.Register("IsModifiedCase", typeof(bool), typeof(GiocondaWindow), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.AffectsArrange, OnIsModifiedCase));
+        public DependencyProperty TextoObservacionesProperty = IsModifiedCaseProperty;
+        private static readonly DependencyProperty IsModifiedCaseProperty = DependencyProperty.Register("IsModifiedCase", typeof(bool), typeof(GiocondaWindow), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.AffectsArrange, OnIsModifiedCase));
         public GiocondaHeaderControl Header
         {
             get { return _header; }
@@ -213,7 +214,7 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons
         public List<Exception> RaiseEventAutoSave(string invoker)
         {
             List<Exception> list=new List<Exception>();
-            if (IsModifiedCase)
+            if (IsModifiedCase && AutoSave != null)
             {
                 list = AutoSave(_case, invoker);
             }
@@ -221,6 +222,8 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons
         }
         public List<Exception> RaiseEventLock(bool islock)
         {
+            if (LockTreatment == null)
+                return new List<Exception>();
             return LockTreatment(islock);
         }
         void window_Closed(object sender, EventArgs e)
