@@ -19,8 +19,8 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons.Superposicion
     /// </summary>
     public partial class SuperposicionControl : UserControl
     {
-        private Window _parentWindow = new Window();
-        private PopupWindow _popUp = new PopupWindow();
+        private Window _parentWindow = null;
+        private PopupWindow _popUp = null;
 
         private List<Study> _estudios = new List<Study>();
         /// <summary>
