@@ -102,8 +102,12 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons
     PopupInvitarSalud20Control popupInvitarSalud20Control;
     private void InvitarSalud20Paciente_Click(object sender, RoutedEventArgs e)
     {
-      // Each click builds a new popup and overwrites the field, so the Accept and Cancel handlers
-      // always act on the latest popup.
+      // Each click removes any popup still open, then builds a new popup and overwrites the field,
+      // so the Accept and Cancel handlers always act on the latest popup.
+      if (popupInvitarSalud20Control != null && popupInvitarSalud20Control.Parent is Grid)
+      {
+        DipsosePopup();
+      }
       popupInvitarSalud20Control = new PopupInvitarSalud20Control();
       Grid gridPadre = GetFirstGrid();
       gridPadre.Children.Add(popupInvitarSalud20Control);
@@ -146,7 +150,6 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons
     /// </summary>
     private Grid GetFirstGrid()
     {
-      Grid grid = null;
       FrameworkElement fe = Application.Current.MainWindow.Content as FrameworkElement ;
       while (!(fe is Grid) && fe != null )
       {
@@ -158,9 +161,8 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons
         {
           fe = (FrameworkElement)((Decorator)(fe as Decorator)).Child;
         }
-        grid = fe as Grid;
       }
-      return grid;
+      return fe as Grid;
     }
 
     private void EvolucionPaciente_Click(object sender, RoutedEventArgs e)
