@@ -99,6 +99,7 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons
             CustomMessage.Show("El estudio necesita como minimo una cefalometria",
                                         "No es posible dejar el estudio sin cefalometrias, esta ultima no puede ser eliminada",
                                          MessageBoxButton.OK, CustomMessageType.Warning);
+            return;
           }
           else
           {
