@@ -33,7 +33,7 @@ namespace Zenvidor.Panacea.Gioconda
 		{
 			if (_lastmodelVersion == null)
 			{
-				_lastmodelVersion = new ModelVersion();
+				var modelVersion = new ModelVersion();
 				var gioModelFiles = Directory.GetFiles((string)Application.Current.Properties["RutaGioconda"], "giocondamodel.xml");
 
 				// The pattern has no wildcard and GetFiles searches only the top directory, so at
@@ -41,9 +41,10 @@ namespace Zenvidor.Panacea.Gioconda
 				var orderedfiles = gioModelFiles.OrderByDescending(File.GetLastWriteTime);
 				var fileModelVersion = orderedfiles.FirstOrDefault();
 
-				_lastmodelVersion.SetModelFile(GiocondaModel.GetBytesFromFile(fileModelVersion));
-				_lastmodelVersion.HashMd5 = GlobalCommonFunctions.HashString(_lastmodelVersion.GetModelFile());
-				_lastmodelVersion.CreationDate = File.GetCreationTime(fileModelVersion);
+				modelVersion.SetModelFile(GiocondaModel.GetBytesFromFile(fileModelVersion));
+				modelVersion.HashMd5 = GlobalCommonFunctions.HashString(modelVersion.GetModelFile());
+				modelVersion.CreationDate = File.GetCreationTime(fileModelVersion);
+				_lastmodelVersion = modelVersion;
 
 			}
 			return _lastmodelVersion;
