@@ -162,14 +162,16 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
 		public void Dispose()
 		{
 			// Undoes what the constructor and InitializeExpanderCase attached, and clears the
-			// two-way bindings so later changes to the study's name or date no longer flow through
+			// two-way bindings so later changes to the study's name, notes or date no longer flow through
 			// these editors.
 			Collapsed -= expander_Collapsed;
 			Expanded -= expander_Expanded;
 			Unloaded -= this.NavigationHeaderExpander_Unloaded;
 			
+			ObservacionesEstudio.TextChanged -= ObservacionesEstudio_TextChanged;
 			NombreEstudio.TextChanged -= NombreEstudio_TextChanged;
 			FechaEstudio.ChangedDate -= FechaEstudio_ChangedDate;
+			BindingOperations.ClearAllBindings(ObservacionesEstudio);
 			BindingOperations.ClearAllBindings(FechaEstudio);
 			BindingOperations.ClearAllBindings(NombreEstudio);
 
@@ -362,9 +364,9 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
 					var property = cs.GetType().GetProperty("Estudios");
 					var colores = property.GetValue(cs, null) as Dictionary<IStudiable, Color?>;
 					// Mustra cada uno de ellos los nuevo estudios
-					foreach (var estudio in _parentWindow.Case.GetStudiesList())
+					foreach (var estudio in _parentWindow.Case.GetStudiesList().Where(s => colores == null || colores.ContainsKey(s)))
 					{
-						var lastColor = estudio._lastColor;
+						var lastColor = colores != null ? colores[estudio] : estudio._lastColor;
 						var button = new EvviFen
 						{
 							Tag = estudio,
@@ -435,11 +437,13 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
 				// Observaciones
 				Binding notesBind = new Binding { Path = new PropertyPath( Study.NotesProperty ), Source = _parentWindow.Case.ActiveStudy, Mode = BindingMode.TwoWay };
 				ObservacionesEstudio.SetBinding(TextBoxSampled.TextProperty, notesBind);
+				ObservacionesEstudio.TextChanged -= ObservacionesEstudio_TextChanged;
 				ObservacionesEstudio.TextChanged += ObservacionesEstudio_TextChanged;
 
 				// Nombre Estudio
 				Binding studyNameBing = new Binding { Path = new PropertyPath( Study.NameProperty ), Source = _parentWindow.Case.ActiveStudy, Mode = BindingMode.TwoWay };
 				NombreEstudio.SetBinding(TextBoxSampled.TextProperty, studyNameBing);
+				NombreEstudio.TextChanged -= NombreEstudio_TextChanged;
 				NombreEstudio.TextChanged += NombreEstudio_TextChanged;
 
 				// Fecha Estudio
@@ -450,6 +454,7 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
 				FechaEstudio.TextDate = _parentWindow.Case.ActiveStudy.Date.Day.ToString().PadLeft( 2, '0' ) + "/" +
 				                        _parentWindow.Case.ActiveStudy.Date.Month.ToString().PadLeft( 2, '0' ) + "/" +
 				                        _parentWindow.Case.ActiveStudy.Date.Year;
+				FechaEstudio.ChangedDate -= FechaEstudio_ChangedDate;
 				FechaEstudio.ChangedDate += FechaEstudio_ChangedDate;
 			}
 		}
@@ -553,7 +558,7 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
                 // Comprobamos si hay alguna clasificación repetida
                 if (otherStudies.Any(e => e.Configuration != null && e.Configuration.Projection != null))
                 {
-					var groupingByClasification = otherStudies.GroupBy(e => e.Configuration.Projection.Guid);
+					var groupingByClasification = otherStudies.Where(e => e.Configuration != null && e.Configuration.Projection != null).GroupBy(e => e.Configuration.Projection.Guid);
                     foreach (var group in groupingByClasification)
                     {
                         // Si hay más de uno de cada uno significa que tenemos 
