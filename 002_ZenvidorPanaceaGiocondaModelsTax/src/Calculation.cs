@@ -7,6 +7,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Zenvidor.Panacea.Gioconda.Commons;
 
@@ -98,8 +99,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
                     {
                         try
                         {
-                            var min = System.Convert.ToDouble(standardKey.AgeRange.Split('#')[0]);
-                            var max = System.Convert.ToDouble(standardKey.AgeRange.Split('#')[1]);
+                            var min = System.Convert.ToDouble(standardKey.AgeRange.Split('#')[0], CultureInfo.InvariantCulture);
+                            var max = System.Convert.ToDouble(standardKey.AgeRange.Split('#')[1], CultureInfo.InvariantCulture);
                             if ((edad >= min) && (edad < max))
                             {
                                 return standardKey.AgeRange;
@@ -113,7 +114,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
                 }
                 Log.AddException(new Exception("La edad del paciente excede los rangos de edad introducidos en la medida :" + Name));
             }
-            return _measureStandardData.Keys.FirstOrDefault().AgeRange;
+            return _measureStandardData == null ? null : _measureStandardData.Keys.FirstOrDefault().AgeRange;
         }
 
         /// <summary>

@@ -2,7 +2,9 @@
 // with the two-way dependency links that its collections keep. Saving the model (BinaryFormatter)
 // reflects on members typed with WPF colours and brushes, so it cannot run under Mono.
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using Xunit;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
 
@@ -106,6 +108,29 @@ namespace Gioconda.Tests
             Assert.Equal(80, next.Normal);
             var last = calculation.StandardDataNext(new StandardKey { Sex = Sex.Male, Race = Race.Blanca, AgeRange = "12#15" });
             Assert.Equal(81, last.Normal);
+        }
+
+        [Fact]
+        public void DottedAgeRangesAreReadAlikeOnACommaDecimalMachine()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("es-ES");
+            try
+            {
+                var calculation = Named<Calculation>("SNB");
+                calculation.IsMeasure = true;
+                calculation.MeasureStandardData.Add(new StandardKey { Sex = Sex.Male, Race = Race.Blanca, AgeRange = "6#7.5" }, new StandardData { Normal = 79, Deviation = 2 });
+                calculation.MeasureStandardData.Add(new StandardKey { Sex = Sex.Male, Race = Race.Blanca, AgeRange = "7.5#9" }, new StandardData { Normal = 80, Deviation = 2 });
+                calculation.MeasureStandardData.Add(new StandardKey { Sex = Sex.Male, Race = Race.Blanca, AgeRange = "9#12" }, new StandardData { Normal = 81, Deviation = 3 });
+                var birth = new DateTime(2000, 1, 1);
+
+                var key = calculation.GetKey(Sex.Male, Race.Blanca, birth, birth.AddDays(8 * 365));
+                Assert.Equal("7.5#9", key.AgeRange);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }
