@@ -18,7 +18,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
         /// </summary>
         public Column()
         {
-            this.Id = new Guid();
+            this.Id = Guid.NewGuid();
             Header = "";
             SubHeader = "";
             Script = "";
