@@ -366,7 +366,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
 
     public void CommitModelXML()
     {
-      CommitModelXML("giocondamodellll.xml");
+      CommitModelXML(@"Models\giocondamodel.xml");
     }
 
     public void RollbackModel()
@@ -389,7 +389,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
       if (!Guid.Empty.Equals(guid))
       {
         giocondaModelItem =
-          Enumerable.First(this, item => item.Id.Equals(guid));
+          Enumerable.FirstOrDefault(this, item => item.Id.Equals(guid));
       }
 
       return giocondaModelItem;
@@ -414,7 +414,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
     {
       var stream = new MemoryStream();
       new BinaryFormatter().Serialize(stream, this);
-      byte[] bytes = stream.GetBuffer();
+      byte[] bytes = stream.ToArray();
       stream.Close();
       return bytes;
     }

@@ -53,6 +53,16 @@ namespace Gioconda.Tests
         }
 
         [Fact]
+        public void LookingUpAGuidTheModelLacksGivesNull()
+        {
+            var model = new GiocondaModel();
+            model.Analyses.Add(Named<Analysis>("Ricketts"));
+
+            // A free contour of a saved case names no model element and is loaded as a placeholder.
+            Assert.Null(model.FindElementByGuid(Guid.NewGuid()));
+        }
+
+        [Fact]
         public void CalculatedPointDependsOnItsCalculationAndContourOnItsPoints()
         {
             var calculation = Named<Calculation>("Bisectriz");
