@@ -464,6 +464,13 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
                     foreach (Calculation calculation in analysis.Calculations)
                     {
                         calculation.DependentElementCollection.Remove(analysis);
+                        if (calculation.IsMeasure)
+                        {
+                            foreach (Structure structure in calculation.StructureList)
+                            {
+                                structure.DependentElementCollection.Remove(analysis);
+                            }
+                        }
                     }
                     foreach (MeasureGroup measureGroup in analysis.MeasureGroups)
                     {
