@@ -6,6 +6,7 @@ using System.Windows;
 
 namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
 {
+    [System.Serializable]
     public class MeasurePointLayout : MeasureLayoutBase
     {
 
