@@ -64,7 +64,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
 
         public bool Contains(KeyValuePair<StandardKey, StandardData> item)
         {
-            return _data.ContainsKey(item.Key);
+            return ((ICollection<KeyValuePair<StandardKey, StandardData>>)_data).Contains(item);
         }
 
         public void CopyTo(KeyValuePair<StandardKey, StandardData>[] array, int arrayIndex)
@@ -76,7 +76,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
         public bool IsReadOnly { get { return false; } }
         public bool Remove(KeyValuePair<StandardKey, StandardData> item)
         {
-            return _data.Remove(item.Key);
+            return ((ICollection<KeyValuePair<StandardKey, StandardData>>)_data).Remove(item);
         }
 
         public IEnumerator<KeyValuePair<StandardKey,StandardData>> GetEnumerator()
