@@ -27,7 +27,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
     {
         /// <summary>
         /// Caches the deserialized model on the first GetGiocondaModel call and returns it
-        /// afterwards. SetModelFile replaces only the bytes and leaves this field as it is.
+        /// afterwards. SetModelFile replaces the bytes and clears this field.
         /// </summary>
         private GiocondaModel _giocondaModel;
         /// <summary>
@@ -123,6 +123,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
                 throw new ArgumentNullException();
 
             _modelFile = modelSerialized;
+            _giocondaModel = null;
         }
 
         /// <summary>
@@ -255,27 +256,30 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
         {
             var modelVersion = new ModelVersion();
 
-            var directory = Directory.GetFiles((string)Application.Current.Properties["RutaGioconda"], "Models\\giocondamodel*.xml");
+            var directory = Directory.GetFiles((string)Application.Current.Properties["RutaGioconda"], "Models\\giocondamodel*_*.xml");
             // The newest file is chosen by last write time, not by the version numbers in its
             // name.
             var directoryOrdered = directory.OrderByDescending(e => File.GetLastWriteTime(e));
-            // Needs at least one match; with none this is null and the Replace call below throws.
+            // With no match this is null and the version stays at the default 0_0.
             var ultimoFichero = directoryOrdered.FirstOrDefault();
             //Genera un SubVersion
             modelVersion.SetModelFile(giocondaModel.SerializedBytes());
             modelVersion.HashMd5 = GlobalCommonFunctions.HashString(giocondaModel.SerializedBytes());
             modelVersion.CreationDate = DateTime.Now;
             // Parses the name. For example, ...Models\giocondamodel3_4.xml becomes "3_4.xml",
-            // which gives Version 3, then "4.xml", which gives SubVersion 4+1 = 5. A match with no
-            // "_", such as giocondamodel.xml, makes IndexOf return -1, and Substring then throws.
-            ultimoFichero = ultimoFichero.Replace((string)Application.Current.Properties["RutaGioconda"] + "Models\\giocondamodel", "");
-            int finVersion = ultimoFichero.IndexOf("_");
-            // Convert.ToInt16 throws OverflowException for numbers above 32767.
-            modelVersion.Version = Convert.ToInt16(ultimoFichero.Substring(0, finVersion));
-            ultimoFichero = ultimoFichero.Remove(0, (finVersion + 1));
+            // which gives Version 3, then "4.xml", which gives SubVersion 4+1 = 5. The search
+            // pattern requires "_", so the unversioned giocondamodel.xml is not matched.
+            if (ultimoFichero != null)
+            {
+                ultimoFichero = ultimoFichero.Replace((string)Application.Current.Properties["RutaGioconda"] + "Models\\giocondamodel", "");
+                int finVersion = ultimoFichero.IndexOf("_");
+                // Convert.ToInt16 throws OverflowException for numbers above 32767.
+                modelVersion.Version = Convert.ToInt16(ultimoFichero.Substring(0, finVersion));
+                ultimoFichero = ultimoFichero.Remove(0, (finVersion + 1));
 
-            finVersion = ultimoFichero.IndexOf(".");
-            modelVersion.SubVersion = Convert.ToInt16(ultimoFichero.Substring(0, finVersion)) + 1;
+                finVersion = ultimoFichero.IndexOf(".");
+                modelVersion.SubVersion = Convert.ToInt16(ultimoFichero.Substring(0, finVersion)) + 1;
+            }
             modelVersion.Id = Guid.NewGuid();
             modelVersion.Description = "";
 
