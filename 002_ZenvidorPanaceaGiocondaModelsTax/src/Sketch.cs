@@ -53,6 +53,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
             clon.SuperImpositionArea = this.SuperImpositionArea;
             clon.MeasureVisible = this.MeasureVisible;
             clon.ColorRGBA = this.ColorRGBA;
+            clon.MMImageHeight = this.MMImageHeight;
+            clon.MMImageWidth = this.MMImageWidth;
 
             return clon;
         }
