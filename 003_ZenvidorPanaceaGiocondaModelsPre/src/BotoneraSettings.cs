@@ -69,16 +69,13 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
                 }
                 return listaDefaults.ToList<string>();
             }
-            // An empty list builds no text, so nothing is written and the previously stored value
-            // stays. ["a"] is stored as "a".
+            // An empty list writes "", which clears the list. ["a"] is stored as "a".
             set {
                 string defaults = "";
                 foreach (string aux in value) {
                     defaults += aux + ",";
                 }
-                if (!String.IsNullOrEmpty(defaults)) {
-                    SetAttribute(DefaultButtonssNameVTO, defaults.Remove((defaults.Length - 1), 1));
-                }
+                SetAttribute(DefaultButtonssNameVTO, String.IsNullOrEmpty(defaults) ? defaults : defaults.Remove((defaults.Length - 1), 1));
             }
         }
 
@@ -97,9 +94,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
                 foreach (string aux in value) {
                     defaults += aux + ",";
                 }
-                if (!String.IsNullOrEmpty(defaults)) {
-                    SetAttribute(DefaultButtonssNameSTO, defaults.Remove((defaults.Length - 1), 1));
-                }
+                SetAttribute(DefaultButtonssNameSTO, String.IsNullOrEmpty(defaults) ? defaults : defaults.Remove((defaults.Length - 1), 1));
             }
         }
 
@@ -118,9 +113,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
                 foreach (string aux in value) {
                     defaults += aux + ",";
                 }
-                if (!String.IsNullOrEmpty(defaults)) {
-                    SetAttribute(DefaultButtonssNameCrecimiento, defaults.Remove((defaults.Length - 1), 1));
-                }
+                SetAttribute(DefaultButtonssNameCrecimiento, String.IsNullOrEmpty(defaults) ? defaults : defaults.Remove((defaults.Length - 1), 1));
             }
         }
 
@@ -129,7 +122,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         /// </summary>
         public override void SetDefaults() {
             var  aux = new List<string>();
-            // The list is still empty at this point, so these three setters write nothing and keep
+            // The list is still empty at this point, so these three setters write "" and clear
             // whatever the attributes held. The later Add calls do not reach them, because the
             // text is built at the moment of assignment.
             DefaultButtonsVTO = aux;
