@@ -171,7 +171,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences
             {
                 if (_settingNodeList[Name] is T)
                 {
-                    returnValue = (T)Convert.ChangeType(_settingNodeList[Name], typeof(T));
+                    returnValue = (T)_settingNodeList[Name];
                 }
                 else
                 {
@@ -419,7 +419,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences
 
                 if (userNode != null)
                 {
-                    foreach (XmlElement settingNodeX in userNode.ChildNodes)
+                    foreach (XmlElement settingNodeX in userNode.ChildNodes.OfType<XmlElement>())
                     {
                         // The name of each child element selects the node's class, and ReadFromDoc
                         // then merges in the element's attributes.
