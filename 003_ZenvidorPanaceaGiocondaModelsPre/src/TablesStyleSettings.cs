@@ -8,6 +8,7 @@
  * style filled by TableStyleSettings.SetDefaults.
  */
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Media;
 using System.Xml;
 
@@ -64,9 +65,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
                 SetAttribute(att.Name, att.Value);
             }
 
-            // Every child node is cast to XmlElement, so the element must contain only element
-            // children. A comment or text node causes an InvalidCastException.
-            foreach (XmlElement child in node.ChildNodes) {
+            // Only element children are read; a comment or text node is skipped.
+            foreach (XmlElement child in node.ChildNodes.OfType<XmlElement>()) {
                 var setting = new TableStyleSettings();
                 setting.ReadFromDoc(xdoc, child);
                 TableStyleSettingsList.Add(setting);
@@ -109,14 +109,14 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         }
 
         /// <summary>
-        /// Each setter in this class stores the value and then calls OnHasChangedHandlerEvent with
-        /// this node. Listeners are therefore notified of assignments, including those made by
-        /// SetDefaults and Clone.
+        /// Each setter in this class stores a value that differs from the one held and then calls
+        /// OnHasChangedHandlerEvent with this node. Listeners are therefore notified of changes,
+        /// including those made by SetDefaults and Clone.
         /// </summary>
         public string TableStyleName {
             get { return GetAttribute(TableStyleNameSettingsName); }
             set {
-                if (TableStyleNameSettingsName != value) {
+                if (GetAttribute(TableStyleNameSettingsName) != value) {
                     SetAttribute(TableStyleNameSettingsName, value);
                     OnHasChangedHandlerEvent(this);
                 }
@@ -127,7 +127,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         public string TextoCabecera {
             get { return GetAttribute(TextocabeceraTableSettingsName); }
             set {
-                if (TextocabeceraTableSettingsName != value) {
+                if (GetAttribute(TextocabeceraTableSettingsName) != value) {
                     SetAttribute(TextocabeceraTableSettingsName, value);
                     OnHasChangedHandlerEvent(this);
                 }
@@ -138,7 +138,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         public double FontSizeCabecera {
             get { return System.Convert.ToDouble(GetAttribute(FontSizeCabeceraSettingsName)); }
             set {
-                if (FontSizeCabeceraSettingsName != value.ToString()) {
+                if (GetAttribute(FontSizeCabeceraSettingsName) != value.ToString()) {
                     SetAttribute(FontSizeCabeceraSettingsName, value.ToString());
                     OnHasChangedHandlerEvent(this);
                 }
@@ -149,7 +149,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         public string FontTypeCabecera {
             get { return GetAttribute(FontTypeCabeceraSettingsName); }
             set {
-                if (FontTypeCabeceraSettingsName != value) {
+                if (GetAttribute(FontTypeCabeceraSettingsName) != value) {
                     SetAttribute(FontTypeCabeceraSettingsName, value);
                     OnHasChangedHandlerEvent(this);
                 }
@@ -163,7 +163,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         public Color ColorFondoCabecera {
             get { return (Color)System.Windows.Media.ColorConverter.ConvertFromString(GetAttribute(ColorFondoCabeceraSettingsName)); }
             set {
-                if (ColorFondoCabeceraSettingsName != value.ToString()) {
+                if (GetAttribute(ColorFondoCabeceraSettingsName) != value.ToString()) {
                     SetAttribute(ColorFondoCabeceraSettingsName, value.ToString());
                     OnHasChangedHandlerEvent(this);
                 }
@@ -174,7 +174,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         public Color ColorLetraCabecera {
             get { return (Color)System.Windows.Media.ColorConverter.ConvertFromString(GetAttribute(ColorLetraCabeceraSettingsName)); }
             set {
-                if (ColorLetraCabeceraSettingsName != value.ToString()) {
+                if (GetAttribute(ColorLetraCabeceraSettingsName) != value.ToString()) {
                     SetAttribute(ColorLetraCabeceraSettingsName, value.ToString());
                     OnHasChangedHandlerEvent(this);
                 }
@@ -184,7 +184,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         public double FontSizePie {
             get { return System.Convert.ToDouble(GetAttribute(FontSizePieSettingsName)); }
             set {
-                if (FontSizePieSettingsName != value.ToString()) {
+                if (GetAttribute(FontSizePieSettingsName) != value.ToString()) {
                     SetAttribute(FontSizePieSettingsName, value.ToString());
                     OnHasChangedHandlerEvent(this);
                 }
@@ -194,7 +194,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         public string FontTypePie {
             get { return GetAttribute(FontTypePieSettingsName); }
             set {
-                if (FontTypePieSettingsName != value) {
+                if (GetAttribute(FontTypePieSettingsName) != value) {
                     SetAttribute(FontTypePieSettingsName, value);
                     OnHasChangedHandlerEvent(this);
                 }
@@ -204,7 +204,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         public Color ColorFondoPie {
             get { return (Color)System.Windows.Media.ColorConverter.ConvertFromString(GetAttribute(ColorFondoPieSettingsName)); }
             set {
-                if (ColorFondoPieSettingsName != value.ToString()) {
+                if (GetAttribute(ColorFondoPieSettingsName) != value.ToString()) {
                     SetAttribute(ColorFondoPieSettingsName, value.ToString());
                     OnHasChangedHandlerEvent(this);
                 }
@@ -214,7 +214,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         public Color ColorLetraPie {
             get { return (Color)System.Windows.Media.ColorConverter.ConvertFromString(GetAttribute(ColorLetraPieSettingsName)); }
             set {
-                if (ColorLetraPieSettingsName != value.ToString()) {
+                if (GetAttribute(ColorLetraPieSettingsName) != value.ToString()) {
                     SetAttribute(ColorLetraPieSettingsName, value.ToString());
                     OnHasChangedHandlerEvent(this);
                 }
@@ -224,7 +224,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         public double FontSizeSubtabla {
             get { return System.Convert.ToDouble(GetAttribute(FontSizeSubtablaSettingsName)); }
             set {
-                if (FontSizeSubtablaSettingsName != value.ToString()) {
+                if (GetAttribute(FontSizeSubtablaSettingsName) != value.ToString()) {
                     SetAttribute(FontSizeSubtablaSettingsName, value.ToString());
                     OnHasChangedHandlerEvent(this);
                 }
@@ -234,7 +234,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         public string FontTypeSubtabla {
             get { return GetAttribute(FontTypeSubtablaSettingsName); }
             set {
-                if (FontTypeSubtablaSettingsName != value) {
+                if (GetAttribute(FontTypeSubtablaSettingsName) != value) {
                     SetAttribute(FontTypeSubtablaSettingsName, value);
                     OnHasChangedHandlerEvent(this);
                 }
@@ -244,7 +244,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         public Color ColorFondoSubtabla {
             get { return (Color)System.Windows.Media.ColorConverter.ConvertFromString(GetAttribute(ColorFondoSubtablaSettingsName)); }
             set {
-                if (ColorFondoSubtablaSettingsName != value.ToString()) {
+                if (GetAttribute(ColorFondoSubtablaSettingsName) != value.ToString()) {
                     SetAttribute(ColorFondoSubtablaSettingsName, value.ToString());
                     OnHasChangedHandlerEvent(this);
                 }
@@ -254,7 +254,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         public Color ColorLetraSubtabla {
             get { return (Color)System.Windows.Media.ColorConverter.ConvertFromString(GetAttribute(ColorLetraSubtablaSettingsName)); }
             set {
-                if (ColorLetraSubtablaSettingsName != value.ToString()) {
+                if (GetAttribute(ColorLetraSubtablaSettingsName) != value.ToString()) {
                     SetAttribute(ColorLetraSubtablaSettingsName, value.ToString());
                     OnHasChangedHandlerEvent(this);
                 }
@@ -263,7 +263,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         public double FontSizeMedida {
             get { return System.Convert.ToDouble(GetAttribute(FontSizeMedidaSettingsName)); }
             set {
-                if (FontSizeMedidaSettingsName != value.ToString()) {
+                if (GetAttribute(FontSizeMedidaSettingsName) != value.ToString()) {
                     SetAttribute(FontSizeMedidaSettingsName, value.ToString());
                     OnHasChangedHandlerEvent(this);
                 }
@@ -273,7 +273,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         public string FontTypeMedida {
             get { return GetAttribute(FontTypeMedidaSettingsName); }
             set {
-                if (FontTypeMedidaSettingsName != value) {
+                if (GetAttribute(FontTypeMedidaSettingsName) != value) {
                     SetAttribute(FontTypeMedidaSettingsName, value);
                     OnHasChangedHandlerEvent(this);
                 }
@@ -283,7 +283,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         public Color ColorFondoMedida {
             get { return (Color)System.Windows.Media.ColorConverter.ConvertFromString(GetAttribute(ColorFondoMedidaSettingsName)); }
             set {
-                if (ColorFondoMedidaSettingsName != value.ToString()) {
+                if (GetAttribute(ColorFondoMedidaSettingsName) != value.ToString()) {
                     SetAttribute(ColorFondoMedidaSettingsName, value.ToString());
                     OnHasChangedHandlerEvent(this);
                 }
@@ -293,7 +293,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences {
         public Color ColorLetraMedida {
             get { return (Color)System.Windows.Media.ColorConverter.ConvertFromString(GetAttribute(ColorLetraMedidaSettingsName)); }
             set {
-                if (ColorLetraMedidaSettingsName != value.ToString()) {
+                if (GetAttribute(ColorLetraMedidaSettingsName) != value.ToString()) {
                     SetAttribute(ColorLetraMedidaSettingsName, value.ToString());
                     OnHasChangedHandlerEvent(this);
                 }
