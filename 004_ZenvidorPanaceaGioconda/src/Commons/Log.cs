@@ -120,7 +120,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons
         }
         protected override bool ErrorMail_enableSsl
         {
-            get { return false; }
+            get { return true; }
         }
         protected override string ErrorMail_host
         {
