@@ -48,6 +48,17 @@ namespace Gioconda.Tests
         }
 
         [Fact]
+        public void SameRankOperatorsGoLeftToRightAndTakeASignedOperand()
+        {
+            var result = Run("A = 5 - 2 + 1\nB = 8 / 2 * 4\nC = 3 + - 2", new Dictionary<string, object>(), out bool ok);
+
+            Assert.True(ok);
+            Assert.Equal(4.0, (double)result["A"]);
+            Assert.Equal(16.0, (double)result["B"]);
+            Assert.Equal(1.0, (double)result["C"]);
+        }
+
+        [Fact]
         public void SignedDistanceToALineTakesItsSideFromTheReference()
         {
             // The point-to-line distance operation's script: the side of the line sets the sign.

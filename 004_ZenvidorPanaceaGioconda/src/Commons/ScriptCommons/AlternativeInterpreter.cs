@@ -305,9 +305,9 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                     // and its leftover text in To is discarded. A space between the name and '('
                     // makes that token null, so 'Recta (A,B)' is not treated as a call.
                     TempFunctionNameToken = ExtractFirstToken(subCadena.Substring(FunctionName.Length), out To);
-                    // Any PriorityOperator passes this test, so a name followed directly by ')'
-                    // also becomes a Function token.
-                    if (TempFunctionNameToken != null && TempFunctionNameToken.Type == TokenType.PriorityOperator)
+                    // Only an opening parenthesis passes this test, so a name followed directly
+                    // by ')' stays a variable.
+                    if (TempFunctionNameToken != null && FindOpenParentesis(TempFunctionNameToken))
                     {
                         // Only the name is removed after a match. Later names in the loop are then
                         // compared with text that starts at the parenthesis and cannot match, so
@@ -401,10 +401,10 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
         /// <param name="Valor">Valor de la variable</param>
         private void Assignate(Token Variable, Token Valor)
         {
-            // A token still typed Variable is looked up again through GetValue; any other token's
-            // Value is stored as is. So A = 3 * 2 stores the double 6, and A = PuntoBoo(1, 2)
-            // stores the point.
-            if (Valor.Type == TokenType.Variable)
+            // A token still typed Variable and holding a name is looked up again through GetValue;
+            // any other token's Value is stored as is. So A = 3 * 2 stores the double 6, and
+            // A = PuntoBoo(1, 2) stores the point.
+            if (Valor.Type == TokenType.Variable && Valor.Value is string)
                 SetValue((string)Variable.Value, GetValue((string)Valor.Value));
             else
                 SetValue((string)Variable.Value, Valor.Value);
@@ -489,8 +489,8 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
         {
             int TempIndex;
             Token TempToken;
-            // Reduction order: a leading unary '-', then every '*', then every '/', then every
-            // '+', then every binary '-', and last a comma that pairs two numbers into a point.
+            // Reduction order: a leading unary '-', then '*' and '/' from left to right, then '+'
+            // and binary '-' from left to right, and last a comma that pairs two numbers into a point.
             // Each step rewrites the list and recurses until one token is left. Example: 2 + 3 * 4
             // becomes 2 + 12, then 14.
             if (Tokens[0].Type == TokenType.Operation)
@@ -506,7 +506,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                 else
                     return null;
             }
-            else if ((TempIndex = Tokens.FindIndex(FindMultiply)) >= 0)
+            else if ((TempIndex = Tokens.FindIndex(FindMultiply)) >= 0 && Tokens.FindIndex(0, TempIndex, FindDivide) < 0)
             {
                 // A sign written right after '*' is folded into the next operand before
                 // multiplying: 3 * - 2 becomes 3 * -2, giving -6.
@@ -535,8 +535,13 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                 Tokens.Insert(TempIndex - 1, TempToken);
                 return EasyEval(Tokens);
             }
-            else if ((TempIndex = Tokens.FindIndex(FindPlus)) >= 0)
+            else if ((TempIndex = Tokens.FindIndex(FindPlus)) >= 0 && !IsBinaryMinusBefore(Tokens, TempIndex))
             {
+                if (FindMinus(Tokens[TempIndex + 1]))
+                {
+                    Tokens[TempIndex + 2] = NegateToken(Tokens[TempIndex + 2]);
+                    Tokens.RemoveAt(TempIndex + 1);
+                }
                 // Addition replaces the three tokens with their sum; numbers add as doubles and
                 // two points add as points.
                 TempToken = Plus(Tokens[TempIndex - 1], Tokens[TempIndex + 1]);
@@ -553,6 +558,11 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                 if (foundExpectedIndex >= 0 && Tokens[TempIndex - 1].Type != TokenType.Separator)
                 {
                     // Binary subtraction: 7 - 2 leaves a single Number token 5.
+                    if (FindMinus(Tokens[TempIndex + 1]))
+                    {
+                        Tokens[TempIndex + 2] = NegateToken(Tokens[TempIndex + 2]);
+                        Tokens.RemoveAt(TempIndex + 1);
+                    }
                     TempToken = Minus(Tokens[TempIndex - 1], Tokens[TempIndex + 1]);
                     Tokens.RemoveRange(TempIndex - 1, 3);
                     Tokens.Insert(TempIndex - 1, TempToken);
@@ -588,6 +598,12 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                 else
                     return GetTokenFromVar(Tokens[0]);
             }
+        }
+        private bool IsBinaryMinusBefore(List<Token> Tokens, int Index)
+        {
+            // True when the first '-' before Index is a subtraction, not a sign after a comma.
+            int MinusIndex = Tokens.FindIndex(0, Index, FindMinus);
+            return MinusIndex > 0 && Tokens[MinusIndex - 1].Type != TokenType.Separator;
         }
         #region Operaciones
         private Token Minus(Token token, Token token_2)
@@ -1074,7 +1090,8 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                         result.Type = TokenType.PuntoBoo;
                         // ObjectTemp still holds the name because it was read before
                         // ExtraeParametros resolved the token to its point.
-                        SetValue("#" + (string)ObjectTemp, "Punto Usado");
+                        if (ObjectTemp is string)
+                            SetValue("#" + (string)ObjectTemp, "Punto Usado");
                     }
                     else
                         Log.AddEntry("Número de parametros incorrecto o el parametro no es un punto: P", LogType.Script, VerboseMode.Extended, false);
