@@ -635,8 +635,8 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
 
                 if (iniciodeg <= 90)
                 {
-                    // tramo is capped at one quarter, 90 degrees.
-                    double tramo = findeg - iniciodeg > 90 ? 90 : findeg - iniciodeg;
+                    // tramo is where the range ends in this quarter, capped at 90 degrees.
+                    double tramo = findeg > 90 ? 90 : findeg;
                     if (iniciodeg < 0)
                     {
                         iniciodeg = 0;
@@ -679,12 +679,13 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
 
                 if (findeg != 90)
                 {
-                    int dividendo = 90;
-                    double resultado = 90 - findeg;
+                    double dividendo = 90 - iniciodeg;
+                    double resultado = findeg - iniciodeg;
                     Point d1, d2;
-                    // Splits at t = (90 - findeg) / 90, and the first three outputs become the
-                    // handles and the new end. Example: findeg 60 gives t = 1/3.
-                    StaticBezier.DeCasteljau(out h1, out h2, out puntoFin, out d1, out d2, puntoInicio, control1, control2, puntoFin, resultado / (dividendo));
+                    // Splits the remaining curve at t = (findeg - iniciodeg) / (90 - iniciodeg), and
+                    // the first three outputs become the handles and the new end. Example: findeg 60
+                    // with iniciodeg 0 gives t = 2/3.
+                    StaticBezier.DeCasteljau(out h1, out h2, out puntoFin, out d1, out d2, puntoInicio, h1, h2, puntoFin, resultado / (dividendo));
                 }
             }
 
@@ -1281,7 +1282,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                 puntoMedioVector = puntoMedioVector * 20;
 
                 double angle = Vector.AngleBetween(horizontal, puntoMedioVector);
-                if (angle < 180 || angle > 0)
+                if (angle < 180 && angle > 0)
                 {
                     puntoMedioVector.Negate();
                 }
@@ -1382,7 +1383,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
 
             public static PuntoBoo operator /(double valor, PuntoBoo punto1)
             {
-                return new PuntoBoo(Math.Round(punto1.PuntoX / valor, 15), Math.Round(punto1.PuntoY / valor, 15));
+                return new PuntoBoo(Math.Round(valor / punto1.PuntoX, 15), Math.Round(valor / punto1.PuntoY, 15));
             }
 
             /// <summary>
