@@ -62,9 +62,10 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                         string puntoEnControl = linea.Substring(0, linea.IndexOf("="));
                         if (variables.ContainsKey(puntoEnControl))
                             puntoControl = (Draw.PuntoBoo)variables[puntoEnControl];
-                        // The line is evaluated only when both coordinates are zero. puntoControl
-                        // keeps its value across lines, so a name missing from variables is tested
-                        // against the last point found.
+                        else
+                            puntoControl = new Draw.PuntoBoo();
+                        // The line is evaluated only when both coordinates are zero. A name
+                        // missing from variables is tested against a new, empty point.
                         if (puntoControl.PuntoX == 0 && puntoControl.PuntoY == 0)
                         {
                             Interpreter.Eval(linea);
