@@ -149,11 +149,11 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                 t2 = (i + 1) * 0.01;
                 Bezier(out x, out y, point, point_2, point_3, point_4, t);
                 Bezier(out xt, out yt, point, point_2, point_3, point_4, t2);
-                // Ties count as a stop: x >= xt also matches a chord with no horizontal movement,
-                // so a stretch of constant x flips the flag and records a point at every step.
+                // Only a strict reversal counts as a stop: a chord with no horizontal movement
+                // keeps the current direction, so a stretch of constant x records no points.
                 if (isGoingToLeft)
                 {
-                    if (x >= xt)
+                    if (x > xt)
                     {
                         // The recorded point is the chord start at t, up to 0.01 in t before the
                         // actual extreme.
@@ -163,14 +163,14 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                 }
                 else
                 {
-                    if (x <= xt)
+                    if (x < xt)
                     {
                         leftInflectionPoints.Add(new Point(x, y));
                         isGoingToLeft = true;
                     }
                 }
-                // y works the same way; a stop while y increases is a maximum of y and goes to the
-                // down list, a stop while y decreases goes to the up list.
+                // y is tested with ties counted as a stop; a stop while y increases is a maximum of
+                // y and goes to the down list, a stop while y decreases goes to the up list.
                 if (isGoingUp)
                 {
                     if (y >= yt)
@@ -986,18 +986,18 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             double dis;
             bool sinInterseccion;
 
-            // The foot counts as inside only if it lies strictly between the ends in both x and y;
-            // otherwise the nearer end's distance is returned. A degenerate segment with l1 equal
-            // to l2 always takes that end branch, because the strict tests cannot pass.
+            // The foot counts as inside only if it lies between the ends, inclusive, in both x and
+            // y; otherwise the nearer end's distance is returned. A degenerate segment with l1
+            // equal to l2 gives the distance to that end either way.
             if (l1.X > l2.X)
-                sinInterseccion = (p2.X < l1.X) && (p2.X > l2.X);
+                sinInterseccion = (p2.X <= l1.X) && (p2.X >= l2.X);
             else
-                sinInterseccion = (p2.X < l2.X) && (p2.X > l1.X);
+                sinInterseccion = (p2.X <= l2.X) && (p2.X >= l1.X);
 
             if (l1.Y > l2.Y)
-                sinInterseccion = sinInterseccion && (p2.Y < l1.Y) && (p2.Y > l2.Y);
+                sinInterseccion = sinInterseccion && (p2.Y <= l1.Y) && (p2.Y >= l2.Y);
             else
-                sinInterseccion = sinInterseccion && (p2.Y < l2.Y) && (p2.Y > l1.Y);
+                sinInterseccion = sinInterseccion && (p2.Y <= l2.Y) && (p2.Y >= l1.Y);
 
             if (sinInterseccion)
             {
@@ -1639,6 +1639,8 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                 curvePoints = PreviousPoints(pointCollection, secondPoint);
                 curvePoints = curvePoints.Count > 0 ? NextPoints(curvePoints, firstPoint) : null;
             }
+            if (curvePoints == null)
+                return RealPoints;
             for (int i = 0; i + 3 < curvePoints.Count; i = i + 3)
             {
                 double x, y;
@@ -1877,7 +1879,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                 {
                     points.Add(MasDerecha(path));
                 }
-                points.OrderByDescending((Point) => { return Point.X; });
+                points = points.OrderByDescending((Point) => { return Point.X; }).ToList();
                 value = points[Convert.ToInt16(posicion) - 1];
             }
             else
@@ -1887,14 +1889,14 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                 Point first = MasDerecha(bezier);
                 List<Point> points = new List<Point>();
                 List<PointCollection> paths = DivisionBezier(PreviousPoints(bezier, first), first, bezier.Last);
-                if (paths.Count < posicion)
+                if (paths.Count < -posicion)
                     return new Point();
                 foreach (PointCollection path in paths)
                 {
                     points.Add(MasDerecha(path));
                 }
-                points.OrderByDescending((Point) => { return Point.X; });
-                value = points[Convert.ToInt16(posicion) - 1];
+                points = points.OrderByDescending((Point) => { return Point.X; }).ToList();
+                value = points[Convert.ToInt16(-posicion) - 1];
             }
             return value;
         }
@@ -1920,7 +1922,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                     return new Point();
                 foreach (PointCollection path in paths)
                     points.Add(MasIzquierda(path));
-                points.OrderByDescending((Point) => { return Point.X; });
+                points = points.OrderBy((Point) => { return Point.X; }).ToList();
                 value = points[Convert.ToInt16(posicion) - 1];
             }
             else
@@ -1928,12 +1930,12 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                 Point first = MasIzquierda(bezier);
                 List<Point> points = new List<Point>();
                 List<PointCollection> paths = DivisionBezier(PreviousPoints(bezier, first), first, bezier.Last);
-                if (paths.Count < posicion)
+                if (paths.Count < -posicion)
                     return new Point();
                 foreach (PointCollection path in paths)
                     points.Add(MasIzquierda(path));
-                points.OrderByDescending((Point) => { return Point.X; });
-                value = points[Convert.ToInt16(posicion) - 1];
+                points = points.OrderBy((Point) => { return Point.X; }).ToList();
+                value = points[Convert.ToInt16(-posicion) - 1];
             }
 
             return value;
