@@ -5,6 +5,7 @@
  * lines and points; otherwise the stored name is returned.
  */
 using System;
+using System.Linq;
 using System.Windows.Media.Imaging;
 
 namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
@@ -59,32 +60,32 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             {
                 // Only an AuxCalculatedPoint with a calculation gets a composed name. The
                 // parameters must be CalculatedParameter instances wrapping the expected element
-                // types, or the casts give null and the member access fails. Example: Interseccion
+                // types, or the casts give null and that name is left empty. Example: Interseccion
                 // over lines named A and B gives "Intersección (A)-(B)".
-                if (this is AuxCalculatedPoint && Calculus != null )
+                if (this is AuxCalculatedPoint && Calculus != null && Calculus.Parameters.Count() >= 2)
                 {
                     if (Calculus.Operation == Operation.Interseccion)
                     {
-                        return "Intersección (" + ((Calculus.Parameters[0] as CalculatedParameter).GiocondaElement as NewGuideLine).Name +
-                            ")-(" + ((Calculus.Parameters[1] as CalculatedParameter).GiocondaElement as NewGuideLine).Name + ")";
+                        return "Intersección (" + ((Calculus.Parameters[0] as CalculatedParameter)?.GiocondaElement as NewGuideLine)?.Name +
+                            ")-(" + ((Calculus.Parameters[1] as CalculatedParameter)?.GiocondaElement as NewGuideLine)?.Name + ")";
                     }
                     // For the perpendicular and parallel operations, parameter 1 is the line and
                     // parameter 0 is the point, the reverse of the order used by the plain
                     // intersection.
                     if (Calculus.Operation == Operation.InterseccionPR)
                     {
-                        return "Intersección (" + ((Calculus.Parameters[1] as CalculatedParameter).GiocondaElement as NewGuideLine).Name +
-                            ")- Perp.(" + ((Calculus.Parameters[0] as CalculatedParameter).GiocondaElement as BasePoint).Name + ")";
+                        return "Intersección (" + ((Calculus.Parameters[1] as CalculatedParameter)?.GiocondaElement as NewGuideLine)?.Name +
+                            ")- Perp.(" + ((Calculus.Parameters[0] as CalculatedParameter)?.GiocondaElement as BasePoint)?.Name + ")";
                     }
                     if (Calculus.Operation == Operation.InterseccionPR2)
                     {
-                        return "Intersección (" + ((Calculus.Parameters[1] as CalculatedParameter).GiocondaElement as NewGuideLine).Name +
-                           ")- Perp.(" + ((Calculus.Parameters[0] as CalculatedParameter).GiocondaElement as BasePoint).Name + ")";
+                        return "Intersección (" + ((Calculus.Parameters[1] as CalculatedParameter)?.GiocondaElement as NewGuideLine)?.Name +
+                           ")- Perp.(" + ((Calculus.Parameters[0] as CalculatedParameter)?.GiocondaElement as BasePoint)?.Name + ")";
                     }
                     if (Calculus.Operation == Operation.ParalelaPR)
                     {
-                        return "Paralela (" + ((Calculus.Parameters[1] as CalculatedParameter).GiocondaElement as NewGuideLine).Name +
-                           ")- por (" + ((Calculus.Parameters[0] as CalculatedParameter).GiocondaElement as BasePoint).Name + ")";
+                        return "Paralela (" + ((Calculus.Parameters[1] as CalculatedParameter)?.GiocondaElement as NewGuideLine)?.Name +
+                           ")- por (" + ((Calculus.Parameters[0] as CalculatedParameter)?.GiocondaElement as BasePoint)?.Name + ")";
                     }
                 }
                 return base.Name;
