@@ -102,7 +102,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Descriptors
                 }
 
                 //Revisando por problemas de históricos previos a la inclusión del parámetro Signo
-                if (objeto.Operation == Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Operation.DistanciaPaR && !objeto.Parameters.Any(e => e.ParameterBase.NameForScript == "Signo"))
+                if (objeto.Operation == Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Operation.DistanciaPaR && !objeto.Parameters.Any(e => e.ParameterBase != null && e.ParameterBase.NameForScript == "Signo"))
                 {
                     ParameterBase pb = objeto.Operation.Parameters.FirstOrDefault(e => e.NameForScript == "Signo");
 
