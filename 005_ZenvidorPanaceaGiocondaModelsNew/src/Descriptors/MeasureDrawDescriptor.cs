@@ -151,7 +151,6 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Descriptors {
             var result = FullElements.OfType<MeasureDrawDescriptor>().FirstOrDefault(e => e.Guid == objeto.Guid);
 
             if (result == null) {
-                FullElements.Add(result);
                 bool isColorFijo = objeto.IsColorFijo;
                 bool isFixAnchorPoint = objeto.IsFixAnchorPoint;
                 bool isMarkVisible = objeto.IsMarkVisible;
