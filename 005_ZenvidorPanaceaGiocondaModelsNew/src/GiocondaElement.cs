@@ -143,7 +143,12 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             get { return (string)GetValue(NameProperty); }
             // The stored name is trimmed, so " Edge " becomes "Edge"; a null value throws
             // NullReferenceException at Trim before anything is stored.
-            set { SetValue(NameProperty, value.Trim()); }
+            set
+            {
+                if (ReadOnly && value.Trim() != (string)GetValue(NameProperty))
+                    throw new System.FieldAccessException("El campo es de solo lectura.");
+                SetValue(NameProperty, value.Trim());
+            }
         }
 
         /// <summary>
@@ -163,7 +168,12 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             get { return (string)GetValue(DescriptionProperty); }
             // Unlike Name, the value is stored as given, without trimming, and null is passed
             // through.
-            set { SetValue(DescriptionProperty, value); }
+            set
+            {
+                if (ReadOnly && value != (string)GetValue(DescriptionProperty))
+                    throw new System.FieldAccessException("El campo es de solo lectura.");
+                SetValue(DescriptionProperty, value);
+            }
         }
 
         /// <summary>
@@ -539,6 +549,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                 // that constructor also registers it in FullElements under a new Guid. A given
                 // target is filled in place instead.
                 resultObject = resultObject == null ? type.GetConstructor(new Type[] { }).Invoke(new object[] { }) : resultObject;
+                if (self is GiocondaElement && !OldObjectClonedObjet.ContainsKey(self as GiocondaElement))
+                    OldObjectClonedObjet.Add(self as GiocondaElement, resultObject as GiocondaElement);
 
                 //1. Profile for X object in Taxonomy.
                 FieldInfo[] fields = type.GetFields(BindingFlags.Public | BindingFlags.Instance);
@@ -563,7 +575,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                         else
                         {
                             fieldValue = GenericClone(fieldValue);
-                            OldObjectClonedObjet.Add(gEFieldValue, fieldValue as GiocondaElement);
+                            OldObjectClonedObjet[gEFieldValue] = fieldValue as GiocondaElement;
                         }
                     }
                     else if (fieldValue is System.ICloneable)
@@ -604,7 +616,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                                     else
                                     {
                                         result = GenericClone(giocondaElement);
-                                        OldObjectClonedObjet.Add(giocondaElement, result as GiocondaElement);
+                                        OldObjectClonedObjet[giocondaElement] = result as GiocondaElement;
                                     }
                                 }
                                 else if (j is ICloneable)
@@ -618,6 +630,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
 
                                 methodAdd.Invoke(fieldValueList, new object[] { result });
                             }
+                            fieldValue = fieldValueList;
                         }
                     }
                     item.SetValue(resultObject, fieldValue);
@@ -648,7 +661,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                         // Writable non-null properties follow the field rules, except that a value
                         // whose direct base type name starts with "Bitmap" is kept as the same
                         // instance instead of being passed to GenericClone.
-                        if (prop.CanWrite)
+                        if (prop.CanWrite && !propertyValue.GetType().Name.StartsWith("List"))
                         {
                             if (propertyValue is GiocondaElement)
                             {
@@ -658,7 +671,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                                 else
                                 {
                                     propertyValue = GenericClone(propertyValue);
-                                    OldObjectClonedObjet.Add(giocondaElement, propertyValue as GiocondaElement);
+                                    OldObjectClonedObjet[giocondaElement] = propertyValue as GiocondaElement;
                                 }
                             }
                             else if (propertyValue is System.ICloneable)
@@ -674,6 +687,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                         else if (propertyValue.GetType().Name.StartsWith("List"))
                         {
                             var propertyValueList = prop.GetValue(resultObject, null);
+                            if (propertyValueList == null)
+                            {
+                                propertyValueList = Activator.CreateInstance(propertyValue.GetType());
+                                prop.SetValue(resultObject, propertyValueList, null);
+                            }
                             MethodInfo method = propertyValueList.GetType().GetMethod("Clear");
                             method.Invoke(propertyValueList, null);
                             foreach (var j in (IEnumerable)propertyValue)
@@ -688,7 +706,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                                     else
                                     {
                                         result = GenericClone(giocondaElement);
-                                        OldObjectClonedObjet.Add(giocondaElement, result as GiocondaElement);
+                                        OldObjectClonedObjet[giocondaElement] = result as GiocondaElement;
                                     }
                                 }
                                 else if (j is ICloneable)
@@ -805,13 +823,18 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                         }
                     }
                     // Each replacement keeps its position: IndexOf finds the first occurrence,
-                    // Remove drops it and Insert puts the stored instance at that index. With one
-                    // entry per item, [A, B, A] where A's Guid maps to A2 becomes [A2, B, A].
+                    // Remove drops it and Insert puts the stored instance at that index, repeated
+                    // while the item is still found, so [A, B, A] where A's Guid maps to A2
+                    // becomes [A2, B, A2].
                     foreach (GiocondaElement replacingItem in replacing.Keys)
                     {
                         int index = (int)indexOfMethod.Invoke(value, new object[] { replacingItem });
-                        removeMethod.Invoke(value, new object[] { replacingItem });
-                        insertMethod.Invoke(value, new object[] { index, replacing[replacingItem] });
+                        while (index >= 0 && !object.ReferenceEquals(replacing[replacingItem], replacingItem))
+                        {
+                            removeMethod.Invoke(value, new object[] { replacingItem });
+                            insertMethod.Invoke(value, new object[] { index, replacing[replacingItem] });
+                            index = (int)indexOfMethod.Invoke(value, new object[] { replacingItem });
+                        }
                     }
 
 
@@ -879,8 +902,12 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                     foreach (GiocondaElement replacingItem in replacing.Keys)
                     {
                         int index = (int)indexOfMethod.Invoke(value, new object[] { replacingItem });
-                        removeMethod.Invoke(value, new object[] { replacingItem });
-                        insertMethod.Invoke(value, new object[] { index, replacing[replacingItem] });
+                        while (index >= 0 && !object.ReferenceEquals(replacing[replacingItem], replacingItem))
+                        {
+                            removeMethod.Invoke(value, new object[] { replacingItem });
+                            insertMethod.Invoke(value, new object[] { index, replacing[replacingItem] });
+                            index = (int)indexOfMethod.Invoke(value, new object[] { replacingItem });
+                        }
                     }
                 }
             }
