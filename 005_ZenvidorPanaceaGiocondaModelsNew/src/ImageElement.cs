@@ -106,10 +106,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                             // result is never cached in _size.
                             var tempSource = new BitmapImage(AssociateImageType.PatternImage);
 
-                            // The width takes 96 pixels per inch, so 960 pixels gives 960/96*25.4
-                            // = 254 mm. The height comes from Height, which WPF gives in 1/96-inch
-                            // units.
-                            result = new Rect(0, 0, tempSource.PixelWidth / 96d * 25.4,
+                            // The width and height come from Width and Height, which WPF gives in
+                            // 1/96-inch units, so 96 units is 25.4 mm.
+                            result = new Rect(0, 0, tempSource.Width / 96d * 25.4,
                                               tempSource.Height / 96d * 25.4);
                         }
                     }
