@@ -114,9 +114,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             }
             result.Name = Name;
             result.Description = Description;
-            // This throws when Calculus is null. Assigning through the property binds the cloned
+            // When Calculus is null, the clone has no calculus. Assigning through the property binds the cloned
             // calculus's name to the clone.
-            result.Calculus = (Calculus) Calculus.Clone();
+            result.Calculus = Calculus == null ? null : (Calculus) Calculus.Clone();
             result.InterpetracionNorma = InterpetracionNorma;
             result.DesviacionPositiva = DesviacionPositiva;
             result.DesviacionNegativa = DesviacionNegativa;
