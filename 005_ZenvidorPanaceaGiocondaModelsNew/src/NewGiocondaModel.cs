@@ -440,18 +440,24 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         private static void ReloadNewGiocondaModel()
         {
             _isRealoading = true;
-            ClearModel();
-            //Obtengo todos los informes que encuentre
-            var reports = GetLocalReportsFromDisk();
-
-            Dictionary<Guid, GiocondaElement> elementosYaGuardados =
-                GiocondaModel.GiocondaElements.ToDictionary(e => e.Guid, e1 => e1);
-            foreach (var currentReport in reports)
+            try
             {
-                currentReport.Report.FileHash = currentReport.HASH;
-                AddReportOnlyOnModel(currentReport.Report, GiocondaModel, elementosYaGuardados);
+                ClearModel();
+                //Obtengo todos los informes que encuentre
+                var reports = GetLocalReportsFromDisk();
+
+                Dictionary<Guid, GiocondaElement> elementosYaGuardados =
+                    GiocondaModel.GiocondaElements.ToDictionary(e => e.Guid, e1 => e1);
+                foreach (var currentReport in reports)
+                {
+                    currentReport.Report.FileHash = currentReport.HASH;
+                    AddReportOnlyOnModel(currentReport.Report, GiocondaModel, elementosYaGuardados);
+                }
             }
-            _isRealoading = false;
+            finally
+            {
+                _isRealoading = false;
+            }
         }
 
         private static void ClearModel()
@@ -873,6 +879,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             }
             catch (Exception)
             {
+                throw;
             }
 
             #endregion
