@@ -276,10 +276,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             if (_keptOriginalStream == null)
                 return;
 
-            _image = new BitmapImage();
-            _image.BeginInit();
-            _image.StreamSource = _keptOriginalStream;
-            _image.EndInit();
+            BitmapImage image = new BitmapImage();
+            image.BeginInit();
+            image.StreamSource = _keptOriginalStream;
+            image.EndInit();
+            _image = image;
             // Freezing makes the bitmap read-only and usable from threads other than the one that
             // created it.
             _image.Freeze();
@@ -362,7 +363,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                 // Matches on either the template name or the GUID, whichever instance comes first
                 // in the registry.
                 NewImageType res =
-                    AllImages.FirstOrDefault(e => (e.PatternImage.LocalPath.EndsWith("/" + FOTO_LATERAL_NAME) || e.Guid == FOTO_LATERAL_GUID));
+                    AllImages.FirstOrDefault(e => ((e.PatternImage != null && e.PatternImage.LocalPath.EndsWith("/" + FOTO_LATERAL_NAME)) || e.Guid == FOTO_LATERAL_GUID));
                 if (res == null)
                 {
                     // The constructor registers this new instance in AllImages, so the next call
@@ -410,7 +411,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         private static NewImageType GetImageTypeFromGuidName(string name, Guid guid)
         {
             IEnumerable<NewImageType> items =
-                AllImages.Where(e => e.PatternImage.LocalPath.EndsWith("/" + name));
+                AllImages.Where(e => e.PatternImage != null && e.PatternImage.LocalPath.EndsWith("/" + name));
             return items.FirstOrDefault(e => e.Guid == guid) ?? items.FirstOrDefault();
         }
 
@@ -419,7 +420,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             get
             {
                 NewImageType res =
-                    AllImages.FirstOrDefault(e => (e.PatternImage.LocalPath.EndsWith("/" + FOTO_FRONTAL_NAME) || e.Guid == FOTO_FRONTAL_GUID));
+                    AllImages.FirstOrDefault(e => ((e.PatternImage != null && e.PatternImage.LocalPath.EndsWith("/" + FOTO_FRONTAL_NAME)) || e.Guid == FOTO_FRONTAL_GUID));
                 if (res == null)
                 {
                     res = new NewImageType(NewImageTypeKind.Photo)
@@ -461,7 +462,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             {
                 NewImageType res =
                     AllImages.FirstOrDefault(
-                        e => (e.PatternImage.LocalPath.EndsWith("/" + FOTO_FRONTAL_SONRISA_NAME) || e.Guid == FOTO_FRONTAL_SONRISA_GUID));
+                        e => ((e.PatternImage != null && e.PatternImage.LocalPath.EndsWith("/" + FOTO_FRONTAL_SONRISA_NAME)) || e.Guid == FOTO_FRONTAL_SONRISA_GUID));
                 if (res == null)
                 {
                     res = new NewImageType(NewImageTypeKind.Photo)
@@ -482,7 +483,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             get
             {
                 NewImageType res =
-                    AllImages.FirstOrDefault(e => (e.PatternImage.LocalPath.EndsWith("/" + FOTO_3_CUARTOS_NAME) || e.Guid == FOTO_3_CUARTOS_NAME_GUID));
+                    AllImages.FirstOrDefault(e => ((e.PatternImage != null && e.PatternImage.LocalPath.EndsWith("/" + FOTO_3_CUARTOS_NAME)) || e.Guid == FOTO_3_CUARTOS_NAME_GUID));
                 if (res == null)
                 {
                     res = new NewImageType(NewImageTypeKind.Photo)
@@ -502,7 +503,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             get
             {
                 NewImageType res =
-                    AllImages.FirstOrDefault(e => (e.PatternImage.LocalPath.EndsWith("/" + FOTO_OCLUSION_DERECHA) || e.Guid == FOTO_OCLUSION_DERECHA_GUID));
+                    AllImages.FirstOrDefault(e => ((e.PatternImage != null && e.PatternImage.LocalPath.EndsWith("/" + FOTO_OCLUSION_DERECHA)) || e.Guid == FOTO_OCLUSION_DERECHA_GUID));
                 if (res == null)
                 {
                     res = new NewImageType(NewImageTypeKind.Photo)
@@ -523,7 +524,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             get
             {
                 NewImageType res =
-                    AllImages.FirstOrDefault(e => (e.PatternImage.LocalPath.EndsWith("/" + FOTO_OCLUSION_FRONTAL) || e.Guid == FOTO_OCLUSION_FRONTAL_GUID));
+                    AllImages.FirstOrDefault(e => ((e.PatternImage != null && e.PatternImage.LocalPath.EndsWith("/" + FOTO_OCLUSION_FRONTAL)) || e.Guid == FOTO_OCLUSION_FRONTAL_GUID));
                 if (res == null)
                 {
                     res = new NewImageType(NewImageTypeKind.Photo)
@@ -544,7 +545,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             get
             {
                 NewImageType res =
-                    AllImages.FirstOrDefault(e => (e.PatternImage.LocalPath.EndsWith("/" + FOTO_OCLUSION_IZQUIERDA) || e.Guid == FOTO_OCLUSION_IZQUIERDA_GUID));
+                    AllImages.FirstOrDefault(e => ((e.PatternImage != null && e.PatternImage.LocalPath.EndsWith("/" + FOTO_OCLUSION_IZQUIERDA)) || e.Guid == FOTO_OCLUSION_IZQUIERDA_GUID));
                 if (res == null)
                 {
                     res = new NewImageType(NewImageTypeKind.Photo)
@@ -565,7 +566,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             get
             {
                 NewImageType res =
-                    AllImages.FirstOrDefault(e => (e.PatternImage.LocalPath.EndsWith("/" + FOTO_ARCADA_SUPERIOR) || e.Guid == FOTO_ARCADA_SUPERIOR_GUID));
+                    AllImages.FirstOrDefault(e => ((e.PatternImage != null && e.PatternImage.LocalPath.EndsWith("/" + FOTO_ARCADA_SUPERIOR)) || e.Guid == FOTO_ARCADA_SUPERIOR_GUID));
                 if (res == null)
                 {
                     res = new NewImageType(NewImageTypeKind.Photo)
@@ -586,7 +587,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             get
             {
                 NewImageType res =
-                    AllImages.FirstOrDefault(e => (e.PatternImage.LocalPath.EndsWith("/" + FOTO_ARCADA_INFERIOR) || e.Guid == FOTO_ARCADA_INFERIOR_GUID));
+                    AllImages.FirstOrDefault(e => ((e.PatternImage != null && e.PatternImage.LocalPath.EndsWith("/" + FOTO_ARCADA_INFERIOR)) || e.Guid == FOTO_ARCADA_INFERIOR_GUID));
                 if (res == null)
                 {
                     res = new NewImageType(NewImageTypeKind.Photo)
@@ -607,7 +608,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             get
             {
                 NewImageType res =
-                    AllImages.FirstOrDefault(e => (e.PatternImage.LocalPath.EndsWith("/" + RESALTE_DERECHO) || e.Guid == RESALTE_DERECHO_GUID));
+                    AllImages.FirstOrDefault(e => ((e.PatternImage != null && e.PatternImage.LocalPath.EndsWith("/" + RESALTE_DERECHO)) || e.Guid == RESALTE_DERECHO_GUID));
                 if (res == null)
                 {
                     res = new NewImageType(NewImageTypeKind.Photo)
@@ -628,7 +629,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             get
             {
                 NewImageType res =
-                    AllImages.FirstOrDefault(e => (e.PatternImage.LocalPath.EndsWith("/" + RESALTE_IZQUIERDO) || e.Guid == RESALTE_IZQUIERDO_GUID));
+                    AllImages.FirstOrDefault(e => ((e.PatternImage != null && e.PatternImage.LocalPath.EndsWith("/" + RESALTE_IZQUIERDO)) || e.Guid == RESALTE_IZQUIERDO_GUID));
                 if (res == null)
                 {
                     res = new NewImageType(NewImageTypeKind.Photo)
@@ -649,7 +650,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             get
             {
                 NewImageType res =
-                    AllImages.FirstOrDefault(e => (e.PatternImage.LocalPath.EndsWith("/" + RESALTE_FRONTAL) || e.Guid == RESALTE_FRONTAL_GUID));
+                    AllImages.FirstOrDefault(e => ((e.PatternImage != null && e.PatternImage.LocalPath.EndsWith("/" + RESALTE_FRONTAL)) || e.Guid == RESALTE_FRONTAL_GUID));
                 if (res == null)
                 {
                     res = new NewImageType(NewImageTypeKind.Photo)
@@ -670,7 +671,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             get
             {
                 NewImageType res =
-                    AllImages.FirstOrDefault(e => (e.PatternImage.LocalPath.EndsWith("/" + LABIOS_RELAJADOS) || e.Guid == LABIOS_RELAJADOS_GUID));
+                    AllImages.FirstOrDefault(e => ((e.PatternImage != null && e.PatternImage.LocalPath.EndsWith("/" + LABIOS_RELAJADOS)) || e.Guid == LABIOS_RELAJADOS_GUID));
                 if (res == null)
                 {
                     res = new NewImageType(NewImageTypeKind.Photo)
@@ -691,7 +692,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             get
             {
                 NewImageType res =
-                    AllImages.FirstOrDefault(e => (e.PatternImage.LocalPath.EndsWith("/" + LABIOS_EN_SONRISA) || e.Guid == LABIOS_EN_SONRISA_GUID));
+                    AllImages.FirstOrDefault(e => ((e.PatternImage != null && e.PatternImage.LocalPath.EndsWith("/" + LABIOS_EN_SONRISA)) || e.Guid == LABIOS_EN_SONRISA_GUID));
                 if (res == null)
                 {
                     res = new NewImageType(NewImageTypeKind.Photo)
@@ -712,7 +713,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             get
             {
                 NewImageType res =
-                    AllImages.FirstOrDefault(e => (e.PatternImage.LocalPath.EndsWith("/" + ORTOPANTOMOGRAFIA) || e.Guid == ORTOPANTOMOGRAFIA_GUID));
+                    AllImages.FirstOrDefault(e => ((e.PatternImage != null && e.PatternImage.LocalPath.EndsWith("/" + ORTOPANTOMOGRAFIA)) || e.Guid == ORTOPANTOMOGRAFIA_GUID));
                 if (res == null)
                 {
                     res = new NewImageType(NewImageTypeKind.Photo)
@@ -733,7 +734,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             get
             {
                 NewImageType res =
-                    AllImages.FirstOrDefault(e => (e.PatternImage.LocalPath.EndsWith("/" + MUNIECA) || e.Guid == MUNIECA_GUID));
+                    AllImages.FirstOrDefault(e => ((e.PatternImage != null && e.PatternImage.LocalPath.EndsWith("/" + MUNIECA)) || e.Guid == MUNIECA_GUID));
                 if (res == null)
                 {
                     // Built with the Rx kind, like the two X-ray kinds, while the other defaults
