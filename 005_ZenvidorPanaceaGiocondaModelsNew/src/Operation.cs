@@ -805,7 +805,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                         Script = "DrawResultLine1=ParalelaPorPunto(P1,R1)\nDrawResultLine2=ParalelaPorPunto(P1,R2)\nAngulo2R(R1, R2, Signo, IsReversed)"
                     };
                     // Setting the cache here matters for this operation in particular. The
-                    // BaseGuideLines getter used just below reads Angulo2R.Name, and with the
+                    // BaseGuideLines getter reads Angulo2R.Name, and with the
                     // cache already filled it gets this instance back instead of looking up or
                     // building another Angulo2R.
                     _angulo2R = op;
@@ -860,7 +860,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                         ParameterTypeB = ParameterType.Line,
                         PararmeterPointB = pb2
                     };
-                    op.BaseGuideLines.Add(bgl);
+                    op._baseGuideLines.Add(bgl);
 
                     bgl = new BaseGuideLine
                     {
@@ -869,7 +869,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                         ParameterTypeB = ParameterType.Line,
                         PararmeterPointB = pb3
                     };
-                    op.BaseGuideLines.Add(bgl);
+                    op._baseGuideLines.Add(bgl);
                 }
                 return op;
             }
@@ -1894,7 +1894,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                         Name = stringToFind,
                         Description = "Esta operación calcula la suma de las distancias seleccionadas.",
                         ReadOnly = true,
-                        ResultType = ResultType.Angle,
+                        ResultType = ResultType.Scalar,
                         Script = "S1*D1+S2*D2"
                     };
                     _sumaDistancias = op;
@@ -1959,7 +1959,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                                     Name = stringToFind,
                                     Description = "Esta operación calcula la suma de los ángulos seleccionados.",
                                     ReadOnly = true,
-                                    ResultType = ResultType.Scalar,
+                                    ResultType = ResultType.Angle,
                                     Script = "(S1*A1)+(S2*A2)"
                                 };
                     _sumaAngulos = op;
