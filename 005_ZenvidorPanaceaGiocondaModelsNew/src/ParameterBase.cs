@@ -19,6 +19,18 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             return this == parametro;
         }
 
+        public override int GetHashCode()
+        {
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (Description == null ? 0 : Description.GetHashCode());
+                hash = hash * 31 + (NameForScript == null ? 0 : NameForScript.GetHashCode());
+                hash = hash * 31 + ParameterType.GetHashCode();
+                return hash;
+            }
+        }
+
         /// <summary>
         /// Two nulls are equal and a null never equals a non-null. DefaultValue takes no part, so
         /// parameters that differ only in default value compare equal.
@@ -29,8 +41,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             // operator again.
             if (!Equals(null, parametro1) && !Equals(null, parametro2))
             {
-                return ((parametro1.Description.Equals(parametro2.Description) &&
-                         parametro1.NameForScript.Equals(parametro2.NameForScript) &&
+                return ((string.Equals(parametro1.Description, parametro2.Description) &&
+                         string.Equals(parametro1.NameForScript, parametro2.NameForScript) &&
                          parametro1.ParameterType.Equals(parametro2.ParameterType)));
             }
             return Equals(null, parametro1) && Equals(null, parametro2);
