@@ -56,6 +56,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             _isStyleDefault = true;
             _styleTable = new TableStyleSettings();
             _styleTable.SetDefaults();
+            _styleTable.HasChanged += _styleTable_HasChanged;
         }
 
 
@@ -67,6 +68,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             }
             set
             {
+                if (_table != null)
+                    _table.HasChanged -= Table_HasChanged;
                 _table = value;
 
                 // Same two-way name link as for sketch elements. Table changes are then relayed as
