@@ -146,8 +146,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             _menuEdEstudio.CurrentActionPopup.Header.Text = "Ajustar foto sobre rx";
             _menuEdEstudio.CurrentActionPopup.StepDescription.Text = "Inserte un nuevo punto de referencia en la radiografía (izquierda)";
             _menuEdEstudio.CurrentActionPopup.ShowIn(_menuEdEstudio);
-            // Cancel is attached on every open and detached in botonCancelar_Click, so repeated
-            // cancel-and-reopen cycles keep a single subscription.
+            // Cancel is attached on every open and detached in Exit3AjusteFoto, so repeated
+            // close-and-reopen cycles keep a single subscription.
             _menuEdEstudio.CurrentActionPopup.CancelButton.Click += new RoutedEventHandler(botonCancelar_Click);
             _menuEdEstudio.controlNavigation.Visibility = System.Windows.Visibility.Collapsed;
             // Builds fresh clones and controls each time, so a reopened step starts from the
@@ -450,6 +450,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         {
 
             _menuEdEstudio.CurrentActionPopup.Hide();
+            _menuEdEstudio.CurrentActionPopup.CancelButton.Click -= new RoutedEventHandler(botonCancelar_Click);
 
             _menuEdEstudio.controlNavigation.Visibility = System.Windows.Visibility.Visible;
 
