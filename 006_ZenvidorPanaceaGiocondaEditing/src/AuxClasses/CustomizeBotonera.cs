@@ -120,6 +120,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing.AuxClasses
             {
                 foreach (string name in _customButtons.ToList ())
                     DeleteButton (name + "Copia");
+                _customButtons.Clear ();
                 foreach (string name in value)
                     InsertButton (name);
             }
