@@ -162,6 +162,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing.AuxClasses
 
             foreach (DistinctivePointRelated el in DistinctivePointsRelated)
             {
+                var isHidden = el.IsHidden;
+                el.IsHidden = false;
                 if (allRelatedPoints.Contains(el.DistinctivePoint))
                 {
                     if (el.IsInserted == null)
@@ -185,6 +187,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing.AuxClasses
                         el.IsInserted = false;
                     }
                 }
+                el.IsHidden = isHidden;
             }
         }
 
