@@ -720,6 +720,11 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                         continue;
                     }
 
+                    if (points.Count < 2)
+                    {
+                        break;
+                    }
+
                     var shiftDeviation = _shiftDeviations[guid][((NewDistinctivePoint)p.BoundTaxonomyElement).Guid.ToString()];
 
                     var point = points[i].Position;
@@ -824,7 +829,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             var scale = anchorShiftDeviation.Scale == 0 ? 1 : anchorShiftDeviation.Scale;
             transformationMatrix.Scale(scale, scale);
             transformationMatrix.Translate(anchorShiftDeviation.Deviation.X, anchorShiftDeviation.Deviation.Y);
-            vectorManejador = transformationMatrix.Transform(vectorManejador);
+            vectorManejador = (Vector)transformationMatrix.Transform((Point)vectorManejador);
 
             // The transformed handle vector is added to the anchor to give the control point.
             var point = pointPosition + vectorManejador;
