@@ -469,6 +469,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             // disposed stage.
             _controlCrecimiento.TextoCrecimiento.TextChanged -= TextoCrecimiento_TextChanged;
             _timer.Tick -= _timer_Tick;
+            _timer.Stop();
             base.Dispose();
         }
 
