@@ -193,6 +193,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
             this._referenceCenterPoint.IsVisible = false;
             this._referenceCenterPoint.IsFix = true;
+            if (downArcPoint == null)
+                return;
             Commons.ScriptCommons.PointCollection mandibule;
             // mid is only passed by ref to GetCutPointMandible; its value afterwards is not used
             // here.
