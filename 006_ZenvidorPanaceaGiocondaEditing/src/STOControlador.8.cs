@@ -158,6 +158,11 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 						newPoints.Add(p1);
 					}
 				}
+				if (list.Count > 0 && list.Count % 3 == 0)
+				{
+					Point ultimo = list[list.Count - 1];
+					newPoints.Add(ultimo.Y < sinf.Y ? invt.Transform(ultimo) : ultimo);
+				}
 
 				// The whole collection is replaced, not edited in place.
 				_perfilInferiorEntity.PointCollection = new PointCollection(newPoints);
@@ -470,6 +475,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 			// CalculateDependants is static on Entity, so it is off for all entities while the
 			// soft points are set and is restored after the loop.
 			Entity.CalculateDependants = false;
+			try
+			{
 			foreach (DistinctivePointEntity p in this._puntosBlandosPerfilSuperior)
 			{
 				// Every upper soft point's Guid must be a key in Y9, or this throws
@@ -481,7 +488,11 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 				GetTransform(parameters, pDef, ref tst, true);
 				p.Position = tst.Transform(pDef);
 			}
-			Entity.CalculateDependants = true;
+			}
+			finally
+			{
+				Entity.CalculateDependants = true;
+			}
 		}
 
 		#endregion RedrawUpperTissueVTO
