@@ -1046,7 +1046,10 @@ namespace Zenvidor.Panacea.Gioconda.Editing.SuperpositionTreatments
                     {
                         var itemPage = listViewReports.Items.GetItemAt(i) as ItemPage;
                         listViewReports.SelectedItems.Add(itemPage);
-                        _paginasSeleccionadas.Add(itemPage.PageId);
+                        if (!_paginasSeleccionadas.Contains(itemPage.PageId))
+                        {
+                            _paginasSeleccionadas.Add(itemPage.PageId);
+                        }
                     }
                 }
                 // Selecting a page also selects its header: the walk goes back to the nearest
@@ -1225,23 +1228,25 @@ namespace Zenvidor.Panacea.Gioconda.Editing.SuperpositionTreatments
 
         public override bool CerrarEstudio()
         {
-            // Switches to the initial panel only when the base method returns true, but always
-            // returns true itself.
-            if (base.CerrarEstudio())
+            // Switches to the initial panel only when the base method returns true, and returns
+            // its result.
+            bool canClose = base.CerrarEstudio();
+            if (canClose)
             {
                 ShowOtherPanel(false, PanelesVentanas.MenuInicial);
             }
             
-            return true;
+            return canClose;
             
         }
 
         public override void Dispose()
         {
-            // Only the event handlers are detached here; the rendered images are released by
+            // The event handlers are detached and the rendered images are released by
             // ClearImages.
             Unloaded -= ReportDialog_Unloaded;
             listViewReports.SelectionChanged -= listViewReports_SelectionChanged;
+            ClearImages();
         }
 
         private void NombrePaciente_OnLostFocus(object sender, RoutedEventArgs e)
