@@ -273,7 +273,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 if (_originalDiapocanvas.Visibility == Visibility.Visible)
                 {
                     base.SetSketch(sketch, Treatment.BaseCephalometry, _originalDiapocanvas, false);
-                    SetColor(Colors.Red, _growthCeph);
+                    SetColor(Colors.Black, Treatment.BaseCephalometry);
                 }
 
                 // The pre-centric-relation treatment may be absent, and its overlay is then
@@ -283,7 +283,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     if (_preRelacionCentricaDiapocanvas.Visibility == Visibility.Visible)
                     {
                         base.SetSketch(sketch, _preRelacionCentricaTreatment.BaseCephalometry, _preRelacionCentricaDiapocanvas, false);
-                        SetColor(Colors.Red, _growthCeph);
+                        SetColor(Colors.Black, _preRelacionCentricaTreatment.BaseCephalometry);
                     }
                 }
 
@@ -533,7 +533,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 if (isVisible)
                 {
                     base.SetSketch(_sketch, _preRelacionCentricaTreatment.BaseCephalometry, _preRelacionCentricaDiapocanvas, false);
-                    SetColor(color, Treatment.BaseCephalometry);
+                    SetColor(color, _preRelacionCentricaTreatment.BaseCephalometry);
                 }
 
                 _preRelacionCentricaDiapocanvas.Visibility = isVisible ? Visibility.Visible : Visibility.Hidden;
