@@ -69,7 +69,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 			calStrTweedHayes.IsEnabled = true;
 
 			//Operacion del ejercicio con el modelo original
-			if (growth != 0)
+			if (growth.HasValue && growth.Value != 0)
 			{
 				//Se cambia para pasar la rotacion y la transformacion del analisis a un punto constante: Cruce de la semircircunferencia base. f47aece2-37be-48a8-975c-16cfd2c7deff
 				double angle = 0;
@@ -843,9 +843,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     puntoBlandoInferior.Position = p;
                 }
 
-				// This loop walks BaseCephalometry's structures and redraws only those flagged
+				// This loop walks GrowthCephalometry's structures and redraws only those flagged
 				// IsCalculatedStructure.
-				foreach (StructureEntity entity in BaseCephalometry.GetStructureEntities())
+				foreach (StructureEntity entity in GrowthCephalometry.GetStructureEntities())
 				{
 					if (entity.IsCalculatedStructure)
 					{
