@@ -234,7 +234,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         /// </summary>
         public override void Dispose()
 		{
-            StructureEntity.IsVTOing = true;
+            StructureEntity.IsVTOing = false;
 		    base.Dispose();
             
             // Stores the button layout last set in the customize-buttons control as the default
@@ -250,6 +250,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             _navigationControl.RemoveInkCanvas(_preRelacionCentricaDiapocanvas);
 			_navigationControl.InkCanvas.Visibility = Visibility.Visible;
             _timer.Tick -= _timer_Tick;
+            _timer.Stop();
             _navigationControl.ClickOnImagen -= _navigationControl_ClickOnImagen;
             StagesControls.Clear();
 
@@ -461,6 +462,11 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 					{
 						newPointsPerfilInferior.Add(next);
 					}
+				}
+				if (puntosIniciales.Count > 0 && puntosIniciales.Count % 3 == 0)
+				{
+					Point ultimo = puntosIniciales[puntosIniciales.Count - 1];
+					newPointsPerfilInferior.Add(ultimo.Y < puntoBBlandoPosition.Y ? tt.Transform(ultimo) : ultimo);
 				}
 				// The rebuilt list replaces the profile's point collection as a whole instead of
 				// editing the existing points.
