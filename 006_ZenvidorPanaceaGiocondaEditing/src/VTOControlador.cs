@@ -99,8 +99,11 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
             foreach (StructureEntity entity in Treatment.Cephalometry.GetStructureEntities())
             {
-                // Unlike points, structures are looked up with no key check, so every structure
-                // entity is expected to have an entry in the snapshot.
+                // As with points, structures missing from the snapshot keep their current geometry.
+                if (!parametros.Cephalometry.ContainsKey(entity.BoundTaxonomyElement.Guid))
+                {
+                    continue;
+                }
                 object redoObj = parametros.Cephalometry[entity.BoundTaxonomyElement.Guid];
 
                 // The branches mirror the three shapes SaveCurrentState stores: a list of points,
