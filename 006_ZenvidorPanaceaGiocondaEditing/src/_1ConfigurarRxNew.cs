@@ -67,8 +67,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         // Puntos de calibración
         private DistinctivePointEntity _calibracion1;
         /// <summary>
-        /// Both markers live until RestauraMetePuntos disposes them; their positions are read only
-        /// when the calibration is accepted.
+        /// Both markers live until RestauraMetePuntos disposes them or a new click replaces them;
+        /// their positions are read only when the calibration is accepted.
         /// </summary>
         private DistinctivePointEntity _calibracion2;
 
@@ -221,6 +221,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             _menuEdEstudio.CurrentActionPopup.ShowIn(_menuEdEstudio);
             // Attached on every start and detached on accept, cancel and Dispose, so one
             // subscription is live per session.
+            _menuEdEstudio.CurrentActionPopup.CancelButton.Click -= botonCancelar_Click;
             _menuEdEstudio.CurrentActionPopup.CancelButton.Click += botonCancelar_Click;
             // Arms the click state machine, so the next click on the navigator places point 1.
             introduciendoPunto1 = true;
@@ -313,6 +314,12 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 _1ActionControl.TextIntroducido1.Text = ContadorMedidas + " Puntos introducidos";
                 _1ActionControl.TextIntroducido1.Foreground = brushVerde;
 
+                if (_calibracion1 != null)
+                {
+                    BindingOperations.ClearAllBindings(_calibracion1);
+                    _calibracion1.Dispose();
+                }
+
                 // Primer punto
                 _calibracion1 = new DistinctivePointEntity( new NewDistinctivePoint() { Guid = Guid.NewGuid(), Abbreviation = "1", Name = "Calibración 1" }, PuntoImagen, new Models.OrthodonticModel.Cephalometry(null))
                 {
@@ -344,6 +351,12 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 // first.
                 _1ActionControl.TextIntroducido2.Text = ContadorMedidas + " Puntos introducidos";
                 _1ActionControl.TextIntroducido2.Foreground = brushVerde;
+
+                if (_calibracion2 != null)
+                {
+                    BindingOperations.ClearAllBindings(_calibracion2);
+                    _calibracion2.Dispose();
+                }
 
                 // Built the same way as point 1, apart from its name and abbreviation, and it gets
                 // its own Zoom binding.
@@ -442,10 +455,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         /// </summary>
         void botonAceptar_Click(object sender, RoutedEventArgs e)
         {
-            // Hides the shared popup and drops the cancel subscription before validating;
-            // AceptadoCalibracionManual then computes the dpi or shows a message.
-            _menuEdEstudio.CurrentActionPopup.Hide();
-            _menuEdEstudio.CurrentActionPopup.CancelButton.Click -= botonCancelar_Click;
+            // AceptadoCalibracionManual computes the dpi, hides the shared popup and drops the
+            // cancel subscription, or shows a message and leaves the session open.
             AceptadoCalibracionManual();
         }
 
@@ -463,8 +474,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         /// </summary>
         private void textmm_KeyDown(object sender, KeyEventArgs e)
         {
-            // Enter in the distance box applies the calibration directly; unlike
-            // botonAceptar_Click, it neither hides the popup nor detaches the cancel handler.
+            // Enter in the distance box applies the calibration directly, like
+            // botonAceptar_Click.
             if (e.Key == Key.Enter)
             {
                 AceptadoCalibracionManual();
@@ -501,6 +512,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     // separator must match it. The result goes only to the dpi box; its
                     // TextChanged handler stores a parsed value as RightDpi.
                     textboxDpi.Text = ((modulo / (distancia * InchFormm))).ToString("0.00");
+
+                    _menuEdEstudio.CurrentActionPopup.Hide();
+                    _menuEdEstudio.CurrentActionPopup.CancelButton.Click -= botonCancelar_Click;
 
                     // Resetamos la calibración manual.
                     RestauraMetePuntos();
@@ -572,9 +586,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     // Calibración manual
                     this._1ActionControl.botonAceptar.Click -= botonAceptar_Click;
                     this._1ActionControl.textBoxDistancia.KeyDown -= textmm_KeyDown;
-                    // Shows the editor's own navigator again if a calibration session was left
-                    // open.
-                    DeleteNewNavigatoinControlIfNeeded();
+                    // Discards the markers, resets the point state and shows the editor's own
+                    // navigator again if a calibration session was left open.
+                    RestauraMetePuntos();
                 }
 
                 // Liberamos los recursos del código no manejado
