@@ -60,8 +60,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 }
             }
             // Setting the combo's Text selects the item with that content; Ninguno or any other
-            // value matches no case and leaves the current choice in place, so a later read still
-            // returns the previous type.
+            // value clears the selection, so a later read returns Ninguno.
             set
             {
                 switch (value)
@@ -80,6 +79,10 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
                     case TipoCrecimiento.RickettsSimplificado:
                         ComboCrecimiento.Text = "Ricketts Simplificado";
+                        break;
+
+                    default:
+                        ComboCrecimiento.SelectedIndex = -1;
                         break;
                 }
             }
