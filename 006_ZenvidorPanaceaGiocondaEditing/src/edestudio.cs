@@ -161,7 +161,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
 
                 Case.ActiveStudy.ChangedReports += this.ActiveStudy_ChangedReports;
             }
-            return true;
+            return canClose;
         }
         /// <summary>
         /// The order matters here. Preferences are saved and the navigation opacity is read before
@@ -185,12 +185,15 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
 
             // Aborts any queued thumbnail update that has not completed yet, so it cannot touch a
             // button after the buttons are cleared below.
-            foreach (var item in updateImages)
+            lock (updateImages)
             {
-                if (item.Status != System.Windows.Threading.DispatcherOperationStatus.Completed)
-                    item.Abort();
+                foreach (var item in updateImages)
+                {
+                    if (item.Status != System.Windows.Threading.DispatcherOperationStatus.Completed)
+                        item.Abort();
+                }
+                updateImages.Clear();
             }
-            updateImages.Clear();
 
             // The loader thread may still be reading bitmaps when the editor closes, so it is
             // aborted rather than waited for.
@@ -571,6 +574,12 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
             addedImageTypes.Add(NewImageType.RxFrontal);
             addedImageTypes.Add(NewImageType.Ortopantomografia);
 
+            if (_listAdditionalButtons != null) {
+                foreach (Button oldButton in _listAdditionalButtons) {
+                    oldButton.Click -= AccesoDirecto_Click;
+                    StackPanelAccesosDirectos.Children.Remove(oldButton);
+                }
+            }
             _listAdditionalButtons = new List<Button>();
             // Each remaining typed image gets its own button, with the type's pattern image as its
             // icon. The calibrated bitmap reaches the Tag later through the queued UpdateImage.
@@ -713,7 +722,10 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
         {
             bool enabled = source != null;
             Object tag = source;
-            updateImages.Add(Dispatcher.BeginInvoke(new UpdateImageDispatecherDelegate(UpdateImageDispatecher), System.Windows.Threading.DispatcherPriority.Render, button, enabled, tag));
+            lock (updateImages)
+            {
+                updateImages.Add(Dispatcher.BeginInvoke(new UpdateImageDispatecherDelegate(UpdateImageDispatecher), System.Windows.Threading.DispatcherPriority.Render, button, enabled, tag));
+            }
             
         }
         /// <summary>
@@ -1135,6 +1147,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                     bitmapImage.StreamSource = stream;
                     bitmapImage.EndInit();
                     imagen.Source = bitmapImage;
+                    Size pageSize = new Size(capabilities.PageImageableArea.ExtentWidth, capabilities.PageImageableArea.ExtentHeight);
+                    imagen.Measure(pageSize);
+                    imagen.Arrange(new Rect(new Point(capabilities.PageImageableArea.OriginWidth, capabilities.PageImageableArea.OriginHeight), pageSize));
                     pd.PrintVisual(imagen, Case.Patient.FullName);
                     stream.Dispose();
                 }
@@ -1162,7 +1177,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                 saveDialog.Filter = "*.jpg files | *.jpg";
                 var result = saveDialog.ShowDialog();
                 if (result == System.Windows.Forms.DialogResult.OK || result == System.Windows.Forms.DialogResult.Yes) {
-                    using (var writestream = File.OpenWrite(saveDialog.FileName)) {
+                    using (var writestream = File.Create(saveDialog.FileName)) {
                         stream.WriteTo(writestream);
                         writestream.Flush();
                         writestream.Close();
@@ -1281,7 +1296,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                 saveDialog.Filter = "*.jpg files | *.jpg";
                 var result = saveDialog.ShowDialog();
                 if (result == System.Windows.Forms.DialogResult.OK || result == System.Windows.Forms.DialogResult.Yes) {
-                    using (var writestream = File.OpenWrite(saveDialog.FileName)) {
+                    using (var writestream = File.Create(saveDialog.FileName)) {
                         stream.WriteTo(writestream);
                         writestream.Flush();
                         writestream.Close();
