@@ -9,6 +9,7 @@
  */
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -170,6 +171,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 a = a != null ? a.Replace('#', '_') : null;
                 a = a != null ? a.Replace('@', 'a') : null;
                 a = a != null ? a.Replace('|', '_') : null;
+                a = a != null ? Regex.Replace(a, @"[^\w\p{Nl}\p{Mc}\p{Cf}]", "_") : null;
                 _path.Name = a;
                 _haloPath.Name = a;
             }
@@ -609,6 +611,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
                     foreach (PathSegmentList l in _pathSegmentLists)
                     {
+                        if (l != _pathSegmentLists[0])
+                            l.StartPoint = new Point(l.StartPoint.X + shift.X, l.StartPoint.Y + shift.Y);
                         foreach (PathSegment segment in l.PathSegments)
                         {
                             auxPoint = new Point(segment.FirstControlPointPositionShift.X + shift.X,
