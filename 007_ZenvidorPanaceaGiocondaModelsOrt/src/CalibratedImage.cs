@@ -70,10 +70,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         }
         /// <summary>
         /// Read from preferences when the type is first initialised, so the DefaultResolution node
-        /// must be available by then or type initialisation fails.
+        /// must be available by then or type initialisation fails. A comma or a point is read as
+        /// the decimal point, whatever the culture that wrote the value.
         /// </summary>
-        public static readonly double DefaultCalibrationDpi = Convert.ToDouble(Preferences.EasyPreferences.Settings.GetNode("DefaultResolution").GetAttribute("Lateral"));
-        public static readonly double DefaultCalibrationDpiForntal = Convert.ToDouble(Preferences.EasyPreferences.Settings.GetNode("DefaultResolution").GetAttribute("Frontal"));
+        public static readonly double DefaultCalibrationDpi = Convert.ToDouble(Preferences.EasyPreferences.Settings.GetNode("DefaultResolution").GetAttribute("Lateral").Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
+        public static readonly double DefaultCalibrationDpiForntal = Convert.ToDouble(Preferences.EasyPreferences.Settings.GetNode("DefaultResolution").GetAttribute("Frontal").Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
 
         public double OldDpi { get; private set; }
         public double CorrectionX { get; set; }
@@ -249,9 +250,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 // WPF matrices act on row vectors, so this product applies the adjustment first
                 // and the rotation second.
                 var mergedMatrix = adjustMatrix * rotationMatrix;
-                // The render is cached in _oldRenderBitamp and redone only when the merged matrix
-                // differs from the one used for the last render.
-                if (mergedMatrix != _complexMatrix)
+                // The render is cached in _oldRenderBitamp and redone when the merged matrix
+                // differs from the one used for the last render or no render is held.
+                if (mergedMatrix != _complexMatrix || _oldRenderBitamp == null)
                 {
                     _complexMatrix = mergedMatrix;
                     if (_oldRenderBitamp != null)
@@ -281,8 +282,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 }
 
                 BitmapSource renderedBitmap = _oldRenderBitamp;
-                // Falls back to the untransformed image when no render exists, for example when
-                // the merged matrix equals _complexMatrix before anything was rendered.
+                // Falls back to the untransformed image when no render exists.
                 imageBits = renderedBitmap ?? _image;
             }
             return imageBits;
@@ -494,9 +494,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                         bitmap.SetResolution(96, 96);
 
                         // The longer side is scaled to MaxLengthImage: 4600 by 3000 gives
-                        // 2300/4600 = 0.5, and so 2300 by 1500. Both comparisons are strict, so a
-                        // square picture over the limit takes the last branch and keeps its size.
-                        if (originalImage.PixelWidth > originalImage.PixelHeight && originalImage.PixelWidth > MaxLengthImage)
+                        // 2300/4600 = 0.5, and so 2300 by 1500. A square picture over the limit
+                        // takes the first branch.
+                        if (originalImage.PixelWidth >= originalImage.PixelHeight && originalImage.PixelWidth > MaxLengthImage)
                         {
                             resizeProportion = MaxLengthImage / originalImage.PixelWidth;
                         }
@@ -547,6 +547,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                                 bitmap.Save(_keptOriginalStream, System.Drawing.Imaging.ImageFormat.Bmp);
                             }
                         }
+                        bitmap.Dispose();
                         // The working image is decoded from the re-encoded bytes. The Resized
                         // entries now hold its size, while PixelWidth and PixelHeight keep the
                         // original.
@@ -596,6 +597,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 {
                     if (ExifRotate(bitmap))
                     {
+                        bitmap.RemovePropertyItem(exifOrientationID);
                         bitmap.Save(target, System.Drawing.Imaging.ImageFormat.Jpeg);
                     }
                 }
@@ -719,6 +721,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             {
                 newCalibratedImage.ImageSettings.Add(imageSetting.Key, imageSetting.Value);
             }
+            newCalibratedImage.Date = Date ?? DateTime.Now;
 
             newCalibratedImage._image = null;
             newCalibratedImage._keptOriginalStream = new MemoryStream(_keptOriginalStream.ToArray());
@@ -740,7 +743,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         /// <summary>
         /// Builds a new instance with a fresh Id. InitImage runs first so the source stream is
         /// loaded, and possibly rescaled, before its bytes and settings are copied. The new
-        /// instance's _image stays null and is decoded on first use. As in CopyTo, thumbnail
+        /// instance's _image is decoded from its own copy of the bytes. As in CopyTo, thumbnail
         /// entries and their streams are shared with the source.
         /// </summary>
         public CalibratedImage Clone()
@@ -765,6 +768,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             if (_keptOriginalStream != null)
             {
                 newCalibratedImage._keptOriginalStream = new MemoryStream(_keptOriginalStream.ToArray());
+                newCalibratedImage._image = newCalibratedImage.GetImageFromOriginalStream();
             }
 
 
