@@ -730,7 +730,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
 
             double m2 = (deviation2 - deviation1) / (edad2 - edad1);
-            m2 = double.IsNaN(m2) ? 0 : m2;
+            m2 = double.IsNaN(m2) || double.IsInfinity(m2) ? 0 : m2;
 
             // The deviation is projected along its own line from norma1's age, the same way as the
             // standard value.
@@ -1074,7 +1074,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 // Dependant recalculation is switched off while landmarks and structures are
                 // inserted in bulk, and switched back on once insertion is done.
                 Entity.CalculateDependants = false;
-
+                try
+                {
                 if (caso.ActiveStudy != null && caso.ActiveStudy.MainImage != null)
                 {
                     // Lateral radiographs are converted entity by entity through the mapping
@@ -1137,7 +1138,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     }
                 }
 
-                Entity.CalculateDependants = true;
+                }
+                finally
+                {
+                    Entity.CalculateDependants = true;
+                }
             }
             else
             {
@@ -1980,13 +1985,13 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             TriangleComplex triangle = new TriangleComplex(MBC_base.PointCollection.Last, MDC_base.PointCollection.StartPoint, BP2_base.PointCollection.Last, MBC_final.PointCollection.Last, MDC_final.PointCollection.StartPoint, CONTROL13PBASEPROY);
             triangles.Add(triangle);
 
-            triangle = new TriangleComplex(MBC_base.PointCollection.Last, BP2_base.PointCollection.Last, SIN_base.PointCollection.StartPoint, MBC_final.PointCollection.Last, CONTROL13PBASEPROY, SIN_base.PointCollection.StartPoint);
+            triangle = new TriangleComplex(MBC_base.PointCollection.Last, BP2_base.PointCollection.Last, SIN_base.PointCollection.StartPoint, MBC_final.PointCollection.Last, CONTROL13PBASEPROY, SIN_final.PointCollection.StartPoint);
             triangles.Add(triangle);
 
             triangle = new TriangleComplex(MBC_base.PointCollection.Last, MDC_base.PointCollection.StartPoint, BP1_base.PointCollection.StartPoint, MBC_final.PointCollection.Last, MDC_final.PointCollection.StartPoint, CONTROL13PBASEPROY);
             triangles.Add(triangle);
 
-            triangle = new TriangleComplex(MBC_base.PointCollection.Last, BP1_base.PointCollection.StartPoint, SIN_base.PointCollection.StartPoint, MBC_final.PointCollection.Last, CONTROL13PBASEPROY, SIN_base.PointCollection.StartPoint);
+            triangle = new TriangleComplex(MBC_base.PointCollection.Last, BP1_base.PointCollection.StartPoint, SIN_base.PointCollection.StartPoint, MBC_final.PointCollection.Last, CONTROL13PBASEPROY, SIN_final.PointCollection.StartPoint);
             triangles.Add(triangle);
 
             //Perfil superior hasta N'.
@@ -2197,10 +2202,10 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             // lip triangles.
             Point lipsCenter = new Point((UL_base.Position.X + LL_base.Position.X) / 2, (UL_base.Position.Y + LL_base.Position.Y) / 2);
 
-            triangle = new TriangleComplex(lipsCenter, UL_base.Position, new Point(DISTHORLIMG1, lipsMid_base.Y), new Point(0, CONTROL13PBASEPROY.Y), UL_final.Position, new Point(DISTHORLIMG1, lipsMid_final.Y));
+            triangle = new TriangleComplex(lipsCenter, UL_base.Position, new Point(DISTHORLIMG1, lipsMid_base.Y), CONTROL13PBASEPROY, UL_final.Position, new Point(DISTHORLIMG1, lipsMid_final.Y));
             triangles.Add(triangle);
 
-            triangle = new TriangleComplex(lipsCenter, new Point(DISTHORLIMG1, lipsMid_base.Y), LL_base.Position, new Point(0, CONTROL13PBASEPROY.Y), new Point(DISTHORLIMG1, lipsMid_final.Y), LL_final.Position);
+            triangle = new TriangleComplex(lipsCenter, new Point(DISTHORLIMG1, lipsMid_base.Y), LL_base.Position, CONTROL13PBASEPROY, new Point(DISTHORLIMG1, lipsMid_final.Y), LL_final.Position);
             triangles.Add(triangle);
 
             return triangles;
