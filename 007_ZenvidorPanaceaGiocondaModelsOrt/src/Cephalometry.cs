@@ -1081,12 +1081,12 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         ~Cephalometry()
         {
             // Skips disposal when the object is already disposed or the Dispatcher's thread has
-            // ended. Otherwise Dispose runs on the finalizer thread.
+            // ended. Otherwise Dispose is queued to run on the Dispatcher's thread.
             if (IsDiposed)
                 return;
             if (!Dispatcher.Thread.IsAlive)
                 return;
-            Dispose();
+            Dispatcher.BeginInvoke(new Action(Dispose));
         }
 
     }
