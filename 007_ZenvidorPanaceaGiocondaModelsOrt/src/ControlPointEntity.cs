@@ -314,9 +314,14 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         public override void Dispose()
         {
             // Unlink(true) removes both shapes from their canvas and clears the canvas references
-            // before the halo's handlers are removed and the halo is disposed.
+            // before the handlers of both shapes are removed and both shapes are disposed.
             Unlink(true);
+            _pointEntity.Moved -= PointMoved;
+            _pointEntity.Moving -= PointMoving;
+            _pointEntity.Selected -= _haloPointEntity_Selected;
+            _pointEntity.Dispose();
             _haloPointEntity.Moved -= PointMoved;
+            _haloPointEntity.Moving -= PointMoving;
             _haloPointEntity.Selected -= _haloPointEntity_Selected;
             _haloPointEntity.Dispose();
             base.Dispose();
