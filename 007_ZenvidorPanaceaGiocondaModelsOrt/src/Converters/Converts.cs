@@ -244,11 +244,12 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Converters
                     var isChangedReports = false;
                     if (IsSameAsCurrentConfiguration != null)
                     {
-                        foreach (var config in configurations)
+                        foreach (var config in configurations.Where(e => e.Any(innere => innere != null)))
                         {
                             // Flattens every array under this configuration key into one sequence
-                            // of report descriptors.
-                            var reports = config.SelectMany(e => e);
+                            // of report descriptors; a configuration whose studies hold no array is
+                            // skipped, as a case with none is.
+                            var reports = config.Where(e => e != null).SelectMany(e => e);
                             // The flags are OR-ed across configurations, so one differing
                             // configuration or report anywhere in the case is enough to raise the
                             // dialog.
@@ -290,7 +291,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Converters
             // All report descriptors of all studies are flattened. Grouping by file name and
             // keeping the first of each group leaves one descriptor per name, so a report used by
             // three studies is loaded once.
-            var reports = configurations.SelectMany(e => e).SelectMany(e => e).Distinct();
+            var reports = configurations.SelectMany(e => e).Where(e => e != null).SelectMany(e => e).Distinct();
             var groupedReports = reports.GroupBy(e => e.IdNewReportName);
             var configurationReports = groupedReports.Select(e => e.FirstOrDefault()).ToList();
             // The host fills DataFile for these descriptors, and the deserialization below reads
@@ -442,7 +443,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Converters
             // whether the fallback report was missing too.
             foreach (NewStudyDescriptor studyDescriptor in descriptor.NewStudiesDescriptor)
             {
-                objeto.AddStudy(ObjectFromDescriptor(studyDescriptor, objeto, out mostrarError, out noExisteRicketts));
+                bool mostrarErrorEstudio;
+                bool noExisteRickettsEstudio;
+                objeto.AddStudy(ObjectFromDescriptor(studyDescriptor, objeto, out mostrarErrorEstudio, out noExisteRickettsEstudio));
+                mostrarError |= mostrarErrorEstudio;
+                noExisteRicketts |= noExisteRickettsEstudio;
             }
             // Without any fallback report the user is told to create one and the import stops with
             // false; otherwise the studies open with the fallback and the import goes on.
@@ -822,7 +827,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Converters
                 configurationElement.Reports.Add(ricketts);
             }
             // Si los informes del caso están cargados en memoria ajustamos la configuración a los informes del caso
-            if (NewGiocondaModel.IsReportsLoadedForCase)
+            if (NewGiocondaModel.IsReportsLoadedForCase && descriptor.GuidConfiguration_Reports.Value != null)
             {
                 // Copying to a list first allows removing from Reports while iterating. Afterwards
                 // the configuration holds exactly the pair's reports: for a configuration with A
