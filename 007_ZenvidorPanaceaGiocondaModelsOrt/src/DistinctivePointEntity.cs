@@ -528,9 +528,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         }
         /// <summary>
         /// Also called by Redraw to rebuild everything. The steps are: remember the current canvas
-        /// and position, unlink the old children, build new children at the origin, link them, then
-        /// restore the position. Restoring the position sends it to the new children. If the old
-        /// position was the origin, that final set does nothing.
+        /// and position, unlink and dispose the old children, build new children at the origin,
+        /// link them, then restore the position. Restoring the position sends it to the new
+        /// children. If the old position was the origin, that final set does nothing.
         /// </summary>
         private void Initialize(NewDistinctivePoint distinctivePoint)
         {
@@ -544,6 +544,22 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 Unlink(true);
             Position = new Point();
             InkCanvasParent = prevInkCanvasParent;
+            if (_pointEntity != null)
+            {
+                _pointEntity.Moved -= PointMoved;
+                _pointEntity.Moving -= PointMoving;
+                _pointEntity.Selected -= pointEntity_Selected;
+                _pointEntity.Dispose();
+                _haloPointEntity.Moved -= PointMoved;
+                _haloPointEntity.Moving -= PointMoving;
+                _haloPointEntity.Selected -= pointEntity_Selected;
+                _haloPointEntity.Dispose();
+                if (_abbreviationEntity != null)
+                {
+                    BindingOperations.ClearBinding(_abbreviationEntity, TextEntity.TextProperty);
+                    _abbreviationEntity.Dispose();
+                }
+            }
 
             // When the bound point has its own color, that color is used for both the inner
             // point's outline and fill and for the halo outline. Otherwise the preference colors
