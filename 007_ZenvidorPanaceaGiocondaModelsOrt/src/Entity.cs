@@ -200,11 +200,13 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             set
             {
                 // Fixing deselects the entity before the value is stored, and visibility is then
-                // refreshed so subclasses can redraw the fixed state.
+                // refreshed so subclasses can redraw the fixed state. An unchanged value is not
+                // stored again, so the call from the change callback keeps a binding in place.
                 if (value)
                     UnSelect();
 
-                SetValue(IsFixProperty, value);
+                if ((bool) GetValue(IsFixProperty) != value)
+                    SetValue(IsFixProperty, value);
                 UpdateVisibility();
             }
         }
