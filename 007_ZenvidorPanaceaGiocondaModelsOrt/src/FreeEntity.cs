@@ -8,6 +8,7 @@
  */
 using System;
 using System.Diagnostics.CodeAnalysis;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -111,13 +112,13 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     // Example: "Punto A (1)" becomes "_Punto_A__1_".
                     bx.Name = value == null
                                   ? null
-                                  : ("_" + value).Replace(' ', '_').Replace('\'', '_').Replace('(', '_').Replace(
+                                  : Regex.Replace(("_" + value).Replace(' ', '_').Replace('\'', '_').Replace('(', '_').Replace(
                                       ')', '_').Replace('á', 'a').Replace('é', 'e').Replace('í', 'i').Replace(
                                           'ó', 'o').Replace('ú', 'u').Replace(',', '_').Replace('.', '_').Replace
                                       ('-', '_').Replace('+', '_').Replace(';', '_').Replace('ñ', 'n').Replace('=',
                                                                                                                '_').
                                           Replace('*', 'x').Replace('/', '_').Replace('+', '_').Replace('^', '_').
-                                          Replace('#', '_').Replace('@', 'a').Replace('|', '_');
+                                          Replace('#', '_').Replace('@', 'a').Replace('|', '_'), @"[^\w\p{Nl}\p{Mc}\p{Cf}]", "_");
                 }
             }
         }
