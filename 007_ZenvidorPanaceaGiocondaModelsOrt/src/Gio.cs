@@ -58,10 +58,14 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
         private static Case GetCaseFromOldGio(object rutaOrFile)
         {
-            var file = (string)rutaOrFile;
-            var fileInfo = new System.IO.FileInfo(file);
-            Preferences.EasyPreferences.Settings.GetNode("Folders").SetAttribute("LastGioFolder", fileInfo.DirectoryName);
-            var archivoGio = Models.Treatment.Gio.GetGio(file);
+            var file = rutaOrFile as string;
+            if (file != null)
+            {
+                var fileInfo = new System.IO.FileInfo(file);
+                Preferences.EasyPreferences.Settings.GetNode("Folders").SetAttribute("LastGioFolder", fileInfo.DirectoryName);
+            }
+
+            var archivoGio = file == null ? GlobalCommonFunctions.DeserializeObject((byte[])rutaOrFile) as Models.Treatment.Gio : Models.Treatment.Gio.GetGio(file);
             if (archivoGio != null)
             {
                 Cargando.SetMensajeCargando("Convirtiendo gio antiguo...");
@@ -193,10 +197,13 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
                     if (doSave)
                     {
-                        Save(caso, fileName);
+                        listaErrores.AddRange(Save(caso, fileName));
                     }
 
-                    caso.FileName = fileName;
+                    if (listaErrores.Count == 0)
+                    {
+                        caso.FileName = fileName;
+                    }
                 }
                 else
                 {
