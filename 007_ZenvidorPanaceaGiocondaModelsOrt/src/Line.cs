@@ -39,9 +39,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         {
             get
             {
-                // NaN for a vertical line. Otherwise it is A.Y when A.X is 0; else X*slope/Y from
+                // NaN for a vertical line. Otherwise it is A.Y when A.X is 0; else Y − X*slope from
                 // A, or from B when A.Y is 0, or 0 when both Y are 0. Example: A(1,2), B(3,6)
-                // gives 1*2/2 = 1.
+                // gives 2 − 1*2 = 0.
                 double yvalue = double.NaN;
                 if (!double.IsInfinity(Pendant))
                 {
@@ -49,13 +49,13 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     {
                         if (PointA.Y != 0)
                         {
-                            yvalue = PointA.X*Pendant/PointA.Y;
+                            yvalue = PointA.Y - PointA.X*Pendant;
                         }
                         else
                         { //PointA.Y == 0
                             if (PointB.Y != 0)
                             {
-                                yvalue = PointB.X*Pendant/PointB.Y;
+                                yvalue = PointB.Y - PointB.X*Pendant;
                             }
                             else
                             {
@@ -77,9 +77,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         {
             get
             {
-                // NaN when the slope is 0. Otherwise it is A.X when A.Y is 0; else Y − X*slope
+                // NaN when the slope is 0. Otherwise it is A.X when A.Y is 0; else X − Y/slope
                 // from A, or from B when A.X is 0, or 0 when B.X is also 0. Example: A(1,2),
-                // B(3,6) gives 2 − 1*2 = 0.
+                // B(3,6) gives 1 − 2/2 = 0.
                 double xvalue = double.NaN;
                 if (Pendant != 0)
                 {
@@ -87,13 +87,13 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     {
                         if (PointA.X != 0)
                         {
-                            xvalue = -(PointA.X*Pendant) + PointA.Y;
+                            xvalue = PointA.X - PointA.Y/Pendant;
                         }
                         else
                         { //PointA.X == 0
                             if (PointB.X != 0)
                             {
-                                xvalue = -(PointB.X*Pendant) + PointB.Y;
+                                xvalue = PointB.X - PointB.Y/Pendant;
                             }
                             else
                             {
@@ -123,6 +123,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             }
         }
 
+        public override int GetHashCode()
+        {
+            return Pendant.GetHashCode() ^ XvalueOriginY.GetHashCode() ^ YvalueOriginX.GetHashCode();
+        }
+
         public static bool operator ==(Line line1, Line line2)
         {
             return IsEqual(line1, line2);
@@ -139,7 +144,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             bool isEqual = false;
             // Null tests use object.Equals, because == here would call this method again. Two
             // nulls are equal and one null is not. Otherwise the three derived values are compared
-            // with exact double equality.
+            // with exact double equality, where two NaN values count as equal.
             if (Equals(line1, null) || Equals(line2, null))
             {
                 isEqual = Equals(line1, null) == Equals(line2, null);
@@ -147,8 +152,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             else
             {
                 isEqual = line1.Pendant == line2.Pendant
-                          && line1.XvalueOriginY == line2.XvalueOriginY
-                          && line1.YvalueOriginX == line2.YvalueOriginX;
+                          && line1.XvalueOriginY.Equals(line2.XvalueOriginY)
+                          && line1.YvalueOriginX.Equals(line2.YvalueOriginX);
             }
             return isEqual;
         }
