@@ -36,7 +36,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 		}
         /// <summary>
         /// A NaN coordinate is skipped, so the shape keeps the start coordinate it already had on
-        /// that axis.
+        /// that axis. An end whose coordinate is NaN follows the start on that axis, as in
+        /// UpdatePointB.
         /// </summary>
         protected virtual void UpdatePointA()
 		{
@@ -47,6 +48,14 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 			if (!double.IsNaN(PointA.Y))
 			{
 				_line.Y1 = PointA.Y * RelativeScale;
+			}
+			if (double.IsNaN(PointB.X))
+			{
+				_line.X2 = _line.X1;
+			}
+			if (double.IsNaN(PointB.Y))
+			{
+				_line.Y2 = _line.Y1;
 			}
 		}
         #endregion
