@@ -281,11 +281,12 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         }
 
         /// <summary>
-        /// Initialize runs first because it is what assigns _measureDraw, which the subscription
-        /// below uses.
+        /// _measureDraw is assigned before Initialize, which may return early, because the
+        /// subscription below uses it.
         /// </summary>
         public MeasureDrawEntity(Canvas inkCanvasParent, MeasureDraw measureDraw, Cephalometry cephalometry) : base(inkCanvasParent, measureDraw, cephalometry)
         {
+            _measureDraw = measureDraw;
             Initialize(measureDraw);
             _measureDraw.HasChanged +=_measureDraw_HasChanged;
         }
@@ -1182,7 +1183,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 }
                 else
                 {
-                    lineEntity.AlternativeOutlineColor = Settings.GuidelinesSettings.Color;
+                    lineEntity.AlternativeOutlineColor = this.Color ?? Settings.GuidelinesSettings.Color;
                 }
                 lineEntity.ToolTip = _measureDraw.Measure.Name;
             }
