@@ -315,9 +315,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                                 Color? r = null;
                                 if (!imprimirUnaVez)
                                 {
-                                    // Per-study copies take the study's colour; reading .Value
-                                    // requires every study to have one here.
-                                    r = item.Value.Value;
+                                    // Per-study copies take the study's colour, which stays null
+                                    // when the study has none.
+                                    r = item.Value;
                                 }
                                 printableElement = new NewPrintableTextEntity((TextElement)element, item.Key, this, position, r);
                                 printableElement.Print(graphics);
@@ -363,8 +363,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                         if (this._istudiables.Count == 1)
                         {
                             // The offsets are multiplied by 10 before the surface is translated.
-                            // This translation is not undone here, so it also applies to every
-                            // element drawn later in this pass.
+                            // The surface state is saved first and restored once this tracing
+                            // has been printed.
+                            System.Drawing.Drawing2D.GraphicsState estadoGrafico = graphics.Save();
                             graphics.TranslateTransform((float)(offsetX * 10), (float)(offsetY * 10));
 
                             // Caso de superposición desde LateralRetraido
@@ -389,6 +390,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                             // This tracing is already printed, so the variable is cleared to keep
                             // the code after the switch from printing it again.
                             printableElement = null;
+                            graphics.Restore(estadoGrafico);
                         }
                         else
                             if (this._istudiables.Count > 1)
@@ -594,6 +596,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             // The bitmap is filled with white first, because a new bitmap starts out transparent.
             graphics.Clear(System.Drawing.Color.White);
             PrintContent(graphics, offsetX, offsetY);
+            graphics.Dispose();
 
             //Dots per inch
             float xAux = (float)(this._xSideInPixels / Convert_mmToInches(this._paperXSide_mm));
@@ -819,8 +822,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 if (image.Dpi != 0.0)
                 {
                     dpi = image.Dpi;
+                    mmWidth = ConvertInchTo_mm(image.ImageSize.Width / dpi);
                 }
-                mmWidth = ConvertInchTo_mm(image.ImageSize.Width / dpi);
             }
             return mmWidth;
         }
@@ -841,8 +844,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 if (image.Dpi != 0.0)
                 {
                     dpi = image.Dpi;
+                    mmHeight = ConvertInchTo_mm(image.ImageSize.Height / dpi);
                 }
-                mmHeight = ConvertInchTo_mm(image.ImageSize.Height / dpi);
             }
             return mmHeight;
         }
