@@ -83,7 +83,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             // typeface's style, weight and stretch are dropped. The brush must be a
             // SolidColorBrush or null: any other brush type makes the cast throw, and null becomes
             // transparent in ConvertBrush.
-            graphics.DrawString(text, new Font(typeface.FontFamily.Source, (float)size, System.Drawing.GraphicsUnit.Pixel), ConvertBrush((SolidColorBrush)DefaultMeasureBrushFont), ConvertPoint(measurePosition));
+            using (var font = new Font(typeface.FontFamily.Source, (float)size, System.Drawing.GraphicsUnit.Pixel))
+            using (var brush = ConvertBrush((SolidColorBrush)DefaultMeasureBrushFont))
+                graphics.DrawString(text, font, brush, ConvertPoint(measurePosition));
         }
         #endregion
 
@@ -184,8 +186,10 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             gfxPath.CloseAllFigures();
             // Fills first and outlines second so the outline stays on top. The callers pass
             // Transparent, so only the outline shows.
-            gfx.FillPath(new System.Drawing.SolidBrush(FillColor), gfxPath);
+            using (var fillBrush = new System.Drawing.SolidBrush(FillColor))
+                gfx.FillPath(fillBrush, gfxPath);
             gfx.DrawPath(DrawPen, gfxPath);
+            gfxPath.Dispose();
         }
 
         #endregion
@@ -436,16 +440,19 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
                 if (colorFont.HasValue)
                 {
+                    brush.Dispose();
                     brush = ConvertBrush(new SolidColorBrush(colorFont.Value));
                 }
 
-                graphics.FillRectangle(ConvertBrush((SolidColorBrush)kvp.Key.Background), new System.Drawing.Rectangle(0, 0, (int)(kvp.Value.X), (int)(kvp.Value.Y)));
+                using (var backgroundBrush = ConvertBrush((SolidColorBrush)kvp.Key.Background))
                 if (kvp.Key.Background != null) // FillRectangle for segments
-                    graphics.FillRectangle(ConvertBrush((SolidColorBrush)kvp.Key.Background), ConvertRect(kvp.Value));
+                    graphics.FillRectangle(backgroundBrush, ConvertRect(kvp.Value));
 
                 // Layout positions are already page pixels, while posicionInicial is in
                 // millimetres and is converted per axis before being added.
                 graphics.DrawString(kvp.Key.Text, cFont, brush, (float)kvp.Value.X + (float)_parentPage.Convert_mmToPagePixelsX(posicionInicial.X), (float)kvp.Value.Y + (float)_parentPage.Convert_mmToPagePixelsY(posicionInicial.Y));
+                brush.Dispose();
+                cFont.Dispose();
             }
         }
 
