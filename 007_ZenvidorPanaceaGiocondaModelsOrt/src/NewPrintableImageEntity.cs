@@ -123,7 +123,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     enc.Frames.Add(BitmapFrame.Create(normalImage));
                     enc.Save(memorystream);
 
-                    bitmap = new Bitmap(memorystream);
+                    using (var decoded = new Bitmap(memorystream))
+                        bitmap = new Bitmap(decoded);
                 }
 
                 
@@ -178,6 +179,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                         var font = new Font("Segoe UI", Convert.ToInt32(16 * graphics.VisibleClipBounds.Width / Width));
                         var fontBrush = new SolidBrush(System.Drawing.Color.Black); //Tipo de relleno de la fuente
                         graphics.DrawString(ratioWidth + ":" + ratioHeight, font, fontBrush, new PointF(0, 0)); //Ratio de la imagen en el pie de los controles
+                        font.Dispose();
+                        fontBrush.Dispose();
                     }
                 }
                 else
@@ -199,6 +202,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                                          new PointF(rect.Left, rect.Bottom) //bottomleft
                                      },
                                      ConvertRect(new Rect(0, 0, bitmap.Size.Width, bitmap.Size.Height)), GraphicsUnit.Pixel, attributes);
+                        attributes.Dispose();
                     }
                     else
                     {
@@ -214,10 +218,14 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     // DrawRoundedRectangle adds the pen width on top of each.
                     var lGB = new System.Drawing.Drawing2D.LinearGradientBrush(new System.Drawing.Point(0, 0), new System.Drawing.Point(0, (int)(rect.Height * 1.2)), System.Drawing.Color.DarkGray, System.Drawing.Color.LightGray);
 
-                    DrawRoundedRectangle(graphics, rect, 1, new Pen(System.Drawing.Color.LightGray, 0.5f), System.Drawing.Color.Transparent);
+                    var innerPen = new Pen(System.Drawing.Color.LightGray, 0.5f);
+                    DrawRoundedRectangle(graphics, rect, 1, innerPen, System.Drawing.Color.Transparent);
                     var pen = new Pen(lGB, 0.5f);
                     rect = RectangleF.Inflate(rect, 5, 5);
                     DrawRoundedRectangle(graphics, rect, 10, pen, System.Drawing.Color.Transparent);
+                    innerPen.Dispose();
+                    pen.Dispose();
+                    lGB.Dispose();
                 }
                 else
                 {
@@ -227,9 +235,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                         var rctInt = new Rectangle((int)rect.X, (int)rect.Y, (int)rect.Width, (int)rect.Height);
                         // Without the border flag, only the taxonomy case gets a 4-unit grey
                         // frame, drawn on the rectangle truncated to whole numbers.
-                        DrawRoundedRectangle(graphics, rctInt, 1, new Pen(System.Drawing.Color.Gray, 4.0f), System.Drawing.Color.Transparent);
+                        using (var grayPen = new Pen(System.Drawing.Color.Gray, 4.0f))
+                            DrawRoundedRectangle(graphics, rctInt, 1, grayPen, System.Drawing.Color.Transparent);
                     }
                 }
+                bitmap.Dispose();
             }
         }
 
