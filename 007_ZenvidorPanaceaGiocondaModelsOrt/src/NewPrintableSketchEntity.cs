@@ -194,8 +194,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                             }
                         }
                         // Image width in inches is pixels over dpi, e.g. 2000 px at 200 dpi gives
-                        // 10 inches, then converted to millimetres for the page scale.
-                        double imageSizeX = NewPageEntity.ConvertInchTo_mm(MainImage.ImageSize.Width/MainImage.Dpi);
+                        // 10 inches, then converted to millimetres for the page scale. A dpi of
+                        // zero gives 0 mm rather than an infinite width.
+                        double imageSizeX = NewPageEntity.GetImageMmWidthFromCalibratedImage(MainImage);
                         _scaleX = _parentPage.ScaleXCanvasPage(imageSizeX, _image)/correctionX;
                     }
                     else
@@ -237,7 +238,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                             }
                         }
                         // Idem, pero con el alto.
-                        double imageSizeY = NewPageEntity.ConvertInchTo_mm(MainImage.ImageSize.Height/MainImage.Dpi);
+                        double imageSizeY = NewPageEntity.GetImageMmHeightFromCalibratedImage(MainImage);
                         _scaleY = _parentPage.ScaleYCanvasPage(imageSizeY, _image)/correctionY;
                     }
                     else
@@ -353,7 +354,12 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         {
             // Measuring pass target: drawing into a throwaway 100×100 bitmap lets
             // PrintDefinedGraphics fill the bounding box without marking the page.
-            _graphics = Graphics.FromImage(new Bitmap(100, 100));
+            _minX = Double.MaxValue;
+            _minY = Double.MaxValue;
+            _maxX = Double.MinValue;
+            _maxY = Double.MinValue;
+            var scratchBitmap = new Bitmap(100, 100);
+            _graphics = Graphics.FromImage(scratchBitmap);
             
 
             if (!IsRetrazado)
@@ -375,6 +381,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             // -Double.MaxValue and the two ends sum to zero.
             Point centerActualImage = new Point((_maxX + _minX)/2, (_maxY + _minY)/2);
 
+            _graphics.Dispose();
+            scratchBitmap.Dispose();
             // From here on, all drawing goes to the real page graphics.
             _graphics = graphics;
 
@@ -625,7 +633,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
                     points.Add(graphicPoint);
                 }
-                _graphics.DrawBeziers(new Pen(ConvertBrush(new SolidColorBrush(Color)), (float)EasyPreferences.Settings.GetNode<PrintersSettings>().LineThickness / 4f), points.ToArray());
+                using (var brush = ConvertBrush(new SolidColorBrush(Color)))
+                using (var pen = new Pen(brush, (float)EasyPreferences.Settings.GetNode<PrintersSettings>().LineThickness / 4f))
+                    _graphics.DrawBeziers(pen, points.ToArray());
             }
             else
             {
@@ -641,7 +651,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                         graficPoint = Transform(graficPoint);
                         pointCollectionConverted.Add(graficPoint);
                     }
-                   _graphics.DrawBeziers(new Pen(ConvertBrush(new SolidColorBrush(Color)), (float)EasyPreferences.Settings.GetNode<PrintersSettings>().LineThickness / 4f), pointCollectionConverted.ToArray());
+                   using (var brush = ConvertBrush(new SolidColorBrush(Color)))
+                   using (var pen = new Pen(brush, (float)EasyPreferences.Settings.GetNode<PrintersSettings>().LineThickness / 4f))
+                       _graphics.DrawBeziers(pen, pointCollectionConverted.ToArray());
                 }
             }
         }
@@ -678,11 +690,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
                 // The font is a fixed 9 points, turned into millimetres and then vertical page
                 // pixels, so it does not follow the tracing scale.
-                _graphics.DrawString(measureText.Text,
-                                     new Font(measureText.Font.Source,
-                                              (float)_parentPage.Convert_mmToPagePixelsY(NewPageEntity.ConvertPointToMM(9)), GraphicsUnit.Pixel),
-                                     ConvertBrush(new SolidColorBrush(measureText.FillColor)), measureTextPosition.X,
-                                     measureTextPosition.Y);
+                using (var font = new Font(measureText.Font.Source,
+                                           (float)_parentPage.Convert_mmToPagePixelsY(NewPageEntity.ConvertPointToMM(9)), GraphicsUnit.Pixel))
+                using (var brush = ConvertBrush(new SolidColorBrush(measureText.FillColor)))
+                    _graphics.DrawString(measureText.Text, font, brush, measureTextPosition.X,
+                                         measureTextPosition.Y);
             }
         }
 
@@ -694,7 +706,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
                 graphicPoint = Transform(graphicPoint);
                 // The transformed point is the top-left corner of a 2.5×2.5 black disc.
-                graphics.FillEllipse(ConvertBrush(new SolidColorBrush(Colors.Black)), graphicPoint.X, graphicPoint.Y, 2.5f, 2.5f);
+                using (var brush = ConvertBrush(new SolidColorBrush(Colors.Black)))
+                    graphics.FillEllipse(brush, graphicPoint.X, graphicPoint.Y, 2.5f, 2.5f);
             }
         }
 
@@ -706,7 +719,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             
             var graphicStartPoint = Transform(ConvertPoint(startPoint));
             var graphicEndPoint = Transform(ConvertPoint(endPoint));
-            var pen = new Pen(ConvertBrush(new SolidColorBrush(color)), (float)thickness);
+            var brush = ConvertBrush(new SolidColorBrush(color));
+            var pen = new Pen(brush, (float)thickness);
 
             // Pen styles not listed keep the GDI+ default solid line.
             switch (penStyle)
@@ -763,7 +777,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 end = pointB + vector * thickness * 30 - orthogonalVector;
                 path.AddLine((float)start.X, (float)start.Y, (float)end.X, (float)end.Y);
                 path.AddLine((float)end.X, (float)end.Y, (float)pointB.X, (float)pointB.Y);
-                _graphics.FillPath(ConvertBrush(new SolidColorBrush(color)), path);
+                _graphics.FillPath(brush, path);
+                path.Dispose();
             }
             else if(isDirected)
             {
@@ -776,12 +791,15 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 pen.CustomStartCap = new CustomLineCap(null,path);
 
                 _graphics.DrawLine(pen,graphicStartPoint,graphicEndPoint);
+                path.Dispose();
 
             }
             else
             {
                 _graphics.DrawLine(pen, graphicStartPoint, graphicEndPoint);
             }
+            pen.Dispose();
+            brush.Dispose();
         }
         
         private void UpdatePointsNotDrawingOut(ref Point startPoint, ref Point endPoint)
