@@ -142,6 +142,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     (int)this._parentPage.Convert_mmToPagePixelsY(this.Element.Size.Value.Height));
             
             DrawRoundedRectangle(graphics, rect, 5, pen, Color.Transparent);
+            pen.Dispose();
 
             int posicionFinal = 0;
             int sizeFinalY = 0;
