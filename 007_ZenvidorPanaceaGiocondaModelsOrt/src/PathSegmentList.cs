@@ -137,7 +137,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 			foreach (PathSegment segment in this._SegmentList)
 				segment.Dispose();			
 			this._SegmentList.Clear();
-			this._StartPoint = new Point();
+			this.StartPoint = new Point();
 		}
 
 		public bool Contains(PathSegment item)
