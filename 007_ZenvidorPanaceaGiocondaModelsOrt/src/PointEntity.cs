@@ -225,7 +225,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 // The release applies the last step the same way. It then reports the displacement
                 // from drag start to release point in model units, as start minus end: a drag from
                 // (20,20) to (26,24) at scale 2 reports (-3,-2).
-                if (this._leftClickBegin && (this._referencePoint.X != 0 && this._referencePoint.Y != 0))
+                if (this._leftClickBegin)
                 {
                     _puntofin = Mouse.GetPosition(this.InkCanvasParent);
                     Point dBuscada = new Point(
