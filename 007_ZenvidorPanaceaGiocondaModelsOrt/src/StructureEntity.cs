@@ -121,16 +121,16 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
         public void OnAddedAnchorPoint(ContourLineEntity firstLine, ContourLineEntity secondLine, Point oldFirstShift, Point oldSecondShift, Point oldFirstShiftPreviousPosition, Point oldSecondShiftPreviousPosition, int segment)
         {
-                // The taxonomy sample point list is refreshed only when a subscriber exists.
-                // Adding an anchor with nobody listening leaves the sample collection as it was.
+                // The taxonomy sample point list is refreshed whether or not a subscriber exists.
+                // Adding an anchor with nobody listening still refreshes the sample collection.
                 AnchorPointHandler handler = _addedAnchorPoint;
                 if (handler != null && _addedHandlerAddedAnchorPoint)
                 {
                     handler(this, firstLine, secondLine, oldFirstShift, oldSecondShift, oldFirstShiftPreviousPosition, oldSecondShiftPreviousPosition, segment);
-
-
-                    OnUpdatePointCollection();
                 }
+
+
+                OnUpdatePointCollection();
         }
 
         //Método que actualiza la posición en la taxonomía sample de cada collection de puntos al añadir o quitar puntos de contorno
@@ -167,7 +167,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             if (handler != null && _addedHandlerRemovedAnchorPoint)
                 handler(this, firstLine, secondLine, oldFirstShift, oldSecondShift, oldFirstShiftPreviousPosition, oldSecondShiftPreviousPosition, segment);
 
-            // Unlike the added case, the removal path always refreshes the taxonomy sample
+            // As in the added case, the removal path always refreshes the taxonomy sample
             // collection, even when no handler is attached.
             OnUpdatePointCollection();
         }
@@ -277,10 +277,13 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 _guidsPoint.Add(keyValuePair.Key);
                 points.Add(keyValuePair.Value);
             }
-            // This calls the dictionary overload of Initialize, which loads control points from
-            // the script and recalculates the curve. It does not build anchor lines from the given
-            // positions.
-            Initialize(iddizedPoints);
+            // A calculated structure calls the dictionary overload of Initialize, which loads
+            // control points from the script and recalculates the curve. A hand-edited one builds
+            // the curve and its anchor lines from the given positions.
+            if (IsCalculatedStructure)
+                Initialize(iddizedPoints);
+            else
+                Initialize(new PointCollection(points));
         }
 
 
@@ -337,8 +340,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 else
                 {
                     // Entering calculated mode unhooks and disposes every anchor line, then
-                    // reinitializes from the script. The override is stored only at the end, so
-                    // code run inside Initialize still sees the previous mode value.
+                    // reinitializes from the script. The override is stored before Initialize, so
+                    // code run inside Initialize already sees calculated mode.
                     _bezierEntity.IsMovable = true;
 
                     //Eliminar las lineas de ancla, los puntos de control vendrán en Initialize->RecalculateStructure
@@ -350,6 +353,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                         anchorLine.Dispose();
                     }
                     _anchorLines.Clear();
+                    _isCalculatedStructure = value;
                     Initialize(new Dictionary<Guid, Point>());
                     //Variar la visibilidad un poco
                     UpdateVisibility();
@@ -1011,17 +1015,17 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                                         currentControlPoints.Add(posibleControlPoint);
                                     }
                                     //Una medida de distracción para no entrar en un bucle
-                                    controlPoints = controlPoints.Substring(controlPoints.IndexOf("CONTROL_000") + posibleControlPoint.Length);
+                                    controlPoints = controlPoints.Substring(controlPoints.IndexOf("CONTROL") + posibleControlPoint.Length);
                                 }
                                 else
                                 {
-                                    controlPoints = controlPoints.Substring(controlPoints.IndexOf("CONTROL_000") + posibleControlPoint.Length);
+                                    controlPoints = controlPoints.Substring(controlPoints.IndexOf("CONTROL") + "CONTROL".Length);
                                 }
                             }
                             //Una medida de distracción para no entrar en un bucle
                             catch (Exception)
                             {
-                                controlPoints = controlPoints.Substring(controlPoints.IndexOf("CONTROL_000") + posibleControlPoint.Length);
+                                controlPoints = controlPoints.Substring(controlPoints.IndexOf("CONTROL") + "CONTROL".Length);
                             }
                         }
                         else
@@ -1742,11 +1746,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         public delegate void VoidHandler();
         public void RedrawAsync()
         {
-            // Takes the structure off the canvas first. A structure without a script is rebuilt
-            // from its current points with fresh anchor lines, and one with a script is
+            // Takes the structure off the canvas first. A hand-edited structure is rebuilt
+            // from its current points with fresh anchor lines, and a calculated one is
             // recalculated.
             Unlink(false);
-            if (string.IsNullOrEmpty(((StructureDraw)BoundTaxonomyElement).NewStructure.Script))
+            if (!IsCalculatedStructure)
             {
                 Initialize(PointCollection);
             }
