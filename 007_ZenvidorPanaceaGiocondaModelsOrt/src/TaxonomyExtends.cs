@@ -48,11 +48,10 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             }
             else
             {
-                result = "N.D.";
+                return "N.D.";
             }
 
-            // Only an empty string skips the unit, so "N.D." also receives a suffix, for example
-            // "N.D.mm".
+            // An empty string skips the unit, and "N.D." is returned above without a suffix.
             if (!string.IsNullOrEmpty(result))
             {
                 if (self.Operation == Operation.Angulo2R || self.Operation == Operation.Angulo3P || self.Operation == Operation.SumaAngulos)
