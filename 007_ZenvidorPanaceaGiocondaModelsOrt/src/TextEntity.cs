@@ -56,6 +56,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         private Point _puntoini;
         private Point _referencePoint;
         private bool _shape;
+        private Thickness _frameThickness = new Thickness (0);
         private VerticalAlignment _verticalAlignment = VerticalAlignment.Center;
         #endregion
 
@@ -180,12 +181,12 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
                 _labelTooltip.Text = ToolTip;
 
-                var thickness = _label.BorderThickness;
+                var thickness = _frameThickness;
                 _label.BorderThickness = new Thickness(
-                    _label.BorderThickness.Left / Zoom,
-                    _label.BorderThickness.Top / Zoom,
-                    _label.BorderThickness.Right / Zoom,
-                    _label.BorderThickness.Bottom / Zoom);
+                    thickness.Left / Zoom,
+                    thickness.Top / Zoom,
+                    thickness.Right / Zoom,
+                    thickness.Bottom / Zoom);
             }
         }
 
@@ -198,7 +199,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             _label.RenderTransform = _rotateLabel;
             _label.Margin = new Thickness(0);
             _label.Padding = new Thickness(0);
-            _label.Content = text;
+            Text = text;
             _label.HorizontalAlignment = HorizontalAlignment.Left;
             _label.VerticalAlignment = VerticalAlignment.Top;
             _label.Foreground = new SolidColorBrush(DefaultFillColor);
@@ -358,7 +359,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 InkCanvasParent.Children.Add(_label);
             }
 
+            _frameThickness = new Thickness (0);
             _label.BorderThickness = new Thickness (0);
+            _label.Padding = new Thickness (0);
             _label.BorderBrush = null;
             _label.Background = null;
             _label.Effect = null;
@@ -382,6 +385,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 							// Border and padding are multiplied by RelativeScale so the frame
 							// keeps its proportion to the scaled text.
 							_label.BorderThickness = new Thickness (0.25 * RelativeScale);
+							_frameThickness = _label.BorderThickness;
 							_label.BorderBrush = Brushes.Red;
 							_label.Padding = new Thickness (0.5 * RelativeScale);
 							_label.Background = Brushes.White;
