@@ -235,7 +235,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             for (int index = 0; index < structure.PointCollection.Count; index += 3)
             {
                 Point point = structure.PointCollection[index];
-                punto1 = punto1.X < point.X ? punto1 : point;
+                punto1 = punto1.X <= point.X ? punto1 : point;
             }
 
             // Both cut positions are inserted before the walk, because the walk only matches
