@@ -79,7 +79,8 @@ namespace Zenvidor.Panacea.Gioconda.Configuration.Preferences
             result = BrowseDlg.ShowDialog();
             if (result == DialogResult.OK) // Test result
             {
-                if (BrowseDlg.OpenFile() != null)
+                using (var logoStream = BrowseDlg.OpenFile())
+                if (logoStream != null)
                 {
                     // Setting Text raises TextChanged, which stores the path and marks the logo
                     // settings as changed.
