@@ -16,6 +16,7 @@ using System.Windows;
 using Zenvidor.Panacea.Gioconda.GiocondaServiceReference;
 using System.Collections.Generic;
 using Zenvidor.Panacea.Gioconda.Models.Taxonomy;
+using System.Windows.Media;
 
 namespace Zenvidor.Panacea.Gioconda.Data.Treatment.Converters
 {
@@ -164,6 +165,9 @@ namespace Zenvidor.Panacea.Gioconda.Data.Treatment.Converters
                     distinctivePointEntity.AlternativeAbbreviationPositionShift = new Point((double)boundEntityDescriptor.DistinctivePointEntityDescriptor.AlternativeAbbreviationPositionShiftX, (double)boundEntityDescriptor.DistinctivePointEntityDescriptor.AlternativeAbbreviationPositionShiftY);
                 }
                 distinctivePointEntity.ShowAbbreviation = boundEntityDescriptor.DistinctivePointEntityDescriptor.ShowAbbreviation;
+                distinctivePointEntity.AlternativeAbbreviationColor = (Color?)converterColorToColorString.ConvertBack(boundEntityDescriptor.DistinctivePointEntityDescriptor.AlternativeAbbreviationColorRGBA, null, null, null);
+                distinctivePointEntity.AlternativeOutlineColor = (Color?)converterColorToColorString.ConvertBack(boundEntityDescriptor.DistinctivePointEntityDescriptor.AlternativeOutlineColorRGBA, null, null, null);
+                distinctivePointEntity.AlternativeFillColor = (Color?)converterColorToColorString.ConvertBack(boundEntityDescriptor.DistinctivePointEntityDescriptor.AlternativeFillColorRGBA, null, null, null);
 
                 boundEntity = distinctivePointEntity;
             }
@@ -173,6 +177,8 @@ namespace Zenvidor.Panacea.Gioconda.Data.Treatment.Converters
                 // LayersStudy must be non-null here, since its DistinctivePointLayer is read for
                 // the constructor.
                 GuidelineEntity guidelineEntity = new GuidelineEntity(guideline, modelEntities.LayersStudy.DistinctivePointLayer, modelEntities.Treatment);
+                guidelineEntity.AlternativeThickness = boundEntityDescriptor.GuideLineEntityDescriptor.AlternativeThickness;
+                guidelineEntity.AlternativeOutlineColor = (Color?)converterColorToColorString.ConvertBack(boundEntityDescriptor.GuideLineEntityDescriptor.AlternativeOutlineColorRGBA, null, null, null);
 
                 boundEntity = guidelineEntity;
             }
@@ -198,6 +204,8 @@ namespace Zenvidor.Panacea.Gioconda.Data.Treatment.Converters
                 }
 
                 ContourEntity contourEntity = new ContourEntity(contour, iddizedPointCollection, modelEntities.Treatment);
+                contourEntity.AlternativeThickness = boundEntityDescriptor.ContourEntityDescriptor.AlternativeThickness == 0 ? (double?)null : boundEntityDescriptor.ContourEntityDescriptor.AlternativeThickness;
+                contourEntity.AlternativeOutlineColor = (Color?)converterColorToColorString.ConvertBack(boundEntityDescriptor.ContourEntityDescriptor.AlternativeOutlineColorRGBA, null, null, null);
 
                 boundEntity = contourEntity;
             }
@@ -216,6 +224,9 @@ namespace Zenvidor.Panacea.Gioconda.Data.Treatment.Converters
                 // Like guidelines, structures are built against the study's distinctive point
                 // layer.
                 StructureEntity structureEntity = new StructureEntity(structure, modelEntities.LayersStudy.DistinctivePointLayer, dictionaryControlPoints, modelEntities.Treatment);
+                structureEntity.AlternativeOutlineColor = (Color?)converterColorToColorString.ConvertBack(boundEntityDescriptor.StructureEntityDescriptor.AlternativeOutlineColorRGBA, null, null, null);
+                structureEntity.AlternativeFillColor = (Color?)converterColorToColorString.ConvertBack(boundEntityDescriptor.StructureEntityDescriptor.AlternativeFillColorRGBA, null, null, null);
+                structureEntity.AlternativeThickness = boundEntityDescriptor.StructureEntityDescriptor.AlternativeThickness;
 
                 boundEntity = structureEntity;
             }
