@@ -59,14 +59,12 @@ namespace Zenvidor.Panacea.Gioconda.Data.Treatment.Converters
                     // argument.
                     DistinctivePointEntityDescriptor entityDescriptor = (DistinctivePointEntityDescriptor)entityConverter.Convert(entity, null, null, data.BoundToEntity);
                     o.ListDistinctivePointEntityDescriptor.Add(entityDescriptor);
-                    data.Entities.Remove(entity);
                 }
                 foreach (DistinctivePointEntity entity in data.UnboundCollection)
                 {
                     ConvertDistinctivePointEntityToDescriptor entityConverter = new ConvertDistinctivePointEntityToDescriptor();
                     DistinctivePointEntityDescriptor entityDescriptor = (DistinctivePointEntityDescriptor)entityConverter.Convert(entity, null, null, data.BoundToEntity);
                     o.ListDistinctivePointEntityDescriptor.Add(entityDescriptor);
-                    data.UnboundCollection.Remove(entity);
                 }
                 return o;
             }
