@@ -40,7 +40,7 @@ namespace Zenvidor.Panacea.Gioconda.Data.Treatment.Converters
                     ConvertBoundEntityToDescriptor converter = new ConvertBoundEntityToDescriptor();
                     boundEntityDescriptor = (BoundEntityDescriptor)converter.Convert(entity, null, null, null);
                 }
-                else  if (entity is FreeEntity) { break ; }
+                else  if (entity is FreeEntity) { continue ; }
 
                 EntityElementDescriptor entityElementDescriptor = new EntityElementDescriptor();
 
@@ -103,7 +103,7 @@ namespace Zenvidor.Panacea.Gioconda.Data.Treatment.Converters
                 {
                     if (entityDescriptor.FreeEntityDescriptor != null)
                     {
-                        break;
+                        continue;
                     }
                     else if (entityDescriptor.BoundEntityDescriptor != null)
                     {
