@@ -82,14 +82,14 @@ namespace Zenvidor.Panacea.Gioconda.Data.Treatment.Converters
             foreach (StudyDescriptor studyDescriptor in data.ListStudyDescriptor)
             {
                 // An id that the model cannot resolve gives null. The study then gets a
-                // placeholder type with an empty Guid, and the descriptor's study id is not
-                // applied, because that happens only when the type is found.
+                // placeholder type with an empty Guid, and still keeps the descriptor's study
+                // id.
                 StudyType studyType = (StudyType)giocondaModelParameter.FindElementByGuid(studyDescriptor.IdStudyType);
                 Study study;
                 if (studyType == null)
                 {
                     studyType = new StudyType() { Id = Guid.Empty };
-                    study = new Study(studyType);
+                    study = new Study(studyType) { Id = studyDescriptor.IdStudy };
                 }
                 else
                     study = new Study(studyType) { Id = studyDescriptor.IdStudy };
