@@ -163,8 +163,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
 
         /// <summary>
         /// The base keeps the raw value, while both paths get a cleaned copy. For example, "PTV 1.5
-        /// (ó)" becomes "PTV_1_5__o_". Only the characters listed are replaced, and accented
-        /// capitals pass through unchanged.
+        /// (ó)" becomes "PTV_1_5__o_". Accented capitals pass through unchanged, and any other
+        /// character that is not a letter, digit or underscore becomes '_'.
         /// </summary>
         public override string Name
         {
@@ -198,6 +198,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                     name = name.Replace('#', '_');
                     name = name.Replace('@', 'a');
                     name = name.Replace('|', '_');
+                    name = System.Text.RegularExpressions.Regex.Replace(name, @"[^\w]", "_");
                 }
                 else
                 {
@@ -296,7 +297,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                 StartPoint = reference;
                 _pathSegmentList.StartPoint = PointCollection.StartPoint;
                 _pathSegmentList = new PathSegmentList(
-                    new PolyBezierSegment(PointCollection.Tail, true), PointCollection.StartPoint);
+                    value, PointCollection.StartPoint);
                 _pathGeometry.Figures.Add(_pathSegmentList.PathFigure);
                 _path.Data = _pathGeometry;
                 _haloPath.Data = _pathGeometry;
@@ -383,11 +384,15 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
             _haloPath.StrokeThickness = DefaultHaloThickness;
             _haloPath.Stroke = new SolidColorBrush(DefaultOutlineColor);
 
-            _haloPath.MouseLeftButtonUp += Path_MouseLeftButtonUp;
-            _haloPath.MouseLeftButtonDown += Path_MouseLeftButtonDown;
-            _haloPath.MouseMove += Path_MouseMove;
-            _haloPath.MouseRightButtonUp += Path_MouseRightButtonUp;
-            _haloPath.MouseRightButtonDown += Path_MouseRightButtonDown;
+            if (!_eventsHandled)
+            {
+                _haloPath.MouseLeftButtonUp += Path_MouseLeftButtonUp;
+                _haloPath.MouseLeftButtonDown += Path_MouseLeftButtonDown;
+                _haloPath.MouseMove += Path_MouseMove;
+                _haloPath.MouseRightButtonUp += Path_MouseRightButtonUp;
+                _haloPath.MouseRightButtonDown += Path_MouseRightButtonDown;
+                _eventsHandled = true;
+            }
             g = _path;
             Relink();
         }
