@@ -8,6 +8,7 @@
  * pixel size and Dpi.
  */
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using EasyPreferences = Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
@@ -35,14 +36,15 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
 
         /// <summary>
         /// Both defaults are read from preferences when the type is first used and parsed with the
-        /// current culture. A missing node or a malformed value surfaces as a type initialization
-        /// exception.
+        /// invariant culture, a comma taken as the decimal point, since SetDefaults writes them in
+        /// the current culture. A missing node or a malformed value surfaces as a type
+        /// initialization exception.
         /// </summary>
         public static readonly double DefaultCalibrationDpi =
-            Convert.ToDouble(EasyPreferences.Settings.GetNode("DefaultResolution").GetAttribute("Lateral"));
+            Convert.ToDouble(EasyPreferences.Settings.GetNode("DefaultResolution").GetAttribute("Lateral").Replace(',', '.'), CultureInfo.InvariantCulture);
 
         public static readonly double DefaultCalibrationDpiForntal =
-            Convert.ToDouble(EasyPreferences.Settings.GetNode("DefaultResolution").GetAttribute("Frontal"));
+            Convert.ToDouble(EasyPreferences.Settings.GetNode("DefaultResolution").GetAttribute("Frontal").Replace(',', '.'), CultureInfo.InvariantCulture);
         #region Protected - Private properties
 
         /// <summary>
@@ -415,7 +417,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
 
             if (!compareCalibratedImage.Notes.Equals(Notes)) return false;
 
-            if (!compareCalibratedImage.Uri.OriginalString.Equals(Uri.OriginalString)) return false;
+            if (!string.Equals(compareCalibratedImage.Uri == null ? null : compareCalibratedImage.Uri.OriginalString,
+                               Uri == null ? null : Uri.OriginalString)) return false;
 
             return true;
         }
@@ -447,8 +450,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
 
         /// <summary>
         /// Long side in pixels divided by Dpi. Example: 3000x2000 pixels at 150 dpi gives 20
-        /// inches. Without ImageSize, it falls back to the rendered bitmap's device-independent
-        /// size, which is also divided by Dpi.
+        /// inches. Without ImageSize, it falls back to the rendered bitmap's pixel size, which is
+        /// also divided by Dpi.
         /// </summary>
         public double LongSideinches
         {
@@ -464,7 +467,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                 {
                     var dt = _CalibratedBitmap();
                     if (dt != null)
-                        longSideinches = dt.Height > dt.Width ? dt.Height/Dpi : dt.Width/Dpi;
+                        longSideinches = dt.PixelHeight > dt.PixelWidth ? dt.PixelHeight/Dpi : dt.PixelWidth/Dpi;
                 }
 
                 return longSideinches;
