@@ -557,6 +557,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                 catch
                 {
                     Log.AddError("Se produjo un error al calcular los puntos de división de la curva");
+                    return;
                 }
                 // The end handle of the left half carries the remove handler, and the start handle
                 // of the right half does not, as in Initialize. Both get the current zoom now,
