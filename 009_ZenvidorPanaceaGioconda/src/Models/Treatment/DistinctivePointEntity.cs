@@ -473,7 +473,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
             {
                 base.IsVisible = value;
                 _abbreviationEntity.IsVisible = IsVisible;
-                _haloPointEntity.IsVisible = IsVisible;
+                _haloPointEntity.IsVisible = IsVisible && VisibilityType != VisibilityType.Reduced;
             }
         }
 
@@ -881,7 +881,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
         {
             base.Relink();
             // The label is linked at the bottom, unlike the halo.
-            _abbreviationEntity.RelinkBottom();
+            if (_showAbbreviation)
+                _abbreviationEntity.RelinkBottom();
             _haloPointEntity.Relink();
         }
 
