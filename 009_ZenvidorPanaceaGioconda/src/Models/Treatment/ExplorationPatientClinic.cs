@@ -78,6 +78,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                 TimeColor = null;
             }
             TimeColorVisibility = converted.TimeColorVisibility;
+            LabelTeletrabajoVisibility = converted.LabelTeletrabajoVisibility;
+            Notes = converted.Notes;
             ToolTip = converted.ToolTip;
             IdClinica = converted.IdClinica;
 
@@ -176,6 +178,10 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
             get
             {
                 int monthsResult = Convert.ToInt16(DateTime.Now.Month - BirthDatePatient.Month);
+                if (DateTime.Now.Day < BirthDatePatient.Day)
+                {
+                    monthsResult--;
+                }
                 int yearsResult = Convert.ToInt16(DateTime.Now.Year - BirthDatePatient.Year);
                 yearsResult = monthsResult < 0 ? yearsResult - 1 : yearsResult;
                 monthsResult = monthsResult < 0 ? 12 + monthsResult : monthsResult;
@@ -373,6 +379,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
         public string Notes;
         public int IdClinica;
         public string ClinicaString;
+        [NonSerialized]
         public System.Windows.Media.SolidColorBrush ClinicaColor;
         public ExplorationPatientClinic Unconvert()
         {
