@@ -6,6 +6,7 @@
  * again. Position changes are passed up to Parent as a delta, and _movementSender stops a group
  * from moving this entity back. Unlink and Relink take g off the canvas and put it back on.
  */
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -149,8 +150,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                 base.Opacity = value;
                 if (g != null)
                 {
-                    // This writes straight to g without checking IsVisible.
-                    g.Opacity = Opacity;
+                    // A hidden entity keeps g at 0 until it is shown again.
+                    g.Opacity = IsVisible ? Opacity : 0d;
                 }
             }
         }
@@ -169,9 +170,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                     // Turns the display name into a WPF element name. It adds a leading
                     // underscore, changes spaces and the listed punctuation to '_', changes
                     // lowercase accented vowels and ñ to plain letters, '*' to 'x' and '@' to 'a'.
-                    // Characters not in the list pass through unchanged. Example: "Line A (1)"
-                    // becomes "_Line_A__1_". A null name clears g.Name.
-                    g.Name = (value != null) ? "_" + value.Replace(' ', '_').Replace('\'', '_').Replace('(', '_').Replace(')', '_').Replace('á', 'a').Replace('é', 'e').Replace('í', 'i').Replace('ó', 'o').Replace('ú', 'u').Replace(',', '_').Replace('.', '_').Replace('-', '_').Replace('+', '_').Replace(';', '_').Replace('ñ', 'n').Replace('=', '_').Replace('*', 'x').Replace('/', '_').Replace('+', '_').Replace('^', '_').Replace('#', '_').Replace('@', 'a').Replace('|', '_') : null;
+                    // Any other character that is not a letter, digit or underscore becomes '_'.
+                    // Example: "Line A (1)" becomes "_Line_A__1_". A null name clears g.Name.
+                    g.Name = (value != null) ? "_" + Regex.Replace(value.Replace(' ', '_').Replace('\'', '_').Replace('(', '_').Replace(')', '_').Replace('á', 'a').Replace('é', 'e').Replace('í', 'i').Replace('ó', 'o').Replace('ú', 'u').Replace(',', '_').Replace('.', '_').Replace('-', '_').Replace('+', '_').Replace(';', '_').Replace('ñ', 'n').Replace('=', '_').Replace('*', 'x').Replace('/', '_').Replace('+', '_').Replace('^', '_').Replace('#', '_').Replace('@', 'a').Replace('|', '_'), @"[^\w]", "_") : null;
                 }
             }
         }
