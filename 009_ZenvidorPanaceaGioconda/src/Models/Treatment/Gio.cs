@@ -114,8 +114,10 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                {
                    String path = dialog.FileName;
-                   GenerateGio(treatment.StudyCollection.First().Images, treatment, path, calibratedImage);
+                   if (GenerateGio(treatment.StudyCollection.First().Images, treatment, path, calibratedImage))
                     treatment.TreatmentData.Notes = path;
+                   else
+                    CustomMessage.Show("Error al guardar el GIO", "No se ha podido guardar el estudio", MessageBoxButton.OK, CustomMessageType.Error, "", null, true);
                }
            }
            catch (Exception excep)
