@@ -149,7 +149,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                 PathSegment.Dispose();
             }
             _SegmentList.Clear();
-            _StartPoint = new Point();
+            StartPoint = new Point();
         }
 
         public bool Contains(PathSegment item)
