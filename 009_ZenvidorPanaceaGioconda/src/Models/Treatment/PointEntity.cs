@@ -292,7 +292,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
 
         private void Ellipse_MouseLeftButtonUp(object sender, MouseEventArgs e)
         {
-            if (!IsFix && _leftClickBegin && (_referencePoint.X != 0 && _referencePoint.Y != 0))
+            if (!IsFix && _leftClickBegin)
             {
                 Mouse.Capture(null);
                 var amount = new Point();
