@@ -656,12 +656,12 @@ Arco(CONTROL_DCH, CONTROL_DCH+(1.02,-2.83),CONTROL_SUP+(-4,0.90),CONTROL_SUP)";
                                 ctrlPointEntity.Parent = this;
                                 controlPointsNames.Add(controlPointInScript);
                             }
-                            scriptContent = scriptContent.Substring(scriptContent.IndexOf("CONTROL_000") +
+                            scriptContent = scriptContent.Substring(scriptContent.IndexOf("CONTROL") +
                                                                     controlPointInScript.Length);
                         }
                         else {
-                            scriptContent = scriptContent.Substring(scriptContent.IndexOf("CONTROL_000") +
-                                                                    controlPointInScript.Length);
+                            scriptContent = scriptContent.Substring(scriptContent.IndexOf("CONTROL") +
+                                                                    "CONTROL".Length);
                         }
                     }
                     else {
