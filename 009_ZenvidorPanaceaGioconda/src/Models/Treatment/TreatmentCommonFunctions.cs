@@ -55,10 +55,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                     // The contour whose DistinctivePoints contain this point becomes the parent,
                     // and the last match in the list is the one kept. The parent supplies the
                     // "parentPointCollection" script variable.
-                    foreach (ContourEntity contourEntity in contourEnities)
-                        foreach (DistinctivePoint distPoint in ((Contour)contourEntity.BoundTaxonomyElement).DistinctivePoints)
-                            if (calculatedPoint.Id.Equals(distPoint.Id))
-                                parent = contourEntity;
+                    if (contourEnities != null)
+                        foreach (ContourEntity contourEntity in contourEnities)
+                            foreach (DistinctivePoint distPoint in ((Contour)contourEntity.BoundTaxonomyElement).DistinctivePoints)
+                                if (calculatedPoint.Id.Equals(distPoint.Id))
+                                    parent = contourEntity;
 
                     // The contour list is passed on so that nested calculations inside the script
                     // can find their own parent contours.
@@ -362,6 +363,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                     else
                     {
                         Log.AddEntry("El actual parameter con id :** " + actualParameter.Id + " ** para el parametro \"" + dicParameters[actualParameter].Name + "\" de la operación: " + operation.Name + " no puede evaluarse. (Probablemente sea un parametro calculado)", LogType.INFO, VerboseMode.NORMAL, false);
+                        variable = null;
+                        returnType = OparationReturnType.Error;
 
                     }
                     // Scripts receive points as PuntoBoo objects carrying X and Y, not as WPF
@@ -504,14 +507,14 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
 
             try
             {
-                var filewriteStream = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite);
+                using (var filewriteStream = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite))
+                using (BinaryWriter binWriter = new BinaryWriter(filewriteStream))
+                {
+                    binWriter.Write(buff);
 
-                BinaryWriter binWriter = new BinaryWriter(filewriteStream);
-
-                binWriter.Write(buff);
-
-                // Closing the BinaryWriter flushes it and closes the FileStream under it.
-                binWriter.Close();
+                    // Closing the BinaryWriter flushes it and closes the FileStream under it.
+                    binWriter.Close();
+                }
 
                 writeResult = true;
             }
