@@ -24,6 +24,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment {
             set { _id = value; }
         }
 
+        [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
     }
 }
