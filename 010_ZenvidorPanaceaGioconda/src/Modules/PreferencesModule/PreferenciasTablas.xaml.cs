@@ -3,8 +3,8 @@
  * selected one: its name, its rich-text header and four part editors. Every style in the list box
  * wraps the same TableStyleSettings object that sits in the settings list, so edits change the
  * settings directly. Whenever the list box's items change or are reordered, the settings list is
- * cleared and rebuilt in list box order. When the selection is lost, the previously selected style
- * is dropped from the settings; when no item is left, a default style is added.
+ * cleared and rebuilt in list box order. When the selection is lost, the settings are rebuilt the
+ * same way and the first item is selected; when no item is left, a default style is added.
  */
 using System;
 using System.Linq;
@@ -29,12 +29,6 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
         /// three live only as children of the wrap panel.
         /// </summary>
         private ParteTablaPreferences StylePartTable;
-
-        /// <summary>
-        /// Remembered on every non-null selection so that, once the selection is lost, the matching
-        /// style can be taken out of the settings list.
-        /// </summary>
-        private TableStyleStruct _styleSeleccionado;
 
         /// <summary>
         /// List box item pairing a display name and icon with the TableStyleSettings it edits.
@@ -156,7 +150,6 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
 
             if (item != null)
             {
-                _styleSeleccionado = item;
                 // The four part editors are rebuilt for each selection, and all share
                 // item.StyleTable, so their edits land in the selected style.
                 WrapPanel_PartesTable.Children.Clear();
@@ -178,7 +171,7 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
                 if (listBoxTablas.GetListBoxItems.Count > 0)
                 {
                     //Si hay elementos selecciona el seleccionado a cero
-                    Settings.GetNode<TablesStyleSettings>().TableStyleSettingsList.Remove(_styleSeleccionado.StyleTable);
+                    FillSettingsFromListBox();
                     listBoxTablas.SelectedIndex = 0;
 
                 }
@@ -249,9 +242,9 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
         private void nuevaTablaTextBox_LostFocus(object sender, RoutedEventArgs e)
         {
 
-            var isDuplicate = listBoxTablas.GetListBoxItems.OfType<ListBoxItem>().FirstOrDefault(ele => ele.Name.Equals(((TextBox)sender).Text));
+            var isDuplicate = listBoxTablas.GetListBoxItems.OfType<TableStyleStruct>().FirstOrDefault(ele => !ReferenceEquals(ele, listBoxTablas.SelectedItem) && ele.Name.Equals(((TextBox)sender).Text));
 
-            if (!ValidarFormulario() || (isDuplicate == null && listBoxTablas.SelectedItem.Equals(isDuplicate)))
+            if (!ValidarFormulario() || isDuplicate != null)
             {
                 // Replaces the rejected name with "Por Defecto" and the style count, e.g. "Por
                 // Defecto 3" with three styles. Setting Text fires TextChanged, which copies that
