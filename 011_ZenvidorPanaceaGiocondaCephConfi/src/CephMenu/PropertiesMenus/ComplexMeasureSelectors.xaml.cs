@@ -207,7 +207,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
         private void CambiarGroupNameRadioButton()
         {
 
-            Random rnd = new Random();
+            Random rnd = new Random(Guid.NewGuid().GetHashCode());
             int randomNumber = rnd.Next();
             Normal.GroupName = "signo" + randomNumber;
             Invertido.GroupName = "signo" + randomNumber;
@@ -363,7 +363,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                         StandardValue = normaValue,
                         Value = measureValue
                     },
-                    NumDec = (int)_numeroDecimalesParameter.Value,
+                    NumDec = Convert.ToInt32(_numeroDecimalesParameter.Value),
                     RoundType = (RoundType)_roundTypeParameter.Value,
                     Signo = (int)_signoParameter.Value,  // normal = 1 / invertido = -1
                     VMax = (double?)_valorMaximoParameter.Value,
