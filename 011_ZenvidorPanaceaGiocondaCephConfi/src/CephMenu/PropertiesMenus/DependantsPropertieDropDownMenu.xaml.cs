@@ -30,6 +30,10 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
         /// The scan thread, kept so a later expand, collapse or unload can abort it.
         /// </summary>
         Thread _chargeDependants;
+        /// <summary>
+        /// Raised on each expand; posted work from a scan of an earlier expand is dropped.
+        /// </summary>
+        volatile int _scanGeneration;
         public DependantsPropertieDropDownMenu()
         {
             InitializeComponent();
@@ -77,6 +81,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
 
         private void DropDownMenu_Expanded(object sender, RoutedEventArgs e)
         {
+            _scanGeneration++;
             PanelElementos.Children.Clear();
             PanelCargando.Visibility = Visibility.Visible;
 
@@ -106,6 +111,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             else if (element is StructureDraw)
                 element = ((StructureDraw)element).NewStructure;
 
+            int generation = _scanGeneration;
             NewGiocondaModel model = NewGiocondaModel.GetNewGiocondaModel();
             List<GiocondaElement> addedList = new List<GiocondaElement>();
             // Only other elements of the listed model types are asked for their dependants; an
@@ -122,7 +128,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                         // Panel children can only be touched on the Dispatcher's thread, so each
                         // insert is queued there at Background priority instead of being done
                         // here.
-                        Dispatcher.BeginInvoke(new Action<GiocondaElement>(InsertDependent), DispatcherPriority.Background, x);
+                        Dispatcher.BeginInvoke(new Action<GiocondaElement, int>(InsertIfCurrent), DispatcherPriority.Background, x, generation);
                         addedList.Add(x);
                     }
                 }
@@ -135,14 +141,26 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                    && measuredraw.MeasureAnchorPoint == element
                    && !addedList.Contains(measuredraw.Measure))
                 {
-                    Dispatcher.BeginInvoke(new Action<GiocondaElement>(InsertDependent), DispatcherPriority.Background, measuredraw.Measure);
+                    Dispatcher.BeginInvoke(new Action<GiocondaElement, int>(InsertIfCurrent), DispatcherPriority.Background, measuredraw.Measure, generation);
                     addedList.Add(measuredraw.Measure);
                 }
             }
 
             // Queued after every insert from this scan at the same priority, so the loading panel
             // hides only once those inserts have run.
-            Dispatcher.BeginInvoke(new VoidHandler(HideCargando), DispatcherPriority.Background);
+            Dispatcher.BeginInvoke(new Action<int>(HideIfCurrent), DispatcherPriority.Background, generation);
+        }
+
+        private void InsertIfCurrent(GiocondaElement element, int generation)
+        {
+            if (generation == _scanGeneration)
+                InsertDependent(element);
+        }
+
+        private void HideIfCurrent(int generation)
+        {
+            if (generation == _scanGeneration)
+                HideCargando();
         }
 
         public void HideCargando()
