@@ -237,6 +237,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                 if (_newDistinctivePoint.Calculus.Operation == null)
                 {
                     Manual.IsChecked = true;
+                    return;
                 }
                 else
                 {
