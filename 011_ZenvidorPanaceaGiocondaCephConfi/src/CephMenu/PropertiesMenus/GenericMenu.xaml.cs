@@ -191,7 +191,10 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             {
                 var newPoint = _giocondaElement as NewDistinctivePoint;
                 var distintivePoint = ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.AddedDistinctivePoints.FirstOrDefault(el => el.BoundTaxonomyElement == newPoint);
-                distintivePoint.ToolTip = NameTextBox.Text;
+                if (distintivePoint != null)
+                {
+                    distintivePoint.ToolTip = NameTextBox.Text;
+                }
             }
         }
 
