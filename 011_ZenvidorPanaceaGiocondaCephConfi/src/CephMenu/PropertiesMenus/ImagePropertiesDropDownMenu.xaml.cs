@@ -83,9 +83,9 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                             {
                                 TipoRxRadio.IsChecked = true;
                             }
-                            // Picks the first template button whose file name, preceded by "//",
-                            // ends the stored pattern URI; if none matches, no template is marked.
-                            var plantilla = WrapPanel_Plantillas.Children.OfType<PlantillaButton>().Where(e => image.AssociateImageType.PatternImage.AbsoluteUri.EndsWith("//" + e._plantillaRutaImagen)).FirstOrDefault();
+                            // Picks the first template button whose file name, preceded by "/",
+                            // ends the unescaped stored pattern URI; if none matches, no template is marked.
+                            var plantilla = WrapPanel_Plantillas.Children.OfType<PlantillaButton>().Where(e => Uri.UnescapeDataString(image.AssociateImageType.PatternImage.AbsoluteUri).EndsWith("/" + e._plantillaRutaImagen)).FirstOrDefault();
                             if (plantilla != null)
                             {
                                 plantilla.Cheked = true;
@@ -320,7 +320,8 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             if (result == System.Windows.Forms.DialogResult.OK)
             {
                 // nos aseguramos de que realmente nos da una imagen
-                if (dlg.OpenFile() != null)
+                using (var stream = dlg.OpenFile())
+                if (stream != null)
                 {
                     _imagenSelecionada = new BitmapImage(new Uri(dlg.FileName, UriKind.RelativeOrAbsolute));
                     SelectedImageFija.Source = _imagenSelecionada;
@@ -362,7 +363,8 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             if (result == System.Windows.Forms.DialogResult.OK)
             {
                 // nos aseguramos de que realmente nos da un archivo
-                if (dlg.OpenFile() != null)
+                using (var stream = dlg.OpenFile())
+                if (stream != null)
                 {
                     _newBytes = System.IO.File.ReadAllBytes(dlg.FileName);
                     _imagenSelecionada = new BitmapImage(new Uri(dlg.FileName, UriKind.RelativeOrAbsolute));
@@ -487,6 +489,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             TexblockAnadir.Visibility = Visibility.Visible;
             WrapPanel_Imagenes.Visibility = Visibility.Visible;
             panelConfiguracionCompuesta.Visibility = Visibility.Hidden;
+            panelRadiosGenerales.Visibility = Visibility.Visible;
         }
         /// <summary>
         /// Asks before closing the form; the typed values are left in the controls until
