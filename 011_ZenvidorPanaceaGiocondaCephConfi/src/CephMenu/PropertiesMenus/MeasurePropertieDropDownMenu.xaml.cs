@@ -91,6 +91,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
         {
             _measureDraw.HasChangedNearPoint -= new HasChangedNearPointHandler(_measureDraw_HasChangedNearPoint);
             _measureDraw.HasChanged -= new HasChangedHandler(_measureDraw_HasChangedForTittle);
+            _measureDraw.HasChanged -= new HasChangedHandler(_measureDraw_HasChanged);
             KayNumeric_numDecimales.NumericValueChanged -= new KayNumericUpDown.EventHandlerNumericValue(KayNumeric_numDecimales_NumericValueChanged);
             if (_measureDraw != null)
             {
