@@ -161,11 +161,11 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             // index below doesn't write into it. A set value maps to its number plus one to skip
             // the blank item: a sex of 1 selects index 2, and null selects the blank at index 0.
             ComboSex.ClearValue(Selector.SelectedItemProperty);         //Son los dos que hacen que quede vacío (las dos lineas siguientes) el combo
-            ComboSex.SelectedIndex = normToEdit.NewSex != null ? (int)normToEdit.NewSex + 1 : 0;
+            ComboSex.SelectedIndex = normToEdit?.NewSex != null ? (int)normToEdit.NewSex + 1 : 0;
             ComboSex.SetBinding(Selector.SelectedItemProperty, new Binding { Path = new PropertyPath(Norm.NewSexProperty), Source = normToEdit, Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });  //Pide que así sea después
 
             ComboRace.ClearValue(Selector.SelectedItemProperty);
-            ComboRace.SelectedIndex = normToEdit.NewRace != null ? (int)normToEdit.NewRace + 1 : 0; 
+            ComboRace.SelectedIndex = normToEdit?.NewRace != null ? (int)normToEdit.NewRace + 1 : 0; 
             ComboRace.SetBinding(Selector.SelectedItemProperty, new Binding { Path = new PropertyPath(Norm.NewRaceProperty), Source = normToEdit, Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
 
             // The numeric fields follow the same pattern: drop the old norm's binding, then bind
