@@ -176,7 +176,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
         }
 
         /// <summary>
-        /// Only Sketch.LinkedImage is cleared. The sketch keeps the page, position and size that
+        /// Only Sketch.LinkedImage and the transparency choice are cleared. The sketch keeps the page, position and size that
         /// Link gave it, and the panel returns to its unlinked look.
         /// </summary>
         private void Image_MouseLeftButtonUp_Desasociar(object sender, MouseButtonEventArgs e)
@@ -188,6 +188,8 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             ImagenLinkada.Visibility = Visibility.Hidden;
             ImagenLinkada.Source = null;
             ImagenLink.Visibility = Visibility.Visible;
+            MenuConTransparencia.Visibility = Visibility.Hidden;
+            Sketch.IsSpecialSuperposition = false;
         }
 
         /// <summary>
