@@ -125,7 +125,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                 ComboTipo.Items.Add(item);
             }
             ComboValor.SelectionChanged -= ComboValor_SelectionChanged;
-            ComboValor.Items.Clear();
+            if (ComboValor.ItemsSource == null) ComboValor.Items.Clear();
             // ComboValor shows translated strings rather than enum values, so its selection has to
             // be mapped back with the string overload.
             ComboValor.ItemsSource = TranslateMeasureValueTypeValues(Enum.GetValues(typeof(MeasureValueType)));
