@@ -157,9 +157,13 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
                 // Clearing the selection first turns the next assignment into a real change.
                 // SelectionChanged therefore fires even when the same preset was already selected,
                 // and it points the table back at the preset object. If no preset has the name,
-                // the selection stays empty and the table keeps its style.
+                // the first preset is selected instead.
                 this.Combo_estilosTablasDefecto.SelectedItem = null;
                 this.Combo_estilosTablasDefecto.SelectedItem = this.Combo_estilosTablasDefecto.Items.OfType<TableStyleSettings>().FirstOrDefault(e => e.TableStyleName == _table.StyleTable.TableStyleName);
+                if (this.Combo_estilosTablasDefecto.SelectedItem == null)
+                {
+                    this.Combo_estilosTablasDefecto.SelectedIndex = 0;
+                }
             }
             else
             {
