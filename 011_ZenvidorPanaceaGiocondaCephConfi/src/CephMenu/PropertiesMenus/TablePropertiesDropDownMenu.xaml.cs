@@ -94,6 +94,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             }
             else
             {
+                ComboPredefinidos.SelectedIndex = Math.Max((int) _table.ColumnDefault - 1, 0);
                 Predefinido.IsChecked = true;
             }
 
@@ -377,13 +378,15 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
         private void AnchoColumnaTextBox_KeyDown(object sender, KeyEventArgs e)
         {
             // Validate blocks the write and shows an alert when the header or width box is empty;
-            // otherwise the width text is parsed with Convert.ToInt32.
-            if (ListaColumnas.SelectedValue != null && Validate())
+            // otherwise the width is written only when its text parses as an int.
+            int ancho;
+            if (ListaColumnas.SelectedValue != null && Validate() &&
+                int.TryParse(AnchoColumnaTextBox.Text, out ancho))
             {
                 int index = ListaColumnas.SelectedIndex;
                 var column = (NewColumn) ListaColumnas.Items[index];
                 column.OldColumn = (NewColumn) column.Clone();
-                column.Width = Convert.ToInt32(AnchoColumnaTextBox.Text);
+                column.Width = ancho;
             }
         }
 
