@@ -342,6 +342,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
       };
       BindingOperations.SetBinding(_lastMeasureDrawEntity, Entity.ZoomProperty, zoomBinding);
 
+      measure.HasChanged -= measure_HasChanged;
       measure.HasChanged += measure_HasChanged;
     }
 
