@@ -623,25 +623,28 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             }
             mensaje = mensajePopUpImport(importedMeasure);
             Measure measure = (Measure)importedMeasure.Clone(true);
-            // Table mode expects a selected table, since its children are scanned for an element
-            // equal to the clone.
+            // Table mode scans the selected table's children for an element equal to the clone;
+            // with no selected table nothing is added.
             if (SketchsData.SelectedCreation == SketchData.SelectedCreationType.Table)
             {
-                foreach (GiocondaElement child in tablesData.SelectedTableData.Table.Children)
+                if (tablesData.SelectedTableData != null)
                 {
-                    if (child == measure)
+                    foreach (GiocondaElement child in tablesData.SelectedTableData.Table.Children)
                     {
-                        existMeasure = true;
+                        if (child == measure)
+                        {
+                            existMeasure = true;
+                        }
                     }
-                }
-                if (!existMeasure)
-                {
-                    this.tablesData.AddMeasure(measure);
-                }
-                else
-                {
-                    CustomMessage.Show("Importar elemento",
-                        "La medida " + measure.Name + " no se puede importar en la tabla. Ya existe una medida igual.");
+                    if (!existMeasure)
+                    {
+                        this.tablesData.AddMeasure(measure);
+                    }
+                    else
+                    {
+                        CustomMessage.Show("Importar elemento",
+                            "La medida " + measure.Name + " no se puede importar en la tabla. Ya existe una medida igual.");
+                    }
                 }
                 // Counted as confirmed so the caller's loop goes on without prompting, and
                 // importOne is cleared so the panel closes at the end.
