@@ -35,7 +35,9 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             myBinding.Mode = BindingMode.TwoWay;
             this.Name.SetBinding(Zenvidor.Panacea.Gioconda.FenraNix.TextBoxSampled.TextProperty, myBinding);
             // Focus puts the caret in the name box so the user can type the name straight away.
-            this.Name.Focus();
+            RoutedEventHandler focusOnLoad = null;
+            focusOnLoad = (s, e) => { this.Loaded -= focusOnLoad; this.Name.Focus(); };
+            this.Loaded += focusOnLoad;
         }
 		
 		        /// <summary>
