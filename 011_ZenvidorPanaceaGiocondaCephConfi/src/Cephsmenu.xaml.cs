@@ -95,6 +95,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
             CephsContainerTab.SelectionChanged -= TabControl_SelectionChanged;
             CephsContainerTab.Items.Remove(ceph);
             CephsContainerTab.SelectionChanged += TabControl_SelectionChanged;
+            _lastSelectedIndex = 0;
             // The handler is attached again, so this change does run it. Index 0 is a CephData
             // while any remain; otherwise it is the '+' tab, which creates a new cephalometry.
             CephsContainerTab.SelectedIndex = 0;
