@@ -17,7 +17,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
 
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {
-            return destinationType == typeof(Enum);
+            return destinationType == typeof(String);
         }
 
         public override object ConvertFrom(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value)
