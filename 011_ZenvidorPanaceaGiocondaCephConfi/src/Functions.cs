@@ -71,6 +71,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
                     if (ReportsMenu.EditingReport != null)
                     {
                         NewGiocondaModel.AddReportAndSaveModel(ReportsMenu.EditingReport, null);
+                        reporte = ReportsMenu.EditingReport;
 
                     }
                 }
