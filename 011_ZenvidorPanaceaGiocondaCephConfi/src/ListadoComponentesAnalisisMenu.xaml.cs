@@ -208,6 +208,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
             PanelBotonesOrdenacion.Visibility = Visibility.Visible;
             PanelBotonesDerecha.Visibility = Visibility.Collapsed;
             WrapPanel_Izquierda.Visibility = Visibility.Collapsed;
+            botonGuardarrOrdenacion.Visibility = Visibility.Visible;
             LabelInformacion.Content = "Ordenación global de puntos y estructuras (Para todas las cefalometrias)";
             // CleanWrapPanel is used instead of a plain Clear so that norms panels left from an
             // earlier view drop this screen's click handler first.
