@@ -188,7 +188,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
                 }
                 // The delete is needed because FileInfo.CopyTo without an overwrite flag throws
                 // IOException when the destination exists.
-                if (File.Exists((rutaAplicacion + "\\EncabezadoH.jpg")))
+                if (File.Exists((rutaAplicacion + "\\EncabezadoH.jpg")) && !Path.GetFullPath(rutaNuevaImagen).Equals(Path.GetFullPath(rutaAplicacion + "\\EncabezadoH.jpg"), System.StringComparison.OrdinalIgnoreCase))
                 {
                     File.Delete((rutaAplicacion + "\\EncabezadoH.jpg"));
                 }
@@ -207,7 +207,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
                     GlobalCommonFunctions.PieHorizontalDefault.Freeze();
                     GlobalCommonFunctions.PieHorizontalDefault = null;
                 }                
-                if (File.Exists((rutaAplicacion + "\\PieH.jpg")))
+                if (File.Exists((rutaAplicacion + "\\PieH.jpg")) && !Path.GetFullPath(rutaNuevaImagen).Equals(Path.GetFullPath(rutaAplicacion + "\\PieH.jpg"), System.StringComparison.OrdinalIgnoreCase))
                 {
                     File.Delete((rutaAplicacion + "\\PieH.jpg"));
                 }
@@ -220,7 +220,8 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
 
             // If this copy throws, the new bitmap is already the shared default and the flag is
             // set, but the old file is already deleted.
-            fr.CopyTo(rutaNuevaImagen);                        
+            if (!fr.FullName.Equals(Path.GetFullPath(rutaNuevaImagen), System.StringComparison.OrdinalIgnoreCase))
+                fr.CopyTo(rutaNuevaImagen);                        
         }
 
         /// <summary>
