@@ -14,6 +14,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
     using Zenvidor.Panacea.Gioconda.Models.NewTaxonomy;
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Media;
@@ -66,8 +67,8 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
             if (actualProjection != projectionClicked)
             {
                 _isNewProyection = isNewProyection;
-                var cephalometries = _report.Cephalometries;
-                var pages = _report.Pages;
+                var cephalometries = _report.Cephalometries.ToList();
+                var pages = _report.Pages.ToList();
 
                 // Starting at No means that with no previous projection nothing is asked, and the
                 // code falls through to the first-assignment branch below.
@@ -120,7 +121,9 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
                         // every cephalometry back at its Guid; the sketches and tables cleared
                         // above stay cleared.
                         _report.Projection = actualProjection;
+                        _report.Pages.Clear();
                         _report.Pages.AddRange(pages);
+                        _report.Cephalometries.Clear();
                         _report.Cephalometries.AddRange(cephalometries);
                         foreach (BaseCephalometry ceph in _report.Cephalometries)
                         {
