@@ -793,7 +793,8 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
                 var exceptions = new List<Exception>();
                 try
                 {
-                    if (openFileDialog.OpenFile() != null)
+                    using (Stream openedFile = openFileDialog.OpenFile())
+                    if (openedFile != null)
                     {
                         byte[] byteArray = File.ReadAllBytes(openFileDialog.FileName);
                         var reportImportar = NewGiocondaModel.GetReportFromByteArray(byteArray);
