@@ -192,6 +192,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                 {
                     // With nothing selected the editor is cleared and the whole combo is disabled;
                     // selecting a GiocondaElement later enables it again.
+                    BindingOperations.ClearBinding(EditableTextBox, TextBoxSampled.TextProperty);
                     EditableTextBox.Text = "";
                     EditableTextBox.IsHitTestVisible = false;
                     EditableTextBox.IsEnabled = false;
