@@ -543,6 +543,9 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
 
             if (ValidarFormularioImageType())
             {
+                _imageType.Name = imagenTypeInformationData.TextBoxSuperior.Text;
+                _imageType.Description = imagenTypeInformationData.TextBoxInferior.Text;
+                _imageType.PatternImage = _plantillaSeleccionada;
                 OnChageImageType(true);
 
                 PanelModificacion.Visibility = Visibility.Collapsed;
@@ -579,6 +582,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                 var fileStream = fileDialog.OpenFile();
                 if (fileStream != null)
                 {
+                    fileStream.Dispose();
 
                     // The bytes are read by path, and the displayed BitmapImage is also loaded
                     // from that path.
