@@ -13,15 +13,15 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
         public String AgeRange { get; set; }
 
         /// <summary>
-        /// Both bounds are parsed from AgeRange on every read, using the current culture's decimal
-        /// separator, so "6#9" gives MinAge 6 and MaxAge 9.
+        /// Both bounds are parsed from AgeRange on every read, with a dot as decimal separator
+        /// whatever the culture, so "6.5#9" gives MinAge 6.5 and MaxAge 9.
         /// </summary>
         public double MinAge
         {
             get
             {
                 var ret = AgeRange.Split('#');
-                var min = System.Convert.ToDouble(ret[0]);
+                var min = System.Convert.ToDouble(ret[0], System.Globalization.CultureInfo.InvariantCulture);
                 return min;
             }
         }
@@ -31,7 +31,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
             get
             {
                 var ret = AgeRange.Split('#');
-                var max = System.Convert.ToDouble(ret[1]);
+                var max = System.Convert.ToDouble(ret[1], System.Globalization.CultureInfo.InvariantCulture);
                 return max;
             }
         }

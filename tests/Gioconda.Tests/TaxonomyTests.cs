@@ -136,6 +136,7 @@ namespace Gioconda.Tests
 
                 var key = calculation.GetKey(Sex.Male, Race.Blanca, birth, birth.AddDays(8 * 365));
                 Assert.Equal("7.5#9", key.AgeRange);
+                Assert.Equal(81, calculation.StandardDataNext(key).Normal);
             }
             finally
             {
