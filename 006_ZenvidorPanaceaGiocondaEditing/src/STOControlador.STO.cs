@@ -154,8 +154,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
          
             foreach (var structure in Treatment.Cephalometry.GetStructureEntities())
             {
-                // Unlike the point loops, there is no ContainsKey check here, so every structure
-                // guid is expected to be present in the snapshot.
+                // As with points, structures missing from the snapshot keep their current geometry.
+                if (!prevParametersSTO.Cephalometry.ContainsKey(structure.BoundTaxonomyElement.Guid))
+                    continue;
                 var pc = prevParametersSTO.Cephalometry[structure.BoundTaxonomyElement.Guid];
          
                 // The stored object's runtime type selects the restore path. A point list rebuilds
