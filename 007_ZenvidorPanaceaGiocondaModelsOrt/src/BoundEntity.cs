@@ -210,10 +210,10 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         ~BoundEntity()
         {
             // Disposes only if that has not already happened and the dispatcher's thread is still
-            // running.
+            // running, on that thread, unless its analysis has disposed it there first.
             if (!IsDiposed && Dispatcher.Thread.IsAlive)
             {
-                Dispose();
+                Dispatcher.BeginInvoke(new Action(() => { if (!IsDiposed) Dispose(); }));
             }
         }
         #endregion
