@@ -206,7 +206,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
 
                 // Needed because FileInfo.CopyTo without an overwrite argument throws IOException
                 // when the target exists.
-                if (File.Exists((rutaAplicacion + "\\EncabezadoV.jpg")))
+                if (File.Exists((rutaAplicacion + "\\EncabezadoV.jpg")) && !Path.GetFullPath(rutaNuevaImagen).Equals(Path.GetFullPath(rutaAplicacion + "\\EncabezadoV.jpg"), System.StringComparison.OrdinalIgnoreCase))
                 {
                     File.Delete((rutaAplicacion + "\\EncabezadoV.jpg"));
                     
@@ -225,7 +225,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
                     GlobalCommonFunctions.PieVerticalDefault.Freeze();
                     GlobalCommonFunctions.PieVerticalDefault = null;
                 }                
-                if (File.Exists((rutaAplicacion + "\\PieV.jpg")))
+                if (File.Exists((rutaAplicacion + "\\PieV.jpg")) && !Path.GetFullPath(rutaNuevaImagen).Equals(Path.GetFullPath(rutaAplicacion + "\\PieV.jpg"), System.StringComparison.OrdinalIgnoreCase))
                 {
                     File.Delete((rutaAplicacion + "\\PieV.jpg"));
                 }
@@ -238,7 +238,8 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
 
             // A throwing copy leaves the new bitmap published and the flag set, with the old file
             // already deleted.
-            fr.CopyTo(rutaNuevaImagen);            
+            if (!fr.FullName.Equals(Path.GetFullPath(rutaNuevaImagen), System.StringComparison.OrdinalIgnoreCase))
+                fr.CopyTo(rutaNuevaImagen);            
         }
 
         /// <summary>
