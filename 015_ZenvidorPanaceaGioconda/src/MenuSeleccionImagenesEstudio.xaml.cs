@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -162,11 +163,12 @@ namespace Zenvidor.Panacea.Gioconda
 		/// <returns></returns>
 		public override bool CerrarEstudio()
 		{
-			if (base.CerrarEstudio())
+			bool canClose = base.CerrarEstudio();
+			if (canClose)
 			{
 				ShowOtherPanel(false, PanelesVentanas.MenuEditorCaso, null);
 			}
-			return true;
+			return canClose;
 		}
 
 		/// <summary>
@@ -1555,9 +1557,9 @@ namespace Zenvidor.Panacea.Gioconda
 				double dpi;
 				try
 				{
-					dpi = Convert.ToDouble(EasyPreferences.Settings.GetNode("DicomResolution").GetAttribute("D" + fichas[fichaDrop].ImageSize.Height + "x" + fichas[fichaDrop].ImageSize.Width));
+					dpi = Convert.ToDouble(EasyPreferences.Settings.GetNode("DicomResolution").GetAttribute("D" + fichas[fichaDrop].ImageSize.Height + "x" + fichas[fichaDrop].ImageSize.Width)?.Replace(',', '.'), CultureInfo.InvariantCulture);
 					if (dpi == 0)
-						dpi = Convert.ToDouble(EasyPreferences.Settings.GetNode("DicomResolution").GetAttribute("D" + fichas[fichaDrop].ImageSize.Width + "x" + fichas[fichaDrop].ImageSize.Height));
+						dpi = Convert.ToDouble(EasyPreferences.Settings.GetNode("DicomResolution").GetAttribute("D" + fichas[fichaDrop].ImageSize.Width + "x" + fichas[fichaDrop].ImageSize.Height)?.Replace(',', '.'), CultureInfo.InvariantCulture);
 				}
 				catch
 				{
