@@ -315,12 +315,11 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                 bool estudiosAenviar = false;
 
                 // estudiosAenviar becomes true as soon as two studies of the case share a
-                // projection Guid. Studies without a configuration or projection take part only in
-                // the Any check.
+                // projection Guid. Studies without a configuration or projection are left out.
                 var estudios = ((GiocondaMainWindow)GiocondaMenu.ParentWindow).Case.GetStudiesList();
                 if (estudios.Any(e => e.Configuration != null && e.Configuration.Projection != null))
                 {
-                    var test = estudios.GroupBy(e => e.Configuration.Projection.Guid);
+                    var test = estudios.Where(e => e.Configuration != null && e.Configuration.Projection != null).GroupBy(e => e.Configuration.Projection.Guid);
                     foreach (var study in test)
                     {
                         if (study.Count() > 1)
@@ -623,13 +622,14 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
 
         public override bool CerrarEstudio()
         {
-            // Navigates to the summary only when the base class closes the study, yet reports true
-            // in either case.
-            if (base.CerrarEstudio())
+            // Navigates to the summary only when the base class closes the study, and reports
+            // whether it did.
+            bool canClose = base.CerrarEstudio();
+            if (canClose)
             {
                 GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.MenuEditorCaso);
             }
-            return true;
+            return canClose;
         }
 
         /// <summary>
@@ -639,7 +639,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
         {
             // Detaches every handler this dialog attached to the study, the page list, the printer
             // combo, the superposition chooser and the text-box combo, so that none of them calls
-            // back after disposal.
+            // back after disposal, and releases the rendered images.
             this.Unloaded -= ReportDialog_Unloaded;
             if (_dicIstudiable.Count == 1 && _dicIstudiable.FirstOrDefault().Key is Study)
             {
@@ -657,6 +657,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
             }
 
             ComboTextBoxes.SelectionChanged -= ComboTextBoxes_SelectionChanged;
+            ClearImages();
         }
 
         #endregion
@@ -904,7 +905,10 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                     {
                         ItemPage page = listViewReports.Items.GetItemAt(i) as ItemPage;
                         listViewReports.SelectedItems.Add(page);
-                        _paginasSeleccionadas.Add(page.PageId);
+                        if (!_paginasSeleccionadas.Contains(page.PageId))
+                        {
+                            _paginasSeleccionadas.Add(page.PageId);
+                        }
                     }
                 }
 
