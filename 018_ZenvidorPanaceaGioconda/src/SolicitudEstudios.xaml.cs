@@ -28,7 +28,7 @@ namespace Zenvidor.Panacea.Gioconda
     {
         /// <summary>
         /// Stream opened on the image picked most recently in the file dialog; each new pick
-        /// replaces this reference.
+        /// replaces this reference. It is closed at once, as only the path is kept.
         /// </summary>
         Stream archivo;
 
@@ -89,6 +89,7 @@ namespace Zenvidor.Panacea.Gioconda
                 // hidden only when a stream comes back.
                 if ((archivo = opFile.OpenFile()) != null)
                 {
+                    archivo.Dispose();
                     rutaRxPaciente.Text = opFile.FileName;
                     _validatorRutaRx.Visibility = Visibility.Hidden;
                 }
