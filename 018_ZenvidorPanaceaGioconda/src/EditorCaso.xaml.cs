@@ -58,9 +58,10 @@ namespace Zenvidor.Panacea.Gioconda
 
         public override bool CerrarEstudio()
         {
-            if (base.CerrarEstudio())
+            bool canClose = base.CerrarEstudio();
+            if (canClose)
                 ShowOtherPanel(false, PanelesVentanas.MenuInicial);
-            return true;
+            return canClose;
         }
 
         public override void Dispose()
