@@ -402,11 +402,12 @@ namespace Zenvidor.Panacea.Gioconda
 		/// <returns></returns>
 		public override bool CerrarEstudio()
 		{
-			// Goes back to the study list only when the base close succeeds, yet always reports
-			// true to the caller.
-			if (base.CerrarEstudio())
+			// Goes back to the study list only when the base close succeeds, and reports whether
+			// it did.
+			bool canClose = base.CerrarEstudio();
+			if (canClose)
 				GiocondaMenu.ShowOtherPanel(false, PanelesVentanas.PanelListadoStudios, null);
-			return true;
+			return canClose;
 		}
 		//Botones de ver los datos del estudio que queramos dependiendo de los toggle
 		private void botonVer_Click(Object sender, RoutedEventArgs e)
