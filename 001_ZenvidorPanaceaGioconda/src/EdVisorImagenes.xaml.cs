@@ -94,19 +94,7 @@ namespace Zenvidor.Panacea.Gioconda
             }
             this.Initialize(caseAux, _title);
 
-            // The tick handler is attached only when the timer is idle, so it is never attached
-            // twice; a running timer is restarted to count a fresh 30 seconds.
-            if (!_timer.IsEnabled)
-            {
-                _timer.Tick += new EventHandler(this.AddActivatedEvent);
-                _timer.Interval = new TimeSpan(0, 0, 30);
-                _timer.Start();
-            }
-            else
-            {
-                _timer.Stop();
-                _timer.Start();
-            }
+            SuspenderRecargaPorActivacion();
         }
         
         private void AddActivatedEvent(object sender, EventArgs e)
@@ -189,17 +177,7 @@ namespace Zenvidor.Panacea.Gioconda
 
             this.controlNavigation.Centrar();
 
-            if (!_timer.IsEnabled)
-            {
-                _timer.Tick += new EventHandler(this.AddActivatedEvent);
-                _timer.Interval = new TimeSpan(0, 0, 30);
-                _timer.Start();
-            }
-            else
-            {
-                _timer.Stop();
-                _timer.Start();
-            }
+            SuspenderRecargaPorActivacion();
         }
 
         #region Metodos static 
@@ -253,6 +231,11 @@ namespace Zenvidor.Panacea.Gioconda
             Close();
         }
 
+        /// <summary>
+        /// Activation reloads stop until the timer's tick, 30 seconds on, subscribes them again.
+        /// The tick handler is attached only when the timer is idle, so it is never attached
+        /// twice; a running timer is restarted to count a fresh 30 seconds.
+        /// </summary>
         private void SuspenderRecargaPorActivacion()
         {
             this.Activated -= new EventHandler(EdVisorImagenes_Activated);

@@ -546,14 +546,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             InkCanvasParent = prevInkCanvasParent;
             if (_pointEntity != null)
             {
-                _pointEntity.Moved -= PointMoved;
-                _pointEntity.Moving -= PointMoving;
-                _pointEntity.Selected -= pointEntity_Selected;
-                _pointEntity.Dispose();
-                _haloPointEntity.Moved -= PointMoved;
-                _haloPointEntity.Moving -= PointMoving;
-                _haloPointEntity.Selected -= pointEntity_Selected;
-                _haloPointEntity.Dispose();
+                DisposeChildPoints();
                 if (_abbreviationEntity != null)
                 {
                     BindingOperations.ClearBinding(_abbreviationEntity, TextEntity.TextProperty);
@@ -866,6 +859,21 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         }
 
         /// <summary>
+        /// Detaches this entity's handlers from the inner point and the halo, then disposes both.
+        /// </summary>
+        private void DisposeChildPoints()
+        {
+            _pointEntity.Moved -= PointMoved;
+            _pointEntity.Moving -= PointMoving;
+            _pointEntity.Selected -= pointEntity_Selected;
+            _pointEntity.Dispose();
+            _haloPointEntity.Moved -= PointMoved;
+            _haloPointEntity.Moving -= PointMoving;
+            _haloPointEntity.Selected -= pointEntity_Selected;
+            _haloPointEntity.Dispose();
+        }
+
+        /// <summary>
         /// Runs only once. Event handlers are detached before the child points are disposed. The
         /// child references are cleared after base.Dispose, and finally every binding on this
         /// entity is removed.
@@ -874,14 +882,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         {
             if (!IsDiposed)
             {
-                _pointEntity.Moved -= PointMoved;
-                _pointEntity.Moving -= PointMoving;
-                _pointEntity.Selected -= pointEntity_Selected;
-                _pointEntity.Dispose();
-                _haloPointEntity.Moved -= PointMoved;
-                _haloPointEntity.Moving -= PointMoving;
-                _haloPointEntity.Selected -= pointEntity_Selected;
-                _haloPointEntity.Dispose();
+                DisposeChildPoints();
 
                 foreach (var controlLine in _controlLineEntities)
                 {

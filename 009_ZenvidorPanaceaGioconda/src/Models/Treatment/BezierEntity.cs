@@ -261,15 +261,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
 
                 Thickness = DefaultThickness;
 
-                if (!_eventsHandled)
-                {
-                    _haloPath.MouseLeftButtonUp += Path_MouseLeftButtonUp;
-                    _haloPath.MouseLeftButtonDown += Path_MouseLeftButtonDown;
-                    _haloPath.MouseMove += Path_MouseMove;
-                    _haloPath.MouseRightButtonUp += Path_MouseRightButtonUp;
-                    _haloPath.MouseRightButtonDown += Path_MouseRightButtonDown;
-                    _eventsHandled = true;
-                }
+                AttachHaloMouseHandlers();
 
                 // Links or unlinks the halo according to the current IsLinked state, so the new
                 // geometry is drawn only when the entity is linked.
@@ -384,6 +376,16 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
             _haloPath.StrokeThickness = DefaultHaloThickness;
             _haloPath.Stroke = new SolidColorBrush(DefaultOutlineColor);
 
+            AttachHaloMouseHandlers();
+            g = _path;
+            Relink();
+        }
+
+        /// <summary>
+        /// The halo takes the mouse handlers once; later calls leave them as they are.
+        /// </summary>
+        private void AttachHaloMouseHandlers()
+        {
             if (!_eventsHandled)
             {
                 _haloPath.MouseLeftButtonUp += Path_MouseLeftButtonUp;
@@ -393,8 +395,6 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                 _haloPath.MouseRightButtonDown += Path_MouseRightButtonDown;
                 _eventsHandled = true;
             }
-            g = _path;
-            Relink();
         }
 
         /// <summary>
