@@ -286,6 +286,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                             CustomMessage.Show("Importación", "Debe seleccionar algún elemento para realizar la importación",
                                 MessageBoxButton.OK,
                                 CustomMessageType.Warning);
+                            return;
                         }
                         else
                         {
@@ -321,6 +322,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                             CustomMessage.Show("Importación", "Debe seleccionar algún elemento para realizar la importación",
                                 MessageBoxButton.OK,
                                 CustomMessageType.Warning);
+                            return;
                         }
                         else
                         {
@@ -361,6 +363,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                             CustomMessage.Show("Importación", "Debe seleccionar algún elemento para realizar la importación",
                                 MessageBoxButton.OK,
                                 CustomMessageType.Warning);
+                            return;
                         }
                         else
                         {
@@ -411,10 +414,14 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                     this.SelectionChangedElementJerarquico(e);
                 }
 
-                // The data object alone does not give its visual node, so the node under the
-                // pointer is looked up; its parent is the header Border Bd of
-                // TreeViewItemStyleKey, which gets the highlight.
-                var element = GetElementMouseOverTreeView();
+                // The data object alone does not give its visual node, so the header of the
+                // focused node is taken when that node holds this element (a click or keyboard
+                // navigation focuses it), else the node under the pointer is looked up; its parent
+                // is the header Border Bd of TreeViewItemStyleKey, which gets the highlight.
+                var focusedItem = Keyboard.FocusedElement as TreeViewItem;
+                var element = focusedItem != null && focusedItem.DataContext == e.NewValue
+                    ? focusedItem.Template.FindName("PART_Header", focusedItem) as FrameworkElement
+                    : GetElementMouseOverTreeView();
 
                 var elementSeleccionado = e.NewValue as GiocondaElement;
 
@@ -960,6 +967,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                     lista = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.NewGiocondaModel.GetNewGiocondaModel().GetElements<NewStructure>().Where(e => e.GuidProjection == this._guidProjection).OfType<GiocondaElement>();
                     break;
                 case "Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Cephalometry":
+                case "Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.BaseCephalometry":
                     lista = Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.NewGiocondaModel.GetNewGiocondaModel().GetElements<BaseCephalometry>().Where(e => e.GuidProjection == this._guidProjection).OfType<GiocondaElement>();
                     break;
                 case "Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Report":
