@@ -309,6 +309,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                 // corner, then cropped to the size the printable entity reports; larger content is
                 // cut at 600.
                 var bitmap = new Bitmap(600, 600);
+                var originalBitmap = bitmap;
                 var graphics = Graphics.FromImage(bitmap);
                 // The page entity gets the study's main image before any entity prints, so
                 // sketches and images can use it.
@@ -443,6 +444,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             bitmap = null;
             graphics.Dispose();
             graphics = null;
+            originalBitmap.Dispose();
         }
 
         /// <summary>
@@ -832,9 +834,10 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                 }
                 else
                 {
-                    // Every other case reads the stored size directly.
-                    newWidth = Elemento.Size.Value.Width;
-                    newHeight = Elemento.Size.Value.Height;
+                    // Every other case reads the stored size; with none stored it takes half the
+                    // actual size, as the stored size is half of Width and Height.
+                    newWidth = Elemento.Size.HasValue ? Elemento.Size.Value.Width : ActualWidth/2;
+                    newHeight = Elemento.Size.HasValue ? Elemento.Size.Value.Height : ActualHeight/2;
                 }
 
                 // For a text box the factor cancels out, so the new width and height equal the
