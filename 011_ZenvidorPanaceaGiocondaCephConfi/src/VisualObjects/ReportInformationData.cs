@@ -37,7 +37,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
 
             this.TextBoxSuperior.SampleText = "Nombre de Análisis";
             this.TextBoxInferior.SampleText = "Descripción del estudio cefalométrico";
-            this.PrimeraImagenSource = new BitmapImage(new Uri(@"..\Imagenes\carpeta.png", UriKind.RelativeOrAbsolute));
+            this.PrimeraImagenSource = new BitmapImage(new Uri("pack://application:,,,/" + typeof(ReportInformationData).Assembly.GetName().Name + ";component/Imagenes/carpeta.png", UriKind.Absolute));
 
             // A null report skips copying the name and description into the boxes.
             if (this._report != null)
