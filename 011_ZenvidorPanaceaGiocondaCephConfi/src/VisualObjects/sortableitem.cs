@@ -46,6 +46,11 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                 throw new Exception("Este elemento debe estar contenido en un StackPanel");
             }
 
+            if (_rectangle != null)
+            {
+                return;
+            }
+
             ShortableHolder shortableHolder = new ShortableHolder();
             Children.Insert(0, shortableHolder);
 
@@ -59,7 +64,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             shortableHolder.HorizontalAlignment = HorizontalAlignment.Left;
 
             // Atualiza tamanho
-            ColumnDefinitions[0].Width = new GridLength(Height);
+            ColumnDefinitions[0].Width = new GridLength(Double.IsNaN(Height) ? ActualHeight : Height);
 
             // A hidden outline spanning every column, added last so it draws over the content; it
             // is shown while the row is being moved and hidden again on release.
