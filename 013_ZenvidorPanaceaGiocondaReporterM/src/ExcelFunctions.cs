@@ -122,7 +122,14 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                     // asking for an int result.
                     object result = new GestionaRequest(10000).StartSyncRequest("SetFichero", new object[] { ficheroDescriptor, true }, typeof(int));
 
-                    CustomMessage.Show("Excel enviado", "El archivo está disponible en Gestiona en la ficha del paciente en el apartado de Documentos médicos", MessageBoxButton.OK, CustomMessageType.QUESTION);
+                    if (result is int)
+                    {
+                        CustomMessage.Show("Excel enviado", "El archivo está disponible en Gestiona en la ficha del paciente en el apartado de Documentos médicos", MessageBoxButton.OK, CustomMessageType.QUESTION);
+                    }
+                    else
+                    {
+                        CustomMessage.ShowGestionaError("guardar el excel en los documentos del paciente", result);
+                    }
                 }
             }
         }
