@@ -784,10 +784,17 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
             }
             else
             {
-                // The Salud20 folder id is cast straight to int. A negative id means the patient
-                // has no such folder yet, so one is created under the case folder and its id
-                // becomes the parent of the study folder.
-                var idCarpetaSalud20 = (int)new GestionaLinkService.GestionaRequest(10000).StartSyncRequest("GetIdCarpetaSalud20ByIdPaciente", new object[] { caso.GestionaIdPaciente.Value }, typeof(int));
+                // A Salud20 reply that is not an int is shown as an error. A negative id means the
+                // patient has no such folder yet, so one is created under the case folder and its
+                // id becomes the parent of the study folder.
+                var respuestaSalud20 = new GestionaLinkService.GestionaRequest(10000).StartSyncRequest("GetIdCarpetaSalud20ByIdPaciente", new object[] { caso.GestionaIdPaciente.Value }, typeof(int));
+                if (!(respuestaSalud20 is int))
+                {
+                    CustomMessage.ShowGestionaError("obtener la carpeta Salud 2.0 del paciente", respuestaSalud20);
+                    Cargando.OcultarVentanaCargando();
+                    return;
+                }
+                var idCarpetaSalud20 = (int)respuestaSalud20;
                 if (idCarpetaSalud20 < 0)
                 {
                     var descriptorCarpeta = new GestionaLinkService.GestionaService.CarpetaAlmacenFicherosDescriptor
@@ -843,6 +850,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                     using (var ms = new System.IO.MemoryStream())
                     {
                         dr.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+                        dr.Dispose();
                         ms.Seek(0, System.IO.SeekOrigin.Begin);
                         var byteBlob = ms.ToArray();
 
@@ -864,6 +872,12 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
 
                         var guardadoFicheroRespuesta =
                             new GestionaLinkService.GestionaRequest(10000).StartSyncRequest("SetFichero", new object[] { ficheroDescriptor, true }, typeof(int));
+                        if (!(guardadoFicheroRespuesta is int))
+                        {
+                            CustomMessage.ShowGestionaError("guardar la imagen del informe", guardadoFicheroRespuesta);
+                            Cargando.OcultarVentanaCargando();
+                            return;
+                        }
                     }
                 }
                 // The confirmation appears once, after every selected page has been sent.
@@ -1266,6 +1280,9 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
             _selectedImages = new Dictionary<NewPageEntity, Image>();
             _unSelectedImages = new Dictionary<NewPageEntity, Image>();
             _textBoxElementPage = new Dictionary<TextBoxElement, Page>();
+            ComboTextBoxes.SelectionChanged -= ComboTextBoxes_SelectionChanged;
+            ComboTextBoxes.Items.Clear();
+            ComboTextBoxes.SelectionChanged += ComboTextBoxes_SelectionChanged;
 
             listViewReports.SelectionChanged -= listViewReports_SelectionChanged;
 
@@ -2386,10 +2403,11 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                 }
 
                 // Only this page is re-rendered, and the new image replaces the old one in place.
-                // As with every render, the shared transform's scale returns to 1.
+                // Rendering returns the shared transform's scale to 1, so the stored zoom is applied again.
                 Image image = GetImageFroPage(selectedImage.Key.BoundTaxonomyPage, selectedImage.Key);
                 _selectedImages[selectedImage.Key] = image;
                 scrollviewerPaginas.Content = image;
+                SetZoom(_zoom);
 
             }
             else if (e.Key == Key.D1 || e.Key == Key.NumPad1)
