@@ -195,16 +195,24 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                             _correo.Attachments.Clear();
                             var di = new DirectoryInfo(_path);
                             long size = 0;
-                            foreach (var item in di.GetFiles())
+                            try
                             {
-                                var data = new Attachment(item.FullName);
-                                data.Name = item.Name;
-                                // Base64 transfer and UTF-8 names keep binary content and
-                                // non-ASCII file names intact.
-                                data.TransferEncoding = TransferEncoding.Base64;
-                                data.NameEncoding = Encoding.UTF8;
-                                _correo.Attachments.Add(data);
-                                size += item.Length;
+                                foreach (var item in di.GetFiles())
+                                {
+                                    var data = new Attachment(item.FullName);
+                                    data.Name = item.Name;
+                                    // Base64 transfer and UTF-8 names keep binary content and
+                                    // non-ASCII file names intact.
+                                    data.TransferEncoding = TransferEncoding.Base64;
+                                    data.NameEncoding = Encoding.UTF8;
+                                    _correo.Attachments.Add(data);
+                                    size += item.Length;
+                                }
+                            }
+                            catch
+                            {
+                                _correo.Dispose();
+                                throw;
                             }
                             try
                             {
