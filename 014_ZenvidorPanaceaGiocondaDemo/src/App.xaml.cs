@@ -71,7 +71,7 @@ namespace Zenvidor.Panacea.GiocondaDemo
                 string App_Path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GiocondaDemo");
                 // Squirrel installs each release under an "app-" plus version folder, so the icon
                 // follows the running version while the executable path stays at the install root.
-                string App_Icon_Path = Path.Combine(App_Path, "app-" + FileVersion, "gio.ico");
+                string App_Icon_Path = Path.Combine(App_Path, "app-" + FileVersion.TrimStart('v'), "gio.ico");
 
                 // GetCommandLineArgs puts the executable path at index 0, so a Squirrel hook
                 // argument is at index 1.
