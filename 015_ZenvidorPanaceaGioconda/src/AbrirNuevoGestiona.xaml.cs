@@ -144,7 +144,7 @@ namespace Zenvidor.Panacea.Gioconda
                 busquedaCorta.GiocondaExtendURL = "Gestiona/AutoComplete.ashx";
                 busquedaCorta.Verb = "GET";
                 // The reply is requested as a string and handed to BusquedaCorta.
-                busquedaCorta.StartRequest("?query=" + query, null, BusquedaCorta,
+                busquedaCorta.StartRequest("?query=" + Uri.EscapeDataString(query), null, BusquedaCorta,
                     resultType: typeof(string), dispatcher: Dispatcher, readedBytes: null, writtenBytes: null);
             }
             else
