@@ -309,6 +309,10 @@ namespace Zenvidor.Panacea.Gioconda
                         var idClinica = (ComboBoxClinica.SelectedItem as ClinicaDescriptor).IdClinica;
                         var createdPatient = gestionaRequest.StartSyncRequest("SetPacienteFromGioconda", new object[] { pacienteDescriptor, "Plan base ortodoncia", "Creado desde gioconda", "Álbum Ortodoncia", idProfesional, idClinica }, typeof(ReturnSaveGiocondaPatientDescriptor));
                         CreatedPatient(gestionaRequest, createdPatient);
+                        if (_case == null)
+                        {
+                            return;
+                        }
                     }
                     else
                     {
@@ -327,6 +331,11 @@ namespace Zenvidor.Panacea.Gioconda
                         if (editPacienteResult is Boolean && Convert.ToBoolean(editPacienteResult))
                         {
                             SetPatienCase();
+                        }
+                        else
+                        {
+                            CustomMessage.ShowGestionaError("modificar el paciente", editPacienteResult);
+                            return;
                         }
                     }
                 }
@@ -540,6 +549,10 @@ namespace Zenvidor.Panacea.Gioconda
                 if (result.IdPaciente != null)
                 {
                     _case = GenerateGioInGestiona((Guid)result.IdPaciente, result);
+                    if (_case == null)
+                    {
+                        return;
+                    }
                     mainWindow.Case = _case;
                     mainWindow.IsModifiedCase = false;
 
@@ -681,6 +694,11 @@ namespace Zenvidor.Panacea.Gioconda
         public void LoadedProfesionales(GestionaRequest gestionaRequest, Object profesionalesObject)
         {
             lock (_activePetitions) { _activePetitions = (int)_activePetitions - 1; }
+            if (!(profesionalesObject is ProfesionalDescriptor[]))
+            {
+                CustomMessage.ShowGestionaError("cargar los profesionales", profesionalesObject);
+                return;
+            }
             ComboBoxProfesionales.Items.Clear();
             foreach (ProfesionalDescriptor profesional in (profesionalesObject as ProfesionalDescriptor[]).Where(e => e.Estado == ProfesionalState.Activo || e.Estado == ProfesionalState.Logado))
             {
@@ -721,6 +739,11 @@ namespace Zenvidor.Panacea.Gioconda
         public void LoadedAseguradoras(GestionaRequest gestionaRequest, Object aseguradorasObject)
         {
             lock (_activePetitions) { _activePetitions = (int)_activePetitions - 1; }
+            if (!(aseguradorasObject is AseguradoraMedicaDescriptor[]))
+            {
+                CustomMessage.ShowGestionaError("cargar las aseguradoras", aseguradorasObject);
+                return;
+            }
             ComboBoxAseguradoras.Items.Clear();
             foreach (AseguradoraMedicaDescriptor aseguradora in (aseguradorasObject as AseguradoraMedicaDescriptor[]).Where(e => e.Estado != AseguradoraMedicaState.Eliminada))
             {
@@ -1079,7 +1102,7 @@ namespace Zenvidor.Panacea.Gioconda
 
                 // A non-blank record number is checked with the service, passing the patient's
                 // service id (null for a new patient) and the selected clinic.
-                if (numHistorial.Text.Trim() != "")
+                if (numHistorial.Text.Trim() != "" && ComboBoxClinica.SelectedItem != null)
                 {
                     var GestionaIdClinica = (ComboBoxClinica.SelectedItem as ClinicaDescriptor).IdClinica;
 
@@ -1112,7 +1135,7 @@ namespace Zenvidor.Panacea.Gioconda
                         CustomMessage.ShowGestionaError("comprobar la existencia del número de historial", result);
                     }
                 }
-                else
+                else if (numHistorial.Text.Trim() == "")
                 {
                     _validadorNumHistorial.TextoValidador = "Debe introducir el número de historial.";
                     _validadorNumHistorial.Visibility = System.Windows.Visibility.Visible;
