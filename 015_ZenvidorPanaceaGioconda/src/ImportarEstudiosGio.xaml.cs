@@ -270,6 +270,10 @@ namespace Zenvidor.Panacea.Gioconda
                         // Called for every checked study whatever the licence; outside the
                         // store licence it returns 1 without contacting the service.
                         int idgestionaArchivos = this.CrearSubAlbumEstudio(control.StudyImportar.Name, control.StudyImportar.Date);
+                        if (idgestionaArchivos == -1)
+                        {
+                            throw new InvalidOperationException();
+                        }
 
                         foreach (CalibratedImage imagen in control.StudyImportar.ImageList)
                         {
@@ -316,11 +320,16 @@ namespace Zenvidor.Panacea.Gioconda
                                 // titled "Frontal.Png".
                                 string subAlbumName = (imagen.ImageType != null) ? imagen.ImageType.Name : "Imagen_importada";
 
-                                string newId = "%" + UploadImageToGestiona(idgestionaArchivos, imagen.GetOriginalBytesFromResource(), subAlbumName + "." + imageExtension);
+                                int idFicheroSubido = UploadImageToGestiona(idgestionaArchivos, imagen.GetOriginalBytesFromResource(), subAlbumName + "." + imageExtension);
+                                if (idFicheroSubido == -1)
+                                {
+                                    throw new InvalidOperationException();
+                                }
+                                string newId = "%" + idFicheroSubido;
 
                                 // The image's associated id becomes the uploaded file's id with a
                                 // "%" prefix; if the upload fails, UploadImageToGestiona returns
-                                // -1 and the id becomes "%-1".
+                                // -1 and the import stops with an error.
                                 imagen.SetAssociatedIdRespectImages(newId);
                             }
 
@@ -346,6 +355,10 @@ namespace Zenvidor.Panacea.Gioconda
                                 // The "Imágenes adicionales" album is created lazily, at most
                                 // once, and only if at least one extra image exists.
                                 folderId = folderId ?? CrearSubAlbumEstudio("Imágenes adicionales", DateTime.Now);
+                                if (folderId == -1)
+                                {
+                                    throw new InvalidOperationException();
+                                }
                                 if (tipoLicencia != null && tipoLicencia == LicenseType.ConsultaGratuita)
                                 {
                                     string imageExtension = "jpg";
@@ -375,7 +388,12 @@ namespace Zenvidor.Panacea.Gioconda
                                     // Extra images are titled with their original associated id,
                                     // cut after its last backslash by UploadImageToGestiona, plus
                                     // the detected extension.
-                                    string newId = "%" + UploadImageToGestiona(folderId.Value, imagen.GetOriginalBytesFromResource(), imagen.AssociatedId + "." + imageExtension);
+                                    int idFicheroSubido = UploadImageToGestiona(folderId.Value, imagen.GetOriginalBytesFromResource(), imagen.AssociatedId + "." + imageExtension);
+                                    if (idFicheroSubido == -1)
+                                    {
+                                        throw new InvalidOperationException();
+                                    }
+                                    string newId = "%" + idFicheroSubido;
 
                                     imagen.SetAssociatedIdRespectImages(newId);
                                 }
