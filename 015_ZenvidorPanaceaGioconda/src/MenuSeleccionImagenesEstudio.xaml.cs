@@ -186,6 +186,7 @@ namespace Zenvidor.Panacea.Gioconda
 			SelectRx();
 			AjustePanel.Button_Erase.Click -= ButtonEraseClick;
 			AjustePanel.Button_Erase.Click += ButtonEraseClick;
+			AjustePanel.Button_Visualizar.Click -= Button_Visualizar_Click;
 			AjustePanel.Button_Visualizar.Click += Button_Visualizar_Click;
 			AjustePanel.HorizontalAlignment = HorizontalAlignment.Left;
 			AjustePanel.VerticalAlignment = VerticalAlignment.Top;
@@ -252,16 +253,30 @@ namespace Zenvidor.Panacea.Gioconda
 		private void Button_Salud20_Click(object sender, RoutedEventArgs e)
 		{
 			Cargando.MostrarVentanaCargando("Copiando en salud 2.0...");
-			var carpeta = _treeViewItem.Tag as CarpetaAlmacenFicherosDescriptor;
-			var request = new GestionaRequest(10000);
-			request.GiocondaExtendURL = "Comunes/SyncProxyAccess.ashx";
-			request.Verb = "GET";
-			var response = request.StartSyncRequest("?type=pasteAlbumToAlbum&IdAlbumCopiedCut=" + carpeta.IdCarpetaAlmacenFichero + "&IdAlbum=" + ControlAjustesImagenes.IdAlbumSalud20, null, typeof(string));
-			CustomMessage.Show("Carpeta copiada", "La carpeta está disponible en salud 2.0 para el paciente", MessageBoxButton.OK,
-							   CustomMessageType.Info);
+			try
+			{
+				var carpeta = _treeViewItem.Tag as CarpetaAlmacenFicherosDescriptor;
+				var request = new GestionaRequest(10000);
+				request.GiocondaExtendURL = "Comunes/SyncProxyAccess.ashx";
+				request.Verb = "GET";
+				var response = request.StartSyncRequest("?type=pasteAlbumToAlbum&IdAlbumCopiedCut=" + carpeta.IdCarpetaAlmacenFichero + "&IdAlbum=" + ControlAjustesImagenes.IdAlbumSalud20, null, typeof(string));
+				if (response is string)
+				{
+					CustomMessage.Show("Carpeta copiada", "La carpeta está disponible en salud 2.0 para el paciente", MessageBoxButton.OK,
+									   CustomMessageType.Info);
+				}
+				else
+				{
+					CustomMessage.Show("Error", "Se ha producido un error al copiar la carpeta.", MessageBoxButton.OK,
+									   CustomMessageType.Warning);
+				}
 
-			AjustePanelImagenes.Visibility = Visibility.Collapsed;
-			Cargando.OcultarVentanaCargando();
+				AjustePanelImagenes.Visibility = Visibility.Collapsed;
+			}
+			finally
+			{
+				Cargando.OcultarVentanaCargando();
+			}
 		}
 
 		private void Button_Visualizar_Click(object sender, RoutedEventArgs e)
@@ -654,7 +669,6 @@ namespace Zenvidor.Panacea.Gioconda
 
 			List<Ficha> fichasKeys = _fichas.Keys.ToList();
 			List<Ficha> extendedFichasKeys = _extendedFichas.Keys.ToList();
-			CleanFichas();
 			plantillaViewer.Fichas = fichasKeys;
 			plantillaViewerExtended.Fichas = extendedFichasKeys;
 
@@ -1053,7 +1067,7 @@ namespace Zenvidor.Panacea.Gioconda
 			}
 
 			AjustePanel.Button_Erase.Click -= ButtonEraseClick;
-			AjustePanel.Button_Renombrar.Click -= Button_Visualizar_Click;
+			AjustePanel.Button_Visualizar.Click -= Button_Visualizar_Click;
 
 			AjustePanelImagenes.Button_MostrarImagenes.Click -= ButtonMostrarImagenesClick;
 			AjustePanelImagenes.Button_Renombrar.Click -= ButtonRenombrarImagenesClick;
@@ -1315,6 +1329,7 @@ namespace Zenvidor.Panacea.Gioconda
 			Cargando.MostrarVentanaCargando("Renombrando albúm...");
 			GestionaRequest gestionaService = new GestionaRequest(5000);
 			var album = (carpetaFichero as CarpetaAlmacenFicherosDescriptor);
+			var nombreAnterior = album.NombreCarpeta;
 			album.NombreCarpeta = PopupRenombrar.TextBox.Text;
 
 			if ((gestionaService.StartSyncRequest("SetCarpetaAlmacenFichero", new[] { album }, typeof(int)) as Nullable<int>) != null)
@@ -1324,6 +1339,7 @@ namespace Zenvidor.Panacea.Gioconda
 			}
 			else
 			{
+				album.NombreCarpeta = nombreAnterior;
 				CustomMessage.Show("Error", "Se ha producido un error al renombrar el álbum.",
 				MessageBoxButton.OK, CustomMessageType.Warning);
 			}
