@@ -15,15 +15,15 @@ namespace Zenvidor.Panacea.Gioconda
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // A value that is not a double counts as 0. The parameter's dots become commas and it
-            // is parsed with the current culture; if parsing fails it stays 0. For example, value
+            // A value that is not a double counts as 0. The parameter's commas become dots and it
+            // is parsed with the invariant culture; if parsing fails it stays 0. For example, value
             // 100 with parameter "10,5" under a comma-decimal culture gives 89.5.
             double valOfValue = (value as double?) ?? 0;
             var valOfParameter = 0d;
             var paramString = (parameter as String);
             if (paramString != null)
-                paramString = paramString.Replace(".", ",");
-            Double.TryParse(paramString, out valOfParameter);
+                paramString = paramString.Replace(",", ".");
+            Double.TryParse(paramString, NumberStyles.Float, CultureInfo.InvariantCulture, out valOfParameter);
             return valOfValue - valOfParameter;
         }
 
@@ -33,8 +33,8 @@ namespace Zenvidor.Panacea.Gioconda
             var valOfParameter = 0d;
             var paramString = (parameter as String);
             if (paramString != null)
-                paramString = paramString.Replace(".", ",");
-            Double.TryParse(paramString, out valOfParameter);
+                paramString = paramString.Replace(",", ".");
+            Double.TryParse(paramString, NumberStyles.Float, CultureInfo.InvariantCulture, out valOfParameter);
             return valOfValue + valOfParameter;
         }
     }
