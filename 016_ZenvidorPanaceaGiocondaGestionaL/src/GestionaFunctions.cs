@@ -117,6 +117,11 @@ namespace Zenvidor.Panacea.Gioconda.GestionaLinkService
                                                                                        {
                                                                                            idPaciente
                                                                                        }, typeof(PacienteDescriptor));
+            if (!(patientRequestResult is PacienteDescriptor))
+            {
+                CustomMessage.ShowGestionaError("obtener los datos del paciente", patientRequestResult);
+                return null;
+            }
             // Sex defaults to Male, and only SexType.Mujer maps to Female.
             Sex sex = Sex.Male;
             if ((patientRequestResult as PacienteDescriptor).Sexo == SexType.Mujer)
