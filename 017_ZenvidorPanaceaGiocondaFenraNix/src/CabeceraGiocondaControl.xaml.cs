@@ -46,7 +46,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
             if(Title.Text.Equals(""))
             {
                 var exceptions = new List<Exception>();
-                exceptions.Add(new ArgumentNullException("Debe introducir un título para la cabecera."));
+                exceptions.Add(new ArgumentNullException("Title", "Debe introducir un título para la cabecera."));
                 ExceptionManager.Manage(exceptions, "Error", false);
             }
 
