@@ -80,6 +80,12 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
                 // You should not opem another window.
                 if (_activesCargandoWindow > 1)
                 {
+                    if (_currentCloseWindow != null)
+                    {
+                        _currentCloseWindow.Abort();
+                        _currentCloseWindow = null;
+                        _activesCargandoWindow = 1;
+                    }
                     SetMensajeCargando(mensaje);
                     return;
                 }
@@ -256,6 +262,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
             {
                 // Only reaching exactly 0 schedules a close, so hides must match shows one for
                 // one.
+                if (_activesCargandoWindow <= 0) return;
                 _activesCargandoWindow--;
 
                 // It's safe to close the window
