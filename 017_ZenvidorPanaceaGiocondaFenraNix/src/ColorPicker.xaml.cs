@@ -73,6 +73,8 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
 
 			DefaultStyleKey = typeof(ColorPicker);
 			m_colorSpace = new ColorSpace();
+			Loaded += ColorPicker_Loaded;
+			Unloaded += ColorPicker_Unloaded;
 		}
 
 		public Color SelectedColor
@@ -170,8 +172,56 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
 					m_huePos = 0;
 
 					_initialized = true;
+					RemoveSizeWatchers(m_hueMonitor);
+					RemoveSizeWatchers(m_colorSample);
+					RemoveSizeWatchers(m_hueSelector);
+					RemoveSizeWatchers(m_sampleSelector);
 					UpdateVisuals();
 				}
+			}
+			else if (a_sender != null)
+			{
+				RemoveSizeWatchers(a_sender);
+			}
+		}
+
+		private void RemoveSizeWatchers(object element)
+		{
+			var type = element is Rectangle ? typeof (Rectangle) : typeof (Canvas);
+			var height = DependencyPropertyDescriptor.FromProperty(FrameworkElement.ActualHeightProperty, type);
+			if (height != null) height.RemoveValueChanged(element, ActualWidth_ValueChanged);
+			var width = DependencyPropertyDescriptor.FromProperty(FrameworkElement.ActualWidthProperty, type);
+			if (width != null) width.RemoveValueChanged(element, ActualWidth_ValueChanged);
+		}
+
+		/// <summary>
+		/// A picker taken out of its window drops its size watchers, so the descriptors no longer
+		/// hold it, even when its selector was never opened and the layout never settled.
+		/// </summary>
+		private void ColorPicker_Unloaded(object sender, RoutedEventArgs e)
+		{
+			if (m_hueMonitor == null) return;
+			RemoveSizeWatchers(m_hueMonitor);
+			RemoveSizeWatchers(m_colorSample);
+			RemoveSizeWatchers(m_hueSelector);
+			RemoveSizeWatchers(m_sampleSelector);
+		}
+
+		/// <summary>
+		/// Puts the size watchers back while the layout has not settled. Each is removed first, so
+		/// the ones OnApplyTemplate added are not doubled.
+		/// </summary>
+		private void ColorPicker_Loaded(object sender, RoutedEventArgs e)
+		{
+			if (_initialized || m_hueMonitor == null) return;
+			foreach (var element in new FrameworkElement[] { m_hueMonitor, m_colorSample, m_hueSelector, m_sampleSelector })
+			{
+				RemoveSizeWatchers(element);
+				var type = element is Rectangle ? typeof (Rectangle) : typeof (Canvas);
+				var height = DependencyPropertyDescriptor.FromProperty(FrameworkElement.ActualHeightProperty, type);
+				if (height != null) height.AddValueChanged(element, ActualWidth_ValueChanged);
+				var width = DependencyPropertyDescriptor.FromProperty(FrameworkElement.ActualWidthProperty, type);
+				if (width != null) width.AddValueChanged(element, ActualWidth_ValueChanged);
 			}
 		}
 
@@ -437,7 +487,10 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
 
                 if (control._lastColors == null)
                 {
-                    control._lastColors = new List<Color>();
+                    string stored = EasyPreferences.Settings.GetNode("ColorPicker").GetAttribute("LastColors");
+                    control._lastColors = string.IsNullOrWhiteSpace(stored)
+                        ? new List<Color>()
+                        : stored.Split('@').Select(s => (Color) ColorConverter.ConvertFromString(s)).ToList();
                 }
 
                 if (control._lastColors.Contains(color))
