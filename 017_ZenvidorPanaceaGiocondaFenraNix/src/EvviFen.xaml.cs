@@ -1,10 +1,10 @@
 /*
  * Builds a button from nested borders, with a title, subtitle, image and highlight shape. Each
  * dependency property's change callback calls its CLR setter, which updates the child elements and
- * then calls SetValue again with the same value. WPF raises no change for an equal value, so the
- * round trip stops there. Hovering swaps in the hover fill and highlight brushes after saving the
- * originals, and leaving restores them. Click is raised from the inner Button's Click and also
- * from a left release that follows a press inside the control.
+ * then calls SetValue only when the value differs from the current one, so the round trip stops
+ * there and a binding stays in place. Hovering swaps in the hover fill and highlight brushes after
+ * saving the originals, and leaving restores them. Click is raised from the inner Button's Click
+ * and also from a left release that follows a press inside the control.
  */
 using System;
 using System.Windows;
@@ -63,7 +63,8 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
                 else
                     Descripcion.Height = 12;
                
-                SetValue(DescripcionProperty, value);
+                if (!Equals(GetValue(DescripcionProperty), value))
+                    SetValue(DescripcionProperty, value);
             }
         }
 
@@ -73,7 +74,8 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
             set
             {
                 Nombre.Text = value;
-                SetValue(TituloProperty, value);
+                if (!Equals(GetValue(TituloProperty), value))
+                    SetValue(TituloProperty, value);
             }
         }
 
@@ -135,7 +137,8 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
 
                 // The fill goes on the innermost border, inside the white and gray frames.
                 BordeBlanco.Background = value;        
-                SetValue(FondoProperty, value);
+                if (!Equals(GetValue(FondoProperty), value))
+                    SetValue(FondoProperty, value);
             }
         }
 
@@ -157,7 +160,8 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
                     ResaltoPath.Opacity = 1;
                 }
 
-                SetValue(ResaltoProperty, value);
+                if (!Equals(GetValue(ResaltoProperty), value))
+                    SetValue(ResaltoProperty, value);
             }
         }
 
