@@ -77,7 +77,8 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
         private void CopyToClipBoard(object sender, RoutedEventArgs e)
         {
             // The source is cast with as, so an image that is not a BitmapSource arrives as null.
-            SetOriginalImageIntoClipboard(AssociatedId, imagenFicha.Source as BitmapSource);
+            SetOriginalImageIntoClipboardHandler handler = SetOriginalImageIntoClipboard;
+            if (handler != null) handler(AssociatedId, imagenFicha.Source as BitmapSource);
         }
 
         public string NombreFicha
