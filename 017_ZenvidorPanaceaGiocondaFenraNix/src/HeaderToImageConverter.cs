@@ -49,6 +49,8 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
 
                     MemoryStream memory = new MemoryStream();
                     img.Save(memory, System.Drawing.Imaging.ImageFormat.Png);
+                    img.Dispose();
+                    folderIcon.Dispose();
 
                     // StreamSource can only be set between BeginInit and EndInit, which is why
                     // both calls wrap it.
