@@ -95,7 +95,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
             {
                 // The Label entry maps to null; any other selected item is treated as a Border
                 // with a SolidColorBrush background.
-                if (this.comboColor.SelectedItem is Label)
+                if (this.comboColor.SelectedItem is Label || this.comboColor.SelectedItem == null)
                     return null;
                 else
                     return (SolidColorBrush)((Border)this.comboColor.SelectedItem).Background;
