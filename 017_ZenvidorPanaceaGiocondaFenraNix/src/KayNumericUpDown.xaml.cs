@@ -180,7 +180,17 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
             {
                 int curPos = textValue.SelectionStart - 1;
                 this.textValue.Text = this.textValue.Text.Replace(" ", "");
-                this.textValue.Text = this.textValue.Text.Remove(curPos);
+                this.textValue.Text = this.textValue.Text.Remove(Math.Max(0, Math.Min(curPos, this.textValue.Text.Length)));
+            }
+
+            // Text that is not made of digits alone, such as "!" or "-5", puts back the last
+            // accepted value.
+            int parsedValue;
+            if (!int.TryParse(this.textValue.Text, System.Globalization.NumberStyles.None, System.Globalization.CultureInfo.InvariantCulture, out parsedValue))
+            {
+                this.textValue.Text = _lastValue ?? ValueNumeric.ToString();
+                this.textValue.TextChanged += new System.Windows.Controls.TextChangedEventHandler(this.TextValue_TextChanged);
+                return;
             }
 
             // int.Parse relies on the text holding only digits. Zero is exempt from the range
