@@ -12,7 +12,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
     /// </summary>
     public partial class MelnelioRichTextBox : UserControl
     {
-        private static bool _introduccionManual;
+        private bool _introduccionManual;
         public static readonly DependencyProperty VisibilityButtonCutProperty = DependencyProperty.RegisterAttached("VisibilityButtonCut", typeof(Visibility), typeof(MelnelioRichTextBox), new PropertyMetadata(Visibility.Visible, OnVisibilityButtonCutChanged));
         public static readonly DependencyProperty VisibilityButtonCopyProperty = DependencyProperty.RegisterAttached("VisibilityButtonCopy", typeof(Visibility), typeof(MelnelioRichTextBox), new PropertyMetadata(Visibility.Visible, OnVisibilityButtonCopyChanged));
         public static readonly DependencyProperty VisibilityButtonPasteProperty = DependencyProperty.RegisterAttached("VisibilityButtonPaste", typeof(Visibility), typeof(MelnelioRichTextBox), new PropertyMetadata(Visibility.Visible, OnVisibilityButtonPasteChanged));
@@ -540,7 +540,8 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
         /// </summary>
         private static void OnRichTextChanged(DependencyObject obj, DependencyPropertyChangedEventArgs arg)
         {
-            if (!_introduccionManual) ((MelnelioRichTextBox)obj).SetRichText((string)arg.NewValue);
+            var editor = (MelnelioRichTextBox)obj;
+            if (!editor._introduccionManual) editor.SetRichText((string)arg.NewValue);
         }
 
         /// <summary>
@@ -562,9 +563,15 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
         private void richText_TextChanged(object sender, TextChangedEventArgs e)
         {
             _introduccionManual = true;
-            this.RichText = GetRichText(this.richText.Document);
-            OnTextChangedHandlerEvent(this);
-            _introduccionManual = false;
+            try
+            {
+                this.RichText = GetRichText(this.richText.Document);
+                OnTextChangedHandlerEvent(this);
+            }
+            finally
+            {
+                _introduccionManual = false;
+            }
         }
         
         private void buttonAddTemplate_Click(object sender, RoutedEventArgs e)
@@ -625,7 +632,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
                         if (curBlock != null)
                         {
                             var curParagraph = curBlock as System.Windows.Documents.Paragraph;
-                            System.Windows.Documents.Run newRun = new System.Windows.Documents.Run();
+                            System.Windows.Documents.Run newRun = new System.Windows.Documents.Run(string.Empty, curParagraph != null ? curCaret : null);
                             if (value is System.Windows.Media.FontFamily)
                             {
                                 newRun.FontFamily = value as System.Windows.Media.FontFamily;
@@ -636,8 +643,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
                             }
                             if (curParagraph != null)
                             {
-                                curParagraph.Inlines.Add(newRun);
-                                target.CaretPosition = newRun.ElementStart;
+                                target.CaretPosition = newRun.ContentStart;
                             }
                         }
                     }    
