@@ -33,7 +33,8 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
             }
             else
             {
-                using(MailMessage mail = new MailMessage()) {
+                using(MailMessage mail = new MailMessage())
+                using(SmtpClient smtp = new SmtpClient()) {
                     // Shown before the try so the finally below always hides it, whether the send
                     // succeeds or throws.
                     Cargando.MostrarVentanaCargando("Enviando sugerencia...");
@@ -42,7 +43,6 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
                         mail.To.Add("servicios@mail.example");
                         mail.From = new MailAddress("soporte@mail.example", "Soporte Gioconda OrthoCeph");
                         mail.Subject = "Sugerencia enviada desde Gioconda OrthoCeph";
-                        SmtpClient smtp = new SmtpClient();
                         mail.IsBodyHtml = false;
                         mail.Priority = MailPriority.Normal;
                         mail.Body = TextoSugerencia.Text;
