@@ -70,12 +70,12 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
         {
             double valor;
             var numeric = parameter as string ?? "";
-            // Dots become commas before parsing with the current culture. Under a comma-decimal
-            // culture, "12.5" yields 100 + 12.5 = 112.5. A missing or unparseable parameter adds
+            // Commas become dots before parsing with the invariant culture, so "12.5" and "12,5"
+            // both yield 100 + 12.5 = 112.5. A missing or unparseable parameter adds
             // 0.
-            numeric = numeric.Replace(".", ",");
+            numeric = numeric.Replace(",", ".");
 
-            if (!double.TryParse(numeric, out valor))
+            if (!double.TryParse(numeric, NumberStyles.Float, CultureInfo.InvariantCulture, out valor))
             {
                 valor = 0;
             }
