@@ -140,7 +140,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
         /// <summary>
         /// Render background
         /// </summary>
-        public Color4 ClearColor = Color.Black;
+        public Color4 ClearColor = Color.White;
 
         /// <summary>
         /// Max vector size
@@ -241,6 +241,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
                     _pixelHeight = (int)pixelTemp;
                     _pixelWidth = (int)((((double)image.Width) / image.Height) * pixelTemp);
                 }
+                image.Dispose();
             }
             // This must be set before the load path below, because GetSamplerTexture builds the
             // textures from it.
@@ -553,9 +554,18 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             if (!_changed && !_isPlaying) return;
             if (_context == null)
                 return;
+            // The immediate context is shared, so this instance's state is bound again each frame.
+            _context.Rasterizer.SetViewport(new Viewport(0, 0, _renderTarget3D11.Description.Width, _renderTarget3D11.Description.Height));
+            _context.OutputMerger.SetTargets(_depthStencilViewRef, _renderTargetViewRef);
+            _context.InputAssembler.InputLayout = _inputLayout;
+            _context.InputAssembler.PrimitiveTopology = PrimitiveTopology.TriangleList;
+            _context.InputAssembler.SetVertexBuffers(0, new VertexBufferBinding(_vertices, Utilities.SizeOf<Vector4>() + Utilities.SizeOf<Vector2>(), 0));
+            _context.VertexShader.SetConstantBuffer(0, _vertexShaderConstantBuffer);
+            _context.VertexShader.Set(_vertexShader);
+            _context.PixelShader.SetConstantBuffer(1, _pixelShaderConstantBuffer);
             _context.ClearDepthStencilView(_depthStencilViewRef, DepthStencilClearFlags.Depth, 1f, 0);
-            // Every frame clears depth to 1 and colour to white, then redraws both layers.
-            _context.ClearRenderTargetView(_renderTargetViewRef, Color.White);
+            // Every frame clears depth to 1 and colour to ClearColor, then redraws both layers.
+            _context.ClearRenderTargetView(_renderTargetViewRef, ClearColor);
             // Example: start 1000 ms, duration 2000 ms and elapsed 2500 ms give 0.75. At 3100 ms
             // the value is 1.05, so it is clamped to 1 and playback ends; that final frame is
             // still drawn at 1.
@@ -576,7 +586,8 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             // gives truncate(1.99999) = 1 (textures 1 and 2), 0.5 gives 0, and 0 gives
             // truncate(-0.00001) = 0.
             int newPos = (int)Math.Truncate(_animate / textureSize - 0.00001);
-            // Textures are rebound only when the segment changes.
+            // Textures are rebound every frame, since the shared context may hold another instance's.
+            _prevPosition = -1;
             if (_prevPosition != newPos)
             {
                 _prevPosition = newPos;
@@ -632,7 +643,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             // Z carries -1 for the background layer and +1 otherwise; W carries the opacity.
             var pixelconstant = new Vector4(0, 0, isBackground ? -1 : 1, (float)opacity);
             constant.Write(pixelconstant);
-            _context.UnmapSubresource(_pixelShaderConstantBuffer, 1);
+            _context.UnmapSubresource(_pixelShaderConstantBuffer, 0);
             // The background layer sits slightly farther away (-0.999) than the incoming layer
             // (-1), so the default less-than depth test keeps the incoming layer on top.
             float _z_deep = isBackground ? -0.999f : -1;
@@ -855,6 +866,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
                 var tex = TextureLoader.FromMemory(_device, animator.Image);
                 //Create a view of it so the shaders can use it.
                 var srv = new ShaderResourceView(_device, tex);
+                tex.Dispose();
                 // Clamp addressing makes coordinates outside 0..1 take the edge pixels.
                 var samplerState = new SamplerState(_device, new SamplerStateDescription()
                 {
@@ -949,6 +961,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             Loaded -= Image_Loaded;
             Unloaded -= MorphingDX11Image_Unloaded;
             SizeChanged -= MorphingDX11Image_SizeChanged;
+            if (_textures != null)
             foreach (var pair in _textures)
             {
                 // Each entry's texture is reached only through the view's Resource, so it is
