@@ -474,9 +474,12 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
                     // here and the conversion below fails.
                     Bitmap source = BitmapSourceToBitmap(ScaledImagenFondo.Source as BitmapSource);
                     Bitmap newbitmap = Transform(source);
+                    source.Dispose();
 
-                    _negativeSource = Imaging.CreateBitmapSourceFromHBitmap(newbitmap.GetHbitmap(), IntPtr.Zero,
+                    IntPtr hBitmap = newbitmap.GetHbitmap();
+                    _negativeSource = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero,
                         Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                    DeleteObject(hBitmap);
                 }
 
                 _previousSource = ScaledImagenFondo.Source;
@@ -488,6 +491,9 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
                 _previousSource = null;
             }
         }
+
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
 
         /// <summary>
         /// Draws source into a new bitmap of the same size through a color matrix that maps each of
@@ -530,7 +536,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
 
         /// <summary>
         /// Converts any pixel format to Bgra32, copies the pixels into a byte array and builds a
-        /// GDI+ bitmap of the same size over that array. Stride is the row length in bytes: with 32
+        /// GDI+ bitmap of the same size from that array. Stride is the row length in bytes: with 32
         /// bits per pixel, a 100-pixel row takes 100 * (32 + 7) / 8 = 400 bytes.
         /// </summary>
         public static unsafe Bitmap BitmapSourceToBitmap(BitmapSource srs)
@@ -549,7 +555,10 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             fixed (byte* ptr = pixels)
             {
                 var intPtr = new IntPtr(ptr);
-                outBm = new Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppPArgb, intPtr);
+                using (var pinned = new Bitmap(width, height, stride, System.Drawing.Imaging.PixelFormat.Format32bppArgb, intPtr))
+                {
+                    outBm = new Bitmap(pinned);
+                }
             }
 
             return outBm;
@@ -758,11 +767,18 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             ScaledImagenFondo.RenderTransform = null;
 
             var remplaceCanvas = ScaledImagenFondo.Parent as Canvas;
+            var previousImagenFondo = _newImagenFondo;
             _newImagenFondo = new WarpingDX11Image(mainData, secondaryData, Difusor.Value);
 
             _newImagenFondo.VerticalAlignment = VerticalAlignment.Top;
             _newImagenFondo.HorizontalAlignment = HorizontalAlignment.Left;
             remplaceCanvas.Children.Remove(ScaledImagenFondo);
+            // Dispose nulls the element's fields, so the previous image leaves the canvas first.
+            if (previousImagenFondo != null)
+            {
+                previousImagenFondo.Dispose();
+                Difusor.ValueChanged -= Difusor_ValueChanged;
+            }
             remplaceCanvas.Children.Add(_newImagenFondo);
             Difusor.ValueChanged += Difusor_ValueChanged;
 
@@ -900,6 +916,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             //Takes the image source and places it in the main image control for use.
             ScaledImagenFondo.Effect = ImagenFondoEffects;
             DisposeNegativeSource();
+            _previousSource = null;
             ScaledImagenFondo.Source = ImagenFondoSource;
             RenderOptions.SetBitmapScalingMode(ScaledImagenFondo, BitmapScalingMode.HighQuality);
             ChangeEffects(ImagenFondoEffects, BrilloImagen, ContrasteImagen);
@@ -1462,7 +1479,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             ReferencePoint.Y /= GridNavegador.ActualHeight;
 
             Mouse.Capture(null);
-            PressedLeftOnImage = true;
+            PressedLeftOnNavigator = false;
 
             if (!MovedNavigator)
             {
@@ -1546,7 +1563,9 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             }
             // Por alguna extraña razón a veces actualiza el zoom y a veces no. Esto es para que lo actualice siempre (por si acaso)
             ChangeZoomOnCode = true;
+            double zoomActual = SliderZoom.Value;
             SliderZoom.Value += 0.0001;
+            SliderZoom.Value = zoomActual;
             ChangeZoomOnCode = false;
             // newZoom is a temporal hack workaroun due to the lack off receiving notifications when ScaledImagenFondo resizes in a Viewbox and must bbe transmited by this way
             SetValue(ZoomProperty, SliderZoom.Value);
