@@ -38,9 +38,8 @@ using Viewport = SharpDX.Viewport;
 namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
 {
     /// <summary>
-    /// Drawing state sits on the shared immediate context, and Render never rebinds shaders,
-    /// buffers or targets, so every draw uses whatever the last instance to run StartD3D11 or
-    /// SetRenderTarget bound.
+    /// Drawing state sits on the shared immediate context, so Render rebinds this instance's
+    /// shaders, buffers, textures, viewport and targets before every draw.
     /// </summary>
     public sealed class WarpingDX11Image : System.Windows.Controls.Image, IDisposable
     {
@@ -142,6 +141,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
                     _pixelHeight = (int)dMaxSize;
                     _pixelWidth = (int)(((double)im_of_very_big_size.Width / (double)im_of_very_big_size.Height) * dMaxSize);
                 }
+                im_of_very_big_size.Dispose();
             }
             _opacitySecondary = (float)opacity;
             _originalImage = originalImage;
@@ -339,7 +339,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
         /// </summary>
         private void OnRendering(object sender, EventArgs e)
         {
-            if (!_renderTimer.IsRunning) return;
+            if (_renderTimer == null || !_renderTimer.IsRunning) return;
             Render(_renderTimer.Elapsed);
             _d3Dx11ImageSource.InvalidateD3DImage();
         }
@@ -350,6 +350,17 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             // texture.
             if (!_changed && _animate == 1) return;
             if (_context == null) return;
+            _context.InputAssembler.InputLayout = inputLayout;
+            _context.InputAssembler.PrimitiveTopology = PrimitiveTopology.TriangleList;
+            _context.InputAssembler.SetVertexBuffers(0, new VertexBufferBinding(vertices, Utilities.SizeOf<Vector4>() + Utilities.SizeOf<Vector2>(), 0));
+            _context.VertexShader.SetConstantBuffer(0, vertexShaderConstantBuffer);
+            _context.VertexShader.Set(vertexShader);
+            _context.PixelShader.SetConstantBuffer(1, pixelShaderConstantBuffer);
+            _context.PixelShader.Set(pixelShader);
+            _context.PixelShader.SetShaderResource(0, _textureView);
+            _context.PixelShader.SetShaderResource(1, _textureViewUpper);
+            _context.Rasterizer.SetViewport(new Viewport(0, 0, _pixelWidth, _pixelHeight, 0.0f, 1.0f));
+            _context.OutputMerger.SetTargets(_depthStencilViewRef, _renderTargetViewRef);
             _context.ClearDepthStencilView(_depthStencilViewRef, DepthStencilClearFlags.Depth, 1.0f, 0);
             _context.ClearRenderTargetView(_renderTargetViewRef, Color.Black);
 
@@ -359,7 +370,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             // each time; only w carries data.
             _context.MapSubresource(pixelShaderConstantBuffer, MapMode.WriteDiscard, SharpDX.Direct3D11.MapFlags.None, out pixelStream);
             pixelStream.Write(new Vector4(0, 0, 0, _opacitySecondary));
-            _context.UnmapSubresource(pixelShaderConstantBuffer, 1);
+            _context.UnmapSubresource(pixelShaderConstantBuffer, 0);
             DataStream vertexStream;
 
        
@@ -411,7 +422,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
                          float y = -(float)(triangle.InitVertex1.Y * 2 - 1);
 
                          var direction = new System.Windows.Vector(triangle.EndVertex1.X - x, triangle.EndVertex1.Y - y) * _animate;
-                         vertexStream.Write(new Vector4(triangle.EndVertex1.X, triangle.EndVertex1.Y, -1, 1));
+                         vertexStream.Write(new Vector4(x + (float)direction.X, y + (float)direction.Y, -1, 1));
                          vertexStream.Write(new Vector2((float)triangle.InitVertex1.X, (float)triangle.InitVertex1.Y));
 
                          x = (float)(triangle.InitVertex2.X * 2 - 1);
