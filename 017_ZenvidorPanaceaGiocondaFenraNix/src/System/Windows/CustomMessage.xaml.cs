@@ -299,6 +299,8 @@ namespace System.Windows
                         System.Diagnostics.Process.Start(Application.ResourceAssembly.Location);
                         Application.Current.Shutdown();
                         Show("Error", error, MessageBoxButton.OK, CustomMessageType.Informacion);
+                        _lastError = newError;
+                        return;
                     }
                 }
                 // Stored on every call, so the next identical error is recognised as a repeat.
