@@ -191,7 +191,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
 
                 // A lone "-", with or without zeros, is kept while the value is zero, so a
                 // negative number can be started.
-                canLeaveTextBox = canLeaveTextBox && (! (tbSampled.Text.Trim('0') == "-" && res == 0.0.ToString("f" + decPos)));
+                canLeaveTextBox = canLeaveTextBox && (! ((tbSampled.Text ?? "").Trim('0') == "-" && res == 0.0.ToString("f" + decPos)));
                 if (canLeaveTextBox)
                 {
                     // The handler is detached so that writing the formatted text does not parse it
