@@ -129,7 +129,17 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
             if (arg.NewValue != null)
             {
                 var src = (Uri)arg.NewValue;
-                BitmapImage bmi = new BitmapImage(src);
+                BitmapImage bmi = null;
+                try
+                {
+                    bmi = new BitmapImage(src);
+                }
+                catch
+                {
+                    // A dot-prefixed path missing from the entry application still goes through
+                    // the resource lookups below.
+                    if (!src.OriginalString.StartsWith(".")) throw;
+                }
 
                 // A URI whose original text starts with '.' is treated as a resource path: the dot
                 // is dropped and the rest is appended after ";component/" in a pack URI naming
@@ -160,7 +170,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
                                 // The fallback tries the same resource path inside the
                                 // Zenvidor.Panacea.Gioconda.Models.Taxonomy assembly. If this also
                                 // throws, the empty catch keeps the last bitmap that was built
-                                // successfully, and that bitmap is shown.
+                                // successfully, if any, and that is shown.
                                 src = new Uri("pack://application:,,,/Gioconda;component/" + ((Uri)arg.NewValue).OriginalString.Substring(1));
                                 bmi = new BitmapImage(src);
                             }
