@@ -166,7 +166,7 @@ namespace Zenvidor.Panacea.Gioconda
                                        {
 
                                                DirectoryCopy(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + "\\GiocondaMaster\\", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\GiocondaMaster\\", true);
-                                               System.IO.Directory.Delete(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + "\\GiocondaMaster\\");
+                                               System.IO.Directory.Delete(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + "\\GiocondaMaster\\", true);
                                        }
                                        catch(Exception)
                                        {
