@@ -54,6 +54,10 @@ namespace Zenvidor.Panacea.Gioconda
 		/// shows or hides them.
 		/// </summary>
 		private List<Entity> _additionalListEntity = new List<Entity>();
+		/// <summary>
+		/// Outlines of the compared studies whose thickness was reduced, restored on Dispose.
+		/// </summary>
+		private readonly List<StructureEntity> _scaledStructures = new List<StructureEntity>();
 
 		/// <summary>
 		/// Constructor comparativa.
@@ -336,11 +340,19 @@ namespace Zenvidor.Panacea.Gioconda
 					// Compared studies get outlines three quarters as thick as the reference
 					// outlines.
 					if (!isPrimary)
+					{
 						structureEntity.Thickness *= 0.75;
+						this._scaledStructures.Add(structureEntity);
+					}
 
 					this._additionalListEntity.Add(structureEntity);
 	
 				}
+
+				if (!isPrimary)
+					foreach (BindingComparativa row in bindingAux)
+						while (row.Values.Count < headerBinding.Values.Count)
+							row.Values.Add(new BindingValue(string.Empty));
 
 				isPrimary = false;
 			}
@@ -382,6 +394,22 @@ namespace Zenvidor.Panacea.Gioconda
 		{
 			// Clears and drops all four lists; botonVer_Click iterates them, so no toggle click
 			// may reach this control after Dispose.
+			foreach (DistinctivePointEntity point in this._referenceListDP.Concat(this._additionalListDP))
+			{
+				BindingOperations.ClearBinding(point, Entity.ZoomProperty);
+				point.InkCanvasParent = null;
+			}
+			foreach (DistinctivePointEntity point in this._referenceListDP)
+				point.AbbreviationEntity.Size /= 0.75;
+			foreach (StructureEntity structureEntity in this._additionalListEntity)
+			{
+				BindingOperations.ClearBinding(structureEntity, Entity.ZoomProperty);
+				structureEntity.InkCanvasParent = null;
+			}
+			foreach (StructureEntity structureEntity in this._scaledStructures)
+				structureEntity.Thickness /= 0.75;
+			this._scaledStructures.Clear();
+
 			this._referenceListDP.Clear();
 			_referenceListDP = null;
 			
