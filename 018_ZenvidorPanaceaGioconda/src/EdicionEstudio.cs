@@ -50,7 +50,7 @@ namespace Zenvidor.Panacea.Gioconda
         public static KeyValuePair<PanelesVentanas?, object> EditarEstudio(Models.NewTaxonomy.Configuration configuracion)
         {
             // A default pair has a null panel and a null value, and it is returned unchanged
-            // whenever the configuration branch below is taken.
+            // whenever the existing-case branch below is taken.
             KeyValuePair<PanelesVentanas?, object> retorno = new KeyValuePair<PanelesVentanas?, object>();
 
             // Starting at Yes lets the lock prompt appear when the discard prompt was never shown,
@@ -60,7 +60,7 @@ namespace Zenvidor.Panacea.Gioconda
             Treatment treatment = null;
             Case caso = null;
 
-            if (configuracion != null)
+            if (caso != null)
             {
                 Study estudio = caso.ActiveStudy;
                 // The discard warning is shown only for StudyState 255; any other value skips it.
@@ -87,11 +87,11 @@ namespace Zenvidor.Panacea.Gioconda
             {
                 // caso is passed by reference so the case left in it by InicializarTreatment
                 // becomes the pair's value.
-                InicializarTreatment(ref caso, configuracion);
+                PanelesVentanas? panel = InicializarTreatment(ref caso, configuracion);
 
-                // The pair sends the caller to the study menu with the case, whatever panel value
-                // InicializarTreatment returned.
-                retorno = new KeyValuePair<PanelesVentanas?, object>(PanelesVentanas.STUDY_MENU, caso);
+                // The pair sends the caller to the study menu with the case, unless
+                // InicializarTreatment returned a panel to fall back to.
+                retorno = new KeyValuePair<PanelesVentanas?, object>(panel ?? PanelesVentanas.STUDY_MENU, caso);
             }
             return retorno;
         }
@@ -175,9 +175,9 @@ namespace Zenvidor.Panacea.Gioconda
                         if (estudio.ParentCase.IsLocked)
                         {
                             // The lock prompt appears only when the case is locked and correcto is
-                            // false; answering anything but Yes returns STUDY_SELECT_IMAGES, while
+                            // true; answering anything but Yes returns STUDY_SELECT_IMAGES, while
                             // Yes keeps the null result.
-                            if (!correcto)
+                            if (correcto)
                             {
                                 MessageBoxResult dialogResult = CustomMessage.Show("Información",
                                     "El estudio esta bloqueado. ¿Desea continuar?.",
