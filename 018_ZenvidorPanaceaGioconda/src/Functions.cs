@@ -204,22 +204,23 @@ namespace Zenvidor.Panacea.Gioconda {
                         PrintableText clinicName = new PrintableText
                         {
                             Position = new Point(150, 14),
-                            Text = "<FlowDocument FontFamily=\"Trebuchet MS\" FontSize=\"10\" PagePadding=\"5\" AllowDrop=\"True\" xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\"><Paragraph Foreground=\"Blue\"><Run xml:lang=\"es-es\" xml:space=\"preserve\">"+EasyPreferences.Settings.GetNode<LogoSettings>().NombreClinica+"</Run></Paragraph></FlowDocument>"
+                            Text = "<FlowDocument FontFamily=\"Trebuchet MS\" FontSize=\"10\" PagePadding=\"5\" AllowDrop=\"True\" xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\"><Paragraph Foreground=\"Blue\"><Run xml:lang=\"es-es\" xml:space=\"preserve\">"+System.Security.SecurityElement.Escape(EasyPreferences.Settings.GetNode<LogoSettings>().NombreClinica)+"</Run></Paragraph></FlowDocument>"
                         };
                         page.Content.Add(clinicName);
                         PrintableText clinicData = new PrintableText
                         {
                             Position = new Point(150, 18),
-                            Text = "<FlowDocument FontFamily=\"Trebuchet MS\" FontSize=\"10\" PagePadding=\"5\" AllowDrop=\"True\" xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\"><Paragraph Foreground=\"Blue\"><Run xml:lang=\"es-es\" xml:space=\"preserve\">" + EasyPreferences.Settings.GetNode<LogoSettings>().DatosClinica + "</Run></Paragraph></FlowDocument>"
+                            Text = "<FlowDocument FontFamily=\"Trebuchet MS\" FontSize=\"10\" PagePadding=\"5\" AllowDrop=\"True\" xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\"><Paragraph Foreground=\"Blue\"><Run xml:lang=\"es-es\" xml:space=\"preserve\">" + System.Security.SecurityElement.Escape(EasyPreferences.Settings.GetNode<LogoSettings>().DatosClinica) + "</Run></Paragraph></FlowDocument>"
                         };
                         page.Content.Add(clinicData);
 
                     }
-                    // First() requires every page to hold an image whose URI contains "logo.jpg"
-                    // whenever a logo path is set and the user's file exists; otherwise it throws.
+                    // When a logo path is set and the user's file exists, the page's image whose URI
+                    // contains "logo.jpg" is replaced; pages without such an image are left as they are.
                     if (!string.IsNullOrEmpty(EasyPreferences.Settings.GetNode<LogoSettings>().RutaLogo) &&
                         File.Exists(logoImage)) {
-                        page.Content.OfType<FixPrintableImage>().First(e => e.ImageUri.OriginalString.Contains("logo.jpg")).ImageUri = new Uri(logoImage, UriKind.RelativeOrAbsolute);
+                        FixPrintableImage logo = page.Content.OfType<FixPrintableImage>().FirstOrDefault(e => e.ImageUri.OriginalString.Contains("logo.jpg"));
+                        if (logo != null) logo.ImageUri = new Uri(logoImage, UriKind.RelativeOrAbsolute);
                     }
                 }
             }
@@ -259,8 +260,8 @@ namespace Zenvidor.Panacea.Gioconda {
             treatment.StudyCollection.Add(study);
             treatment.TreatmentData.SetPatient(paciente);
             treatment.TreatmentData.SetPrescriptor(prescriptor);
-            // The treatment title comes from titlestudy; titletreatment is not used.
-            treatment.TreatmentData.Title = titlestudy;
+            // The treatment title comes from titletreatment.
+            treatment.TreatmentData.Title = titletreatment;
             treatment.TreatmentData.Consultant.Id = consultant;
             treatment.SetModelVersion(GetModelVersion());
             // Set after SetModelVersion, so the date applies to the version the treatment now
