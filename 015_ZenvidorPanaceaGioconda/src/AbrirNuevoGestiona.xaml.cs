@@ -313,7 +313,7 @@ namespace Zenvidor.Panacea.Gioconda
                 }
                 else
                 {
-                    CustomMessage.ShowGestionaError("al cargar el paciente", null);
+                    CustomMessage.ShowGestionaError("cargar el paciente", null);
                 }
 
                 // The folder id is kept only when the loaded case has an active study; the file id

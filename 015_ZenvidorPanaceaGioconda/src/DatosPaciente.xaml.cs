@@ -627,7 +627,7 @@ namespace Zenvidor.Panacea.Gioconda
             }
             else
             {
-                CustomMessage.ShowGestionaError("al cargar las clínicas", null);
+                CustomMessage.ShowGestionaError("cargar las clínicas", null);
             }
         }
         /// <summary>
@@ -682,7 +682,7 @@ namespace Zenvidor.Panacea.Gioconda
             }
             else
             {
-                CustomMessage.ShowGestionaError("al cargar el paciente", null);
+                CustomMessage.ShowGestionaError("cargar el paciente", null);
             }
         }
 
@@ -894,7 +894,7 @@ namespace Zenvidor.Panacea.Gioconda
                     }
                     else
                     {
-                        CustomMessage.ShowGestionaError("al cargar el paciente", null);
+                        CustomMessage.ShowGestionaError("cargar el paciente", null);
                     }
                 }
                 else

@@ -247,7 +247,7 @@ namespace Zenvidor.Panacea.Gioconda.GestionaLinkService
             }
             else
             {
-                CustomMessage.ShowGestionaError("al crear el fichero de Gioconda en Gestiona", fileRequestResult);
+                CustomMessage.ShowGestionaError("crear el fichero de Gioconda en Gestiona", fileRequestResult);
                 giocondaCase = null;
             }
             // Disposed on both the success and the error path, only after UpdateGio has read the

@@ -562,7 +562,7 @@ namespace Zenvidor.Panacea.Gioconda
 
             if (!(result is int))
             {
-                CustomMessage.ShowGestionaError("al guardar las cefalometrías ", result);
+                CustomMessage.ShowGestionaError("guardar las cefalometrías ", result);
             }
 
         }
@@ -1208,7 +1208,7 @@ namespace Zenvidor.Panacea.Gioconda
             object res = gestionaRequest.StartSyncRequest("DeleteFicheroById", new object[] { Convert.ToInt32(associatedId) }, typeof(bool));
             if (!(res is bool) || !(bool)res)
             {
-                CustomMessage.ShowGestionaError("al eliminar la imagen", associatedId);
+                CustomMessage.ShowGestionaError("eliminar la imagen", associatedId);
             }
         }
 
