@@ -144,7 +144,7 @@ namespace Zenvidor.Panacea.Gioconda
                 busquedaCorta.GiocondaExtendURL = "Gestiona/AutoComplete.ashx";
                 busquedaCorta.Verb = "GET";
                 // The reply is requested as a string and handed to BusquedaCorta.
-                busquedaCorta.StartRequest("?query=" + query, null, BusquedaCorta,
+                busquedaCorta.StartRequest("?query=" + Uri.EscapeDataString(query), null, BusquedaCorta,
                     resultType: typeof(string), dispatcher: Dispatcher, readedBytes: null, writtenBytes: null);
             }
             else
@@ -313,7 +313,7 @@ namespace Zenvidor.Panacea.Gioconda
                 }
                 else
                 {
-                    CustomMessage.ShowGestionaError("al cargar el paciente", null);
+                    CustomMessage.ShowGestionaError("cargar el paciente", null);
                 }
 
                 // The folder id is kept only when the loaded case has an active study; the file id

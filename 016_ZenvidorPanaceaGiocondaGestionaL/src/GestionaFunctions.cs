@@ -117,6 +117,11 @@ namespace Zenvidor.Panacea.Gioconda.GestionaLinkService
                                                                                        {
                                                                                            idPaciente
                                                                                        }, typeof(PacienteDescriptor));
+            if (!(patientRequestResult is PacienteDescriptor))
+            {
+                CustomMessage.ShowGestionaError("obtener los datos del paciente", patientRequestResult);
+                return null;
+            }
             // Sex defaults to Male, and only SexType.Mujer maps to Female.
             Sex sex = Sex.Male;
             if ((patientRequestResult as PacienteDescriptor).Sexo == SexType.Mujer)
@@ -242,7 +247,7 @@ namespace Zenvidor.Panacea.Gioconda.GestionaLinkService
             }
             else
             {
-                CustomMessage.ShowGestionaError("al crear el fichero de Gioconda en Gestiona", fileRequestResult);
+                CustomMessage.ShowGestionaError("crear el fichero de Gioconda en Gestiona", fileRequestResult);
                 giocondaCase = null;
             }
             // Disposed on both the success and the error path, only after UpdateGio has read the
