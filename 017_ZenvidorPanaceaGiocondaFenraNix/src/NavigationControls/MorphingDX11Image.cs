@@ -460,18 +460,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             // Needs _pixelWidth, _pixelHeight and _morphers, all set by the constructor; it also
             // creates the depth view that SetRenderTarget binds.
             GetSamplerTexture();
-            // Don't change --> Set input layout
-            _context.InputAssembler.InputLayout = _inputLayout;
-            // Don't change --> Set triangle list
-            _context.InputAssembler.PrimitiveTopology = PrimitiveTopology.TriangleList;
-            // Don't change --> Set Vertex-buffer
-            _context.InputAssembler.SetVertexBuffers(0, new VertexBufferBinding(_vertices, Utilities.SizeOf<Vector4>() + Utilities.SizeOf<Vector2>(), 0));
-            // Don't change --> Set Constant buffer
-            _context.VertexShader.SetConstantBuffer(0, _vertexShaderConstantBuffer);
-            // Don't change --> Set Vertex-shader
-            _context.VertexShader.Set(_vertexShader);
-            // Don't change --> Set Constant buffer
-            _context.PixelShader.SetConstantBuffer(1, _pixelShaderConstantBuffer);
+            BindPipelineState();
             // Don't change --> Set pixel shader
             _context.PixelShader.Set(_pixelShader);
 
@@ -544,6 +533,26 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
         #region Render Method
 
         /// <summary>
+        /// Binds this instance's input layout, vertex buffer, shaders' constant buffers and vertex
+        /// shader on the shared context.
+        /// </summary>
+        private void BindPipelineState()
+        {
+            // Don't change --> Set input layout
+            _context.InputAssembler.InputLayout = _inputLayout;
+            // Don't change --> Set triangle list
+            _context.InputAssembler.PrimitiveTopology = PrimitiveTopology.TriangleList;
+            // Don't change --> Set Vertex-buffer
+            _context.InputAssembler.SetVertexBuffers(0, new VertexBufferBinding(_vertices, Utilities.SizeOf<Vector4>() + Utilities.SizeOf<Vector2>(), 0));
+            // Don't change --> Set Constant buffer
+            _context.VertexShader.SetConstantBuffer(0, _vertexShaderConstantBuffer);
+            // Don't change --> Set Vertex-shader
+            _context.VertexShader.Set(_vertexShader);
+            // Don't change --> Set Constant buffer
+            _context.PixelShader.SetConstantBuffer(1, _pixelShaderConstantBuffer);
+        }
+
+        /// <summary>
         /// Method rendering
         /// </summary>
         /// <param name="sceneTime">Time period</param>
@@ -557,12 +566,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             // The immediate context is shared, so this instance's state is bound again each frame.
             _context.Rasterizer.SetViewport(new Viewport(0, 0, _renderTarget3D11.Description.Width, _renderTarget3D11.Description.Height));
             _context.OutputMerger.SetTargets(_depthStencilViewRef, _renderTargetViewRef);
-            _context.InputAssembler.InputLayout = _inputLayout;
-            _context.InputAssembler.PrimitiveTopology = PrimitiveTopology.TriangleList;
-            _context.InputAssembler.SetVertexBuffers(0, new VertexBufferBinding(_vertices, Utilities.SizeOf<Vector4>() + Utilities.SizeOf<Vector2>(), 0));
-            _context.VertexShader.SetConstantBuffer(0, _vertexShaderConstantBuffer);
-            _context.VertexShader.Set(_vertexShader);
-            _context.PixelShader.SetConstantBuffer(1, _pixelShaderConstantBuffer);
+            BindPipelineState();
             _context.ClearDepthStencilView(_depthStencilViewRef, DepthStencilClearFlags.Depth, 1f, 0);
             // Every frame clears depth to 1 and colour to ClearColor, then redraws both layers.
             _context.ClearRenderTargetView(_renderTargetViewRef, ClearColor);

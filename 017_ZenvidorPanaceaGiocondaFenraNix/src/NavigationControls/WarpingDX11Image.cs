@@ -279,13 +279,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             
             // Configure the Input Assembler portion of the pipeline with the vertex data
 
-            _context.InputAssembler.InputLayout = inputLayout;
-            _context.InputAssembler.PrimitiveTopology = PrimitiveTopology.TriangleList;
-            _context.InputAssembler.SetVertexBuffers(0, new VertexBufferBinding(vertices, Utilities.SizeOf<Vector4>() + Utilities.SizeOf<Vector2>(), 0));
-            _context.VertexShader.SetConstantBuffer(0, vertexShaderConstantBuffer);
-            _context.VertexShader.Set(vertexShader);
-            _context.PixelShader.SetConstantBuffer(1, pixelShaderConstantBuffer);
-            _context.PixelShader.Set(pixelShader);
+            BindPipelineState();
             // The camera sits 3.41583 units from the z = -1 plane where vertices lie, that is
             // 2.41583 away; with a 45-degree field of view the half-height seen there is 2.41583 *
             // tan(22.5°) ≈ 1.0007, so clip coordinates from -1 to 1 fill nearly the whole square
@@ -344,12 +338,12 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             _d3Dx11ImageSource.InvalidateD3DImage();
         }
 
-        private void Render(TimeSpan sceneTime)
+        /// <summary>
+        /// Binds this instance's input layout, vertex buffer, shaders and their constant buffers on
+        /// the shared context.
+        /// </summary>
+        private void BindPipelineState()
         {
-            // With nothing changed and no animation running, the previous frame is left in the
-            // texture.
-            if (!_changed && _animate == 1) return;
-            if (_context == null) return;
             _context.InputAssembler.InputLayout = inputLayout;
             _context.InputAssembler.PrimitiveTopology = PrimitiveTopology.TriangleList;
             _context.InputAssembler.SetVertexBuffers(0, new VertexBufferBinding(vertices, Utilities.SizeOf<Vector4>() + Utilities.SizeOf<Vector2>(), 0));
@@ -357,6 +351,15 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
             _context.VertexShader.Set(vertexShader);
             _context.PixelShader.SetConstantBuffer(1, pixelShaderConstantBuffer);
             _context.PixelShader.Set(pixelShader);
+        }
+
+        private void Render(TimeSpan sceneTime)
+        {
+            // With nothing changed and no animation running, the previous frame is left in the
+            // texture.
+            if (!_changed && _animate == 1) return;
+            if (_context == null) return;
+            BindPipelineState();
             _context.PixelShader.SetShaderResource(0, _textureView);
             _context.PixelShader.SetShaderResource(1, _textureViewUpper);
             _context.Rasterizer.SetViewport(new Viewport(0, 0, _pixelWidth, _pixelHeight, 0.0f, 1.0f));
