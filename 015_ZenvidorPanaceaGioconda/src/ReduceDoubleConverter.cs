@@ -17,7 +17,7 @@ namespace Zenvidor.Panacea.Gioconda
         {
             // A value that is not a double counts as 0. The parameter's commas become dots and it
             // is parsed with the invariant culture; if parsing fails it stays 0. For example, value
-            // 100 with parameter "10,5" under a comma-decimal culture gives 89.5.
+            // 100 with parameter "10,5" or "10.5" gives 89.5 under any culture.
             double valOfValue = (value as double?) ?? 0;
             var valOfParameter = 0d;
             var paramString = (parameter as String);
