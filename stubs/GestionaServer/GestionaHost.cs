@@ -1,6 +1,6 @@
 /*
  * Stand-in for the Gestiona web handler, which can't be had: an HttpListener on 127.0.0.1 that
- * answers the calls GestionaRequest (part 016) makes, in the wire format it writes and reads.
+ * answers the calls GestionaRequest (GestionaLinkService) makes, in the wire format it writes and reads.
  * - POST <base>Gioconda/ashx/GiocondaCommons.ashx?method=<Name> (and GiocondaHelper.ashx): the
  *   body is the call's parameters as an object[] written by DataContractSerializer with the
  *   contract types as known types. The method of GestionaStore with that name runs, and its

@@ -1,4 +1,4 @@
-// Tests of Commons (part 004): measurement scripts run by the ScriptCommons interpreter, the
+// Tests of Commons: measurement scripts run by the ScriptCommons interpreter, the
 // Undoer that the editing screens record their actions in, and the log's verbosity rules.
 // (Mono's Vector.AngleBetween is unsigned, so the signed angle measures are not tested here.)
 using System;

@@ -1,4 +1,4 @@
-// Tests of part 016's client of the remote patient and file store (GestionaRequest), run against
+// Tests of GestionaLinkService's client of the remote patient and file store (GestionaRequest), run against
 // the Gestiona stand-in server (stubs/GestionaServer) started in this process on a free port.
 extern alias GestionaServer;
 

@@ -1,4 +1,4 @@
-// Tests of the model and report data that the program reads at start (part 012's ResourceReports
+// Tests of the model and report data that the program reads at start (ReportResources' ResourceReports
 // and Models/giocondamodel.xml, made by tests/ModelDataGenerator). Under Mono the model objects
 // that the descriptors turn into (NewDistinctivePoint, Measure, Report, ...) can't load, as each
 // holds a WPF image (its _icon field, PresentationCore), and so can't NewGiocondaModel (its static

@@ -1,4 +1,4 @@
-// Tests of ModulesCommons (part 001): the image-extension rule that picks which files of a folder
+// Tests of ModulesCommons: the image-extension rule that picks which files of a folder
 // are taken as images. The model-version read (GetModelVersion) and the licence removal read
 // Application.Current, which does not load under Mono, so they have no test here.
 using System.IO;

@@ -1,4 +1,4 @@
-// Tests of the start (part 018): the licence check the start runs before choosing its first
+// Tests of the start (App): the licence check the start runs before choosing its first
 // panel. No licence file sends the program to licence registration with no message; a licence
 // file that is corrupt or whose signature does not match its text is refused as InvalidLicense,
 // which the start shows as "Licencia corrupta". Functions.ProcessArgs reads App.TipoLicencia, and

@@ -1,4 +1,4 @@
-// Tests of the taxonomy (part 002): the model of analyses, points, calculations and their norms,
+// Tests of the taxonomy (Models.Taxonomy): the model of analyses, points, calculations and their norms,
 // with the two-way dependency links that its collections keep. Saving the model (BinaryFormatter)
 // reflects on members typed with WPF colours and brushes, so it cannot run under Mono.
 using System;

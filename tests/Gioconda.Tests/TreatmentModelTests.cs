@@ -1,4 +1,4 @@
-// Tests of the old treatment model (part 009) that opening an old .gio rests on: the file holds a
+// Tests of the old treatment model (Models.Treatment) that opening an old .gio rests on: the file holds a
 // TreatmentDescriptor, written and read with BinaryFormatter, from which ConvertTreatmentToDescriptor
 // rebuilds the treatment. Under Mono neither the converters (WPF IValueConverters), nor Treatment
 // (its Patient is a DependencyObject with framework metadata), nor Gio.GetGio (GlobalCommonFunctions

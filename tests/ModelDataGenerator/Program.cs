@@ -1,4 +1,4 @@
-// Makes the model and report data that the program reads at start (part 012's ResourceReports and
+// Makes the model and report data that the program reads at start (ReportResources' ResourceReports and
 // Models/giocondamodel.xml), through the program's own descriptors and serializers: the commons
 // (points, structure, measures, image types) through NewGiocondaModel.CommonsDataForSerialize, the
 // image table through its ImagesForSerialize, each fixed report as the ReportDescriptor that
@@ -115,7 +115,7 @@ namespace Gioconda.ModelDataGenerator
         public static void Main(string[] args)
         {
             string root = args.Length > 0 ? args[0] : ".";
-            string data = Path.Combine(root, "012_ZenvidorPanaceaGiocondaReportRes", "src", "Data");
+            string data = Path.Combine(root, "src", "ReportResources", "Data");
             Directory.CreateDirectory(data);
             // Registers the pack scheme of the image templates' URIs as WPF does (Mono's WindowsBase
             // registers a parser that serializes such a URI as an empty one).
@@ -308,13 +308,13 @@ namespace Gioconda.ModelDataGenerator
                 File.WriteAllBytes(Path.Combine(data, sound + ".wav"), BlankWav());
                 resources.Add(sound + ".wav");
             }
-            WriteResx(Path.Combine(root, "012_ZenvidorPanaceaGiocondaReportRes", "src", "ResourceReports.resx"), resources);
+            WriteResx(Path.Combine(root, "src", "ReportResources", "ResourceReports.resx"), resources);
 
             // The old taxonomy model: one study type of one lateral analysis type.
             var model = new Tax.GiocondaModel();
             model.AnalysisTypes.Add(new Tax.AnalysisType { Id = new Guid("7b9e4d21-0c3f-4a8e-b1d6-5e2f3a4c8d01"), Name = "Lateral" });
             model.StudyTypes.Add(new Tax.StudyType { Id = new Guid("7b9e4d21-0c3f-4a8e-b1d6-5e2f3a4c8d02"), Name = "Estudio cefalométrico" });
-            string models = Path.Combine(root, "012_ZenvidorPanaceaGiocondaReportRes", "src", "Models");
+            string models = Path.Combine(root, "src", "ReportResources", "Models");
             Directory.CreateDirectory(models);
             using (var file = new FileStream(Path.Combine(models, "giocondamodel.xml"), FileMode.Create))
             {

@@ -1,6 +1,6 @@
 /*
  * Stand-ins for FlexCel's FlexCel.Core enums of cell formats (border style, fill pattern,
- * alignments, theme colors), with the members parts 011 and 013 name and the defaults.
+ * alignments, theme colors), with the members CephConfigModule and ReporterModule name and the defaults.
  */
 namespace FlexCel.Core
 {

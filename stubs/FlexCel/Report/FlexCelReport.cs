@@ -1,5 +1,5 @@
 /*
- * Stand-in for FlexCel's FlexCel.Report namespace (its report engine). Part 011's SketchData
+ * Stand-in for FlexCel's FlexCel.Report namespace (its report engine). CephConfigModule's SketchData
  * imports the namespace and calls nothing in it; this empty class only gives the namespace a type.
  */
 namespace FlexCel.Report
