@@ -25,10 +25,10 @@ using StructureEntity = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Struct
 using Case = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Case;
 using Study = Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Study;
 using Treatment = Zenvidor.Panacea.Gioconda.Models.Treatment.Treatment;
-using DistinctivePointEntity1 = Zenvidor.Panacea.Gioconda.Models.Treatment.DistinctivePointEntity;
-using Entity1 = Zenvidor.Panacea.Gioconda.Models.Treatment.Entity;
-using CalibratedImage1 = Zenvidor.Panacea.Gioconda.Models.Treatment.CalibratedImage;
-using StructureEntity1 = Zenvidor.Panacea.Gioconda.Models.Treatment.StructureEntity;
+using OldDistinctivePointEntity = Zenvidor.Panacea.Gioconda.Models.Treatment.DistinctivePointEntity;
+using OldEntity = Zenvidor.Panacea.Gioconda.Models.Treatment.Entity;
+using OldCalibratedImage = Zenvidor.Panacea.Gioconda.Models.Treatment.CalibratedImage;
+using OldStructureEntity = Zenvidor.Panacea.Gioconda.Models.Treatment.StructureEntity;
 using ContourEntity = Zenvidor.Panacea.Gioconda.Models.Treatment.ContourEntity;
 using LayerBase = Zenvidor.Panacea.Gioconda.Models.Treatment.LayerBase;
 using AnalysisLayer = Zenvidor.Panacea.Gioconda.Models.Treatment.AnalysisLayer;
@@ -243,7 +243,7 @@ namespace Zenvidor.Panacea.Gioconda
 
             // Images are converted one by one in their original order and appended to the active
             // study.
-            foreach (CalibratedImage1 ci in treatment.StudyCollection.FirstOrDefault().Images)
+            foreach (OldCalibratedImage ci in treatment.StudyCollection.FirstOrDefault().Images)
             {
                 CalibratedImage newImage = CreateCalibratedImagen(ci);
                 newCase.ActiveStudy.Images.Add(newImage);
@@ -252,7 +252,7 @@ namespace Zenvidor.Panacea.Gioconda
             // The layer is cast to LayerBase to reach its Entities; the typed foreach casts every
             // element to the legacy point type, so an element of another type throws
             // InvalidCastException.
-            foreach (DistinctivePointEntity1 point in ((LayerBase)treatment.StudyCollection.FirstOrDefault().LayersStudy.DistinctivePointLayer).Entities)
+            foreach (OldDistinctivePointEntity point in ((LayerBase)treatment.StudyCollection.FirstOrDefault().LayersStudy.DistinctivePointLayer).Entities)
             {
                 // Points are matched by their abbreviation; a point with no counterpart in the new
                 // taxonomy is skipped silently.
@@ -277,7 +277,7 @@ namespace Zenvidor.Panacea.Gioconda
             List<NewStructure> structureForList = new List<NewStructure>();
             foreach (AnalysisLayer analysisLayer in treatment.StudyCollection.FirstOrDefault().LayersStudy.AnalysisLayersCollection)
             {
-                foreach (StructureEntity1 entityOld in analysisLayer.Entities.OfType<StructureEntity1>())
+                foreach (OldStructureEntity entityOld in analysisLayer.Entities.OfType<OldStructureEntity>())
                 {
                     NewStructure newStructure = CaseCommonFunctions.GetStructureByName(entityOld.Name);
                     if (newStructure != null && !structureForList.Contains(newStructure))
@@ -334,7 +334,7 @@ namespace Zenvidor.Panacea.Gioconda
         /// "FRONTAL" and matches only a type named exactly that. With no match imageTypeNew stays
         /// null and the image is still built with it.
         /// </summary>
-        private static CalibratedImage CreateCalibratedImagen(CalibratedImage1 oldImage)
+        private static CalibratedImage CreateCalibratedImagen(OldCalibratedImage oldImage)
         {
             string name = "";
             ImageType imageTypeNew = null;
