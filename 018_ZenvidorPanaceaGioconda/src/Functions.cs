@@ -68,22 +68,22 @@ namespace Zenvidor.Panacea.Gioconda {
                 }
                 else if (arg.StartsWith("gioconda://")) {
                     arg = arg.Substring(11);
-                    int indexOf1 = arg.IndexOf('&');
-                    string substring1 = arg.Substring(0, indexOf1);
-                    string substring2 = arg.Substring(indexOf1 + 1);
-                    Guid guid = new Guid(substring1);
+                    int ampersandIndex = arg.IndexOf('&');
+                    string patientIdText = arg.Substring(0, ampersandIndex);
+                    string requestParameters = arg.Substring(ampersandIndex + 1);
+                    Guid guid = new Guid(patientIdText);
                     GestionaRequest request = new GestionaRequest(20000);
-                    Object reaponse =
+                    Object response =
                         request.StartSyncRequest(
-                            "GetGioByIdPaciente&" + substring2, new object[] {guid},
+                            "GetGioByIdPaciente&" + requestParameters, new object[] {guid},
                             typeof(FicheroDescriptor));
                     new PantallaCargandoInicial();
                     // Three outcomes: file bytes become the case, null means the patient has no
                     // case yet, and an exception descriptor is only logged, leaving the result
                     // null.
-                    if (reaponse is FicheroDescriptor) {
+                    if (response is FicheroDescriptor) {
                         App.MountedSession = true;
-                        FicheroDescriptor fichero = reaponse as FicheroDescriptor;
+                        FicheroDescriptor fichero = response as FicheroDescriptor;
                         caseFromArgs = Models.OrthodonticModel.Gio.GetCaseFromGioBytes(fichero.BinaryFile);
                         // The folder, file and patient ids are kept on the case so it stays tied
                         // to its record in the practice-management system.
@@ -91,14 +91,14 @@ namespace Zenvidor.Panacea.Gioconda {
                         caseFromArgs.GestionaIdFichero = fichero.IdFichero;
                         caseFromArgs.GestionaIdPaciente = guid;
                     }
-                    else if (reaponse == null) {
+                    else if (response == null) {
                         App.MountedSession = true;
                         // With no stored file, a new case is generated for the same patient id;
                         // the session is marked mounted as in the file path.
                         caseFromArgs = GestionaFunctions.GenerateGioInGestiona(guid);
                     }
-                    else if (reaponse is ExceptionDescriptor) {
-                        ExceptionDescriptor descriptor = reaponse as ExceptionDescriptor;
+                    else if (response is ExceptionDescriptor) {
+                        ExceptionDescriptor descriptor = response as ExceptionDescriptor;
                         // Walks the InnerException chain, writing one log entry per level, all
                         // with code -1001.
                         while (descriptor != null) {
@@ -113,7 +113,7 @@ namespace Zenvidor.Panacea.Gioconda {
                     else {
                         Log.AddEntry(
                             "Error al procesar los argumentos pasados a Gioconda desde Gestiona:" +
-                            reaponse.ToString(), -1001);
+                            response.ToString(), -1001);
                     }
                 }
             }
