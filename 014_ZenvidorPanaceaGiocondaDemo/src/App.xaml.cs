@@ -167,18 +167,16 @@ namespace Zenvidor.Panacea.GiocondaDemo
                 // when its header button is visible.
                 if (result == MessageBoxResult.Yes)
                 {
-                    var asm = System.Windows.Application.Current.MainWindow as GiocondaMainWindow;
-                    if (asm == null)
+                    var mainWindow = System.Windows.Application.Current.MainWindow as GiocondaMainWindow;
+                    if (mainWindow == null)
                         return;
-                    if (asm.Header.IsGuardarVisible)
+                    if (mainWindow.Header.IsGuardarVisible)
                     {
-                        if (Application.Current.MainWindow is GiocondaMainWindow)
-                            ((GiocondaMainWindow)Application.Current.MainWindow).RaiseEventSave("button click");
+                        mainWindow.RaiseEventSave("button click");
                     }
-                    if (asm.Header.IsGuardarReportVisible)
+                    if (mainWindow.Header.IsGuardarReportVisible)
                     {
-                        if (Application.Current.MainWindow is GiocondaMainWindow)
-                            ((GiocondaMainWindow)Application.Current.MainWindow).OnSaveReportClick();
+                        mainWindow.OnSaveReportClick();
                     }
                 }
             }

@@ -413,12 +413,12 @@ namespace Zenvidor.Panacea.Gioconda
                                                         GiocondaMainWindow window = (GiocondaMainWindow)Application.Current.MainWindow;
                                                         if (window.Header.IsGuardarVisible)
                                                         {
-                                                                ((Current.MainWindow as GiocondaMainWindow)).RaiseEventSave("button click");
+                                                                window.RaiseEventSave("button click");
                                                         }
 
                                                         if (window.Header.IsGuardarReportVisible)
                                                         {
-                                                                (Current.MainWindow as GiocondaMainWindow).OnSaveReportClick();
+                                                                window.OnSaveReportClick();
                                                         }
                                                 }
                                                
