@@ -1108,12 +1108,12 @@ namespace Zenvidor.Panacea.Gioconda
 				var count = bytes.Count();
 				if(count > 2097152)
 				{
-					using (var ms1 = new MemoryStream(bytes))
+					using (var scanStream = new MemoryStream(bytes))
 					{
 						var bitmap = new BitmapImage();
 						bitmap.BeginInit();
 						bitmap.CreateOptions = BitmapCreateOptions.IgnoreColorProfile;
-						bitmap.StreamSource = ms1;
+						bitmap.StreamSource = scanStream;
 						bitmap.EndInit();
 						bitmap.Freeze();
 

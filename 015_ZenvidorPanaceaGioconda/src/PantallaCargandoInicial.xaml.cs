@@ -97,8 +97,8 @@ namespace Zenvidor.Panacea.Gioconda
 			if(!Directory.Exists(rutaGioLocal) && (aTitle.Contains("DBO") || lt.HasValue))
 			{
 				Directory.CreateDirectory(rutaGioLocal);
-				var t1 = typeof (ResourceReports).Assembly.GetName().Name;
-				var uri = new Uri("pack://application:,,,/" + t1 + ";component/" + "Models/giocondamodel.xml", UriKind.Absolute);
+				var assemblyName = typeof (ResourceReports).Assembly.GetName().Name;
+				var uri = new Uri("pack://application:,,,/" + assemblyName + ";component/" + "Models/giocondamodel.xml", UriKind.Absolute);
 				var s = Application.GetResourceStream (uri).Stream;
 				string fileName = Path.Combine(rutaGioLocal, "giocondamodel.xml");
 

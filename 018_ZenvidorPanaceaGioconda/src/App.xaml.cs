@@ -68,9 +68,9 @@ namespace Zenvidor.Panacea.Gioconda
                {
                        //Versionado
                        string tempFileVersion = Assembly.GetAssembly(typeof(App)).ToString();
-                       int index1 = tempFileVersion.IndexOf("Version=") + 8;
-                       int index2 = tempFileVersion.LastIndexOf(".");
-                       FileVersion = tempFileVersion.Substring(index1, index2 - index1);
+                       int versionStart = tempFileVersion.IndexOf("Version=") + 8;
+                       int versionEnd = tempFileVersion.LastIndexOf(".");
+                       FileVersion = tempFileVersion.Substring(versionStart, versionEnd - versionStart);
                }
 
         /// <summary>
