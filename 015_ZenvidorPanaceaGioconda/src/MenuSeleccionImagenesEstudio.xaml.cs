@@ -1257,7 +1257,6 @@ namespace Zenvidor.Panacea.Gioconda
 		public override void InitializeHeader()
 		{
 			GiocondaMainWindow giocondaWindow = (GiocondaMainWindow)ParentWindow;
-			Color color1 = (Color)ColorConverter.ConvertFromString("#FF2DA3DD");
 
 			giocondaWindow.Header.Initialize(true,
 				PanelesVentanas.MenuEstudio,

@@ -118,8 +118,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
         {
             get
             {
-                var value = (double) GetValue(ZoomProperty);
-                return value;
+                return (double) GetValue(ZoomProperty);
             }
 
             set

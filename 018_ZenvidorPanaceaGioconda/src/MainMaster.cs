@@ -1041,8 +1041,7 @@ namespace Zenvidor.Panacea.Gioconda
         /// </summary>
         private GiocondaMenu SendEmail(string prescriptorEmail)
         {
-            GiocondaMenu result = new SendEmail("", TempPath());
-            return result;
+            return new SendEmail("", TempPath());
         }
 
         /// <summary>
