@@ -106,17 +106,17 @@ namespace Zenvidor.Panacea.Gioconda
         /// </summary>
         private static object OnCoerceSelectedColor(DependencyObject o, object value)
         {
-            ColorComboBox numericUpDown = o as ColorComboBox;
-            if (numericUpDown != null) return numericUpDown.OnCoerceSelectedColor((Color)value);
+            ColorComboBox colorComboBox = o as ColorComboBox;
+            if (colorComboBox != null) return colorComboBox.OnCoerceSelectedColor((Color)value);
             else return value;
         }
 
         private static void OnSelectedColorChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
-            ColorComboBox numericUpDown = o as ColorComboBox;
-            if (numericUpDown != null)
+            ColorComboBox colorComboBox = o as ColorComboBox;
+            if (colorComboBox != null)
             {
-                numericUpDown.OnSelectedColorChanged((Color)e.OldValue, (Color)e.NewValue);
+                colorComboBox.OnSelectedColorChanged((Color)e.OldValue, (Color)e.NewValue);
             }
         }
 
