@@ -270,16 +270,16 @@ namespace Zenvidor.Panacea.Gioconda
 
 						// Rows are matched by landmark name, so a landmark absent from the
 						// reference study gets no row, and the first row is used if names repeat.
-						BindingComparativa binding2 = bindingAux.FirstOrDefault(ele => ele.Name.Equals(point.BoundTaxonomyElement.Name));
+						BindingComparativa pointRow = bindingAux.FirstOrDefault(ele => ele.Name.Equals(point.BoundTaxonomyElement.Name));
 
-						if (referencePoint != null && binding2 != null)
+						if (referencePoint != null && pointRow != null)
 						{
 							// Euclidean distance in canvas units times the scale; for example a
 							// 50-unit gap at 0.1 mm per unit gives 5.00 mm, written with two
 							// decimals in the current culture.
 							double distanceMm2 = Point.Subtract(referencePoint.Position, point.Position).Length * scaleEstudio;
 
-							binding2.Values.Add(new BindingValue(distanceMm2.ToString("N2")));
+							pointRow.Values.Add(new BindingValue(distanceMm2.ToString("N2")));
 						}
 					}
 						//Primera consulta para añadir la cabecera

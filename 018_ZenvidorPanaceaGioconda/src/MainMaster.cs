@@ -734,12 +734,12 @@ namespace Zenvidor.Panacea.Gioconda
                     break;
                 case PanelesVentanas.MenuDialogoImpresion:
                     // custom is read through reflection and must expose "Estudios", a Dictionary
-                    // of Cephalometry to Color, and "Report". A missing property leaves prop1 or
-                    // prop2 null and makes GetValue throw.
-                    var prop1 = custom.GetType().GetProperty("Estudios");
-                    var prop2 = custom.GetType().GetProperty("Report");
-                    var dict = prop1.GetValue(custom, null) as Dictionary<Cephalometry, Color>;
-                    var report = prop2.GetValue(custom, null) as Report;
+                    // of Cephalometry to Color, and "Report". A missing property leaves
+                    // estudiosProperty or reportProperty null and makes GetValue throw.
+                    var estudiosProperty = custom.GetType().GetProperty("Estudios");
+                    var reportProperty = custom.GetType().GetProperty("Report");
+                    var dict = estudiosProperty.GetValue(custom, null) as Dictionary<Cephalometry, Color>;
+                    var report = reportProperty.GetValue(custom, null) as Report;
                     result = new Editing.SuperpositionTreatments.ReportDialogSuperposition(dict, Window) { ReportForSuperposicion = report };
                     break;
                 case PanelesVentanas.MenuCephConfPrincipal:
@@ -823,11 +823,11 @@ namespace Zenvidor.Panacea.Gioconda
             ReportDialog reportDialog;
             if (custom != null && !(custom is Case) && !(custom is Study) && !(custom is Treatment))
             {
-                var prop1 = custom.GetType().GetProperty("Estudios");
-                var prop2 = custom.GetType().GetProperty("Report");
+                var estudiosProperty = custom.GetType().GetProperty("Estudios");
+                var reportProperty = custom.GetType().GetProperty("Report");
 
-                var dict = prop1.GetValue(custom, null) as Dictionary<IStudiable, System.Windows.Media.Color?>;
-                var report = prop2.GetValue(custom, null) as Report;
+                var dict = estudiosProperty.GetValue(custom, null) as Dictionary<IStudiable, System.Windows.Media.Color?>;
+                var report = reportProperty.GetValue(custom, null) as Report;
                 
                 reportDialog = new ReportDialog(dict, Window) { ReportForSuperposicion = report};
                 reportDialog.BotonEnviarMail.Visibility = Visibility.Visible;
@@ -1270,12 +1270,12 @@ namespace Zenvidor.Panacea.Gioconda
                                 IdMembershipCreadorCarpeta = GestionaRequest.GetProfesionalLogadoId,
                                 CarpetaType = TipoCarpetaType.albumSistema
                             };
-                            object res2 = new GestionaRequest(10000).StartSyncRequest("SetCarpetaAlmacenFichero", new object[] { carpetaAlmacenFicherosDescriptor }, typeof(int));
+                            object albumResult = new GestionaRequest(10000).StartSyncRequest("SetCarpetaAlmacenFichero", new object[] { carpetaAlmacenFicherosDescriptor }, typeof(int));
                             // A failed album creation stops the listing and returns an empty list
                             // after hiding the loading window.
-                            if (!(res2 is int))
+                            if (!(albumResult is int))
                             {
-                                CustomMessage.ShowGestionaError("cargar los álbumes del paciente", res2);
+                                CustomMessage.ShowGestionaError("cargar los álbumes del paciente", albumResult);
                                 Cargando.OcultarVentanaCargando();
                                 return items;
                             }

@@ -604,20 +604,20 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
 
             // Position within the segment, scaled to 0..1. With three textures, 0.75 gives (0.75 -
             // 0.5) * 2 = 0.5, and 0.5 gives (0.5 - 0) * 2 = 1.
-            var _textureAnimate = (_animate - textureSize * newPos) * (_textures.Count - 1);
+            var textureAnimate = (_animate - textureSize * newPos) * (_textures.Count - 1);
             // On a List, ElementAt indexes directly. Entry 2k is the outgoing layer and entry 2k+1
             // the incoming one.
-            var _morpher = _morphers.ElementAt(newPos * 2);
-            var _morpher2 = _morphers.ElementAt(newPos * 2 + 1);
+            var outgoingMorpher = _morphers.ElementAt(newPos * 2);
+            var incomingMorpher = _morphers.ElementAt(newPos * 2 + 1);
             _context.PixelShader.Set(_pixelShader);
             // The outgoing layer is drawn with the background flag and warp position 1 - t, so at
             // t = 0 it sits exactly at its end vertices.
-            DrawTriangles(_morpher.StartTriangles, _morpher.EndTriangles, true, 0 , 1 - _textureAnimate);
+            DrawTriangles(outgoingMorpher.StartTriangles, outgoingMorpher.EndTriangles, true, 0 , 1 - textureAnimate);
             // Change the pixel shader
             _context.PixelShader.Set(_pixelShaderEnd);
             // The incoming layer uses t for both opacity and warp, and blends over the first layer
             // through the blend state and its nearer depth.
-            DrawTriangles(_morpher2.StartTriangles, _morpher2.EndTriangles, false, _textureAnimate, _textureAnimate);
+            DrawTriangles(incomingMorpher.StartTriangles, incomingMorpher.EndTriangles, false, textureAnimate, textureAnimate);
             
             // Submits the queued commands so that the shared texture holds the finished frame
             // before WPF composes it.
