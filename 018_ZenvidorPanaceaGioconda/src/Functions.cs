@@ -295,7 +295,6 @@ namespace Zenvidor.Panacea.Gioconda {
         public static List<Ficha> GetFichas(Models.OrthodonticModel.Case caso, bool isDeleteVisiBle = true) {
             List<Ficha> resultado = new List<Ficha>();
             if (caso!=null) {
-                bool isFirst1 = true;
                 if (caso.GetImageList().Count > 0) {
                     foreach (Models.OrthodonticModel.CalibratedImage calibratedImage in caso.GetImageList()) {
                         var thumbnail = calibratedImage.GetThumbnail(2048, 100);
