@@ -68,9 +68,9 @@ namespace Zenvidor.Panacea.Gioconda
                {
                        //Versionado
                        string tempFileVersion = Assembly.GetAssembly(typeof(App)).ToString();
-                       int index1 = tempFileVersion.IndexOf("Version=") + 8;
-                       int index2 = tempFileVersion.LastIndexOf(".");
-                       FileVersion = tempFileVersion.Substring(index1, index2 - index1);
+                       int versionStart = tempFileVersion.IndexOf("Version=") + 8;
+                       int versionEnd = tempFileVersion.LastIndexOf(".");
+                       FileVersion = tempFileVersion.Substring(versionStart, versionEnd - versionStart);
                }
 
         /// <summary>
@@ -413,12 +413,12 @@ namespace Zenvidor.Panacea.Gioconda
                                                         GiocondaMainWindow window = (GiocondaMainWindow)Application.Current.MainWindow;
                                                         if (window.Header.IsGuardarVisible)
                                                         {
-                                                                ((Current.MainWindow as GiocondaMainWindow)).RaiseEventSave("button click");
+                                                                window.RaiseEventSave("button click");
                                                         }
 
                                                         if (window.Header.IsGuardarReportVisible)
                                                         {
-                                                                (Current.MainWindow as GiocondaMainWindow).OnSaveReportClick();
+                                                                window.OnSaveReportClick();
                                                         }
                                                 }
                                                

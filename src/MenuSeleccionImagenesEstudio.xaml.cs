@@ -1108,12 +1108,12 @@ namespace Zenvidor.Panacea.Gioconda
 				var count = bytes.Count();
 				if(count > 2097152)
 				{
-					using (var ms1 = new MemoryStream(bytes))
+					using (var scanStream = new MemoryStream(bytes))
 					{
 						var bitmap = new BitmapImage();
 						bitmap.BeginInit();
 						bitmap.CreateOptions = BitmapCreateOptions.IgnoreColorProfile;
-						bitmap.StreamSource = ms1;
+						bitmap.StreamSource = scanStream;
 						bitmap.EndInit();
 						bitmap.Freeze();
 
@@ -1257,7 +1257,6 @@ namespace Zenvidor.Panacea.Gioconda
 		public override void InitializeHeader()
 		{
 			GiocondaMainWindow giocondaWindow = (GiocondaMainWindow)ParentWindow;
-			Color color1 = (Color)ColorConverter.ConvertFromString("#FF2DA3DD");
 
 			giocondaWindow.Header.Initialize(true,
 				PanelesVentanas.MenuEstudio,
