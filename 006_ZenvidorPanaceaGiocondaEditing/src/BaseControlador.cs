@@ -166,12 +166,12 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     {
                         // Turning the master view button off disables every dependent view button,
                         // and turning it on enables them again.
-                        var flag = IsPressed(ButtonId.VerTodo);
-                        EnableButton(ButtonId.VerAbreviatura, flag);
-                        EnableButton(ButtonId.VerHalo, flag);
-                        EnableButton(ButtonId.VerPuntos, flag);
-                        EnableButton(ButtonId.VerTooltip, flag);
-                        EnableButton(ButtonId.VerTrazados, flag);
+                        var verTodoPressed = IsPressed(ButtonId.VerTodo);
+                        EnableButton(ButtonId.VerAbreviatura, verTodoPressed);
+                        EnableButton(ButtonId.VerHalo, verTodoPressed);
+                        EnableButton(ButtonId.VerPuntos, verTodoPressed);
+                        EnableButton(ButtonId.VerTooltip, verTodoPressed);
+                        EnableButton(ButtonId.VerTrazados, verTodoPressed);
                         ChangeVisibility();
                         break;
                     }
@@ -179,9 +179,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     {
                         // Abbreviations and tooltips only apply to points, so they can be used
                         // only while points are shown.
-                        var flag = IsPressed(ButtonId.VerPuntos);
-                        EnableButton(ButtonId.VerAbreviatura, flag);
-                        EnableButton(ButtonId.VerTooltip, flag);
+                        var verPuntosPressed = IsPressed(ButtonId.VerPuntos);
+                        EnableButton(ButtonId.VerAbreviatura, verPuntosPressed);
+                        EnableButton(ButtonId.VerTooltip, verPuntosPressed);
                         ChangeVisibility();
                         break;
                     }
@@ -202,11 +202,11 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     {
                         // Works the other way round from the view buttons: while everything is
                         // locked, the single lock buttons are disabled.
-                        var flag = IsPressed(ButtonId.BloquearTodo);
-                        EnableButton(ButtonId.BloquearEstructuras, !flag);
-                        EnableButton(ButtonId.BloquearPerfiles, !flag);
-                        EnableButton(ButtonId.BloquearPuntos, !flag);
-                        EnableButton(ButtonId.CerrarCurvas, !flag);
+                        var bloquearTodoPressed = IsPressed(ButtonId.BloquearTodo);
+                        EnableButton(ButtonId.BloquearEstructuras, !bloquearTodoPressed);
+                        EnableButton(ButtonId.BloquearPerfiles, !bloquearTodoPressed);
+                        EnableButton(ButtonId.BloquearPuntos, !bloquearTodoPressed);
+                        EnableButton(ButtonId.CerrarCurvas, !bloquearTodoPressed);
                         ChangeFixibility();
                         break;
                     }

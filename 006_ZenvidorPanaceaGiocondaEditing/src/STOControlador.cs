@@ -292,7 +292,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             ButtonStates[ButtonId.CerrarCurvas] = FlagButtonState._HiddenDisableNotPressed;
 
 
-            var tmp = Treatment;
+            var treatment = Treatment;
             // Defaults for every stage: chin rotation slider collapsed and shift mode H|V.
             // OcclusalPlaneSurgicalRotation switches the mode to Dg, and Final calls it, so Final
             // ends in Dg mode.
@@ -307,7 +307,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     // which discards all earlier movements.
                     ResetToParentCephalometry();
                     SetSketch(_sketch);
-                    InsertSTOName(tmp);
+                    InsertSTOName(treatment);
                     break;
                 case StagesSTO.InsertDentalChanges:
                     // After the dental changes are applied, every point is unfixed so it can be

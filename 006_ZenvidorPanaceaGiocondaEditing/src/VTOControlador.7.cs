@@ -101,7 +101,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
               
             // The root carries the standard WPF presentation and XAML namespaces, so the appended
             // Paragraph and List elements can be parsed as a FlowDocument.
-            string text1 =
+            string texto =
                     "<FlowDocument xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\" xmlns:x=\"http://schemas.microsoft.com/winfx/2006/xaml\">";
 
             _editorSnapShot.DescriptionSnapShot.Label3 = String.Empty;
@@ -112,12 +112,12 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             {
                 case StagesVTO.InsertVTOName:
 
-                    text1 += @"<Paragraph FontSize=""12"">Inserte en la caja de texto el nombre correspondiente con el que identificar al nuevo tratamiento VTO.</Paragraph>";
+                    texto += @"<Paragraph FontSize=""12"">Inserte en la caja de texto el nombre correspondiente con el que identificar al nuevo tratamiento VTO.</Paragraph>";
 
                     break;
                 case StagesVTO.InsertRemainingGrowth:
 
-                    text1 += @"<Paragraph FontSize=""15"">Previsión de crecimiento normal en los próximos 2-3 años</Paragraph>" +
+                    texto += @"<Paragraph FontSize=""15"">Previsión de crecimiento normal en los próximos 2-3 años</Paragraph>" +
                              @"<Paragraph FontSize=""14"">Se recomienda hacer previsión de 2 años (máximo 3 años), durante el periodo de crecimiento y de un modo estandarizado.</Paragraph>" +
                              @"<Paragraph FontSize=""12"">Habitualmente se toma como límite 14 años en las mujeres  y 17 años en los hombres .</Paragraph>" +
                              @"<Paragraph FontSize=""12"">Si desea mayor exactitud se puede valorar la edad ósea, con radiografías de muñeca y vertebras.</Paragraph>";
@@ -125,7 +125,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     break;
                 case StagesVTO.PredictableMaxilarChanges:
 
-                    text1 += "<Paragraph FontSize=\"10\">(Si desea modificar el punto A, desplácelo sobre el trazado o introduzca su desplazamiento en mm.)</Paragraph>" +
+                    texto += "<Paragraph FontSize=\"10\">(Si desea modificar el punto A, desplácelo sobre el trazado o introduzca su desplazamiento en mm.)</Paragraph>" +
                              "<Paragraph FontSize=\"14\">En principio las modificaciones de este punto  A deben ser muy limitadas. En el caso de no tener una gran experiencia en este campo, se recomienda no modificar.</Paragraph>" +
                              "<Paragraph FontSize=\"12\">El uso de aparatología extraoral, mascaras faciales funcionales y extracciones, pueden modificar este punto.</Paragraph>" +
                              "<Paragraph FontSize=\"10\">Orientación de rangos  máximos dados a RICKETTS (mm):</Paragraph>" +
@@ -140,12 +140,12 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     break;
                 case StagesVTO.PredictableMandibulaChanges:
 
-                    text1 += @"<Paragraph FontSize=""14"">Se aconseja ser modesto en los cambios previsibles y en caso de duda no realizarlos.</Paragraph>";
+                    texto += @"<Paragraph FontSize=""14"">Se aconseja ser modesto en los cambios previsibles y en caso de duda no realizarlos.</Paragraph>";
 
                     break;
                 case StagesVTO.MandibulaRotation:
 
-                    text1 += @"<Paragraph FontSize=""14"">La mandíbula rota sobre el eje facial en sentido horario o antihorario debido a la aparatologia utilizada y el patrón facial existente.</Paragraph>" +
+                    texto += @"<Paragraph FontSize=""14"">La mandíbula rota sobre el eje facial en sentido horario o antihorario debido a la aparatologia utilizada y el patrón facial existente.</Paragraph>" +
                              @"<Paragraph FontSize=""12""><Bold>Aparatología</Bold></Paragraph>" +
                              @"<List>" +
                              @"<ListItem><Paragraph FontSize=""12"">1. Reducción de la convexidad - el eje facial se abre 1º/5 mm</Paragraph></ListItem>" +
@@ -158,7 +158,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     break;
                 case StagesVTO.LowerIncisalChanges:
 
-                    text1 += @"<Paragraph FontSize=""14"">En la fase Cambios dentarios: Movimiento del Incisio Inferior, unicamente podrán moverse los puntos ""INCISAL DEL INCISIVO INFERIOR (B1)"", moviendo libremente la estructura del incisivo inferior" +
+                    texto += @"<Paragraph FontSize=""14"">En la fase Cambios dentarios: Movimiento del Incisio Inferior, unicamente podrán moverse los puntos ""INCISAL DEL INCISIVO INFERIOR (B1)"", moviendo libremente la estructura del incisivo inferior" +
                              @" y el punto ""LABIAL DEL INCISIVO INFERIOR (B1L)"",  moviendo de forma rotacional la estructura del incisivo inferior sobre el punto Incisal del incisivo inferior.</Paragraph>" +
                              @"<List>" +
                              @"<ListItem><Paragraph FontSize=""12"">Respecto a Max. y Mand.: 1 – A Po</Paragraph></ListItem>" +
@@ -171,19 +171,19 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     break;
                 case StagesVTO.LowerMolarChanges:
 
-                    text1 += @"<Paragraph FontSize=""14"">En la fase Cambios dentarios: Movimiento del Molar Inferior, unicamente podrán moverse los puntos ""MOLAR INFERIOR (B6)"", moviendo libremente la estructura del molar inferior.</Paragraph>";
+                    texto += @"<Paragraph FontSize=""14"">En la fase Cambios dentarios: Movimiento del Molar Inferior, unicamente podrán moverse los puntos ""MOLAR INFERIOR (B6)"", moviendo libremente la estructura del molar inferior.</Paragraph>";
 
                     break;
                 case StagesVTO.UpperDentalChanges:
 
-                    text1 += @"<Paragraph FontSize=""14"">En la fase Cambios dentarios: Movimiento del Molar e Incisio Superior, unicamente podrán moverse los puntos ""INCISAL DEL INCISIVO SUPERIOR (A1) "", moviendo libremente la estructura del incisivo superior, y" +
+                    texto += @"<Paragraph FontSize=""14"">En la fase Cambios dentarios: Movimiento del Molar e Incisio Superior, unicamente podrán moverse los puntos ""INCISAL DEL INCISIVO SUPERIOR (A1) "", moviendo libremente la estructura del incisivo superior, y" +
                              @" el punto ""LABIAL DEL INCISIVO SUPERIOR (A1L)"", moviendo de forma rotacional la estructura del incisivo superior sobre el punto Incisal del incisivo superior.</Paragraph>" +
                              @"<Paragraph FontSize=""14"">Posicionar el incisivo superior idealmente respecto a la posición elegida para los inferiores. Incisivo 2 mm de sobremordida y resalte. Ángulo interincisivo 130°.</Paragraph>";
 
                     break;
                 case StagesVTO.Modify:
 
-                    text1 += @"<Paragraph FontSize=""14"">El tratamiento VTO ha finalizado, modifique algo si es necesario. Puede variar entre las fases anteriores con las flechas superiores, por si es necesario la modificación de datos en alguna fase.</Paragraph>" +
+                    texto += @"<Paragraph FontSize=""14"">El tratamiento VTO ha finalizado, modifique algo si es necesario. Puede variar entre las fases anteriores con las flechas superiores, por si es necesario la modificación de datos en alguna fase.</Paragraph>" +
                              @"<List>" +
                              @"<ListItem><Paragraph FontSize=""12"">Valorar viabilidad del proyecto</Paragraph></ListItem>" +
                              @"<ListItem><Paragraph FontSize=""12"">Reajustes individuales</Paragraph></ListItem>" +
@@ -194,9 +194,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
             // The closing tag is appended after the switch, so every branch must add only
             // complete, well-formed child elements.
-            text1 += @"</FlowDocument>";
+            texto += @"</FlowDocument>";
 
-            _editorSnapShot.DescriptionSnapShot.Descripcion = text1;
+            _editorSnapShot.DescriptionSnapShot.Descripcion = texto;
         }
 
         /// <summary>

@@ -362,20 +362,20 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             if (bBPoint == null)
             {
                 Point pogn = GetPuntoByGuid("9ed7c70d-681f-41ce-9f1d-09a5cc3de2d9", vtoCeph).Position;
-                var d1 = new Dictionary<string,object>();
+                var dic = new Dictionary<string,object>();
                 // The line runs from the point to the same point 50 units to the right. For
                 // example, (200,300) gives the line to (250,300), which makes it horizontal at the
                 // point's Y.
-                d1.Add("R1", new Recta(new PuntoBoo(pogn.X, pogn.Y), new PuntoBoo(pogn.X + 50, pogn.Y)));
-                d1.Add("E1", new PointCollection(Treatment.Values[VTOValueType.PerfilMandibular] as List<Point>));
-                d1.Add("IsReversed", 0);
-                d1.Add("NCorte", 1);
+                dic.Add("R1", new Recta(new PuntoBoo(pogn.X, pogn.Y), new PuntoBoo(pogn.X + 50, pogn.Y)));
+                dic.Add("E1", new PointCollection(Treatment.Values[VTOValueType.PerfilMandibular] as List<Point>));
+                dic.Add("IsReversed", 0);
+                dic.Add("NCorte", 1);
 
                 // The script reads E1, R1, NCorte and IsReversed from the dictionary and returns
                 // the intersection under ResultPoint.
-                Scripts.Execute(d1, "NPuntoCorte(E1,R1,NCorte,IsReversed)", out d1);
-                var tp = (PuntoBoo)d1["ResultPoint"];
-                ret = new Point(tp.PuntoX, tp.PuntoY);
+                Scripts.Execute(dic, "NPuntoCorte(E1,R1,NCorte,IsReversed)", out dic);
+                var punto = (PuntoBoo)dic["ResultPoint"];
+                ret = new Point(punto.PuntoX, punto.PuntoY);
             }
             else
                 ret = bBPoint.Position;
@@ -394,16 +394,16 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             if (aBPoint == null)
             {
                 Point a = GetPuntoByGuid("c67c271c-891e-4d19-bb50-21643d138ea6", vtoCeph).Position;                
-                var d1 = new Dictionary<string,object>();
-                d1.Add("R1", new Recta(new PuntoBoo(a.X, a.Y), new PuntoBoo(a.X + 50, a.Y)));
-                d1.Add("E1", new PointCollection(Treatment.Values[VTOValueType.DesplazamientoPerfilSuperior] as List<Point>));
+                var dic = new Dictionary<string,object>();
+                dic.Add("R1", new Recta(new PuntoBoo(a.X, a.Y), new PuntoBoo(a.X + 50, a.Y)));
+                dic.Add("E1", new PointCollection(Treatment.Values[VTOValueType.DesplazamientoPerfilSuperior] as List<Point>));
 
-                d1.Add("IsReversed", 0);
-                d1.Add("NCorte", 1);
+                dic.Add("IsReversed", 0);
+                dic.Add("NCorte", 1);
 
-                Scripts.Execute(d1, "NPuntoCorte(E1,R1,NCorte,IsReversed)", out d1);
-                var tp = (PuntoBoo)d1["ResultPoint"];
-                ret = new Point(tp.PuntoX, tp.PuntoY);
+                Scripts.Execute(dic, "NPuntoCorte(E1,R1,NCorte,IsReversed)", out dic);
+                var punto = (PuntoBoo)dic["ResultPoint"];
+                ret = new Point(punto.PuntoX, punto.PuntoY);
             }
             else
                 ret = aBPoint.Position;

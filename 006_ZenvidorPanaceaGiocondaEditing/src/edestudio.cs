@@ -993,14 +993,14 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                 // beginning FF00FF00" followed by more text keeps only the text after the quote.
                 // Every marker must be followed by at least nine characters.
                 string[] stringSeparators = new string[] { "Foreground=\"#" };
-                string[] result2;
-                result2 = input.Split(stringSeparators, StringSplitOptions.None);
+                string[] segments;
+                segments = input.Split(stringSeparators, StringSplitOptions.None);
 
-                output = result2[0];
-                for (int i = 1; i < result2.Length; i++)
+                output = segments[0];
+                for (int i = 1; i < segments.Length; i++)
                 {
-                    result2[i] = result2[i].Remove(0, 9);
-                    output = output + result2[i];
+                    segments[i] = segments[i].Remove(0, 9);
+                    output = output + segments[i];
                 }
             }
             self.documentDecripcion.Document = (FlowDocument)descriptionToFlowDocument.Convert(output, typeof(FlowDocument), null, null);
@@ -1010,30 +1010,30 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
             {
                 // When the main image type has its own original bitmap, that bitmap replaces the
                 // snapshot image.
-                BitmapImage originalBitmap2 = (ActualStudy.MainImage.BoundTaxonomyElement as NewImageType).GetOriginalBitmap();
-                if (originalBitmap2 != null)
+                BitmapImage originalBitmap = (ActualStudy.MainImage.BoundTaxonomyElement as NewImageType).GetOriginalBitmap();
+                if (originalBitmap != null)
                 {
-                    descriptionSnapShot.Imagen = originalBitmap2;
+                    descriptionSnapShot.Imagen = originalBitmap;
                 }
                 // The image may still sit in a ContentControl, a Border or a Panel. It is detached
                 // from whichever one it is in before being added to the canvas, because an element
                 // can have only one parent.
-                ContentControl Control = self.imagenPuntoDescripcion.Parent as ContentControl;
-                if (Control != null)
+                ContentControl contentControl = self.imagenPuntoDescripcion.Parent as ContentControl;
+                if (contentControl != null)
                 {
-                    Control.Content = null;
+                    contentControl.Content = null;
                 }
                 else
                 {
-                    Border parent = self.imagenPuntoDescripcion.Parent as Border;
-                    if (parent != null)
+                    Border border = self.imagenPuntoDescripcion.Parent as Border;
+                    if (border != null)
                     {
-                        parent.Child = null;
+                        border.Child = null;
                     }
-                    Panel item = self.imagenPuntoDescripcion.Parent as Panel;
-                    if (item != null)
+                    Panel panel = self.imagenPuntoDescripcion.Parent as Panel;
+                    if (panel != null)
                     {
-                        item.Children.Remove(self.imagenPuntoDescripcion);
+                        panel.Children.Remove(self.imagenPuntoDescripcion);
                     }
                 }
                 self.imagenPuntoDescripcion.Visibility = Visibility.Visible;
@@ -1044,7 +1044,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                 Canvas.SetTop(self.imagenPuntoDescripcion, 0.0);
 
                 // The canvas's longer side is set to the hex constant and the other side follows
-                // the image's aspect ratio. num converts ink-canvas coordinates into image pixels.
+                // the image's aspect ratio. inkToImageScale converts ink-canvas coordinates into image pixels.
                 // The image is then shifted so the sample point lands under the yellow 20-pixel
                 // dot at the canvas center, and the whole canvas is shown at a quarter of its
                 // size.
@@ -1057,19 +1057,19 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                         Width = 20.0,
                         Height = 20.0
                     };
-                    double num = 0.0;
+                    double inkToImageScale = 0.0;
                     double num2 = 0.0;
                     if (self.imagenPuntoDescripcion.Source.Height > self.imagenPuntoDescripcion.Source.Width)
                     {
                         self.canvasDescripcion.Height = 0x4b0;
-                        num = self.imagenPuntoDescripcion.Source.Height / NavigationControl.InkCanvasLongSide;
+                        inkToImageScale = self.imagenPuntoDescripcion.Source.Height / NavigationControl.InkCanvasLongSide;
                         num2 = self.imagenPuntoDescripcion.Source.Height / self.canvasDescripcion.Height;
                         self.canvasDescripcion.Width = self.canvasDescripcion.Height / (self.imagenPuntoDescripcion.Source.Height / self.imagenPuntoDescripcion.Source.Width);
                     }
                     else
                     {
                         self.canvasDescripcion.Width = 0x4b0;
-                        num = self.imagenPuntoDescripcion.Source.Width / NavigationControl.InkCanvasLongSide;
+                        inkToImageScale = self.imagenPuntoDescripcion.Source.Width / NavigationControl.InkCanvasLongSide;
                         num2 = self.imagenPuntoDescripcion.Source.Width / self.canvasDescripcion.Width;
                         self.canvasDescripcion.Height = self.canvasDescripcion.Width / (self.imagenPuntoDescripcion.Source.Width / self.imagenPuntoDescripcion.Source.Height);
                     }
@@ -1080,22 +1080,22 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                     self.canvasDescripcion.LayoutTransform = new ScaleTransform(0.25, 0.25);
                     self.imagenPuntoDescripcion.Height = self.imagenPuntoDescripcion.Source.Height;
                     self.imagenPuntoDescripcion.Width = self.imagenPuntoDescripcion.Source.Width;
-                    // Worked example: with num equal to 3, a sample point at (400, 500) is pixel
+                    // Worked example: with inkToImageScale equal to 3, a sample point at (400, 500) is pixel
                     // (1200, 1500). The image's left edge is therefore set to the canvas
                     // half-width minus 1200.
-                    Canvas.SetLeft(self.imagenPuntoDescripcion, -(samplePointPosition.X * num) + (self.canvasDescripcion.Width / 2.0));
-                    Canvas.SetTop(self.imagenPuntoDescripcion, -(samplePointPosition.Y * num) + (self.canvasDescripcion.Height / 2.0));
+                    Canvas.SetLeft(self.imagenPuntoDescripcion, -(samplePointPosition.X * inkToImageScale) + (self.canvasDescripcion.Width / 2.0));
+                    Canvas.SetTop(self.imagenPuntoDescripcion, -(samplePointPosition.Y * inkToImageScale) + (self.canvasDescripcion.Height / 2.0));
                     if (descriptionSnapShot.IsPlaySound && EasyPreferences.Settings.GetNode<DistinctivePointsSettings>().AutoUpdatePostion)
                     {
                         if (this.controlNavigation.Imagen.Source.Height > this.controlNavigation.Imagen.Source.Width)
                         {
-                            num = this.controlNavigation.Imagen.Source.Height / NavigationControl.InkCanvasLongSide;
+                            inkToImageScale = this.controlNavigation.Imagen.Source.Height / NavigationControl.InkCanvasLongSide;
                         }
                         else
                         {
-                            num = this.controlNavigation.Imagen.Source.Width / NavigationControl.InkCanvasLongSide;
+                            inkToImageScale = this.controlNavigation.Imagen.Source.Width / NavigationControl.InkCanvasLongSide;
                         }
-                        Point point = new System.Windows.Point(samplePointPosition.X * num / (double)this.controlNavigation.Imagen.Source.Width, samplePointPosition.Y * num / (double)this.controlNavigation.Imagen.Source.Height);
+                        Point point = new System.Windows.Point(samplePointPosition.X * inkToImageScale / (double)this.controlNavigation.Imagen.Source.Width, samplePointPosition.Y * inkToImageScale / (double)this.controlNavigation.Imagen.Source.Height);
                     }
                 }
             }
