@@ -163,8 +163,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
             var referenceParams = referenceImage ? oldMainParams : oldSecondaryParams;
 
-            var pos1 = (Point)_vv1.Position;
-            var pos2 = (Point)_vv2.Position;
+            var pos1 = _vv1.Position;
+            var pos2 = _vv2.Position;
             // Dictionary.Add throws if a key already exists, so none of these five keys may be
             // present in the dictionary GetCleanVVDictionary returns.
             referenceParams.Add("IsReferenceImageForVV", 0.0);

@@ -419,7 +419,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 			}
 			else
 			{
-				A = ((DistinctivePointEntity)GetPuntoFromLocalList(_puntosMaxilares, "0dc0843c-6dc5-4106-8295-79d077793414")).Position;
+				A = GetPuntoFromLocalList(_puntosMaxilares, "0dc0843c-6dc5-4106-8295-79d077793414").Position;
 			}
 			Point A2;
 			if (vtoPropValues.ContainsKey("c1d86745-13c0-4f94-8b52-2949d2a2be42"))
@@ -428,12 +428,12 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 			}
 			else
 			{
-				A2 = ((DistinctivePointEntity)GetPuntoFromLocalList(_puntosDentalesIncisivoSuperior, "9cb37e17-e0b8-41b5-a766-1496b1e8efd7")).Position;
+				A2 = GetPuntoFromLocalList(_puntosDentalesIncisivoSuperior, "9cb37e17-e0b8-41b5-a766-1496b1e8efd7").Position;
 			}
 			// Example: an incisor point at X 130 with InitialMidIncisorLineTop.X 124 gives deltaX 6,
 			// so invt shifts by 4.
-			double deltaX = ((DistinctivePointEntity)GetPuntoFromLocalList(_puntosDentalesIncisivoSuperior, "52c4ed1d-2772-4a3e-82f3-6f82ebc99586")).Position.X - ((Point)Treatment.Values[VTOValueType.InitialMidIncisorLineTop]).X;
-			Point d = ((DistinctivePointEntity)GetPuntoFromLocalList(_puntosMaxilares, "c67c271c-891e-4d19-bb50-21643d138ea6")).Position;
+			double deltaX = GetPuntoFromLocalList(_puntosDentalesIncisivoSuperior, "52c4ed1d-2772-4a3e-82f3-6f82ebc99586").Position.X - ((Point)Treatment.Values[VTOValueType.InitialMidIncisorLineTop]).X;
+			Point d = GetPuntoFromLocalList(_puntosMaxilares, "c67c271c-891e-4d19-bb50-21643d138ea6").Position;
 			Point D;
 			if (vtoPropValues.ContainsKey("83f20595-2300-4804-9d95-a633624664b5"))
 			{

@@ -388,7 +388,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 				// Treatment.Values, not against the previous drag step. This makes the profile
 				// shift depend only on where the tooth ends up.
 				Point puntoCHI = GetPuntoFromLocalList(_puntosDentalesIncisivoInferior, "0ea578fa-99dc-45d5-9cc7-b294024283aa").Position;
-				Vector diferencias = puntoCHI - (Point)((Dictionary<Enum, object>)Treatment.Values)[VTOValueType.IneciviInfPos];
+				Vector diferencias = puntoCHI - (Point)Treatment.Values[VTOValueType.IneciviInfPos];
 
 				GenericLog<Commons.Log>.AddEntry("GetPuntoFromLocalList",103);
 				DistinctivePointEntity punto_b_blando = GetPuntoFromLocalList(_puntosBlandosPerfilInferior, "2c837254-13fb-40a1-a5da-42faa7770a4c");

@@ -327,7 +327,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 DistinctivePointEntity entity in
                     Treatment.Cephalometry.AddedDistinctivePoints)
             {
-                _prevParametrosVTO.Cephalometry.Add(entity.BoundTaxonomyElement.Guid, (Point) entity.Position);
+                _prevParametrosVTO.Cephalometry.Add(entity.BoundTaxonomyElement.Guid, entity.Position);
             }
 
             foreach (StructureEntity entity in Treatment.Cephalometry.GetStructureEntities())

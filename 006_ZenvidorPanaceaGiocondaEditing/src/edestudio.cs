@@ -1095,7 +1095,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                         {
                             inkToImageScale = this.controlNavigation.Imagen.Source.Width / NavigationControl.InkCanvasLongSide;
                         }
-                        Point point = new System.Windows.Point(samplePointPosition.X * inkToImageScale / (double)this.controlNavigation.Imagen.Source.Width, samplePointPosition.Y * inkToImageScale / (double)this.controlNavigation.Imagen.Source.Height);
+                        Point point = new System.Windows.Point(samplePointPosition.X * inkToImageScale / this.controlNavigation.Imagen.Source.Width, samplePointPosition.Y * inkToImageScale / this.controlNavigation.Imagen.Source.Height);
                     }
                 }
             }
@@ -1204,7 +1204,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
             double zoom = controlNavigation.Zoom;         
 
             //Ajusto el estado de la navegacion para que la imagen se vea bien
-            double nuevaEscala = ((double)width / controlNavigation.GridArrayInkCanvas.Width);//calculo la escala para tenga el tamaño original de la imagen
+            double nuevaEscala = (width / controlNavigation.GridArrayInkCanvas.Width);//calculo la escala para tenga el tamaño original de la imagen
             
             if (nuevaEscala < 0.5)//La escala minima es 0.5 y la reescala opcional es 2
                 nuevaEscala = 0.5;
