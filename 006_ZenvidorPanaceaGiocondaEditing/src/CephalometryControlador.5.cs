@@ -425,8 +425,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         private Vector CalculateHorizontalVector()
         {
             // Fixed screen axis (1,0). It does not depend on the image or the zoom.
-            var horizontalVector = new Vector(1, 0);
-            return horizontalVector;
+            return new Vector(1, 0);
         }
 
         /// <summary>
@@ -436,8 +435,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         private Vector CalculateVerticalVector()
         {
             // Fixed screen axis (0,1): y grows downward in WPF screen coordinates.
-            var verticalVector = new Vector(0, 1);
-            return verticalVector;
+            return new Vector(0, 1);
         }
 
         /// <summary>
@@ -832,8 +830,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             vectorManejador = (Vector)transformationMatrix.Transform((Point)vectorManejador);
 
             // The transformed handle vector is added to the anchor to give the control point.
-            var point = pointPosition + vectorManejador;
-            return point;
+            return pointPosition + vectorManejador;
         }
     }
 }

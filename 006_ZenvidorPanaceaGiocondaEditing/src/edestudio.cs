@@ -981,8 +981,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
         public void MostrarDescripcion_Sonido(DescriptionSnapShot descriptionSnapShot)
         {
             var descriptionToFlowDocument = new ConverterStringToFlowDocument();
-            EdEstudio self = this;
-            self.canvasDescripcion.Children.Clear();
+            this.canvasDescripcion.Children.Clear();
 
             string input = descriptionSnapShot.Descripcion;
             string output = "";
@@ -1003,8 +1002,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                     output = output + segments[i];
                 }
             }
-            self.documentDecripcion.Document = (FlowDocument)descriptionToFlowDocument.Convert(output, typeof(FlowDocument), null, null);
-            self.documentDecripcion.Document.Foreground = Brushes.White;
+            this.documentDecripcion.Document = (FlowDocument)descriptionToFlowDocument.Convert(output, typeof(FlowDocument), null, null);
+            this.documentDecripcion.Document.Foreground = Brushes.White;
 
             if (descriptionSnapShot.Imagen != null)
             {
@@ -1018,30 +1017,30 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                 // The image may still sit in a ContentControl, a Border or a Panel. It is detached
                 // from whichever one it is in before being added to the canvas, because an element
                 // can have only one parent.
-                ContentControl contentControl = self.imagenPuntoDescripcion.Parent as ContentControl;
+                ContentControl contentControl = this.imagenPuntoDescripcion.Parent as ContentControl;
                 if (contentControl != null)
                 {
                     contentControl.Content = null;
                 }
                 else
                 {
-                    Border border = self.imagenPuntoDescripcion.Parent as Border;
+                    Border border = this.imagenPuntoDescripcion.Parent as Border;
                     if (border != null)
                     {
                         border.Child = null;
                     }
-                    Panel panel = self.imagenPuntoDescripcion.Parent as Panel;
+                    Panel panel = this.imagenPuntoDescripcion.Parent as Panel;
                     if (panel != null)
                     {
-                        panel.Children.Remove(self.imagenPuntoDescripcion);
+                        panel.Children.Remove(this.imagenPuntoDescripcion);
                     }
                 }
-                self.imagenPuntoDescripcion.Visibility = Visibility.Visible;
-                self.imagenPuntoDescripcion.Source = descriptionSnapShot.Imagen;
-                self.imagenPuntoDescripcion.Stretch = Stretch.None;
-                self.canvasDescripcion.Children.Add(self.imagenPuntoDescripcion);
-                Canvas.SetLeft(self.imagenPuntoDescripcion, 0.0);
-                Canvas.SetTop(self.imagenPuntoDescripcion, 0.0);
+                this.imagenPuntoDescripcion.Visibility = Visibility.Visible;
+                this.imagenPuntoDescripcion.Source = descriptionSnapShot.Imagen;
+                this.imagenPuntoDescripcion.Stretch = Stretch.None;
+                this.canvasDescripcion.Children.Add(this.imagenPuntoDescripcion);
+                Canvas.SetLeft(this.imagenPuntoDescripcion, 0.0);
+                Canvas.SetTop(this.imagenPuntoDescripcion, 0.0);
 
                 // The canvas's longer side is set to the hex constant and the other side follows
                 // the image's aspect ratio. inkToImageScale converts ink-canvas coordinates into image pixels.
@@ -1058,33 +1057,30 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                         Height = 20.0
                     };
                     double inkToImageScale = 0.0;
-                    double num2 = 0.0;
-                    if (self.imagenPuntoDescripcion.Source.Height > self.imagenPuntoDescripcion.Source.Width)
+                    if (this.imagenPuntoDescripcion.Source.Height > this.imagenPuntoDescripcion.Source.Width)
                     {
-                        self.canvasDescripcion.Height = 0x4b0;
-                        inkToImageScale = self.imagenPuntoDescripcion.Source.Height / NavigationControl.InkCanvasLongSide;
-                        num2 = self.imagenPuntoDescripcion.Source.Height / self.canvasDescripcion.Height;
-                        self.canvasDescripcion.Width = self.canvasDescripcion.Height / (self.imagenPuntoDescripcion.Source.Height / self.imagenPuntoDescripcion.Source.Width);
+                        this.canvasDescripcion.Height = 0x4b0;
+                        inkToImageScale = this.imagenPuntoDescripcion.Source.Height / NavigationControl.InkCanvasLongSide;
+                        this.canvasDescripcion.Width = this.canvasDescripcion.Height / (this.imagenPuntoDescripcion.Source.Height / this.imagenPuntoDescripcion.Source.Width);
                     }
                     else
                     {
-                        self.canvasDescripcion.Width = 0x4b0;
-                        inkToImageScale = self.imagenPuntoDescripcion.Source.Width / NavigationControl.InkCanvasLongSide;
-                        num2 = self.imagenPuntoDescripcion.Source.Width / self.canvasDescripcion.Width;
-                        self.canvasDescripcion.Height = self.canvasDescripcion.Width / (self.imagenPuntoDescripcion.Source.Width / self.imagenPuntoDescripcion.Source.Height);
+                        this.canvasDescripcion.Width = 0x4b0;
+                        inkToImageScale = this.imagenPuntoDescripcion.Source.Width / NavigationControl.InkCanvasLongSide;
+                        this.canvasDescripcion.Height = this.canvasDescripcion.Width / (this.imagenPuntoDescripcion.Source.Width / this.imagenPuntoDescripcion.Source.Height);
                     }
                     Point samplePointPosition = descriptionSnapShot.SamplePointPosition.Value;
-                    self.canvasDescripcion.Children.Add(element);
-                    Canvas.SetLeft(element, (self.canvasDescripcion.Width / 2.0) - 10.0);
-                    Canvas.SetTop(element, (self.canvasDescripcion.Height / 2.0) - 10.0);
-                    self.canvasDescripcion.LayoutTransform = new ScaleTransform(0.25, 0.25);
-                    self.imagenPuntoDescripcion.Height = self.imagenPuntoDescripcion.Source.Height;
-                    self.imagenPuntoDescripcion.Width = self.imagenPuntoDescripcion.Source.Width;
+                    this.canvasDescripcion.Children.Add(element);
+                    Canvas.SetLeft(element, (this.canvasDescripcion.Width / 2.0) - 10.0);
+                    Canvas.SetTop(element, (this.canvasDescripcion.Height / 2.0) - 10.0);
+                    this.canvasDescripcion.LayoutTransform = new ScaleTransform(0.25, 0.25);
+                    this.imagenPuntoDescripcion.Height = this.imagenPuntoDescripcion.Source.Height;
+                    this.imagenPuntoDescripcion.Width = this.imagenPuntoDescripcion.Source.Width;
                     // Worked example: with inkToImageScale equal to 3, a sample point at (400, 500) is pixel
                     // (1200, 1500). The image's left edge is therefore set to the canvas
                     // half-width minus 1200.
-                    Canvas.SetLeft(self.imagenPuntoDescripcion, -(samplePointPosition.X * inkToImageScale) + (self.canvasDescripcion.Width / 2.0));
-                    Canvas.SetTop(self.imagenPuntoDescripcion, -(samplePointPosition.Y * inkToImageScale) + (self.canvasDescripcion.Height / 2.0));
+                    Canvas.SetLeft(this.imagenPuntoDescripcion, -(samplePointPosition.X * inkToImageScale) + (this.canvasDescripcion.Width / 2.0));
+                    Canvas.SetTop(this.imagenPuntoDescripcion, -(samplePointPosition.Y * inkToImageScale) + (this.canvasDescripcion.Height / 2.0));
                     if (descriptionSnapShot.IsPlaySound && EasyPreferences.Settings.GetNode<DistinctivePointsSettings>().AutoUpdatePostion)
                     {
                         if (this.controlNavigation.Imagen.Source.Height > this.controlNavigation.Imagen.Source.Width)
@@ -1101,7 +1097,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
             }
             else
             {
-                self.imagenPuntoDescripcion.Visibility = Visibility.Hidden;
+                this.imagenPuntoDescripcion.Visibility = Visibility.Hidden;
             }
             // The sound plays only when the snapshot asks for it, the sound preference is on, and
             // the static player delegate has been assigned.
