@@ -788,16 +788,16 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
         /// <summary>
         /// The getter ORs the flag of every checked toggle. The setter checks each toggle by
-        /// masking the value with that toggle's flag and comparing the result with a fixed number.
+        /// masking the value with that toggle's flag and comparing the result with that flag.
         /// </summary>
         public ShiftType ShiftTypeActive
         {
             get { return (HButton.IsChecked == true ? ShiftType.H : ShiftType.None) | (VButton.IsChecked == true ? ShiftType.V : ShiftType.None) | (DgButton.IsChecked == true ? ShiftType.Dg : ShiftType.None); }
             set
             {
-                HButton.IsChecked = ((int) value & (int)ShiftType.H) == 1;
-                VButton.IsChecked = ((int) value & (int)ShiftType.V) == 2;
-                DgButton.IsChecked = ((int) value & (int)ShiftType.Dg) == 4;
+                HButton.IsChecked = ((int) value & (int)ShiftType.H) == (int)ShiftType.H;
+                VButton.IsChecked = ((int) value & (int)ShiftType.V) == (int)ShiftType.V;
+                DgButton.IsChecked = ((int) value & (int)ShiftType.Dg) == (int)ShiftType.Dg;
             }
         }
 
