@@ -697,7 +697,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             Windows.Point? intersectionPoint = null;
 
 
-            // Parametric solution for where the infinite lines meet: num is the position along
+            // Parametric solution for where the infinite lines meet: positionAlongA is the position along
             // line A, where 0 is lineaAPunto1 and 1 is lineaAPunto2. Values outside 0..1 are still
             // returned, because lines, not segments, are intersected.
             double denominator =
@@ -712,11 +712,11 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             if (divisor != 0)
             {
 
-                double num = (denominator / divisor);
+                double positionAlongA = (denominator / divisor);
 
                 intersectionPoint = new Windows.Point(
-                    lineaAPunto1.X + num * (lineaAPunto2.X - lineaAPunto1.X),
-                    lineaAPunto1.Y + num * (lineaAPunto2.Y - lineaAPunto1.Y));
+                    lineaAPunto1.X + positionAlongA * (lineaAPunto2.X - lineaAPunto1.X),
+                    lineaAPunto1.Y + positionAlongA * (lineaAPunto2.Y - lineaAPunto1.Y));
             }
             return intersectionPoint;
         }

@@ -1060,9 +1060,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing.SuperpositionTreatments
                     var reportPage = (ItemPage) item;
                     WrapPanel_ButtonPages.Children.OfType<ButtonPage>().FirstOrDefault(el => el.Page.Guid == reportPage.PageId).Visibility = Visibility.Visible;
                     _paginasSeleccionadas.Add(reportPage.PageId);
-                    var flag = true;
+                    var searchingHeader = true;
                     var indexAdd = listViewReports.Items.IndexOf(item) - 1;
-                    while (flag && !(indexAdd < 0))
+                    while (searchingHeader && !(indexAdd < 0))
                     {
                         if (listViewReports.Items.GetItemAt(indexAdd) is ItemReport)
                         {
@@ -1072,7 +1072,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing.SuperpositionTreatments
                                 listViewReports.SelectedItems.Add(listViewReports.Items.GetItemAt(indexAdd));
                                 listViewReports.SelectionChanged += listViewReports_SelectionChanged;
                             }
-                            flag = false;
+                            searchingHeader = false;
                         }
                         indexAdd--;
                     }
@@ -1114,17 +1114,17 @@ namespace Zenvidor.Panacea.Gioconda.Editing.SuperpositionTreatments
                     var reportPage = (ItemPage) item;
                     WrapPanel_ButtonPages.Children.OfType<ButtonPage>().FirstOrDefault(el => el.Page.Guid == reportPage.PageId).Visibility = Visibility.Collapsed;
                     _paginasSeleccionadas.Remove(reportPage.PageId);
-                    var flag = true;
+                    var noSiblingSelected = true;
                     var indexRemoveReport = listViewReports.Items.IndexOf(item);
                     var iAux = indexRemoveReport - 1;
                     // The backward walk stops at a selected page or at the header. Because every
                     // page follows its header, iAux then points at that header, which lastItem
                     // takes when no selected sibling is found.
-                    while (listViewReports.Items.GetItemAt(iAux) is ItemPage && flag && !(iAux < 0) ) 
+                    while (listViewReports.Items.GetItemAt(iAux) is ItemPage && noSiblingSelected && !(iAux < 0) ) 
                     {
                         if (listViewReports.SelectedItems.Contains(listViewReports.Items.GetItemAt(iAux)))
                         {
-                            flag = false;
+                            noSiblingSelected = false;
                         }
                         else
                         {
@@ -1137,18 +1137,18 @@ namespace Zenvidor.Panacea.Gioconda.Editing.SuperpositionTreatments
 
                     // The forward walk stops at a selected page, at the next header or at the end
                     // of the list.
-                    while (iAux < listViewReports.Items.Count && flag && listViewReports.Items.GetItemAt(iAux) is ItemPage)
+                    while (iAux < listViewReports.Items.Count && noSiblingSelected && listViewReports.Items.GetItemAt(iAux) is ItemPage)
                     {
                         if (listViewReports.SelectedItems.Contains(listViewReports.Items.GetItemAt(iAux)))
                         {
-                            flag = false;
+                            noSiblingSelected = false;
                         }
                         else
                         {
                             iAux++;
                         }    
                     }
-                    if (flag)
+                    if (noSiblingSelected)
                     {
                         listViewReports.SelectionChanged -= listViewReports_SelectionChanged;
                         listViewReports.SelectedItems.Remove(lastItem);
