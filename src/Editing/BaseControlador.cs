@@ -166,12 +166,12 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     {
                         // Turning the master view button off disables every dependent view button,
                         // and turning it on enables them again.
-                        var flag = IsPressed(ButtonId.VerTodo);
-                        EnableButton(ButtonId.VerAbreviatura, flag);
-                        EnableButton(ButtonId.VerHalo, flag);
-                        EnableButton(ButtonId.VerPuntos, flag);
-                        EnableButton(ButtonId.VerTooltip, flag);
-                        EnableButton(ButtonId.VerTrazados, flag);
+                        var verTodoPressed = IsPressed(ButtonId.VerTodo);
+                        EnableButton(ButtonId.VerAbreviatura, verTodoPressed);
+                        EnableButton(ButtonId.VerHalo, verTodoPressed);
+                        EnableButton(ButtonId.VerPuntos, verTodoPressed);
+                        EnableButton(ButtonId.VerTooltip, verTodoPressed);
+                        EnableButton(ButtonId.VerTrazados, verTodoPressed);
                         ChangeVisibility();
                         break;
                     }
@@ -179,9 +179,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     {
                         // Abbreviations and tooltips only apply to points, so they can be used
                         // only while points are shown.
-                        var flag = IsPressed(ButtonId.VerPuntos);
-                        EnableButton(ButtonId.VerAbreviatura, flag);
-                        EnableButton(ButtonId.VerTooltip, flag);
+                        var verPuntosPressed = IsPressed(ButtonId.VerPuntos);
+                        EnableButton(ButtonId.VerAbreviatura, verPuntosPressed);
+                        EnableButton(ButtonId.VerTooltip, verPuntosPressed);
                         ChangeVisibility();
                         break;
                     }
@@ -202,11 +202,11 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     {
                         // Works the other way round from the view buttons: while everything is
                         // locked, the single lock buttons are disabled.
-                        var flag = IsPressed(ButtonId.BloquearTodo);
-                        EnableButton(ButtonId.BloquearEstructuras, !flag);
-                        EnableButton(ButtonId.BloquearPerfiles, !flag);
-                        EnableButton(ButtonId.BloquearPuntos, !flag);
-                        EnableButton(ButtonId.CerrarCurvas, !flag);
+                        var bloquearTodoPressed = IsPressed(ButtonId.BloquearTodo);
+                        EnableButton(ButtonId.BloquearEstructuras, !bloquearTodoPressed);
+                        EnableButton(ButtonId.BloquearPerfiles, !bloquearTodoPressed);
+                        EnableButton(ButtonId.BloquearPuntos, !bloquearTodoPressed);
+                        EnableButton(ButtonId.CerrarCurvas, !bloquearTodoPressed);
                         ChangeFixibility();
                         break;
                     }
@@ -697,7 +697,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             Windows.Point? intersectionPoint = null;
 
 
-            // Parametric solution for where the infinite lines meet: num is the position along
+            // Parametric solution for where the infinite lines meet: positionAlongA is the position along
             // line A, where 0 is lineaAPunto1 and 1 is lineaAPunto2. Values outside 0..1 are still
             // returned, because lines, not segments, are intersected.
             double denominator =
@@ -712,11 +712,11 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             if (divisor != 0)
             {
 
-                double num = (denominator / divisor);
+                double positionAlongA = (denominator / divisor);
 
                 intersectionPoint = new Windows.Point(
-                    lineaAPunto1.X + num * (lineaAPunto2.X - lineaAPunto1.X),
-                    lineaAPunto1.Y + num * (lineaAPunto2.Y - lineaAPunto1.Y));
+                    lineaAPunto1.X + positionAlongA * (lineaAPunto2.X - lineaAPunto1.X),
+                    lineaAPunto1.Y + positionAlongA * (lineaAPunto2.Y - lineaAPunto1.Y));
             }
             return intersectionPoint;
         }

@@ -981,8 +981,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
         public void MostrarDescripcion_Sonido(DescriptionSnapShot descriptionSnapShot)
         {
             var descriptionToFlowDocument = new ConverterStringToFlowDocument();
-            EdEstudio self = this;
-            self.canvasDescripcion.Children.Clear();
+            this.canvasDescripcion.Children.Clear();
 
             string input = descriptionSnapShot.Descripcion;
             string output = "";
@@ -993,58 +992,58 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                 // beginning FF00FF00" followed by more text keeps only the text after the quote.
                 // Every marker must be followed by at least nine characters.
                 string[] stringSeparators = new string[] { "Foreground=\"#" };
-                string[] result2;
-                result2 = input.Split(stringSeparators, StringSplitOptions.None);
+                string[] segments;
+                segments = input.Split(stringSeparators, StringSplitOptions.None);
 
-                output = result2[0];
-                for (int i = 1; i < result2.Length; i++)
+                output = segments[0];
+                for (int i = 1; i < segments.Length; i++)
                 {
-                    result2[i] = result2[i].Remove(0, 9);
-                    output = output + result2[i];
+                    segments[i] = segments[i].Remove(0, 9);
+                    output = output + segments[i];
                 }
             }
-            self.documentDecripcion.Document = (FlowDocument)descriptionToFlowDocument.Convert(output, typeof(FlowDocument), null, null);
-            self.documentDecripcion.Document.Foreground = Brushes.White;
+            this.documentDecripcion.Document = (FlowDocument)descriptionToFlowDocument.Convert(output, typeof(FlowDocument), null, null);
+            this.documentDecripcion.Document.Foreground = Brushes.White;
 
             if (descriptionSnapShot.Imagen != null)
             {
                 // When the main image type has its own original bitmap, that bitmap replaces the
                 // snapshot image.
-                BitmapImage originalBitmap2 = (ActualStudy.MainImage.BoundTaxonomyElement as NewImageType).GetOriginalBitmap();
-                if (originalBitmap2 != null)
+                BitmapImage originalBitmap = (ActualStudy.MainImage.BoundTaxonomyElement as NewImageType).GetOriginalBitmap();
+                if (originalBitmap != null)
                 {
-                    descriptionSnapShot.Imagen = originalBitmap2;
+                    descriptionSnapShot.Imagen = originalBitmap;
                 }
                 // The image may still sit in a ContentControl, a Border or a Panel. It is detached
                 // from whichever one it is in before being added to the canvas, because an element
                 // can have only one parent.
-                ContentControl Control = self.imagenPuntoDescripcion.Parent as ContentControl;
-                if (Control != null)
+                ContentControl contentControl = this.imagenPuntoDescripcion.Parent as ContentControl;
+                if (contentControl != null)
                 {
-                    Control.Content = null;
+                    contentControl.Content = null;
                 }
                 else
                 {
-                    Border parent = self.imagenPuntoDescripcion.Parent as Border;
-                    if (parent != null)
+                    Border border = this.imagenPuntoDescripcion.Parent as Border;
+                    if (border != null)
                     {
-                        parent.Child = null;
+                        border.Child = null;
                     }
-                    Panel item = self.imagenPuntoDescripcion.Parent as Panel;
-                    if (item != null)
+                    Panel panel = this.imagenPuntoDescripcion.Parent as Panel;
+                    if (panel != null)
                     {
-                        item.Children.Remove(self.imagenPuntoDescripcion);
+                        panel.Children.Remove(this.imagenPuntoDescripcion);
                     }
                 }
-                self.imagenPuntoDescripcion.Visibility = Visibility.Visible;
-                self.imagenPuntoDescripcion.Source = descriptionSnapShot.Imagen;
-                self.imagenPuntoDescripcion.Stretch = Stretch.None;
-                self.canvasDescripcion.Children.Add(self.imagenPuntoDescripcion);
-                Canvas.SetLeft(self.imagenPuntoDescripcion, 0.0);
-                Canvas.SetTop(self.imagenPuntoDescripcion, 0.0);
+                this.imagenPuntoDescripcion.Visibility = Visibility.Visible;
+                this.imagenPuntoDescripcion.Source = descriptionSnapShot.Imagen;
+                this.imagenPuntoDescripcion.Stretch = Stretch.None;
+                this.canvasDescripcion.Children.Add(this.imagenPuntoDescripcion);
+                Canvas.SetLeft(this.imagenPuntoDescripcion, 0.0);
+                Canvas.SetTop(this.imagenPuntoDescripcion, 0.0);
 
                 // The canvas's longer side is set to the hex constant and the other side follows
-                // the image's aspect ratio. num converts ink-canvas coordinates into image pixels.
+                // the image's aspect ratio. inkToImageScale converts ink-canvas coordinates into image pixels.
                 // The image is then shifted so the sample point lands under the yellow 20-pixel
                 // dot at the canvas center, and the whole canvas is shown at a quarter of its
                 // size.
@@ -1057,51 +1056,48 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                         Width = 20.0,
                         Height = 20.0
                     };
-                    double num = 0.0;
-                    double num2 = 0.0;
-                    if (self.imagenPuntoDescripcion.Source.Height > self.imagenPuntoDescripcion.Source.Width)
+                    double inkToImageScale = 0.0;
+                    if (this.imagenPuntoDescripcion.Source.Height > this.imagenPuntoDescripcion.Source.Width)
                     {
-                        self.canvasDescripcion.Height = 0x4b0;
-                        num = self.imagenPuntoDescripcion.Source.Height / NavigationControl.InkCanvasLongSide;
-                        num2 = self.imagenPuntoDescripcion.Source.Height / self.canvasDescripcion.Height;
-                        self.canvasDescripcion.Width = self.canvasDescripcion.Height / (self.imagenPuntoDescripcion.Source.Height / self.imagenPuntoDescripcion.Source.Width);
+                        this.canvasDescripcion.Height = 0x4b0;
+                        inkToImageScale = this.imagenPuntoDescripcion.Source.Height / NavigationControl.InkCanvasLongSide;
+                        this.canvasDescripcion.Width = this.canvasDescripcion.Height / (this.imagenPuntoDescripcion.Source.Height / this.imagenPuntoDescripcion.Source.Width);
                     }
                     else
                     {
-                        self.canvasDescripcion.Width = 0x4b0;
-                        num = self.imagenPuntoDescripcion.Source.Width / NavigationControl.InkCanvasLongSide;
-                        num2 = self.imagenPuntoDescripcion.Source.Width / self.canvasDescripcion.Width;
-                        self.canvasDescripcion.Height = self.canvasDescripcion.Width / (self.imagenPuntoDescripcion.Source.Width / self.imagenPuntoDescripcion.Source.Height);
+                        this.canvasDescripcion.Width = 0x4b0;
+                        inkToImageScale = this.imagenPuntoDescripcion.Source.Width / NavigationControl.InkCanvasLongSide;
+                        this.canvasDescripcion.Height = this.canvasDescripcion.Width / (this.imagenPuntoDescripcion.Source.Width / this.imagenPuntoDescripcion.Source.Height);
                     }
                     Point samplePointPosition = descriptionSnapShot.SamplePointPosition.Value;
-                    self.canvasDescripcion.Children.Add(element);
-                    Canvas.SetLeft(element, (self.canvasDescripcion.Width / 2.0) - 10.0);
-                    Canvas.SetTop(element, (self.canvasDescripcion.Height / 2.0) - 10.0);
-                    self.canvasDescripcion.LayoutTransform = new ScaleTransform(0.25, 0.25);
-                    self.imagenPuntoDescripcion.Height = self.imagenPuntoDescripcion.Source.Height;
-                    self.imagenPuntoDescripcion.Width = self.imagenPuntoDescripcion.Source.Width;
-                    // Worked example: with num equal to 3, a sample point at (400, 500) is pixel
+                    this.canvasDescripcion.Children.Add(element);
+                    Canvas.SetLeft(element, (this.canvasDescripcion.Width / 2.0) - 10.0);
+                    Canvas.SetTop(element, (this.canvasDescripcion.Height / 2.0) - 10.0);
+                    this.canvasDescripcion.LayoutTransform = new ScaleTransform(0.25, 0.25);
+                    this.imagenPuntoDescripcion.Height = this.imagenPuntoDescripcion.Source.Height;
+                    this.imagenPuntoDescripcion.Width = this.imagenPuntoDescripcion.Source.Width;
+                    // Worked example: with inkToImageScale equal to 3, a sample point at (400, 500) is pixel
                     // (1200, 1500). The image's left edge is therefore set to the canvas
                     // half-width minus 1200.
-                    Canvas.SetLeft(self.imagenPuntoDescripcion, -(samplePointPosition.X * num) + (self.canvasDescripcion.Width / 2.0));
-                    Canvas.SetTop(self.imagenPuntoDescripcion, -(samplePointPosition.Y * num) + (self.canvasDescripcion.Height / 2.0));
+                    Canvas.SetLeft(this.imagenPuntoDescripcion, -(samplePointPosition.X * inkToImageScale) + (this.canvasDescripcion.Width / 2.0));
+                    Canvas.SetTop(this.imagenPuntoDescripcion, -(samplePointPosition.Y * inkToImageScale) + (this.canvasDescripcion.Height / 2.0));
                     if (descriptionSnapShot.IsPlaySound && EasyPreferences.Settings.GetNode<DistinctivePointsSettings>().AutoUpdatePostion)
                     {
                         if (this.controlNavigation.Imagen.Source.Height > this.controlNavigation.Imagen.Source.Width)
                         {
-                            num = this.controlNavigation.Imagen.Source.Height / NavigationControl.InkCanvasLongSide;
+                            inkToImageScale = this.controlNavigation.Imagen.Source.Height / NavigationControl.InkCanvasLongSide;
                         }
                         else
                         {
-                            num = this.controlNavigation.Imagen.Source.Width / NavigationControl.InkCanvasLongSide;
+                            inkToImageScale = this.controlNavigation.Imagen.Source.Width / NavigationControl.InkCanvasLongSide;
                         }
-                        Point point = new System.Windows.Point(samplePointPosition.X * num / (double)this.controlNavigation.Imagen.Source.Width, samplePointPosition.Y * num / (double)this.controlNavigation.Imagen.Source.Height);
+                        Point point = new System.Windows.Point(samplePointPosition.X * inkToImageScale / this.controlNavigation.Imagen.Source.Width, samplePointPosition.Y * inkToImageScale / this.controlNavigation.Imagen.Source.Height);
                     }
                 }
             }
             else
             {
-                self.imagenPuntoDescripcion.Visibility = Visibility.Hidden;
+                this.imagenPuntoDescripcion.Visibility = Visibility.Hidden;
             }
             // The sound plays only when the snapshot asks for it, the sound preference is on, and
             // the static player delegate has been assigned.
@@ -1204,7 +1200,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
             double zoom = controlNavigation.Zoom;         
 
             //Ajusto el estado de la navegacion para que la imagen se vea bien
-            double nuevaEscala = ((double)width / controlNavigation.GridArrayInkCanvas.Width);//calculo la escala para tenga el tamaño original de la imagen
+            double nuevaEscala = (width / controlNavigation.GridArrayInkCanvas.Width);//calculo la escala para tenga el tamaño original de la imagen
             
             if (nuevaEscala < 0.5)//La escala minima es 0.5 y la reescala opcional es 2
                 nuevaEscala = 0.5;
