@@ -26,17 +26,17 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             // row.
             if (this.Children.Count == 2)
             {
-                FrameworkElement obj1=this.Children[0] as FrameworkElement;
-                FrameworkElement obj2 = this.Children[1] as FrameworkElement;
-                if (obj1.ActualWidth + obj2.ActualWidth > this.ActualWidth)
+                FrameworkElement first=this.Children[0] as FrameworkElement;
+                FrameworkElement second = this.Children[1] as FrameworkElement;
+                if (first.ActualWidth + second.ActualWidth > this.ActualWidth)
                 {
-                    obj1.Margin=new Thickness(5, 0, (this.ActualWidth - 5) - obj1.ActualWidth, 0);
-                    obj2.Margin = new Thickness(this.ActualWidth - obj2.ActualWidth, 0, 0, 0);
+                    first.Margin=new Thickness(5, 0, (this.ActualWidth - 5) - first.ActualWidth, 0);
+                    second.Margin = new Thickness(this.ActualWidth - second.ActualWidth, 0, 0, 0);
                 }
                 else
                 {
-                    obj1.Margin = new Thickness(5, 0, (this.ActualWidth - 5) - obj1.ActualWidth-obj2.ActualWidth, 0);
-                    obj2.Margin = new Thickness(0, 0, 0, 0);
+                    first.Margin = new Thickness(5, 0, (this.ActualWidth - 5) - first.ActualWidth-second.ActualWidth, 0);
+                    second.Margin = new Thickness(0, 0, 0, 0);
                 }
             }
             // The null check adds the shadow only on the first resize and keeps any effect that
