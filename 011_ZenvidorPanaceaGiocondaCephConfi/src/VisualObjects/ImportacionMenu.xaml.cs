@@ -553,13 +553,14 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                 currentReport = currentReport.Where(e => e.Projection.Guid == this._guidProjection).ToList();
             }
 
-            // Each report gets a root node, and pertenece stays true until some matching element
-            // is added below it; a report still marked true at the end is removed. The flags
-            // cipecmeto, teselecciono and itemTableNoSeleccionado prune empty cephalometry,
+            // Each report gets a root node, and itemReportNoSeleccionado stays true until some
+            // matching element is added below it; a report still marked true at the end is
+            // removed. The flags itemCephalometryNoSeleccionado, itemSketchNoSeleccionado,
+            // itemPageNoSeleccionado and itemTableNoSeleccionado prune empty cephalometry,
             // sketch, page and table nodes the same way.
             foreach (var report in currentReport.OrderBy(e => ((GiocondaElement)e).Name))
             {
-                var pertenece = true;
+                var itemReportNoSeleccionado = true;
 
                 var itemReport = new TreeViewItem();
 
@@ -582,15 +583,15 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                     {
                         var itemCephalometry = new TreeViewItem();
 
-                        bool cipecmeto = true;
+                        bool itemCephalometryNoSeleccionado = true;
 
                         // When cephalometries are the target they become leaves of the report and
                         // nothing deeper is built.
                         if (this._typeElement == typeof(BaseCephalometry))
                         {
                             itemReport.Items.Add((GiocondaElement)cephalometry);
-                            pertenece = false;
-                            cipecmeto = false;
+                            itemReportNoSeleccionado = false;
+                            itemCephalometryNoSeleccionado = false;
                         }
                         else
                         {
@@ -606,7 +607,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                                 foreach (var sketch in cephalometry.Sketches.OrderBy(e => ((GiocondaElement)e).Name))
                                 {
                                     var itemSketch = new TreeViewItem();
-                                    bool teselecciono = true;
+                                    bool itemSketchNoSeleccionado = true;
 
                                     // Sketch target: sketches become leaves under the cephalometry
                                     // node and their draws are not walked.
@@ -614,9 +615,9 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                                     {
                                         itemCephalometry.Items.Add((GiocondaElement)sketch);
 
-                                        pertenece = false;
-                                        cipecmeto = false;
-                                        teselecciono = false;
+                                        itemReportNoSeleccionado = false;
+                                        itemCephalometryNoSeleccionado = false;
+                                        itemSketchNoSeleccionado = false;
                                     }
                                     else
                                     {
@@ -637,9 +638,9 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                                             {
                                                 itemSketch.Items.Add(draw);
 
-                                                pertenece = false;
-                                                cipecmeto = false;
-                                                teselecciono = false;
+                                                itemReportNoSeleccionado = false;
+                                                itemCephalometryNoSeleccionado = false;
+                                                itemSketchNoSeleccionado = false;
                                             }
                                             else if (this._typeElement == typeof(Measure) && draw is MeasureDraw)
                                             {
@@ -647,23 +648,23 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                                                 // add the same Measure as a separate leaf.
                                                 itemSketch.Items.Add((draw as MeasureDraw).Measure);
 
-                                                pertenece = false;
-                                                cipecmeto = false;
-                                                teselecciono = false;
+                                                itemReportNoSeleccionado = false;
+                                                itemCephalometryNoSeleccionado = false;
+                                                itemSketchNoSeleccionado = false;
                                             }
                                             else if (this._typeElement == typeof(StructureDraw) && draw is StructureDraw)
                                             {
                                                 itemSketch.Items.Add((draw as StructureDraw).NewStructure);
 
-                                                pertenece = false;
-                                                cipecmeto = false;
-                                                teselecciono = false;
+                                                itemReportNoSeleccionado = false;
+                                                itemCephalometryNoSeleccionado = false;
+                                                itemSketchNoSeleccionado = false;
                                             }
                                         }
 
                                         // A sketch node with no matching child is removed again,
                                         // so empty sketches do not appear.
-                                        if (teselecciono)
+                                        if (itemSketchNoSeleccionado)
                                         {
                                             itemCephalometry.Items.Remove(itemSketch);
                                         }
@@ -681,8 +682,8 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                                     if (this._typeElement == typeof(Table))
                                     {
                                         itemCephalometry.Items.Add((GiocondaElement)table);
-                                        pertenece = false;
-                                        cipecmeto = false;
+                                        itemReportNoSeleccionado = false;
+                                        itemCephalometryNoSeleccionado = false;
                                         itemTableNoSeleccionado = false;
                                     }
                                     else
@@ -712,8 +713,8 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                                                     {
                                                         itemTable.Items.Add(ele);
 
-                                                        pertenece = false;
-                                                        cipecmeto = false;
+                                                        itemReportNoSeleccionado = false;
+                                                        itemCephalometryNoSeleccionado = false;
                                                         itemTableNoSeleccionado = false;
                                                     }
                                                 }
@@ -728,8 +729,8 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                                                     {
                                                         itemTable.Items.Add(ele);
 
-                                                        pertenece = false;
-                                                        cipecmeto = false;
+                                                        itemReportNoSeleccionado = false;
+                                                        itemCephalometryNoSeleccionado = false;
                                                         itemTableNoSeleccionado = false;
                                                     }
                                                 }
@@ -747,7 +748,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
 
                         // A cephalometry node with nothing kept below it is removed from the
                         // report.
-                        if (cipecmeto)
+                        if (itemCephalometryNoSeleccionado)
                         {
                             itemReport.Items.Remove(itemCephalometry);
                         }
@@ -773,24 +774,24 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                         tableImagen.Items.Add(report.Projection.MainPhoto);
                     }
 
-                    pertenece = false;
+                    itemReportNoSeleccionado = false;
                 }
                 else if (this._typeElement == typeof(Page))
                 {
                     // Pages are leaves directly under the report; a report without pages keeps
-                    // pertenece true and is removed.
+                    // itemReportNoSeleccionado true and is removed.
                     foreach (var page in report.Pages.OrderBy(e => ((GiocondaElement)e).Name))
                     {
                         itemReport.Items.Add(page);
 
-                        pertenece = false;
+                        itemReportNoSeleccionado = false;
                     }
                 }
                 else if (this._typeElement == typeof(TextElement))
                 {
                     foreach (var page in report.Pages.OrderBy(e => ((GiocondaElement)e).Name))
                     {
-                        var teselecciono = true;
+                        var itemPageNoSeleccionado = true;
 
                         var itemPage = new TreeViewItem();
 
@@ -808,13 +809,13 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                         foreach (var element in elementos.OrderBy(e => ((GiocondaElement)e).Name))
                         {
                             itemPage.Items.Add(element);
-                            teselecciono = false;
+                            itemPageNoSeleccionado = false;
 
-                            pertenece = false;
+                            itemReportNoSeleccionado = false;
                         }
 
                         // Pages with no text element are removed from the report.
-                        if (teselecciono)
+                        if (itemPageNoSeleccionado)
                         {
                             itemReport.Items.Remove(itemPage);
                         }
@@ -826,7 +827,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                     // full type name.
                     foreach (var page in report.Pages.OrderBy(e => ((GiocondaElement)e).Name))
                     {
-                        var teselecciono = true;
+                        var itemPageNoSeleccionado = true;
 
                         var itemPage = new TreeViewItem();
 
@@ -842,11 +843,11 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                         foreach (var element in elementos.OrderBy(e => ((GiocondaElement)e).Name))
                         {
                             itemPage.Items.Add(element);
-                            teselecciono = false;
-                            pertenece = false;
+                            itemPageNoSeleccionado = false;
+                            itemReportNoSeleccionado = false;
                         }
 
-                        if (teselecciono)
+                        if (itemPageNoSeleccionado)
                         {
                             itemReport.Items.Remove(itemPage);
                         }
@@ -862,7 +863,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
 
                 // Reports that gained no matching element are dropped, as described for the root
                 // node above.
-                if (pertenece)
+                if (itemReportNoSeleccionado)
                 {
                     this.arbolImportacion.Items.Remove(itemReport);
                 }
