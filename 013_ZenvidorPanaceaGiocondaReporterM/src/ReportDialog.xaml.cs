@@ -319,10 +319,10 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                 var estudios = ((GiocondaMainWindow)GiocondaMenu.ParentWindow).Case.GetStudiesList();
                 if (estudios.Any(e => e.Configuration != null && e.Configuration.Projection != null))
                 {
-                    var test = estudios.Where(e => e.Configuration != null && e.Configuration.Projection != null).GroupBy(e => e.Configuration.Projection.Guid);
-                    foreach (var study in test)
+                    var estudiosPorProyeccion = estudios.Where(e => e.Configuration != null && e.Configuration.Projection != null).GroupBy(e => e.Configuration.Projection.Guid);
+                    foreach (var estudiosProyeccion in estudiosPorProyeccion)
                     {
-                        if (study.Count() > 1)
+                        if (estudiosProyeccion.Count() > 1)
                         {
                             estudiosAenviar = true;
                             break;

@@ -115,12 +115,12 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
 
             //Cabecera
 
-            var puchero = new MelnelioRichTextBox { Margin = new Thickness(5) };
+            var richTextBoxCabecera = new MelnelioRichTextBox { Margin = new Thickness(5) };
             // Every edit in the header text box is written into TextoCabecera of the table's
             // current style.
-            puchero.TextChanged += this.RichTexBoxCabeceraTable_TextChanged;
-            puchero.RichText = _table.StyleTable.TextoCabecera;
-            DockPanel_Personalizado.Children.Add(puchero);
+            richTextBoxCabecera.TextChanged += this.RichTexBoxCabeceraTable_TextChanged;
+            richTextBoxCabecera.RichText = _table.StyleTable.TextoCabecera;
+            DockPanel_Personalizado.Children.Add(richTextBoxCabecera);
 
             // Adds one editor per table part: header, measure rows, subtable
             // rows and footer. All of them share the same style object.
