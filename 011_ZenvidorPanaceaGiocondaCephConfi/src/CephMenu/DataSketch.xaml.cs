@@ -351,7 +351,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
         /// </summary>
         private void AddEllipse(Point point)
         {
-            this._tempEllipses.Add(DibujaInkCanvas.InsertaPunto(0.5, Brushes.Black, this.controlNavigation.InkCanvas,  point));
+            this._tempEllipses.Add(DibujaInkCanvas.InsertaPunto(SizeTempContourMarks, Brushes.Black, this.controlNavigation.InkCanvas,  point));
             this._contourTempPoints.Add(point);
         }
 

@@ -190,7 +190,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                 // A landmark qualifies when its Euclidean distance from the click is below the
                 // zoom-scaled radius. The panel receives the landmark's BoundTaxonomyElement, not
                 // the landmark itself.
-                foreach (var dp in ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.AddedDistinctivePoints.Where(_ => (_.Position - puntoImagen).Length < 12 / controlNavigation.Zoom))
+                foreach (var dp in ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.AddedDistinctivePoints.Where(_ => (_.Position - puntoImagen).Length < Radio / controlNavigation.Zoom))
                 {
                     PanelObjetos.Items.Add(dp.BoundTaxonomyElement);
                 }
@@ -216,7 +216,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                     var line = keyValue.Key;
                     // Each candidate line is tested against a circle of the zoom-scaled radius
                     // around the click.
-                    if (CircleHitLine(puntoImagen, 12 / controlNavigation.Zoom, line))
+                    if (CircleHitLine(puntoImagen, Radio / controlNavigation.Zoom, line))
                     {
                         PanelObjetos.Items.Add(newGuideLine);
                     }
@@ -232,7 +232,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                 foreach (var referenceLine in referenceLines)
                 {
                     Line line = referenceLine.GuideLine.GetLine(ReportsMenu.ExampleCase.ActiveStudy.Cephalometry);
-                    if (CircleHitLine(puntoImagen, 12 / controlNavigation.Zoom, line))
+                    if (CircleHitLine(puntoImagen, Radio / controlNavigation.Zoom, line))
                     {
                         PanelObjetos.Items.Add(referenceLine);
                     }
@@ -262,7 +262,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                             // The null check on MeasureDisplay guards only the position test; the
                             // line test runs either way. The inner break stops after the first
                             // hit, so a measure is added at most once.
-                            if (CircleHitLine(puntoImagen, 12 / controlNavigation.Zoom, line) || (measureEntity.MeasureDisplay != null && CircleHitPosition(puntoImagen, 12 / controlNavigation.Zoom, measureEntity.MeasureDisplay.Position)))
+                            if (CircleHitLine(puntoImagen, Radio / controlNavigation.Zoom, line) || (measureEntity.MeasureDisplay != null && CircleHitPosition(puntoImagen, Radio / controlNavigation.Zoom, measureEntity.MeasureDisplay.Position)))
                             {
                                 PanelObjetos.Items.Add(measure);
                                 break;
@@ -273,7 +273,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                     {
                         if (measureEntity.MeasureDisplay != null)
                         {
-                            if (CircleHitPosition(puntoImagen, 12 / controlNavigation.Zoom, measureEntity.MeasureDisplay.Position))
+                            if (CircleHitPosition(puntoImagen, Radio / controlNavigation.Zoom, measureEntity.MeasureDisplay.Position))
                             {
                                 PanelObjetos.Items.Add(measure);
                                 break;
@@ -301,7 +301,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                         for (int j = 0; j < lines.Count; j++)
                         {
                             var line = lines[j];
-                            if (CircleHitLine(puntoImagen, 12 / controlNavigation.Zoom, line) || CircleHitPosition(puntoImagen, 12 / controlNavigation.Zoom, measureEntity.MeasureDisplay.Position))
+                            if (CircleHitLine(puntoImagen, Radio / controlNavigation.Zoom, line) || CircleHitPosition(puntoImagen, Radio / controlNavigation.Zoom, measureEntity.MeasureDisplay.Position))
                             {
                                 PanelObjetos.Items.Add(measure);
                                 break;
@@ -328,7 +328,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                         for (int j = 0; j < lines.Count; j++)
                         {
                             var line = lines[j];
-                            if (CircleHitLine(puntoImagen, 12 / controlNavigation.Zoom, line) || CircleHitPosition(puntoImagen, 12 / controlNavigation.Zoom, measureEntity.MeasureDisplay.Position))
+                            if (CircleHitLine(puntoImagen, Radio / controlNavigation.Zoom, line) || CircleHitPosition(puntoImagen, Radio / controlNavigation.Zoom, measureEntity.MeasureDisplay.Position))
                             {
                                 PanelObjetos.Items.Add(measure);
                                 break;
@@ -344,7 +344,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                 // The click area is built as a circle, an ellipse with two equal radii, because
                 // EllipseHit takes a geometry. Only structures whose drawing belongs to this
                 // sketch's children are tested.
-                EllipseGeometry ellipage = new EllipseGeometry(puntoImagen, 12 / controlNavigation.Zoom, 12 / controlNavigation.Zoom);
+                EllipseGeometry ellipage = new EllipseGeometry(puntoImagen, Radio / controlNavigation.Zoom, Radio / controlNavigation.Zoom);
                 foreach (var childEntity in ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.GetStructureEntities().Where(_ => _sketch.Children.Contains(_.BoundTaxonomyElement as Draw))) // Considera que la estructura está en la vista actual
                 {
                     if (childEntity.EllipseHit(ellipage))

@@ -68,7 +68,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
       for (var i = 0; i < contCalculateGuidelines; i++)
       {
                 var keyValuePair = calculateGuidelines.ElementAt(i);
-                if (!CircleHitLine(puntoImagen, 12 / controlNavigation.Zoom, keyValuePair.Key))
+                if (!CircleHitLine(puntoImagen, Radio / controlNavigation.Zoom, keyValuePair.Key))
         {
           continue;
         }
@@ -90,7 +90,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
           // lines that both cross the circle can still meet far away. A pair whose intersection
           // could not be computed sits at (0,0) and is listed only when the click is within the
           // radius of the origin.
-          if (calculatedPoints.Any(e => (e - pointValue).Length < 0.01) || (pointValue - puntoImagen).Length >= 12 / controlNavigation.Zoom)
+          if (calculatedPoints.Any(e => (e - pointValue).Length < 0.01) || (pointValue - puntoImagen).Length >= Radio / controlNavigation.Zoom)
           {
             continue;
           }
