@@ -455,8 +455,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
         {
             var imageElement = elemento as Models.NewTaxonomy.ImageElement;
             CalibratedImage calibratedImage = ReportsMenu.ExampleCase.ActiveStudy.Images.FirstOrDefault(e => e.ImageType == imageElement.AssociateImageType);
-            var imageTaxEntity = new NewPrintableImageEntity(elemento as Models.NewTaxonomy.ImageElement, calibratedImage, _pageEntity);
-            return imageTaxEntity;
+            return new NewPrintableImageEntity(elemento as Models.NewTaxonomy.ImageElement, calibratedImage, _pageEntity);
         }
 
         /// <summary>
@@ -508,8 +507,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             cropHeight = cropY + cropHeight <= bitmap.Height ? cropHeight : bitmap.Height - cropY;
             cropWidth = cropX + cropWidth <= bitmap.Width ? cropWidth : bitmap.Width - cropX;
             Rectangle rect = new Rectangle(cropX, cropY, cropWidth, cropHeight);
-            Bitmap cropped = bitmap.Clone(rect, bitmap.PixelFormat);
-            return cropped;
+            return bitmap.Clone(rect, bitmap.PixelFormat);
         }
 
         #endregion //

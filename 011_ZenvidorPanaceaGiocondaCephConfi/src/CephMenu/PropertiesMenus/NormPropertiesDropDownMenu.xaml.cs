@@ -79,8 +79,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
 
         private bool ValidateNorms()
         {
-            bool correct = true;
-            return correct;
+            return true;
         }
 
         private void AddNorm_Click(object sender, RoutedEventArgs e)
