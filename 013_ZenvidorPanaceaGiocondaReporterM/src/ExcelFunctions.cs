@@ -484,7 +484,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                     fmt.FillPattern.Pattern = TFlxPatternStyle.Solid;
                     fmt.FillPattern.FgColor = Color.FromArgb(table.StyleTable.ColorFondoCabecera.R, table.StyleTable.ColorFondoCabecera.G, table.StyleTable.ColorFondoCabecera.B);
                     fmt.Font.Color = Color.FromArgb(table.StyleTable.ColorLetraCabecera.R, table.StyleTable.ColorLetraCabecera.G, table.StyleTable.ColorLetraCabecera.B);
-                    fmt.Font.Size20 = ((int)12) * 20;
+                    fmt.Font.Size20 = 12 * 20;
                     fmt.HAlignment = THFlxAlignment.center;
                     fmt.VAlignment = TVFlxAlignment.center;
                     xls.SetCellFormat(xlsRow, xlsColum, xls.AddFormat(fmt));
