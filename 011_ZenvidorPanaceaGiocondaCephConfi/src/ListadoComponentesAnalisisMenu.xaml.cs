@@ -413,10 +413,10 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
 
 
             // Fetched once and shared by all four sheets: the sketch list feeds the "shown in
-            // drawings" columns, and the table list, held in panelImagenes, feeds the "shown in
+            // drawings" columns, and the table list, held in panelTablas, feeds the "shown in
             // tables" column of the measures sheet.
             var panelBoceto = _report.GetDependants<Sketch>();
-            var panelImagenes = _report.GetDependants<Table>();
+            var panelTablas = _report.GetDependants<Table>();
 
             #region HOJA NORMS
 
@@ -432,7 +432,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
             var medidas = _report.GetDependants<Measure>();
             // These strings are reused as scratch buffers by every sheet below and are reset
             // before each use.
-            string socketBox, socketNames;
+            string nombresBocetos, nombresTablas;
             string splitterLine = "";
             for (int row = 0; row < medidas.Count; row++)
             {
@@ -452,32 +452,32 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
                 xls.SetCellValue(ftIdRow, ftIdColumn, medidas[row].Description);
                 ftIdColumn++;
 
-                socketBox = "";
+                nombresBocetos = "";
                 foreach (Sketch item in panelBoceto)
                 {
                     // A measure counts as shown in a sketch when that sketch has a MeasureDraw
                     // whose Measure has the same Guid. Each matching sketch name is followed by a
                     // line break.
                     if (item.Children.OfType<MeasureDraw>().Any(e => e.Measure.Guid == medidas[row].Guid))
-                        socketBox += item.Name + "\n";
+                        nombresBocetos += item.Name + "\n";
                 }
                 // Drops the trailing line break: "A\nB\n" becomes "A\nB", and an empty string
                 // stays empty, so the cell is blank.
-                socketBox = socketBox.Length > 1 ? socketBox.Remove(socketBox.Length - 1) : socketBox;
+                nombresBocetos = nombresBocetos.Length > 1 ? nombresBocetos.Remove(nombresBocetos.Length - 1) : nombresBocetos;
                 StyleXls(xls, ftIdRow, ftIdColumn, 3);
-                xls.SetCellValue(ftIdRow, ftIdColumn, socketBox);
+                xls.SetCellValue(ftIdRow, ftIdColumn, nombresBocetos);
                 ftIdColumn++;
 
-                socketNames = "";
-                foreach (Table item in panelImagenes)
+                nombresTablas = "";
+                foreach (Table item in panelTablas)
                 {
                     // Tables hold measures directly, so a match uses the measure's own Guid.
                     if (item.Children.OfType<Measure>().Any(e => e.Guid == medidas[row].Guid))
-                        socketNames += item.Name + "\n";
+                        nombresTablas += item.Name + "\n";
                 }
-                socketNames = socketNames.Length > 1 ? socketNames.Remove(socketNames.Length - 1) : socketNames;
+                nombresTablas = nombresTablas.Length > 1 ? nombresTablas.Remove(nombresTablas.Length - 1) : nombresTablas;
                 StyleXls(xls, ftIdRow, ftIdColumn, 3);
-                xls.SetCellValue(ftIdRow, ftIdColumn, socketNames);
+                xls.SetCellValue(ftIdRow, ftIdColumn, nombresTablas);
                 ftIdColumn++;
 
 
@@ -629,17 +629,17 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
                 xls.SetCellValue(ftIdRow, ftIdColumn, puntosDistintivos[row].Description);
                 ftIdColumn++;
                    
-                socketBox = "";
+                nombresBocetos = "";
                 foreach (Sketch item in panelBoceto)
                 {
                     // A point counts as shown in a sketch when the sketch holds the point itself
                     // as a child, matched by Guid.
                     if (item.Children.OfType<NewDistinctivePoint>().Any(e => e.Guid == puntosDistintivos[row].Guid))
-                        socketBox += item.Name + "\n";
+                        nombresBocetos += item.Name + "\n";
                 }
-                socketBox = socketBox.Length > 1 ? socketBox.Remove(socketBox.Length - 1) : socketBox;
+                nombresBocetos = nombresBocetos.Length > 1 ? nombresBocetos.Remove(nombresBocetos.Length - 1) : nombresBocetos;
                 StyleXls(xls, ftIdRow, ftIdColumn, 3);
-                xls.SetCellValue(ftIdRow, ftIdColumn, socketBox);
+                xls.SetCellValue(ftIdRow, ftIdColumn, nombresBocetos);
             }
             #endregion
 
@@ -665,17 +665,17 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
                 ftIdColumn++;
 
                 
-                socketBox = "";
+                nombresBocetos = "";
                 foreach (Sketch item in panelBoceto)
                 {
                     // Structures are matched through StructureDraw children, by comparing the
                     // draw's NewStructure with ==, not by Guid.
                     if (item.Children.OfType<StructureDraw>().Any(e => e.NewStructure == estructuras[row]))
-                        socketBox += item.Name + "\n";
+                        nombresBocetos += item.Name + "\n";
                 }
-                socketBox = socketBox.Length > 1 ? socketBox.Remove(socketBox.Length - 1) : socketBox;
+                nombresBocetos = nombresBocetos.Length > 1 ? nombresBocetos.Remove(nombresBocetos.Length - 1) : nombresBocetos;
                 StyleXls(xls, ftIdRow, ftIdColumn, 3);
-                xls.SetCellValue(ftIdRow, ftIdColumn, socketBox);
+                xls.SetCellValue(ftIdRow, ftIdColumn, nombresBocetos);
             }
 
             #endregion
@@ -721,17 +721,17 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
 
 
 
-                socketBox = "";
+                nombresBocetos = "";
                 foreach (Sketch item in panelBoceto)
                 {
                     // Only ReferenceLineDraw entries with IsVisible set count, so a guide line
                     // drawn but hidden in a sketch is not listed for that sketch.
                     if (item.Children.OfType<ReferenceLineDraw>().Any(e => e.GuideLine == lineasDeReferenciaListado[row] && e.IsVisible))
-                        socketBox += item.Name + "\n";
+                        nombresBocetos += item.Name + "\n";
                 }
-                socketBox = socketBox.Length > 1 ? socketBox.Remove(socketBox.Length - 1) : socketBox;
+                nombresBocetos = nombresBocetos.Length > 1 ? nombresBocetos.Remove(nombresBocetos.Length - 1) : nombresBocetos;
                 StyleXls(xls, ftIdRow, ftIdColumn, 3);
-                xls.SetCellValue(ftIdRow, ftIdColumn, socketBox);
+                xls.SetCellValue(ftIdRow, ftIdColumn, nombresBocetos);
             }
             #endregion
 
