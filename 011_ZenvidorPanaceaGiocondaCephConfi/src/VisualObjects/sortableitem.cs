@@ -159,9 +159,8 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                     if (isDragging)
                     {
                         _rectangle.Visibility = Visibility.Visible;
-                        var el = (SortableItem)(this);
-                        _parent.Children.Remove(el);
-                        _parent.Children.Insert(counter, el);
+                        _parent.Children.Remove(this);
+                        _parent.Children.Insert(counter, this);
 
                         this.BringIntoView();
                     }
