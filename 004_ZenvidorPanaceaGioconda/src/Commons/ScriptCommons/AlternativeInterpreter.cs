@@ -1110,7 +1110,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                             if (Parametros.Count == 1)
                                 result.Value = Draw.MasDerecha((PointCollection)Parametros[0]);
                             else
-                                result.Value = Draw.MasDerecha((PointCollection)Parametros[0], (double)((double)(Parametros[1])));
+                                result.Value = Draw.MasDerecha((PointCollection)Parametros[0], (double)Parametros[1]);
                         else if (Parametros[0] is double)
                             if (_Variables.ContainsKey("parentPointCollection"))
                                 result.Value = Draw.MasDerecha((PointCollection)_Variables["parentPointCollection"], (double)Parametros[0]);
@@ -1130,7 +1130,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                             if (Parametros.Count == 1)
                                 result.Value = Draw.MasIzquierda((PointCollection)Parametros[0]);
                             else
-                                result.Value = Draw.MasIzquierda((PointCollection)Parametros[0], (double)((double)(Parametros[1])));
+                                result.Value = Draw.MasIzquierda((PointCollection)Parametros[0], (double)Parametros[1]);
                         else if (Parametros[0] is double)
                             if (_Variables.ContainsKey("parentPointCollection"))
                                 result.Value = Draw.MasIzquierda((PointCollection)_Variables["parentPointCollection"], (double)Parametros[0]);
