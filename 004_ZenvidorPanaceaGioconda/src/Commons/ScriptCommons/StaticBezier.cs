@@ -123,7 +123,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
         /// moving in its current direction, the chord start is recorded as a turn and that flag
         /// flips.
         /// </summary>
-        private static void InflectionPoints(Point point, Point point_2, Point point_3, Point point_4, out List<Point> rightInflectionPoints, out List<Point> leftInflectionPoints,
+        private static void InflectionPoints(Point startPoint, Point firstShift, Point secondShift, Point endPoint, out List<Point> rightInflectionPoints, out List<Point> leftInflectionPoints,
             out List<Point> upInflectionPoints, out List<Point> downInflectionPoints, ref bool? nullableIsGoingToLeft, ref bool? nullableIsGoingUp)
         {
             rightInflectionPoints = new List<Point>();
@@ -136,8 +136,8 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             double t = 0, t2 = 0.01;
             // The first chord's direction seeds the flags only when no earlier segment supplied
             // them; on later segments these two evaluations are overwritten inside the loop.
-            Bezier(out x, out y, point, point_2, point_3, point_4, t);
-            Bezier(out xt, out yt, point, point_2, point_3, point_4, t2);
+            Bezier(out x, out y, startPoint, firstShift, secondShift, endPoint, t);
+            Bezier(out xt, out yt, startPoint, firstShift, secondShift, endPoint, t2);
             // isGoingToLeft is true when x increases (x < xt), so a flip away from true marks a
             // maximum of x and is stored as a right point.
             bool isGoingToLeft = !nullableIsGoingToLeft.HasValue ? x < xt : nullableIsGoingToLeft.Value;
@@ -147,8 +147,8 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             {
                 t = i * 0.01;
                 t2 = (i + 1) * 0.01;
-                Bezier(out x, out y, point, point_2, point_3, point_4, t);
-                Bezier(out xt, out yt, point, point_2, point_3, point_4, t2);
+                Bezier(out x, out y, startPoint, firstShift, secondShift, endPoint, t);
+                Bezier(out xt, out yt, startPoint, firstShift, secondShift, endPoint, t2);
                 // Only a strict reversal counts as a stop: a chord with no horizontal movement
                 // keeps the current direction, so a stretch of constant x records no points.
                 if (isGoingToLeft)
@@ -418,7 +418,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
         /// degrees. The first chord that turns to the negative side by any amount ends the search,
         /// and its end point at t + 0.01 is returned.
         /// </summary>
-        private static Point PrimeraInlexionDerecha(Point point, Point point_2, Point point_3, Point point_4, ref Nullable<Vector> vector, out bool find)
+        private static Point PrimeraInlexionDerecha(Point startPoint, Point firstShift, Point secondShift, Point endPoint, ref Nullable<Vector> vector, out bool find)
         {
             double xt, yt, x, y;
             Vector vResultante;
@@ -426,8 +426,8 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             find = false;
             //Calculamos los puntos iniciales de t=0  y t=0.01
             double t = 0, t2 = 0.01;
-            Bezier(out x, out y, point, point_2, point_3, point_4, t);
-            Bezier(out xt, out yt, point, point_2, point_3, point_4, t2);
+            Bezier(out x, out y, startPoint, firstShift, secondShift, endPoint, t);
+            Bezier(out xt, out yt, startPoint, firstShift, secondShift, endPoint, t2);
             // Only the first segment seeds the reference from its own first chord; on that first
             // iteration the angle is 0, so it never triggers.
             if (!vector.HasValue)
@@ -440,8 +440,8 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             {
                 t = i * 0.01;
                 t2 = (i + 1) * 0.01;
-                Bezier(out x, out y, point, point_2, point_3, point_4, t);
-                Bezier(out xt, out yt, point, point_2, point_3, point_4, t2);
+                Bezier(out x, out y, startPoint, firstShift, secondShift, endPoint, t);
+                Bezier(out xt, out yt, startPoint, firstShift, secondShift, endPoint, t2);
                 //Con el punto (xt, yt) obtenemos el vector vResultante(Resultante), para ver el ángulo entre este y el primero calculado (vector)
                 vResultante = new Vector(xt - x, yt - y);
                 // A zero angle, a straight run, keeps the scan going; there is no tolerance, so
@@ -483,7 +483,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
         /// Mirror of the right-hand version: the search ends at the first chord that turns to the
         /// positive side, with the same seeding and the same carry-over of vector between segments.
         /// </summary>
-        private static Point PrimeraInlexionIzquierda(Point point, Point point_2, Point point_3, Point point_4, ref Nullable<Vector> vector, out bool find)
+        private static Point PrimeraInlexionIzquierda(Point startPoint, Point firstShift, Point secondShift, Point endPoint, ref Nullable<Vector> vector, out bool find)
         {
             double xt, yt, x, y;
             Vector vResultante;
@@ -491,8 +491,8 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             find = false;
             //Calculamos los puntos iniciales de t=0  y t=0.01
             double t = 0, t2 = 0.01;
-            Bezier(out x, out y, point, point_2, point_3, point_4, t);
-            Bezier(out xt, out yt, point, point_2, point_3, point_4, t2);
+            Bezier(out x, out y, startPoint, firstShift, secondShift, endPoint, t);
+            Bezier(out xt, out yt, startPoint, firstShift, secondShift, endPoint, t2);
             if (!vector.HasValue)
                 //Calculamos el vector inicial entre los puntos de la curva en t=0 y t=0,01
                 vector = new Vector(xt - x, yt - y);
@@ -503,8 +503,8 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             {
                 t = i * 0.01;
                 t2 = (i + 1) * 0.01;
-                Bezier(out x, out y, point, point_2, point_3, point_4, t);
-                Bezier(out xt, out yt, point, point_2, point_3, point_4, t2);
+                Bezier(out x, out y, startPoint, firstShift, secondShift, endPoint, t);
+                Bezier(out xt, out yt, startPoint, firstShift, secondShift, endPoint, t2);
                 //Con el punto (xt, yt) obtenemos el vector vResultante(Resultante), para ver el ángulo entre este y el primero calculado (vector)
                 vResultante = new Vector(xt - x, yt - y);
                 if (Vector.AngleBetween(vector.Value, vResultante) > 0)
@@ -588,7 +588,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             return null;
         }
 
-        private static Nullable<Point> AnguloCoincidentes(Point point, Point point_2, Point point_3, Point point_4, double angle, ref Nullable<Vector> vector, bool isDerecha)
+        private static Nullable<Point> AnguloCoincidentes(Point startPoint, Point firstShift, Point secondShift, Point endPoint, double angle, ref Nullable<Vector> vector, bool isDerecha)
         {
             // Reference direction for the tilt: a unit vector at 90 - angle degrees, so angle 0
             // gives (0, 1) and angle 30 gives (0.5, 0.866).
@@ -605,8 +605,8 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             {
                 double t = i * 0.01;
                 double t2 = (i + 1) * 0.01;
-                Bezier(out x, out y, point, point_2, point_3, point_4, t);
-                Bezier(out xt, out yt, point, point_2, point_3, point_4, t2);
+                Bezier(out x, out y, startPoint, firstShift, secondShift, endPoint, t);
+                Bezier(out xt, out yt, startPoint, firstShift, secondShift, endPoint, t2);
 
                 curveList.Add(new Point(x, y));
                 // Chord direction with y negated, so upward on screen is positive; forcing Y to be
@@ -681,7 +681,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             return null;
         }
 
-        private static Nullable<Point> PrimeraInflexion(Point point, Point point_2, Point point_3, Point point_4, ref Nullable<Vector> vector, ref bool IsPositiveInflection)
+        private static Nullable<Point> PrimeraInflexion(Point startPoint, Point firstShift, Point secondShift, Point endPoint, ref Nullable<Vector> vector, ref bool IsPositiveInflection)
         {
             double x, y, xt, yt, xN, yN;
             Vector nVector;
@@ -692,8 +692,8 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             {
                 double t = i * 0.01;
                 double t2 = (i + 1) * 0.01;
-                Bezier(out x, out y, point, point_2, point_3, point_4, t);
-                Bezier(out xt, out yt, point, point_2, point_3, point_4, t2);
+                Bezier(out x, out y, startPoint, firstShift, secondShift, endPoint, t);
+                Bezier(out xt, out yt, startPoint, firstShift, secondShift, endPoint, t2);
                 // Chord direction with y negated, so upward on screen is positive.
                 nVector = new Vector(xt - x, y - yt);
                 if (!vector.HasValue)
@@ -701,7 +701,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
                     // Seeding: the bend sign comes from the angle between the first chord and the
                     // next one (t from 0.01 to 0.02); a straight start gives 0, which counts as a
                     // negative bend.
-                    Bezier(out xN, out yN, point, point_2, point_3, point_4, t2 + 0.01);
+                    Bezier(out xN, out yN, startPoint, firstShift, secondShift, endPoint, t2 + 0.01);
                     vector = new Vector(xN - xt, yt - yN);
                     IsPositiveInflection = Vector.AngleBetween(nVector, vector.Value) > 0;
                     //Le damos la vuelta al vector para poder comparar los dos vectores de forma que no saldran siempre perpendiculares por la manera
