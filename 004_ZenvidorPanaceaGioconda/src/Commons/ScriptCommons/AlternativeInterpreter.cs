@@ -606,7 +606,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             return MinusIndex > 0 && Tokens[MinusIndex - 1].Type != TokenType.Separator;
         }
         #region Operaciones
-        private Token Minus(Token token, Token token_2)
+        private Token Minus(Token left, Token right)
         {
             // The left operand decides the type. A Number on the left treats the right side as a
             // double; a PuntoBoo on the left needs a PuntoBoo on the right, otherwise the token is
@@ -615,21 +615,21 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             Token TempToken = new Token();
             // Both operands are resolved from variables first, so a name and a literal combine the
             // same way.
-            token = GetTokenFromVar(token);
-            token_2 = GetTokenFromVar(token_2);
+            left = GetTokenFromVar(left);
+            right = GetTokenFromVar(right);
 
-            if (token.Type == TokenType.Number)
+            if (left.Type == TokenType.Number)
             {
                 TempToken.Type = TokenType.Number;
-                TempToken.Value = (double)token.Value - (double)token_2.Value;
+                TempToken.Value = (double)left.Value - (double)right.Value;
                 _Variables["ResultDouble"] = (double)TempToken.Value;
             }
-            else if (token.Type == TokenType.PuntoBoo)
+            else if (left.Type == TokenType.PuntoBoo)
             {
                 TempToken.Type = TokenType.PuntoBoo;
-                if (token.Value is PuntoBoo && token_2.Value is PuntoBoo)
+                if (left.Value is PuntoBoo && right.Value is PuntoBoo)
                 {
-                    TempToken.Value = (PuntoBoo)token.Value - (PuntoBoo)token_2.Value;
+                    TempToken.Value = (PuntoBoo)left.Value - (PuntoBoo)right.Value;
                     _Variables["ResultPoint"] = (PuntoBoo)TempToken.Value;
                 }
                 else
@@ -640,25 +640,25 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             return TempToken;
         }
 
-        private Token Plus(Token token, Token token_2)
+        private Token Plus(Token left, Token right)
         {
             // Follows the same type rules and result writing as Minus, using addition.
             Token TempToken = new Token();
-            token = GetTokenFromVar(token);
-            token_2 = GetTokenFromVar(token_2);
+            left = GetTokenFromVar(left);
+            right = GetTokenFromVar(right);
 
-            if (token.Type == TokenType.Number)
+            if (left.Type == TokenType.Number)
             {
                 TempToken.Type = TokenType.Number;
-                TempToken.Value = (double)token.Value + (double)token_2.Value;
+                TempToken.Value = (double)left.Value + (double)right.Value;
                 _Variables["ResultDouble"] = (double)TempToken.Value;
             }
-            else if (token.Type == TokenType.PuntoBoo)
+            else if (left.Type == TokenType.PuntoBoo)
             {
                 TempToken.Type = TokenType.PuntoBoo;
-                if (token.Value is PuntoBoo && token_2.Value is PuntoBoo)
+                if (left.Value is PuntoBoo && right.Value is PuntoBoo)
                 {
-                    TempToken.Value = (PuntoBoo)token.Value + (PuntoBoo)token_2.Value;
+                    TempToken.Value = (PuntoBoo)left.Value + (PuntoBoo)right.Value;
                     _Variables["ResultPoint"] = (PuntoBoo)TempToken.Value;
                 }
                 else
@@ -669,35 +669,35 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             return TempToken;
         }
 
-        private Token Divide(Token token, Token token_2)
+        private Token Divide(Token left, Token right)
         {
             // Accepts number / number, number / point and point / number, using the division
             // operators defined on PuntoBoo for the mixed cases. A zero divisor follows double
             // arithmetic, so 1 / 0 gives positive infinity. Any other pairing leaves the token
             // without Type or Value.
             Token TempToken = new Token();
-            token = GetTokenFromVar(token);
-            token_2 = GetTokenFromVar(token_2);
+            left = GetTokenFromVar(left);
+            right = GetTokenFromVar(right);
 
-            if (token.Type == TokenType.Number)
+            if (left.Type == TokenType.Number)
             {
-                if (token_2.Type == TokenType.Number)
+                if (right.Type == TokenType.Number)
                 {
                     TempToken.Type = TokenType.Number;
-                    TempToken.Value = (double)token.Value / (double)token_2.Value;
+                    TempToken.Value = (double)left.Value / (double)right.Value;
                     _Variables["ResultDouble"] = (double)TempToken.Value;
                 }
-                else if (token_2.Type == TokenType.PuntoBoo)
+                else if (right.Type == TokenType.PuntoBoo)
                 {
                     TempToken.Type = TokenType.PuntoBoo;
-                    TempToken.Value = (double)token.Value / (PuntoBoo)token_2.Value;
+                    TempToken.Value = (double)left.Value / (PuntoBoo)right.Value;
                     _Variables["ResultPoint"] = (PuntoBoo)TempToken.Value;
                 }
             }
-            else if (token.Type == TokenType.PuntoBoo)
+            else if (left.Type == TokenType.PuntoBoo)
             {
                 TempToken.Type = TokenType.PuntoBoo;
-                TempToken.Value = (PuntoBoo)token.Value / (double)token_2.Value;
+                TempToken.Value = (PuntoBoo)left.Value / (double)right.Value;
                 // SetValue here and the indexer used in the other branches store the key the same
                 // way.
                 SetValue("ResultPoint", (PuntoBoo)TempToken.Value);
@@ -705,34 +705,34 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             return TempToken;
         }
 
-        private Token Multiply(Token token, Token token_2)
+        private Token Multiply(Token left, Token right)
         {
             // Accepts number * number, number * point and point * number; a point on the left
             // takes the right side as a double. Example: 2 * PuntoBoo(1, 3) uses PuntoBoo's
             // operator with the double on the left.
             Token TempToken = new Token();
-            token = GetTokenFromVar(token);
-            token_2 = GetTokenFromVar(token_2);
+            left = GetTokenFromVar(left);
+            right = GetTokenFromVar(right);
 
-            if (token.Type == TokenType.Number)
+            if (left.Type == TokenType.Number)
             {
-                if (token_2.Type == TokenType.Number)
+                if (right.Type == TokenType.Number)
                 {
                     TempToken.Type = TokenType.Number;
-                    TempToken.Value = (double)token.Value * (double)token_2.Value;
+                    TempToken.Value = (double)left.Value * (double)right.Value;
                     _Variables["ResultDouble"] = (double)TempToken.Value;
                 }
-                else if (token_2.Type == TokenType.PuntoBoo)
+                else if (right.Type == TokenType.PuntoBoo)
                 {
                     TempToken.Type = TokenType.PuntoBoo;
-                    TempToken.Value = (double)token.Value * (PuntoBoo)token_2.Value;
+                    TempToken.Value = (double)left.Value * (PuntoBoo)right.Value;
                     _Variables["ResultPoint"] = (PuntoBoo)TempToken.Value;
                 }
             }
-            else if (token.Type == TokenType.PuntoBoo)
+            else if (left.Type == TokenType.PuntoBoo)
             {
                 TempToken.Type = TokenType.PuntoBoo;
-                TempToken.Value = (PuntoBoo)token.Value * (double)token_2.Value;
+                TempToken.Value = (PuntoBoo)left.Value * (double)right.Value;
                 _Variables["ResultPoint"] = (PuntoBoo)TempToken.Value;
             }
             return TempToken;
