@@ -233,9 +233,9 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
             }
             else {
                 imagePart.IsEnabled = true;
-                // The report stays disabled while the cephalometry StudyState, read as an integer,
-                // is below 4. A value of 4 or more enables it.
-                if ((((int)(study.Cephalometry.StudyState)) < 4)) {
+                // The report stays disabled while the cephalometry StudyState is below Done. Done
+                // or a later state enables it.
+                if ((study.Cephalometry.StudyState < Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.StudyState.Done)) {
                     resultPart.IsHitTestVisible = false;
                     resultPart.IsEnabled = false;
                     resultPart.Cursor = System.Windows.Input.Cursors.Arrow;
