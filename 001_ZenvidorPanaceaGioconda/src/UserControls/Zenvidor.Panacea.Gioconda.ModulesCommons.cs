@@ -198,9 +198,9 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
             // A safe cast, so main is null for any other window type, and the selection check at
             // the end treats the study as not active.
             GiocondaMainWindow main = parentWindow as GiocondaMainWindow;
-            ((KayCommonCustomControls.TextBoxSampled)(this.TituloCabecera)).TextChanged -= TituloCabecera_TextChanged;
-            ((KayCommonCustomControls.TextBoxSampled)(this.TituloCabecera)).Text = study.Name;
-            ((KayCommonCustomControls.TextBoxSampled)(this.TituloCabecera)).TextChanged += TituloCabecera_TextChanged;
+            this.TituloCabecera.TextChanged -= TituloCabecera_TextChanged;
+            this.TituloCabecera.Text = study.Name;
+            this.TituloCabecera.TextChanged += TituloCabecera_TextChanged;
             // Appends the formatted main-image date and the patient's age at that date to the
             // secondary title.
             this.TituloCabecera1.Text = (" - " 
