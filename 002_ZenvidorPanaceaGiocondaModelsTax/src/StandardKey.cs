@@ -21,8 +21,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
             get
             {
                 var ret = AgeRange.Split('#');
-                var min = System.Convert.ToDouble(ret[0], System.Globalization.CultureInfo.InvariantCulture);
-                return min;
+                return System.Convert.ToDouble(ret[0], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
 
@@ -31,8 +30,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Taxonomy
             get
             {
                 var ret = AgeRange.Split('#');
-                var max = System.Convert.ToDouble(ret[1], System.Globalization.CultureInfo.InvariantCulture);
-                return max;
+                return System.Convert.ToDouble(ret[1], System.Globalization.CultureInfo.InvariantCulture);
             }
         }
     }

@@ -206,15 +206,13 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
         public static PointCollection Despues(PointCollection pointCollection, PuntoBoo inferior)
         {
             Point base_Inf_A = new Point(inferior.PuntoX, inferior.PuntoY);
-            PointCollection base_despues_A = StaticBezier.NextPoints(pointCollection, base_Inf_A);
-            return base_despues_A;
+            return StaticBezier.NextPoints(pointCollection, base_Inf_A);
         }
 
         public static PointCollection Antes(PointCollection pointCollection, PuntoBoo inferior)
         {
             Point base_Inf_A = new Point(inferior.PuntoX, inferior.PuntoY);
-            PointCollection base_antes_A = StaticBezier.PreviousPoints(pointCollection, base_Inf_A);
-            return base_antes_A;
+            return StaticBezier.PreviousPoints(pointCollection, base_Inf_A);
         }
 
         /// <summary>
@@ -225,8 +223,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
             Point base_Sup_A = new Point(superior.PuntoX, superior.PuntoY);
             Point base_Inf_A = new Point(inferior.PuntoX, inferior.PuntoY);
 
-            PointCollection base_Central_General = StaticBezier.BetweenPoints(pointCollection, base_Sup_A, base_Inf_A);
-            return base_Central_General;
+            return StaticBezier.BetweenPoints(pointCollection, base_Sup_A, base_Inf_A);
         }
 
         /// <summary>
@@ -1402,8 +1399,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
 
             public static double DistanciaPaP(PuntoBoo p1, PuntoBoo p2)
             {
-                double distanciaDouble = Math.Sqrt(Math.Pow(p2.PuntoX - p1.PuntoX, 2) + Math.Pow(p2.PuntoY - p1.PuntoY, 2));
-                return distanciaDouble;
+                return Math.Sqrt(Math.Pow(p2.PuntoX - p1.PuntoX, 2) + Math.Pow(p2.PuntoY - p1.PuntoY, 2));
             }
 
 

@@ -787,8 +787,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
         /// <returns></returns>
         public static double DistanciaPaP(Point p1, Point p2)
         {
-            double distance = Math.Sqrt(Math.Pow(p2.X - p1.X, 2) + Math.Pow(p2.Y - p1.Y, 2));
-            return distance;
+            return Math.Sqrt(Math.Pow(p2.X - p1.X, 2) + Math.Pow(p2.Y - p1.Y, 2));
         }
 
         #region unknown
