@@ -12,7 +12,7 @@ using Zenvidor.Panacea.Gioconda.Models.Preferences.EasyPreferences;
 namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
 {
     /// <summary>
-    /// Interaction logic for difusores.xaml
+    /// Interaction logic for Difusores.xaml
     /// </summary>
     public partial class Difusores : UserControl
     {

@@ -24,7 +24,7 @@ using Zenvidor.Panacea.Gioconda.FenraNix;
 namespace Zenvidor.Panacea.Gioconda.Editing.SuperpositionTreatments
 {
     /// <summary>
-    /// Lógica de interacción para SuperposicionesVto.xaml
+    /// Lógica de interacción para SuperposicionesVTO.xaml
     /// </summary>
     public partial class SuperposicionesVTO : GiocondaMenu
     {
