@@ -376,11 +376,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
             // Keeping first up to the start and after the end, with second's inner points between
             // them, rebuilds the outline as it was before the split: …, S, n_S, …, b_E, E, n_E, ….
-            var jij1 = primer.Take(i + 1).ToList();
-            var jij2 = primer.Skip(j + 1).ToList();
-            var jij = jij1.Concat(segund).Concat(jij2).ToList();
+            var headOfFirst = primer.Take(i + 1).ToList();
+            var tailOfFirst = primer.Skip(j + 1).ToList();
+            var joined = headOfFirst.Concat(segund).Concat(tailOfFirst).ToList();
 
-            structure.Unbreak(jij);
+            structure.Unbreak(joined);
         }
 
         /// <summary>
@@ -500,9 +500,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             var primer2 = primer.Take(primer.Count - 3);
             var segund2 = segund.Skip(4);
 
-            var jij = primer2.Concat(segund2).ToList();
+            var joined = primer2.Concat(segund2).ToList();
 
-            structure.Unbreak(jij);
+            structure.Unbreak(joined);
         }
 
         /// <summary>
@@ -621,9 +621,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             var primer2 = primer.Take(primer.Count - 3);
             var segund2 = segund.Skip(4);
 
-            var jij = primer2.Concat(segund2).ToList();
+            var joined = primer2.Concat(segund2).ToList();
 
-            structure.Unbreak(jij);
+            structure.Unbreak(joined);
         }
 
         /// <summary>
