@@ -294,7 +294,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             // variables become P1, P2 and P3, and every P# in the script becomes P1,P2,P3. The
             // last repeated parameter therefore needs the highest position, and all repeated names
             // share this one count.
-            int _ = 0;
+            int repeatCount = 0;
             List<Line> parameterLines;
 
             Log.AddEntry("Comienzo de la resolución de la operación \"" + operation.Name + "\"", LogType.Information, VerboseMode.Maintainer, false);
@@ -498,7 +498,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                             gGet.Add(gVariable);
 
                         gVariable = gVariable.Replace("#", param.PositionRepeater.ToString());
-                        _ = param.PositionRepeater;
+                        repeatCount = param.PositionRepeater;
                     }
                     variables.Add(gVariable, actualResult);
                 }
@@ -511,7 +511,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     List<string> gAux = new List<string>();
                     // Expands from 1 up to the last repeat position, whichever positions actually
                     // exist. With a count of 0 the placeholder is replaced by an empty string.
-                    for (int i = 1; i <= _; i++)
+                    for (int i = 1; i <= repeatCount; i++)
                     {
                         gAux.Add(item.Replace("#", i.ToString()));
                     }
@@ -1355,28 +1355,28 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             }
             // Calcular contorno de la mandibula.
 
-            List<Point> _1 = contours["Rama Derecha (Comenzando por el antegonial)"].GetPoints;
+            List<Point> rightRamus = contours["Rama Derecha (Comenzando por el antegonial)"].GetPoints;
             // All three ramus contours must be present in contours under these exact names, or the
             // indexer throws.
-            List<Point> _2 = contours["Rama Izquierda (Comenzando por el antegonial)"].GetPoints;
-            List<Point> _3 = contours["Rama Horizontal"].GetPoints;
+            List<Point> leftRamus = contours["Rama Izquierda (Comenzando por el antegonial)"].GetPoints;
+            List<Point> horizontalRamus = contours["Rama Horizontal"].GetPoints;
             // The mandible outline is the right ramus reversed, then the horizontal ramus in
             // increasing X without its first point, then the left ramus without its first point.
             // For example, right R1,R2,R3, horizontal H1,H2,H3 with H1 left of H3, and left L1,L2
             // give R3,R2,R1,H2,H3,L2.
-            _1.Reverse();
-            if (_3.First().X > _3.Last().X)
+            rightRamus.Reverse();
+            if (horizontalRamus.First().X > horizontalRamus.Last().X)
             {
-                _3.Reverse();
+                horizontalRamus.Reverse();
             }
-            _3.RemoveAt(0);
-            _1.AddRange(_3);
-            _2.RemoveAt(0);
+            horizontalRamus.RemoveAt(0);
+            rightRamus.AddRange(horizontalRamus);
+            leftRamus.RemoveAt(0);
 
-            _1.AddRange(_2);
+            rightRamus.AddRange(leftRamus);
             // The combined outline is stored under the structure named MANDÍBULA, found by
             // case-insensitive name.
-            CreateContourEntity(caso, GetStructureByName("MANDÍBULA"), new PointCollection(_1));
+            CreateContourEntity(caso, GetStructureByName("MANDÍBULA"), new PointCollection(rightRamus));
         }
 
         private static void CreateDistinctiveEntity(Case caso, NewDistinctivePoint newPunto, Point position)
