@@ -466,20 +466,20 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     if (EasyPreferences.Settings.GetNode<PrintersSettings>().ColorNorma)
                         if (newColumnEntity.ColumnType == NewColumnType.StudyValue && measure.Norms.Count > 0)
                         {
-                            double document = 0;
+                            double valor = 0;
                             List<Line> lineas = new List<Line>();
                             // The colour is judged from the value in the study's own cephalometry.
                             // This can differ from the row's displayed value when the constructor
                             // was given a treatment.
                             object studyValue = calculus.GetValue(_study.Cephalometry, out lineas);
                             if (studyValue is double)
-                                document = (double)studyValue;
+                                valor = (double)studyValue;
                             KeyValuePair<double?, double?> normaDeviation = CaseCommonFunctions.GetNormaDeviation(measure.Norms, _study);
                             // A missing norm defaults to 0 and a missing deviation to 1, so the
                             // value then counts as deviations from zero.
                             double valorStandard = normaDeviation.Key ?? 0;
                             double valorDesviation = normaDeviation.Value ?? 1;
-                            var failDeviation = Math.Abs((document - valorStandard) / valorDesviation);
+                            var failDeviation = Math.Abs((valor - valorStandard) / valorDesviation);
 
                             // Bands by number of deviations: a value of 84 with norm 80 and
                             // deviation 3 gives 1.33, under 2, so COLOR_1DC. A result of exactly 1
@@ -525,7 +525,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         /// </summary>
         public static string FullSolveColumn(string text, Measure measure, NewColumn columnEntity, Cephalometry cephalometry, Study study, Patient patient, DateTime mainImage, object studyValue, out System.Drawing.SolidBrush brush)
         {
-            double document;
+            double valor;
             KeyValuePair<double?, double?> normaDeviation = CaseCommonFunctions.GetNormaDeviation(measure.Norms, patient, mainImage);
             brush = null;
 
@@ -546,8 +546,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 // and anything else becomes "N.D.".
                 if (studyValue is double)
                 {
-                    document = (double)studyValue;
-                    text = document.ToString(DecimalStringConversion);
+                    valor = (double)studyValue;
+                    text = valor.ToString(DecimalStringConversion);
                     if (measure.Calculus.Operation == Operation.Angulo2R || measure.Calculus.Operation == Operation.Angulo3P || measure.Calculus.Operation == Operation.SumaAngulos)
                         text += "º";
                 }
@@ -570,8 +570,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 object calculo = CaseCommonFunctions.SolveCalculation(measure.Calculus, study.Cephalometry, out lines);
                 if (calculo is double)
                 {
-                    document = (double)calculo;
-                    text = document.ToString(DecimalStringConversion);
+                    valor = (double)calculo;
+                    text = valor.ToString(DecimalStringConversion);
                 }
                 else if (calculo is string)
                 {
@@ -593,8 +593,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 object studyValue2 = studyValue;
                 if (studyValue2 is double && calculo is double)
                 {
-                    document = (double)studyValue2 - (double)calculo;
-                    text = document.ToString(DecimalStringConversion);
+                    valor = (double)studyValue2 - (double)calculo;
+                    text = valor.ToString(DecimalStringConversion);
                 }
                 else
                 {
@@ -610,11 +610,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 object studyValue2 = studyValue;
                 if (studyValue2 is double && calculo is double)
                 {
-                    double document2 = (double)studyValue2 - (double)calculo;
+                    double diferencia = (double)studyValue2 - (double)calculo;
                     if (measure.Norms != null && normaDeviation.Value != null)
                     {
                         double deviation = (double)normaDeviation.Value;
-                        text = EvaluationTextAndColor(document2, deviation, out brush);
+                        text = EvaluationTextAndColor(diferencia, deviation, out brush);
                     }
                     else
                     {
@@ -632,8 +632,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 // Shows the norm value alone, with two decimals.
                 if (measure.Norms != null && normaDeviation.Key != null)
                 {
-                    document = (double)normaDeviation.Key;
-                    text = document.ToString(DecimalStringConversion);
+                    valor = (double)normaDeviation.Key;
+                    text = valor.ToString(DecimalStringConversion);
                 }
                 else
                 {
@@ -660,8 +660,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 if (measure.Norms != null && normaDeviation.Value != null)
                 {
                     double deviation = (double)normaDeviation.Value;
-                    document = Math.Abs(deviation);
-                    text = document.ToString(DecimalStringConversion);
+                    valor = Math.Abs(deviation);
+                    text = valor.ToString(DecimalStringConversion);
                 }
                 else
                 {
@@ -940,8 +940,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             string text = "N.A.";
             NewRace race = CaseCommonFunctions.ConvertRaze(patient.Race);
 
-            double document = studyValue as double? ?? 0;
-            variables.Add("Valor", document);
+            double valor = studyValue as double? ?? 0;
+            variables.Add("Valor", valor);
             var cuenta = CaseCommonFunctions.GetNormaDeviation(measure.Norms, patient, mainImage);
             variables.Add("Norma", cuenta.Key);
             variables.Add("DS", cuenta.Value);
@@ -959,11 +959,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     {
                         case "Double":
                         case "double":
-                            document = (double)variables["Resultado"];
-                            if (double.IsInfinity(document) || double.IsNaN(document))
-                                document = 0;
+                            valor = (double)variables["Resultado"];
+                            if (double.IsInfinity(valor) || double.IsNaN(valor))
+                                valor = 0;
 
-                            text = document.ToString(DecimalStringConversion);
+                            text = valor.ToString(DecimalStringConversion);
                             break;
 
                         case "string":
