@@ -766,18 +766,18 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         {
             GiocondaElementDescriptor.FullElements.Clear();
             report.Version = DateTime.Now;
-            byte[] bytes1 = bytes ?? GetReportSerializedByteArray(report); ;
+            byte[] reportBytes = bytes ?? GetReportSerializedByteArray(report); ;
             AddReportOnlyOnModel(report, GiocondaModel);
-            SaveReportOnDisk(report.Guid, bytes1);
-            report.FileHash = bytes1.HashString();
+            SaveReportOnDisk(report.Guid, reportBytes);
+            report.FileHash = reportBytes.HashString();
             if (SetReportFromServer != null)
             {
-                SetReportFromServer(bytes1, report.Guid + ".rpt", report.Version, report.FileHash);
+                SetReportFromServer(reportBytes, report.Guid + ".rpt", report.Version, report.FileHash);
             }
             SaveCommonsDataIfNeeded();
             SaveImagesDataIfNeeded();
 
-            return bytes1;
+            return reportBytes;
         }
 
         /// <summary>
@@ -790,12 +790,12 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         }
         private static void RearrangeReports(IList<Report> allReport)
         {
-            var current = allReport.FirstOrDefault(e => e.Guid.Equals(AuxiliarFrontalGuid));
-            var current1 = allReport.FirstOrDefault(e => e.Guid.Equals(AuxiliarLateralGuid));
-            allReport.Remove(current);
-            allReport.Insert(0, current);
-            allReport.Remove(current1);
-            allReport.Insert(0, current1);
+            var auxiliarFrontal = allReport.FirstOrDefault(e => e.Guid.Equals(AuxiliarFrontalGuid));
+            var auxiliarLateral = allReport.FirstOrDefault(e => e.Guid.Equals(AuxiliarLateralGuid));
+            allReport.Remove(auxiliarFrontal);
+            allReport.Insert(0, auxiliarFrontal);
+            allReport.Remove(auxiliarLateral);
+            allReport.Insert(0, auxiliarLateral);
         }
 
         public static byte[] GetReportSerializedByteArray(Report report, bool insertImages = false)

@@ -665,8 +665,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     // NavigationControl, then binds the guideline's Zoom to that control's zoom.
                     while (!(fe is NavigationControl))
                         fe = (fe.Parent as FrameworkElement);
-                    var binding23 = new Binding { Path = new PropertyPath(NavigationControl.ZoomProperty), Source = fe, Mode = BindingMode.OneWay };
-                    BindingOperations.SetBinding(guideLine, ZoomProperty, binding23);
+                    var zoomBinding = new Binding { Path = new PropertyPath(NavigationControl.ZoomProperty), Source = fe, Mode = BindingMode.OneWay };
+                    BindingOperations.SetBinding(guideLine, ZoomProperty, zoomBinding);
 
 
                     guideLine.Color = Colors.PaleVioletRed ;
