@@ -362,7 +362,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                         // The brother is skipped when it started this move. It is marked with this
                         // line as sender before it is moved, so a change crosses between the two
                         // lines once instead of bouncing back.
-                        if (BrotherLine != null && ((object) BrotherLine != (object) _movementSender))
+                        if (BrotherLine != null && (BrotherLine != _movementSender))
                         {
                             BrotherLine._movementSender = this;
                             BrotherLine.Position = PointA;

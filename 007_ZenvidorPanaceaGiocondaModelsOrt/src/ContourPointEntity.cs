@@ -169,12 +169,12 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     double xShift = value.X - Position.X;
                     double yShift = value.Y - Position.Y;
 
-                    if (_haloPointEntity != null && ((object) _haloPointEntity != (object) _movementSender))
+                    if (_haloPointEntity != null && (_haloPointEntity != _movementSender))
                     {
                         _haloPointEntity._movementSender = this;
                         _haloPointEntity.Position = value;
                     }
-                    if (Line != null && ((object) Line != (object) _movementSender))
+                    if (Line != null && (Line != _movementSender))
                     {
                         switch (_type)
                         {

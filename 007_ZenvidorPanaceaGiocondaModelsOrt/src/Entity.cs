@@ -482,7 +482,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             // (80,0) to (-70,0). Equal points give NaN coordinates.
             Vector slopeLine = line.PointA - line.PointB;
             slopeLine.Normalize();
-            slopeLine = Vector.Multiply(((double) 70), slopeLine);
+            slopeLine = Vector.Multiply(70, slopeLine);
 
             var positivePoint =
                 new Point {X = line.PointA.X + slopeLine.X, Y = line.PointA.Y + slopeLine.Y};

@@ -1284,7 +1284,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         {
             if (!IsFix)
             {
-                RemoveAnchorPoint((ContourLineEntity)(object)sender);
+                RemoveAnchorPoint((ContourLineEntity)sender);
             }
         }
         void _bezierEntity_MouseRightButtonClick(Entity sender, Point postion)
