@@ -860,7 +860,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                     else
                     {
                         sweepDirection = SweepDirection.Clockwise;
-                        matrix.Rotate(-60);
+                        matrix.Rotate(-ANGLE_COTA_ANGLE_ARROW);
                     }
                     // The barb vector is the radius direction at the arc end, scaled to
                     // sqrt(radius) / (3 * sizeFactor). It is rotated once for the first barb and

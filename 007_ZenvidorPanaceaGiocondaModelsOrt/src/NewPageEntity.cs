@@ -756,7 +756,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         {
             // Typographic points at 72 per inch: 72 points are 25.4 mm, and 12 points are about
             // 4.23 mm.
-            return ((points / 72) * 25.4);
+            return ((points / 72) * inchInmm);
         }
         #endregion
 
