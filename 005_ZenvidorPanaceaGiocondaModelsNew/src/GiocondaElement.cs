@@ -352,8 +352,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         {
             // Delegates to Clone(), so it also clears the shared clone map before copying; the
             // flag does not change the result.
-            object result = Clone();
-            return result;
+            return Clone();
         }
 
         /// <summary>

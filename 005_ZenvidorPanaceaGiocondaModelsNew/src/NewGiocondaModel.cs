@@ -816,8 +816,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             {
                 var formatter = new BinaryFormatter();
                 var reportDescriptorCopy = (ReportDescriptor)formatter.Deserialize(stream);
-                var report = ReportDescriptor.ObjectFromDescriptor(reportDescriptorCopy);
-                return report;
+                return ReportDescriptor.ObjectFromDescriptor(reportDescriptorCopy);
             }
         }
 
@@ -1163,8 +1162,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         private static ImagesForSerialize GetImagesFromModel()
         {
             Dictionary<Guid, byte[]> images = GiocondaModel.GetElements<NewImageType>().OrderBy(e => e.Guid).ToDictionary(e => e.Guid, e => e.GetOriginalBytesForSaveIntoReport());
-            ImagesForSerialize result = new ImagesForSerialize { Images = images, Version = GetImagesVersion() };
-            return result;
+            return new ImagesForSerialize { Images = images, Version = GetImagesVersion() };
         }
 
         private static bool SaveCommonsDataIfNeeded()

@@ -390,8 +390,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 nHeight = maxSizePixel.Value;
                 nWidth = (int)(bfPhoto.Width * maxSizePixel.Value / bfPhoto.Height);
             }
-            TransformedBitmap transformedBitmap = FastResize(bfPhoto, nWidth, nHeight);
-            return transformedBitmap;
+            return FastResize(bfPhoto, nWidth, nHeight);
         }
 
         /// <summary>

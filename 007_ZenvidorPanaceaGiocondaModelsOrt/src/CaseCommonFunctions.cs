@@ -1708,8 +1708,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             // Compares GUIDs as strings in Guid.ToString's default lower-case hyphenated form, so
             // the argument must be written that way; returns null when the cephalometry has no
             // such structure.
-            var returnValue = ceph.GetStructureEntities().FirstOrDefault(e => (e.BoundTaxonomyElement as StructureDraw).NewStructure.Guid.ToString() == guidStructure);
-            return returnValue;
+            return ceph.GetStructureEntities().FirstOrDefault(e => (e.BoundTaxonomyElement as StructureDraw).NewStructure.Guid.ToString() == guidStructure);
         }
 
         #endregion

@@ -471,8 +471,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             Point negativePoint =
                 new Point {X = intialPoint.X + slopeLine.X, Y = intialPoint.Y + slopeLine.Y};
 
-            var landMarkLine = new Line(positivePoint, negativePoint);
-            return landMarkLine;
+            return new Line(positivePoint, negativePoint);
         }
 
         public static Line CalculateInfiniteLine(Line line)
@@ -491,8 +490,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             negativePoint.X = line.PointB.X + slopeLine.X;
             negativePoint.Y = line.PointB.Y + slopeLine.Y;
 
-            var newLine = new Line(positivePoint, negativePoint);
-            return newLine;
+            return new Line(positivePoint, negativePoint);
         }
 
         #endregion

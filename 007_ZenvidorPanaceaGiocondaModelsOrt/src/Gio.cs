@@ -253,17 +253,13 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         public static Case GetCaseFromGioBytes(byte[] file)
         {
             Gio archivoGio = GetGio(file);
-            Case caso = archivoGio == null ? GetCaseFromOldGio(file) : GetCaseFromGio(archivoGio);
-
-            return caso;
+            return archivoGio == null ? GetCaseFromOldGio(file) : GetCaseFromGio(archivoGio);
         }
 
         public static Case GetCaseFromGioPath(string file)
         {
             Gio archivoGio = GetGio(file);
-            Case caso = archivoGio == null ? GetCaseFromOldGio(file) : GetCaseFromGio(archivoGio);
-
-            return caso;
+            return archivoGio == null ? GetCaseFromOldGio(file) : GetCaseFromGio(archivoGio);
         }
 
         private static Case GetCaseFromGio(Gio archivoGio)
@@ -307,8 +303,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
         public static Case OldVersionDatConverter(string rutaDat)
         {
-            Case res = null;
-            return res;
+            return null;
         }
     }
 }

@@ -590,10 +590,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 // "N.D.".
                 List<Line> lines;
                 object calculo = CaseCommonFunctions.SolveCalculation(measure.Calculus, study.Cephalometry, out lines);
-                object studyValue2 = studyValue;
-                if (studyValue2 is double && calculo is double)
+                if (studyValue is double && calculo is double)
                 {
-                    valor = (double)studyValue2 - (double)calculo;
+                    valor = (double)studyValue - (double)calculo;
                     text = valor.ToString(DecimalStringConversion);
                 }
                 else
@@ -607,10 +606,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 // with no norm deviation it shows "-".
                 List<Line> lines;
                 object calculo = CaseCommonFunctions.SolveCalculation(measure.Calculus, study.Cephalometry, out lines);
-                object studyValue2 = studyValue;
-                if (studyValue2 is double && calculo is double)
+                if (studyValue is double && calculo is double)
                 {
-                    double diferencia = (double)studyValue2 - (double)calculo;
+                    double diferencia = (double)studyValue - (double)calculo;
                     if (measure.Norms != null && normaDeviation.Value != null)
                     {
                         double deviation = (double)normaDeviation.Value;
@@ -869,8 +867,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         /// </summary>
         private bool DependentStructuresVisible(Measure measure)
         {
-            bool visible = true;
-            return visible;
+            return true;
         }
 
         /// <summary>

@@ -160,8 +160,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         /// </returns>
         public DateTime Date()
         {
-            DateTime date = this._istudy.Date;
-            return date;
+            return this._istudy.Date;
         }
     }
 }
