@@ -766,18 +766,18 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         {
             GiocondaElementDescriptor.FullElements.Clear();
             report.Version = DateTime.Now;
-            byte[] bytes1 = bytes ?? GetReportSerializedByteArray(report); ;
+            byte[] reportBytes = bytes ?? GetReportSerializedByteArray(report); ;
             AddReportOnlyOnModel(report, GiocondaModel);
-            SaveReportOnDisk(report.Guid, bytes1);
-            report.FileHash = bytes1.HashString();
+            SaveReportOnDisk(report.Guid, reportBytes);
+            report.FileHash = reportBytes.HashString();
             if (SetReportFromServer != null)
             {
-                SetReportFromServer(bytes1, report.Guid + ".rpt", report.Version, report.FileHash);
+                SetReportFromServer(reportBytes, report.Guid + ".rpt", report.Version, report.FileHash);
             }
             SaveCommonsDataIfNeeded();
             SaveImagesDataIfNeeded();
 
-            return bytes1;
+            return reportBytes;
         }
 
         /// <summary>
@@ -790,12 +790,12 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         }
         private static void RearrangeReports(IList<Report> allReport)
         {
-            var current = allReport.FirstOrDefault(e => e.Guid.Equals(AuxiliarFrontalGuid));
-            var current1 = allReport.FirstOrDefault(e => e.Guid.Equals(AuxiliarLateralGuid));
-            allReport.Remove(current);
-            allReport.Insert(0, current);
-            allReport.Remove(current1);
-            allReport.Insert(0, current1);
+            var auxiliarFrontal = allReport.FirstOrDefault(e => e.Guid.Equals(AuxiliarFrontalGuid));
+            var auxiliarLateral = allReport.FirstOrDefault(e => e.Guid.Equals(AuxiliarLateralGuid));
+            allReport.Remove(auxiliarFrontal);
+            allReport.Insert(0, auxiliarFrontal);
+            allReport.Remove(auxiliarLateral);
+            allReport.Insert(0, auxiliarLateral);
         }
 
         public static byte[] GetReportSerializedByteArray(Report report, bool insertImages = false)
@@ -816,8 +816,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             {
                 var formatter = new BinaryFormatter();
                 var reportDescriptorCopy = (ReportDescriptor)formatter.Deserialize(stream);
-                var report = ReportDescriptor.ObjectFromDescriptor(reportDescriptorCopy);
-                return report;
+                return ReportDescriptor.ObjectFromDescriptor(reportDescriptorCopy);
             }
         }
 
@@ -1163,8 +1162,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         private static ImagesForSerialize GetImagesFromModel()
         {
             Dictionary<Guid, byte[]> images = GiocondaModel.GetElements<NewImageType>().OrderBy(e => e.Guid).ToDictionary(e => e.Guid, e => e.GetOriginalBytesForSaveIntoReport());
-            ImagesForSerialize result = new ImagesForSerialize { Images = images, Version = GetImagesVersion() };
-            return result;
+            return new ImagesForSerialize { Images = images, Version = GetImagesVersion() };
         }
 
         private static bool SaveCommonsDataIfNeeded()

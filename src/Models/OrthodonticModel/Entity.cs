@@ -471,8 +471,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             Point negativePoint =
                 new Point {X = intialPoint.X + slopeLine.X, Y = intialPoint.Y + slopeLine.Y};
 
-            var landMarkLine = new Line(positivePoint, negativePoint);
-            return landMarkLine;
+            return new Line(positivePoint, negativePoint);
         }
 
         public static Line CalculateInfiniteLine(Line line)
@@ -482,7 +481,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             // (80,0) to (-70,0). Equal points give NaN coordinates.
             Vector slopeLine = line.PointA - line.PointB;
             slopeLine.Normalize();
-            slopeLine = Vector.Multiply(((double) 70), slopeLine);
+            slopeLine = Vector.Multiply(70, slopeLine);
 
             var positivePoint =
                 new Point {X = line.PointA.X + slopeLine.X, Y = line.PointA.Y + slopeLine.Y};
@@ -491,8 +490,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             negativePoint.X = line.PointB.X + slopeLine.X;
             negativePoint.Y = line.PointB.Y + slopeLine.Y;
 
-            var newLine = new Line(positivePoint, negativePoint);
-            return newLine;
+            return new Line(positivePoint, negativePoint);
         }
 
         #endregion
