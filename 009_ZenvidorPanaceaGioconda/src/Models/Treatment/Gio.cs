@@ -32,8 +32,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
         {
             try
             {
-                var gio = (Gio)GlobalCommonFunctions.DeserializeObject(ruta);
-                return gio;
+                return (Gio)GlobalCommonFunctions.DeserializeObject(ruta);
             }
             catch (Exception)
             {

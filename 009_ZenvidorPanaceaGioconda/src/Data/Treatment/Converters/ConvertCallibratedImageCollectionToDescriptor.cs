@@ -47,9 +47,7 @@ namespace Zenvidor.Panacea.Gioconda.Data.Treatment.Converters
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             List<CalibratedImageDescriptor> calibratedImageDescriptorList = (List<CalibratedImageDescriptor>)value;
-            ImageCollection imageCollection = new ImageCollection();
-
-            return imageCollection;
+            return new ImageCollection();
         }
     }
 }

@@ -60,8 +60,7 @@ namespace Zenvidor.Panacea.Gioconda.Data.Treatment.Converters
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             LayerStudyDescriptor o = (LayerStudyDescriptor)value;
-            LayersStudy data = null;
-            return data;
+            return null;
         }
     }
 }

@@ -66,8 +66,7 @@ namespace Zenvidor.Panacea.Gioconda.Data.Treatment.Converters
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             List<StudyDescriptor> studyDescriptorList = (List<StudyDescriptor>)value;
-            List<Study> o = new List<Study>();
-            return o;
+            return new List<Study>();
         }
     }
 }

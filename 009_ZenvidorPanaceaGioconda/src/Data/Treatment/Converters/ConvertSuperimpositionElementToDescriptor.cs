@@ -46,8 +46,7 @@ namespace Zenvidor.Panacea.Gioconda.Data.Treatment.Converters
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             SuperImpositionElementDescriptor data = (SuperImpositionElementDescriptor)value;
-            SuperImpositionElement o = null;
-            return o;
+            return null;
         }
     }
 }
