@@ -262,7 +262,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                 {
                     var clinics = (System.Collections.Generic.Dictionary<int, Zenvidor.Panacea.Gioconda.GiocondaServiceReference.ClinicaDescriptor>)System.Windows.Application.Current.Properties["Clinics"];
                     ClinicaString = clinics[IdClinica].Name;
-                    ClinicaColor= (System.Windows.Media.SolidColorBrush)
+                    ClinicaColor=
                                 new  System.Windows.Media.SolidColorBrush(
                                 (System.Windows.Media.Color) 
                                 System.Windows.Media.ColorConverter.ConvertFromString(clinics[IdClinica].Color));

@@ -71,7 +71,7 @@ namespace Zenvidor.Panacea.Gioconda.Data.Treatment.Converters
             o.TreatmentData.SetPrescriptor(prescriptor);
             // The sex string goes through the string overload of ConvertSexType. "F" or "f" gives
             // Female, and any other text, including an empty string, gives Male.
-            Patient patient = new Patient(data.TreatmentData.Patient.IdPatientClinic, data.TreatmentData.Patient.PatientName, data.TreatmentData.Patient.PatientLastName, data.TreatmentData.Patient.BirthDay, (Sex)ConvertSexType(data.TreatmentData.Patient.Sex), (Race)data.TreatmentData.Patient.Race, data.TreatmentData.Patient.Observ);
+            Patient patient = new Patient(data.TreatmentData.Patient.IdPatientClinic, data.TreatmentData.Patient.PatientName, data.TreatmentData.Patient.PatientLastName, data.TreatmentData.Patient.BirthDay, ConvertSexType(data.TreatmentData.Patient.Sex), (Race)data.TreatmentData.Patient.Race, data.TreatmentData.Patient.Observ);
             o.TreatmentData.SetPatient(patient);
             o.IsLocked = data.IsLocked;
             // The consultant is filled field by field into the object the new treatment already
