@@ -440,9 +440,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                 }
                 else
                 {
-                    var dt = _CalibratedBitmap();
-                    if (dt != null)
-                        proporcion = dt.Height/dt.Width;
+                    var calibratedBitmap = _CalibratedBitmap();
+                    if (calibratedBitmap != null)
+                        proporcion = calibratedBitmap.Height/calibratedBitmap.Width;
                 }
                 return proporcion > 1 ? proporcion : 1/proporcion;
             }
@@ -465,9 +465,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                 }
                 else
                 {
-                    var dt = _CalibratedBitmap();
-                    if (dt != null)
-                        longSideinches = dt.PixelHeight > dt.PixelWidth ? dt.PixelHeight/Dpi : dt.PixelWidth/Dpi;
+                    var calibratedBitmap = _CalibratedBitmap();
+                    if (calibratedBitmap != null)
+                        longSideinches = calibratedBitmap.PixelHeight > calibratedBitmap.PixelWidth ? calibratedBitmap.PixelHeight/Dpi : calibratedBitmap.PixelWidth/Dpi;
                 }
 
                 return longSideinches;

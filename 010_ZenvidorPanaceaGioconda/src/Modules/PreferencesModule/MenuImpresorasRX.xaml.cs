@@ -208,9 +208,9 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
             SettingNode settingsNode = Settings.GetNode("ImpresorasRx");
             foreach (var attribute in settingsNode.GetAttributesNames())
             {
-                var nuevn = new ImpresoraStruct(attribute.Replace('_', ' '),
-                                                settingsNode.GetAttribute(attribute));
-                tempList.Add(nuevn);
+                var impresora = new ImpresoraStruct(attribute.Replace('_', ' '),
+                                                    settingsNode.GetAttribute(attribute));
+                tempList.Add(impresora);
             }
 
             foreach (var impresoraStruct in tempList.OrderBy(e => e.OrdenPreferencia))
