@@ -497,13 +497,13 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         _vv1.Moving += _vv_Moving;
         // One-way bindings to the overlay's zoom make the markers and the line follow its zoom
         // level.
-        Binding binding_1 = new Binding
+        Binding vv1ZoomBinding = new Binding
         {
           Path = new PropertyPath(NavigationControl.ZoomProperty),
           Source = _navigationControlForVV,
           Mode = BindingMode.OneWay
         };
-        BindingOperations.SetBinding(_vv1, Entity.ZoomProperty, binding_1);
+        BindingOperations.SetBinding(_vv1, Entity.ZoomProperty, vv1ZoomBinding);
         _menuEdEstudio.CurrentActionPopup.StepDescription.Text = "Introduzca el segundo punto";
       }
       else if (_vv2 == null)
@@ -511,13 +511,13 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         
         _vv2 = new ControlPointEntity(_navigationControlForVV.InkCanvas, PuntoImagen);
         _vv2.Moving += _vv_Moving;
-        Binding binding_2 = new Binding
+        Binding vv2ZoomBinding = new Binding
         {
           Path = new PropertyPath(NavigationControl.ZoomProperty),
           Source = _navigationControlForVV,
           Mode = BindingMode.OneWay
         };
-        BindingOperations.SetBinding(_vv2, Entity.ZoomProperty, binding_2);
+        BindingOperations.SetBinding(_vv2, Entity.ZoomProperty, vv2ZoomBinding);
         _menuEdEstudio.CurrentActionPopup.StepDescription.Text = "Corrija los puntos si es necesario y pulse Aceptar cuando haya terminado";
         _3ActionControlNew.botonAceptarVV.IsEnabled = true;
 
@@ -527,13 +527,13 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         // The guideline Grosor setting is divided by 10, so a setting of 20 gives a thickness of
         // 2.
         _lineVV.Thickness = EasyPreferences.Settings.GuidelinesSettings.Grosor / 10.0;
-        Binding binding_3 = new Binding
+        Binding lineZoomBinding = new Binding
         {
           Path = new PropertyPath(NavigationControl.ZoomProperty),
           Source = _navigationControlForVV,
           Mode = BindingMode.OneWay
         };
-        BindingOperations.SetBinding(_lineVV, Entity.ZoomProperty, binding_3);
+        BindingOperations.SetBinding(_lineVV, Entity.ZoomProperty, lineZoomBinding);
 
         // The title is read from the first AssemblyTitleAttribute of the resource assembly, which
         // must carry one or the index below throws.
