@@ -697,9 +697,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             Windows.Point? intersectionPoint = null;
 
 
-            // Parametric solution for where the infinite lines meet: positionAlongA is the position along
-            // line A, where 0 is lineaAPunto1 and 1 is lineaAPunto2. Values outside 0..1 are still
-            // returned, because lines, not segments, are intersected.
+            // Parametric solution for where the infinite lines meet: positionAlongA is the position
+            // along line A, where 0 is lineaAPunto1 and 1 is lineaAPunto2. Values outside 0..1 are
+            // still returned, because lines, not segments, are intersected.
             double denominator =
                 (lineaAPunto1.Y - lineaBPunto1.Y) * (lineaBPunto2.X - lineaBPunto1.X) -
                 (lineaAPunto1.X - lineaBPunto1.X) * (lineaBPunto2.Y - lineaBPunto1.Y);

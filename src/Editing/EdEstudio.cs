@@ -1043,7 +1043,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                 Canvas.SetTop(this.imagenPuntoDescripcion, 0.0);
 
                 // The canvas's longer side is set to the hex constant and the other side follows
-                // the image's aspect ratio. inkToImageScale converts ink-canvas coordinates into image pixels.
+                // the image's aspect ratio. inkToImageScale converts ink-canvas coordinates into
+                // image pixels.
                 // The image is then shifted so the sample point lands under the yellow 20-pixel
                 // dot at the canvas center, and the whole canvas is shown at a quarter of its
                 // size.
@@ -1076,8 +1077,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
                     this.canvasDescripcion.LayoutTransform = new ScaleTransform(0.25, 0.25);
                     this.imagenPuntoDescripcion.Height = this.imagenPuntoDescripcion.Source.Height;
                     this.imagenPuntoDescripcion.Width = this.imagenPuntoDescripcion.Source.Width;
-                    // Worked example: with inkToImageScale equal to 3, a sample point at (400, 500) is pixel
-                    // (1200, 1500). The image's left edge is therefore set to the canvas
+                    // Worked example: with inkToImageScale equal to 3, a sample point at (400, 500)
+                    // is pixel (1200, 1500). The image's left edge is therefore set to the canvas
                     // half-width minus 1200.
                     Canvas.SetLeft(this.imagenPuntoDescripcion, -(samplePointPosition.X * inkToImageScale) + (this.canvasDescripcion.Width / 2.0));
                     Canvas.SetTop(this.imagenPuntoDescripcion, -(samplePointPosition.Y * inkToImageScale) + (this.canvasDescripcion.Height / 2.0));

@@ -1,5 +1,5 @@
-// Tests of GestionaLinkService's client of the remote patient and file store (GestionaRequest), run against
-// the Gestiona stand-in server (stubs/GestionaServer) started in this process on a free port.
+// Tests of GestionaLinkService's client of the remote patient and file store (GestionaRequest),
+// run against the Gestiona stand-in server (stubs/GestionaServer) started in this process on a free port.
 extern alias GestionaServer;
 
 using System;

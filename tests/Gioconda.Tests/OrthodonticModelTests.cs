@@ -1,5 +1,5 @@
-// Tests of the orthodontic model (Models.OrthodonticModel) that saving and opening a .gio rests on. None of the
-// part's three jobs loads under Mono: a Case builds a Study (field of type Color, PresentationCore)
+// Tests of the orthodontic model (Models.OrthodonticModel) that saving and opening a .gio rests
+// on. None of the model's three jobs loads under Mono: a Case builds a Study (field of type Color, PresentationCore)
 // and holds a Models.Treatment.Patient (its type initializer needs PresentationFramework); Gio.Save
 // and Gio.GetGio go through GlobalCommonFunctions (field of a PresentationCore type), GetGio first
 // sets Entity.CalculateDependants (Entity has a Canvas field) and, on a file that isn't a case,

@@ -1,5 +1,5 @@
-// Tests of the old treatment model (Models.Treatment) that opening an old .gio rests on: the file holds a
-// TreatmentDescriptor, written and read with BinaryFormatter, from which ConvertTreatmentToDescriptor
+// Tests of the old treatment model (Models.Treatment) that opening an old .gio rests on: the file
+// holds a TreatmentDescriptor, written and read with BinaryFormatter, from which ConvertTreatmentToDescriptor
 // rebuilds the treatment. Under Mono neither the converters (WPF IValueConverters), nor Treatment
 // (its Patient is a DependencyObject with framework metadata), nor Gio.GetGio (GlobalCommonFunctions
 // has WPF-typed fields) load, so their error paths are not tested here: only the model's own file

@@ -1,7 +1,8 @@
 /*
  * Data contracts of the Gestiona web handler, which can't be had: the descriptors that the
- * service proxies and the client name. Written from their callers (ReporterModule, GestionaLinkService and the case and start screens),
- * with only the members they read or write; a descriptor that no caller opens stays empty.
+ * service proxies and the client name. Written from their callers (ReporterModule,
+ * GestionaLinkService and the case and start screens), with only the members they read or write;
+ * a descriptor that no caller opens stays empty.
  * [Serializable] because GestionaRequest passes the serializable types of this namespace as
  * known types when it writes a call's parameters. The stand-in server (stubs/GestionaServer)
  * compiles this file too, so both ends share the contracts.

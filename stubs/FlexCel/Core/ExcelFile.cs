@@ -1,7 +1,7 @@
 /*
  * Stand-in for FlexCel's FlexCel.Core.ExcelFile (FlexCel is not served by any registry). The
- * workbook surface that ExcelFunctions (ReporterModule) and ListadoComponentesAnalisisMenu (CephConfigModule)
- * call, and nothing else. Rows, columns and sheets are 1-based; widths are in 1/256 of a
+ * workbook surface that ExcelFunctions (ReporterModule) and ListadoComponentesAnalisisMenu
+ * (CephConfigModule) call, and nothing else. Rows, columns and sheets are 1-based; widths are in 1/256 of a
  * character and heights in 1/20 of a point, as the callers pass them. XlsFile does the work.
  */
 using System.IO;

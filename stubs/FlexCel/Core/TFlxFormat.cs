@@ -1,6 +1,7 @@
 /*
  * Stand-in for FlexCel's FlexCel.Core.TFlxFormat: a cell format (borders, fill, font, alignment,
- * wrapping) with only the members CephConfigModule and ReporterModule set. ExcelFile hands out copies of it.
+ * wrapping) with only the members CephConfigModule and ReporterModule set. ExcelFile hands out
+ * copies of it.
  */
 namespace FlexCel.Core
 {
