@@ -1087,7 +1087,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons.ScriptCommons
         /// for i = 0, 3, 6, ..., (i + 1) / 3 equals i / 3, the segment index. With no hit it
         /// returns false, segment 0 and position -1.
         /// </summary>
-        public static bool HitedCurve(PointCollection path, Point clickPoint, out int segment, out double relativeSegmentPositionHited, double minDistanceForSegmentHit = 0.5)
+        public static bool HitedCurve(PointCollection path, Point clickPoint, out int segment, out double relativeSegmentPositionHited, double minDistanceForSegmentHit = MinDistanceForSegmentHit)
         {
             double? relativeSegmentPosition, newMinDistance;
             var minDistance = Double.MaxValue;
