@@ -293,7 +293,7 @@ namespace Zenvidor.Panacea.Gioconda
             if (ListBoxConfiguration.SelectedItem != null)
             {
                 _selectConfiguration = (Models.NewTaxonomy.Configuration)ListBoxConfiguration.SelectedItem;
-                TextBox_Configuracion.Text = (String)_selectConfiguration.Name;
+                TextBox_Configuracion.Text = _selectConfiguration.Name;
                 // The combo handler is attached here, so this refills the report list with the
                 // model reports of the configuration's projection before they are selected below.
                 FillComboProyecciones(_selectConfiguration.Projection);

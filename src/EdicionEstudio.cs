@@ -249,10 +249,9 @@ namespace Zenvidor.Panacea.Gioconda
                 newCase.ActiveStudy.Images.Add(newImage);
             }
 
-            // The layer is cast to LayerBase to reach its Entities; the typed foreach casts every
-            // element to the legacy point type, so an element of another type throws
-            // InvalidCastException.
-            foreach (OldDistinctivePointEntity point in ((LayerBase)treatment.StudyCollection.FirstOrDefault().LayersStudy.DistinctivePointLayer).Entities)
+            // The typed foreach casts every element of the layer's Entities to the legacy point
+            // type, so an element of another type throws InvalidCastException.
+            foreach (OldDistinctivePointEntity point in treatment.StudyCollection.FirstOrDefault().LayersStudy.DistinctivePointLayer.Entities)
             {
                 // Points are matched by their abbreviation; a point with no counterpart in the new
                 // taxonomy is skipped silently.

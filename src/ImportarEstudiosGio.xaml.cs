@@ -410,7 +410,7 @@ namespace Zenvidor.Panacea.Gioconda
                 }
 
 
-                ((GiocondaMainWindow)_parentWindow).IsModifiedCase = true;
+                _parentWindow.IsModifiedCase = true;
                 // The changes stay in memory; the message tells the user they are written when the
                 // case is next saved.
                 CustomMessage.Show("Importacion realizada con éxito", "La importación se ha realizado con éxito. Los cambios se guardarán la próxima vez que guarde el caso.", MessageBoxButton.OK, CustomMessageType.Information);
@@ -446,7 +446,7 @@ namespace Zenvidor.Panacea.Gioconda
             FicheroDescriptor fd = new FicheroDescriptor()
             {
                 BinaryFile = bytes,
-                TamanyoFichero = (long)bytes.Length,
+                TamanyoFichero = bytes.Length,
                 TipoFichero = FicheroType.FotoImagen,
                 IdMembershipCreadorFichero = GestionaRequest.GetProfesionalLogadoId,
                 IdCarpetaAlmacenFichero = idCarpetaAlmacenFichero,

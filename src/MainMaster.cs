@@ -1435,7 +1435,7 @@ namespace Zenvidor.Panacea.Gioconda
         {
             if (_requests.ContainsKey(gestionaRequest))
             {
-                var progress = (double)readedBytes / (double)totalBytes * 100f;
+                var progress = readedBytes / (double)totalBytes * 100f;
             }
             else
             {
@@ -1689,7 +1689,7 @@ namespace Zenvidor.Panacea.Gioconda
         /// </summary>
         private void WrittingImage(GestionaRequest gestionaRequest, long writtenBytes, long totalBytes)
         {
-            var progress = (double)writtenBytes / (double)totalBytes * 100f;
+            var progress = writtenBytes / (double)totalBytes * 100f;
             var parametreTag = ((KeyValuePair<int, int>)gestionaRequest.Tag);
             if (_mensajesPorcentajeCargandoImagenes.Count > (parametreTag.Key - 1))
             {
@@ -1802,7 +1802,7 @@ namespace Zenvidor.Panacea.Gioconda
         /// </summary>
         private void WrittingGio(GestionaRequest gestionaRequest, long writtenBytes, long totalBytes)
         {
-            var progress = (double)writtenBytes / (double)totalBytes * 100f;
+            var progress = writtenBytes / (double)totalBytes * 100f;
 
             Cargando.SetMensajeCargando("Guardando caso...  Completado " + (int)progress + "%");
         }

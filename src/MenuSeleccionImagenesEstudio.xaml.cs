@@ -177,7 +177,7 @@ namespace Zenvidor.Panacea.Gioconda
 		public override void Initialize()
 		{
 			Log.AddEntry("MenuSeleccionImagenesEstudio Inicializado", LogType.FullLog, VerboseMode.ApplicationState);
-			_study = ((GiocondaWindow)(GiocondaMainWindow)ParentWindow).ActiveStudy;
+			_study = ((GiocondaMainWindow)ParentWindow).ActiveStudy;
 			_cephalometry = StudyImages.Cephalometry;
 
 			CargarCalibratedImages();
@@ -375,7 +375,7 @@ namespace Zenvidor.Panacea.Gioconda
 
                     Ficha ficha = new Ficha
                     {
-                        ImagenFicha = (BitmapSource)Models.NewTaxonomy.Descriptors.Constants.ConvertArrayToImage(pair.Value)
+                        ImagenFicha = Models.NewTaxonomy.Descriptors.Constants.ConvertArrayToImage(pair.Value)
                     };
                     ficha.NombreFicha = metaDataFicha.Fields[1].Value;
 
@@ -458,7 +458,7 @@ namespace Zenvidor.Panacea.Gioconda
 			{
 				DeleteImage(ficha.AssociatedId.Remove(0, 1));
 			}
-			((GiocondaWindow) (GiocondaMainWindow) ParentWindow).IsModifiedCase = true;
+			((GiocondaMainWindow)ParentWindow).IsModifiedCase = true;
 
 			// Actualizamos el Case
 			Case.ThumbNails = null;
@@ -555,7 +555,7 @@ namespace Zenvidor.Panacea.Gioconda
 
 					try
 					{
-						sourceImage = image.GetThumbnail(StudyImages.IdClinic, (Int64)2048);
+						sourceImage = image.GetThumbnail(StudyImages.IdClinic, 2048);
 					}
 					catch
 					{
@@ -624,7 +624,7 @@ namespace Zenvidor.Panacea.Gioconda
 
 					try
 					{
-						sourceImage = image.GetThumbnail(StudyImages.IdClinic, (Int64)2048);
+						sourceImage = image.GetThumbnail(StudyImages.IdClinic, 2048);
 					}
 					catch
 					{
@@ -935,7 +935,7 @@ namespace Zenvidor.Panacea.Gioconda
 						StudyImages.Images.Remove(StudyImages.MainImage);
 					}
 
-					((GiocondaWindow) (GiocondaMainWindow) ParentWindow).IsModifiedCase = true;
+					((GiocondaMainWindow)ParentWindow).IsModifiedCase = true;
 
 					_fichaTemporal.Changed = false;
 
@@ -1146,7 +1146,7 @@ namespace Zenvidor.Panacea.Gioconda
 					SetCalibrateImage(photo, "Imagén escaneada.jpg", bytes, AlbumViewer.SelectedItem, 1, 1);
 				}
 				((GiocondaMainWindow)ParentWindow).Case.AddImage(photo);
-				((GiocondaWindow) (GiocondaMainWindow) ParentWindow).IsModifiedCase = true;
+				((GiocondaMainWindow)ParentWindow).IsModifiedCase = true;
 			}
 			catch (Exception ex)
 			{
@@ -1557,7 +1557,7 @@ namespace Zenvidor.Panacea.Gioconda
 				fichaDrop.ImagenFicha = fichaDrag.ImagenFicha;
 				fichaDrop.IsForUploading = fichaDrag.IsForUploading;
 
-				((GiocondaWindow)(GiocondaMainWindow)ParentWindow).IsModifiedCase = true;
+				((GiocondaMainWindow)ParentWindow).IsModifiedCase = true;
 				if (fichas[fichaDrop].ImageType.NewImageTypeKind == NewImageTypeKind.MarginalAdditionals)
 				{
 					fichas[fichaDrop].ImageSettings.Clear();
@@ -1604,7 +1604,7 @@ namespace Zenvidor.Panacea.Gioconda
 			fichaDrop.ImagenFicha = fichaDrag.ImagenFicha;
 			fichaDrop.IsForUploading = fichaDrag.IsForUploading;
 
-			((GiocondaWindow)(GiocondaMainWindow)ParentWindow).IsModifiedCase = true;
+			((GiocondaMainWindow)ParentWindow).IsModifiedCase = true;
 
 			fichaDrop.ImagenFicha = fichaDrag.ImagenFicha;
 			Log.AddEntry("Arrastrada imagen con Name: " + fichaDrop.NombreFicha + " IsForUploading: " + fichaDrop.IsForUploading, LogType.FullLog, VerboseMode.ApplicationProcess);

@@ -296,7 +296,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
                         report_button.ReportType = ReportType.VTO;
                         WrapPanel_Especiales.Children.Add(report_button);
                     }
-                    else if (report.IsSuperPosition || ((GiocondaElement)report).GetDependants<SketchElement>().Any(e1 => e1.SuperpositionNewDistintivePoint != null && e1.SuperpositionReferenceLineDraw != null))
+                    else if (report.IsSuperPosition || report.GetDependants<SketchElement>().Any(e1 => e1.SuperpositionNewDistintivePoint != null && e1.SuperpositionReferenceLineDraw != null))
                     {
                         // Sets the flag on the in-memory report, so a report detected only through
                         // its sketch elements is afterwards treated as a superposition.

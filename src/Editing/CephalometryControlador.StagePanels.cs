@@ -401,7 +401,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 // then is the treatment attached and made current, and the VTO controller
                 // installed.
                 var newTreatment = new Treatment(Study, "Nuevo_VTO", TreatmentTypeEnum.VTO);
-                ((GiocondaWindow)_parentWindow).IsModifiedCase = true;
+                _parentWindow.IsModifiedCase = true;
                 _estudioWindow.ActualStudiable = newTreatment;
                 GiocondaMainWindow mainWindow = _parentWindow;
                 EdEstudio estudioWindow = _estudioWindow;
@@ -434,7 +434,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 SelectEntity(null, true);
                 Cargando.MostrarVentanaCargando("Creando nuevo STO...");
                 var newTreatment = new Treatment(Study, "Nuevo_STO", TreatmentTypeEnum.STO);
-                ((GiocondaWindow)_parentWindow).IsModifiedCase = true;
+                _parentWindow.IsModifiedCase = true;
                 _estudioWindow.ActualStudiable = newTreatment;
                 var mainWindow = _parentWindow;
                 var estudioWindow = _estudioWindow;
@@ -466,7 +466,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 SelectEntity(null, true);
                 Cargando.MostrarVentanaCargando("Creando nuevo predicción de crecimiento...");
                 var growthPred = new Treatment(Study, "Crecimiento", TreatmentTypeEnum.Crecmiento);
-                ((GiocondaWindow)_parentWindow).IsModifiedCase = true;
+                _parentWindow.IsModifiedCase = true;
                 _estudioWindow.ActualStudiable = growthPred;
                 var mainWindow = _parentWindow;
                 Dispose();
@@ -582,13 +582,13 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         private void CreateCentricRelationStudy(Double x, Double y)
         {
             Cargando.MostrarVentanaCargando("Creando nuevo Estudio en relación céntrica...");
-            ((GiocondaWindow)_parentWindow).IsModifiedCase = true;
+            _parentWindow.IsModifiedCase = true;
             ListStructuresRelated.RemoveReport(ReportVTO.Instance);
             SelectEntity(null, true);
             var factory = new Controladores.ControladorCefalometry.DerivatedStudiesFactory(_estudioWindow.ActualStudy, NavigationControl);
             var newStudy = factory.BuildCentricRelationStudy(x, y);
-            ((GiocondaWindow)_parentWindow).Case.AddStudy(newStudy);
-            ((GiocondaWindow)_parentWindow).Case.ActiveStudy = newStudy;
+            _parentWindow.Case.AddStudy(newStudy);
+            _parentWindow.Case.ActiveStudy = newStudy;
             // Copied before Dispose because Dispose sets _parentWindow to null.
             var mainWindow = _parentWindow;
             _estudioWindow.ActualControlador.Dispose();

@@ -105,7 +105,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 && !ListStructuresRelated.ManualNotInsertedStructuresRelated.Any(
                     e =>
                         !ManualStructurePoints.List.ContainsKey(
-                            ((GiocondaElement)e.Structure).Guid.ToString())
+                            e.Structure.Guid.ToString())
                 )
             )
             {

@@ -1571,7 +1571,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing {
             if (_calibratedImageFoto != null)
                 initialized = controlNavigation.InicializarImagenes(_calibratedImageRadio.GetOriginalBitmap(), _calibratedImageFoto.GetOriginalBitmap(), _calibratedImageRadio.ImageSettings, _calibratedImageFoto.ImageSettings);
             else
-                initialized = controlNavigation.InicializarImagenes(_calibratedImageRadio.GetOriginalBitmap(), (BitmapSource)null, _calibratedImageRadio.ImageSettings, (IDictionary<string, double>)null);
+                initialized = controlNavigation.InicializarImagenes(_calibratedImageRadio.GetOriginalBitmap(), null, _calibratedImageRadio.ImageSettings, null);
             if (initialized){
         
                 int rotateBy = 0;

@@ -264,7 +264,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             var stage = (StagesSTO)genericStage;
             // Cleared on every change; the stage helpers below add the points they make visible.
             _listVisiblePoints.Clear();
-            ((GiocondaWindow)_parentWindow).IsModifiedCase = true;
+            _parentWindow.IsModifiedCase = true;
 
             // _previousStage holds the outgoing stage. CoordinationArcades uses it to tell a real
             // stage change from re-entering the same stage.
@@ -562,7 +562,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                             ReferencesCenters.Add(d.BoundTaxonomyElement.Guid.ToString(), highermesial.Position);
                         }
                         _listVisiblePoints.Add(d);
-                        PuntoB = (DistinctivePointEntity)d;
+                        PuntoB = d;
                         break;
                     default:
                         break;
@@ -599,7 +599,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                 {
                     case "5545de42-8ae3-4535-9c63-d1bd411fd558":
                         _listVisiblePoints.Add(d);
-                        occlusal = (DistinctivePointEntity)d;
+                        occlusal = d;
                         break;
                     default:
                         break;

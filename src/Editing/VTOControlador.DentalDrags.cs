@@ -40,7 +40,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
         /// </summary>
         static Point GetPuntoCCPostion(string guidCC, Cephalometry ceph)
         {
-            NewDistinctivePoint puntoCC = NewGiocondaModel.GetNewGiocondaModel().GetDistinctivePoints(((DistinctivePointEntity)ceph.AddedDistinctivePoints.FirstOrDefault()).BoundTaxonomyElement.GuidProjection.Value).First(e => e.Guid.ToString() == guidCC);
+            NewDistinctivePoint puntoCC = NewGiocondaModel.GetNewGiocondaModel().GetDistinctivePoints(ceph.AddedDistinctivePoints.FirstOrDefault().BoundTaxonomyElement.GuidProjection.Value).First(e => e.Guid.ToString() == guidCC);
             DistinctivePointEntity puntoCCEntity = new DistinctivePointEntity(puntoCC, ceph);
             return puntoCCEntity.GetCalculatedPosition() ?? new Point();
         }
@@ -410,7 +410,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 
 				GenericLog<Commons.Log>.AddEntry("GetPuntoFromLocalList",103);
 				GenericLog<Commons.Log>.AddEntry("Treatment InicialPointsPerfilInferior First",103);
-			    Point positionPorMoverPuntoI = ((List<Point>) ((Dictionary<Enum, object>) Treatment.Values)[VTOValueType.DesplazamientoPerfilInferior]).First();
+			    Point positionPorMoverPuntoI = ((List<Point>)Treatment.Values[VTOValueType.DesplazamientoPerfilInferior]).First();
 				GenericLog<Commons.Log>.AddEntry("Treatment InicialPointsPerfilInferior First",103);
 				// Soft tissue follows two thirds of the incisor's horizontal displacement and none
 				// of its vertical one. For example, an incisor moved 3 units in X shifts the
@@ -418,7 +418,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 				TranslateTransform tt = new TranslateTransform((diferencias.X * 2) / 3, 0);
 				List<Point> newPointsPerfilInferior = new List<Point>();
 				GenericLog<Commons.Log>.AddEntry("Treatment InicialPointsPerfilInferior",103);
-				List<Point> puntosIniciales = (List<Point>) ((Dictionary<Enum, object>) Treatment.Values)[VTOValueType.DesplazamientoPerfilInferior];
+				List<Point> puntosIniciales = (List<Point>)Treatment.Values[VTOValueType.DesplazamientoPerfilInferior];
 				GenericLog<Commons.Log>.AddEntry("Treatment InicialPointsPerfilInferior",103);
 				// Walks the initial points three at a time, taking the neighbours at i-1 and i+1
 				// around each index. The list is rebuilt in its original order. For 7 points, i =
@@ -475,7 +475,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
 			    // Each soft point is reset from its stored initial position, keyed by its taxonomy
 			    // GUID string. It is then shifted with the same rule as the profile curve, so the
 			    // points stay on the moved curve.
-			    Dictionary<string, Point> puntosLocalesIniciales = (Dictionary<string, Point>) ((Dictionary<Enum, object>) Treatment.Values)[VTOValueType.PerfilBlandoInferior];
+			    Dictionary<string, Point> puntosLocalesIniciales = (Dictionary<string, Point>)Treatment.Values[VTOValueType.PerfilBlandoInferior];
 				GenericLog<Commons.Log>.AddEntry("Treatment DistintivePointsPerfilInferior",103);
 				// When a point's GUID is missing from the dictionary, the base cephalometry's
 				// point with the fixed GUID is fetched, hidden, and added to the stored dictionary

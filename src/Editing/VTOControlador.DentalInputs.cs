@@ -360,7 +360,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             {
                 // Points whose Guid matches none of the cases are skipped. The first two kinds are
                 // only shown; the other four also get their own Moving handler.
-                switch (((OrthodonticElement)point).BoundTaxonomyElement.Guid.ToString())
+                switch (point.BoundTaxonomyElement.Guid.ToString())
                 {
                     case "965bf0ae-33f9-49e8-908c-76e7dc163216":
                         _listVisiblePoints.Add(point);
@@ -370,22 +370,22 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                         break;
                     case "52c4ed1d-2772-4a3e-82f3-6f82ebc99586":
                         _listVisiblePoints.Add(point);
-                        ((Entity)point).Moving += PuntoISMoving;
+                        point.Moving += PuntoISMoving;
                         // If several points match this Guid, the last one reached in the loop is
                         // kept.
                         tmpPoint = point;
                         break;
                     case "8a9db6bb-cca9-41c7-8e54-69b48a83bfbd":
                         _listVisiblePoints.Add(point);
-                        ((Entity)point).Moving += PuntoASMoving;
+                        point.Moving += PuntoASMoving;
                         break;
                     case "9cb37e17-e0b8-41b5-a766-1496b1e8efd7":
                         _listVisiblePoints.Add(point);
-                        ((Entity)point).Moving += PuntoLSMoving;
+                        point.Moving += PuntoLSMoving;
                         break;
                     case "c16d0836-76f3-459f-a72a-3101f9f47205":
                         _listVisiblePoints.Add(point);
-                        ((Entity)point).Moving += PuntoDMSMoving;
+                        point.Moving += PuntoDMSMoving;
                         break;
                 }
             }
@@ -448,10 +448,10 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             {
                 // Only the first point with this Guid is shown and wired up, because the loop
                 // breaks on the first match.
-                if (((OrthodonticElement)point).BoundTaxonomyElement.Guid.ToString() == "be38042a-9c04-43f1-8f45-f86c41772aa8")
+                if (point.BoundTaxonomyElement.Guid.ToString() == "be38042a-9c04-43f1-8f45-f86c41772aa8")
                 {
                     _listVisiblePoints.Add(point);
-                    ((Entity)point).Moving += PuntoDMIMoving;
+                    point.Moving += PuntoDMIMoving;
                     break;
                 }
             }

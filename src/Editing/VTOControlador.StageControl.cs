@@ -43,7 +43,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             // Emptied here because each stage's setup method adds back only the landmarks that
             // stage exposes.
             _listVisiblePoints.Clear();
-            ((GiocondaWindow)_parentWindow).IsModifiedCase = true;
+            _parentWindow.IsModifiedCase = true;
 
             // The outgoing stage must be captured before _actualStage is overwritten, because the
             // clone check below reads _previousStage.
@@ -564,7 +564,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             double rotOld = sendertb.PreviousDoubleValue ?? 0;
             // The point comes from _puntosMandibulares, so the pivot moves along with the mandible
             // after earlier translations.
-            DistinctivePointEntity entityDir = (DistinctivePointEntity)TreatmentControlador.GetPuntoFromLocalList(this._puntosMandibulares, "2bf6ed59-c499-404f-bca7-7095572194b6");
+            DistinctivePointEntity entityDir = TreatmentControlador.GetPuntoFromLocalList(this._puntosMandibulares, "2bf6ed59-c499-404f-bca7-7095572194b6");
 
 
             if (sendertb == this._controlRotacion.TextoRotacion)

@@ -130,7 +130,7 @@ namespace Zenvidor.Panacea.Gioconda.Editing
             // stored in the restored values is then re-entered so the stage controls match the
             // geometry.
             UpdateEnums(new TranslateTransform());
-            ChangeStage((Enum) (StagesVTO) Treatment.Values[VTOValueType.State]);
+            ChangeStage((StagesVTO)Treatment.Values[VTOValueType.State]);
 
             //Recalcular crecimiento
             if (prevParametros.PreviousValues[VTOValueType.Crecimiento] != parametros.PreviousValues[VTOValueType.Crecimiento])

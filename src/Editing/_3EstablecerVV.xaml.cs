@@ -830,8 +830,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
     public static Dictionary<string, double> GetCleanVVDictionary(CalibratedImage calibratedImage)
     {
       Dictionary<string, double> tempDictionary =
-        (Dictionary<string, double>)
-        (calibratedImage.ImageSettings.ToDictionary(e => e.Key, e => e.Value));
+
+        calibratedImage.ImageSettings.ToDictionary(e => e.Key, e => e.Value);
 
       RemoveKey(tempDictionary, "VV1X");
       RemoveKey(tempDictionary, "VV1Y");

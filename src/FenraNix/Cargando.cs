@@ -463,7 +463,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
             {
                 if (_ventanaPopup != null)
                 {
-                    ((Window)_ventanaPopup).Hide();
+                    _ventanaPopup.Hide();
                 }
             }
         }        

@@ -34,7 +34,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
         /// </summary>
         public static readonly DependencyProperty ZoomProperty = DependencyProperty.Register("Zoom",
                                                                     typeof(double), typeof(Ficha),
-                                                                    new PropertyMetadata((double)0.5, OnZoomChanged));
+                                                                    new PropertyMetadata(0.5, OnZoomChanged));
 
 
         public bool Changed = false;

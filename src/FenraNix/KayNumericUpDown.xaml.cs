@@ -140,7 +140,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
             this.textValue.TextChanged -= new System.Windows.Controls.TextChangedEventHandler(this.TextValue_TextChanged);
             // Clamped step: with MaxValue 10 and a value of 10, Math.Min(11, 10) keeps 10, yet the
             // event below still fires.
-            ValueNumeric = Math.Min((int)ValueNumeric + 1, MaxValue);
+            ValueNumeric = Math.Min(ValueNumeric + 1, MaxValue);
             _lastValue = ValueNumeric.ToString();
             this.OnNumericValueChanged();
             textValue.Focus();
@@ -151,7 +151,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
         private void ButtonDown_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             this.textValue.TextChanged -= new System.Windows.Controls.TextChangedEventHandler(this.TextValue_TextChanged);
-            ValueNumeric = Math.Max((int)ValueNumeric - 1, MinValue);
+            ValueNumeric = Math.Max(ValueNumeric - 1, MinValue);
             _lastValue = ValueNumeric.ToString();
             this.OnNumericValueChanged();
             textValue.Focus();

@@ -155,11 +155,11 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons
       {
         if (fe is ContentControl)
         {
-          fe = (FrameworkElement)((ContentControl)(fe as ContentControl)).Content;
+          fe = (FrameworkElement)(fe as ContentControl).Content;
         }
         else if (fe is Decorator)
         {
-          fe = (FrameworkElement)((Decorator)(fe as Decorator)).Child;
+          fe = (FrameworkElement)(fe as Decorator).Child;
         }
       }
       return fe as Grid;

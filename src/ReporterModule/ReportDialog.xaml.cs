@@ -352,7 +352,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                         // Structures whose NewStructure has an empty Guid count as free
                         // structures. When the study has any, the toggle is shown ticked and they
                         // print by default.
-                        if ((istudiable as Study).Cephalometry.GetStructureEntities().Where(e => ((e as OrthodonticElement).BoundTaxonomyElement as StructureDraw).NewStructure.Guid == Guid.Empty).Count() > 0)
+                        if ((istudiable as Study).Cephalometry.GetStructureEntities().Where(e => (e.BoundTaxonomyElement as StructureDraw).NewStructure.Guid == Guid.Empty).Count() > 0)
                         {
                             VisualizarEstructurasLibres.Visibility = Visibility.Visible;
                             VisualizarEstructurasLibres.IsChecked = true;
@@ -1511,7 +1511,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
         /// </summary>
         void ButtonDirectPage_Click(object sender, RoutedEventArgs e)
         {
-            SetPage(((sender as ButtonPage).Page as Page).Guid);
+            SetPage((sender as ButtonPage).Page.Guid);
         }
 
         /// <summary>

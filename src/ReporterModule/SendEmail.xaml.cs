@@ -44,7 +44,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
             InitializeComponent();
             _path = path;
             textBlock3.Text = EasyPreferences.Settings.EmailSettings.SubjectEmail;
-            ((TextBoxSampled)textBoxBody).Text = EasyPreferences.Settings.EmailSettings.BodyEmail;
+            textBoxBody.Text = EasyPreferences.Settings.EmailSettings.BodyEmail;
             // With a known recipient, focus goes straight to the subject; otherwise the recipient
             // box gets it.
             if (prescriptorEmail != null && prescriptorEmail.Length > 0)
@@ -169,7 +169,7 @@ namespace Zenvidor.Panacea.Gioconda.ReporterModule
                         try
                         {
                             _correo.Subject = textBlock3.Text;
-                            _correo.Body = ((TextBoxSampled)textBoxBody).Text;
+                            _correo.Body = textBoxBody.Text;
                             _correo.IsBodyHtml = false;
                             _correo.Priority = MailPriority.Normal;
                             smtp.Host = EasyPreferences.Settings.EmailSettings.SMTPEmail;

@@ -160,7 +160,7 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
             }
             else if (((this._panel == KayCommonCustomControls.PanelesVentanas.StudyEdit) 
                         && ((this._study.Configuration == null) 
-                        || !System.Linq.Enumerable.Any(((System.Collections.Generic.IEnumerable<Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Report>)(this._study.Configuration.Reports)))))) {
+                        || !System.Linq.Enumerable.Any(_study.Configuration.Reports)))) {
                 this._parentWindow.ShowPanel(KayCommonCustomControls.PanelesVentanas.MenuSeleccionConfiguraciones, KayCommonCustomControls.PanelesVentanas.DetallesWindow);
             }
             else {
@@ -337,7 +337,7 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
         /// modified, so renaming needs no separate save step.
         /// </summary>
         private void TituloCabecera_TextChanged(object sender, System.EventArgs e) {
-            this._study.Name = ((KayCommonCustomControls.TextBoxSampled)(sender as KayCommonCustomControls.TextBlockSampled)).Text;
+            this._study.Name = (sender as KayCommonCustomControls.TextBlockSampled).Text;
             ((GiocondaMainWindow)(this._parentWindow)).IsModifiedCase = true;
         }
         
@@ -415,8 +415,8 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
                 // The total growth years are appended only when that key is present. A stored null
                 // counts as 0, and N2 gives two decimals, so 2.5 is shown as " (2.50)" with the
                 // current culture's decimal separator.
-                if (((System.Collections.Generic.Dictionary<System.Enum, object>)(treatment.Values)).ContainsKey(Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.CrecimientoValueType.Crecimiento)) {
-                    double years = (((double?)(((System.Collections.Generic.Dictionary<System.Enum, object>)(treatment.Values))[Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.CrecimientoValueType.Crecimiento])) ?? 0);
+                if (treatment.Values.ContainsKey(Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.CrecimientoValueType.Crecimiento)) {
+                    double years = (((double?)(treatment.Values[Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.CrecimientoValueType.Crecimiento])) ?? 0);
                     this.TituloCabecera.Text = (this.TituloCabecera.Text + (" (" + (years.ToString("N2") + ")")));
                 }
                 this.TituloCabecera.Foreground = System.Windows.Media.Brushes.Green;
@@ -469,7 +469,7 @@ namespace Zenvidor.Panacea.Gioconda.UserControls
                 }
                 // The owning study is found again in the case by Id rather than by reference.
                 // First throws InvalidOperationException if no study in the case has that Id.
-                System.Linq.Enumerable.First(((System.Collections.Generic.IEnumerable<Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Study>)(main.Case.GetStudiesList())), study => (study.Id == this._treatment.Parent.Id)).RemoveTreatment(this._treatment);
+                System.Linq.Enumerable.First(main.Case.GetStudiesList(), study => (study.Id == this._treatment.Parent.Id)).RemoveTreatment(this._treatment);
                 main.IsModifiedCase = true;
                 this.OnActualizeCase();
                 if (changueActiveStudy) {

@@ -577,13 +577,13 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             var parameter1 = new CalculatedParameter
                              {
                                  ParameterBase = calculus.Operation.Parameters[0],
-                                 GiocondaElement = (GiocondaElement)_newGuideLine.PointA
+                                 GiocondaElement = _newGuideLine.PointA
                              };
             calculus.Parameters.Add(parameter1);
             var parameter2 = new CalculatedParameter
                              {
                                  ParameterBase = calculus.Operation.Parameters[1],
-                                 GiocondaElement = (GiocondaElement)_referenceLine
+                                 GiocondaElement = _referenceLine
                              };
             calculus.Parameters.Add(parameter2);
 
@@ -610,13 +610,13 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             var parameter1 = new CalculatedParameter
                              {
                                  ParameterBase = calculus.Operation.Parameters[0],
-                                 GiocondaElement = (GiocondaElement)_newGuideLine.PointA
+                                 GiocondaElement = _newGuideLine.PointA
                              };
             calculus.Parameters.Add(parameter1);
             var parameter2 = new CalculatedParameter
                              {
                                  ParameterBase = calculus.Operation.Parameters[1],
-                                 GiocondaElement = (GiocondaElement)_referenceLine
+                                 GiocondaElement = _referenceLine
                              };
             calculus.Parameters.Add(parameter2);
 

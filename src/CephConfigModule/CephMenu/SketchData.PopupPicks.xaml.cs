@@ -324,7 +324,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
         private void UpdateDescriptionCalculus()
         {
             var op = _associatingNewDistinctivePoint.Calculus.Operation;
-            if ((int)op.Parameters[_calculusStep].ParameterType != 0)
+            if (op.Parameters[_calculusStep].ParameterType != 0)
             {
                 DescriptionPopup.HeaderText = "Asociación de cáculo a un punto: " + op.Name;
                 DescriptionPopup.StepDescriptionText = "Seleccione " + op.Parameters[_calculusStep].Description + " (" + op.Parameters[_calculusStep].NameForScript + ")";

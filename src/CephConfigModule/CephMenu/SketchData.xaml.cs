@@ -437,7 +437,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                 // The cephalometry is refreshed before the images are set up. Draw and point
                 // dependants are computed afterwards, once the images are in place.
                 UpdateCephalometry();
-                controlNavigation.InicializarImagenes((BitmapSource)projection.MainRx.GetOriginalBitmap(), rotatedImage, projection.MainRx.ImageSettings, rotatedSettings);
+                controlNavigation.InicializarImagenes(projection.MainRx.GetOriginalBitmap(), rotatedImage, projection.MainRx.ImageSettings, rotatedSettings);
                 ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.CalculateDrawDependants();
                 ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.CalculatePointDependants();
             }

@@ -53,7 +53,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
                 }
                 else if (giocondaElement is StructureDraw)
                 {
-                    _sketch.Children.Add((StructureDraw)giocondaElement as StructureDraw);
+                    _sketch.Children.Add((StructureDraw)giocondaElement);
                 }
 
 
@@ -401,7 +401,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             var cephalometry = ReportsMenu.ExampleCase.ActiveStudy.Cephalometry;
             // The removed and disposed entity is _lastStructureEntity, not one looked up from the
             // given draw, so that field must be set whenever a structure draw is cancelled.
-            cephalometry.RemoveStructureEntitiy((StructureEntity)_lastStructureEntity, true);
+            cephalometry.RemoveStructureEntitiy(_lastStructureEntity, true);
             _sketch.Children.Remove(canceledStructureDraw);
             _lastStructureEntity.Dispose();
             _lastStructureEntity = null;
@@ -506,7 +506,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu
             {
                 if (!NewGiocondaModel.GetNewGiocondaModel(false, false).GetDistinctivePoints((Guid)samplePoint.BoundTaxonomyElement.GuidProjection).Contains<GiocondaElement>(samplePoint.BoundTaxonomyElement))
                 {
-                    ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.RemoveDistinctivePointEntity((DistinctivePointEntity)samplePoint, true);
+                    ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.RemoveDistinctivePointEntity(samplePoint, true);
                 }
 
                 samplePoint.IsLinked = false;

@@ -243,7 +243,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu {
         /// </summary>
         internal void DeleteMeasure(MeasureData sender) {
             this.MeasuresPanel.Children.Remove(sender);
-            _table.Children.Remove((Measure)sender.Measure);
+            _table.Children.Remove(sender.Measure);
         }
 
         /// <summary>

@@ -45,12 +45,12 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
         {
             get { return _newDistinctivePoint; }
             // Assigning a point refreshes the label and the icon at once, so the row always shows
-            // the point last assigned; Icon is cast to ImageSource, so it must hold an image.
+            // the point last assigned.
             set
             {
                 _newDistinctivePoint = value;
                 Nombre_punto.Text = _newDistinctivePoint.Name;
-                ImagenElemento.Source = (ImageSource)_newDistinctivePoint.Icon;
+                ImagenElemento.Source = _newDistinctivePoint.Icon;
             }
         }
 

@@ -67,7 +67,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
 		{
 			_element = element;
 			TextBlock_Elemento.Text = element.Name;
-			ImagenElemento.Source = (ImageSource)element.Icon;
+			ImagenElemento.Source = element.Icon;
             // The "is" test also accepts subclasses of NewDistinctivePoint and Measure; Hidden
             // rather than Collapsed keeps the button's Auto column width, so rows with and without
             // the button stay aligned.

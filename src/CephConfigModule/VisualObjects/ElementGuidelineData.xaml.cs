@@ -73,7 +73,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                     TextBlock_Elemento.Text = ((CalculatedParameter)_basePoint.Calculus.Parameters[1]).GiocondaElement.Name;
                 }                
 
-				ImagenElemento.Source = (ImageSource)_basePoint.Icon;
+				ImagenElemento.Source = _basePoint.Icon;
 			}
 			else
 			{
@@ -81,7 +81,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
 				// the button.
 				SustituirButton.Visibility = System.Windows.Visibility.Hidden;
 				TextBlock_Elemento.Text = element.Name;
-				ImagenElemento.Source = (ImageSource)element.Icon;
+				ImagenElemento.Source = element.Icon;
 			}
         }
 

@@ -25,13 +25,13 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
         #region Methods
 
         /// <summary>
-        /// Stores the element and uses its Icon, cast to ImageSource, for both images.
+        /// Stores the element and uses its Icon for both images.
         /// </summary>
         public void Initialize(GiocondaElement giocondaElement)
         {
             Element = giocondaElement;
-			ImagePrimera.Source = (ImageSource)Element.Icon;
-			ImageSegunda.Source = (ImageSource)Element.Icon;
+			ImagePrimera.Source = Element.Icon;
+			ImageSegunda.Source = Element.Icon;
 			Nombre.Content = Element.Name;            
         }
 

@@ -25,14 +25,13 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
         #region Methods
 
         /// <summary>
-        /// Stores the element and paints the same icon on both sides of the name; Icon must be an
-        /// ImageSource for the cast to succeed.
+        /// Stores the element and paints the same icon on both sides of the name.
         /// </summary>
         public void Initialize(GiocondaElement giocondaElement)
         {
             Element = giocondaElement;
-			ImagePrimera.Source = (ImageSource)Element.Icon;
-			ImageSegunda.Source = (ImageSource)Element.Icon;
+			ImagePrimera.Source = Element.Icon;
+			ImageSegunda.Source = Element.Icon;
 			Nombre.Content = Element.Name; 
         }
 

@@ -259,7 +259,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             // a EvviFen.
             var btn = (Zenvidor.Panacea.Gioconda.FenraNix.EvviFen)sender;
 
-            var nombreBoton = ((FrameworkElement)btn).Name;
+            var nombreBoton = btn.Name;
 
             var resultadoAccion = MessageBoxResult.Cancel;
 
@@ -558,7 +558,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
             // removed. The flags itemCephalometryNoSeleccionado, itemSketchNoSeleccionado,
             // itemPageNoSeleccionado and itemTableNoSeleccionado prune empty cephalometry,
             // sketch, page and table nodes the same way.
-            foreach (var report in currentReport.OrderBy(e => ((GiocondaElement)e).Name))
+            foreach (var report in currentReport.OrderBy(e => e.Name))
             {
                 var itemReportNoSeleccionado = true;
 
@@ -579,7 +579,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                 // is false for Sketch.
                 if (IsPerteneciente("Cephalometry"))
                 {
-                    foreach (var cephalometry in report.Cephalometries.OrderBy(e => ((GiocondaElement)e).Name))
+                    foreach (var cephalometry in report.Cephalometries.OrderBy(e => e.Name))
                     {
                         var itemCephalometry = new TreeViewItem();
 
@@ -589,13 +589,13 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                         // nothing deeper is built.
                         if (this._typeElement == typeof(BaseCephalometry))
                         {
-                            itemReport.Items.Add((GiocondaElement)cephalometry);
+                            itemReport.Items.Add(cephalometry);
                             itemReportNoSeleccionado = false;
                             itemCephalometryNoSeleccionado = false;
                         }
                         else
                         {
-                            itemCephalometry.Header = (GiocondaElement)cephalometry;
+                            itemCephalometry.Header = cephalometry;
                             itemCephalometry.IsSelected = false;
                             itemCephalometry.Focusable = false;
 
@@ -604,7 +604,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
 
                             if (IsPerteneciente("Sketch"))
                             {
-                                foreach (var sketch in cephalometry.Sketches.OrderBy(e => ((GiocondaElement)e).Name))
+                                foreach (var sketch in cephalometry.Sketches.OrderBy(e => e.Name))
                                 {
                                     var itemSketch = new TreeViewItem();
                                     bool itemSketchNoSeleccionado = true;
@@ -613,7 +613,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                                     // node and their draws are not walked.
                                     if (this._typeElement == typeof(Sketch))
                                     {
-                                        itemCephalometry.Items.Add((GiocondaElement)sketch);
+                                        itemCephalometry.Items.Add(sketch);
 
                                         itemReportNoSeleccionado = false;
                                         itemCephalometryNoSeleccionado = false;
@@ -621,7 +621,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                                     }
                                     else
                                     {
-                                        itemSketch.Header = (GiocondaElement)sketch;
+                                        itemSketch.Header = sketch;
                                         itemSketch.IsSelected = false;
                                         itemSketch.Focusable = false;
 
@@ -632,7 +632,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                                         // MeasureDraw child is shown as its Measure when the
                                         // target is Measure, so the leaf has the type the
                                         // selection handler accepts.
-                                        foreach (var draw in sketch.Children.OrderBy(e => ((GiocondaElement)e).Name))
+                                        foreach (var draw in sketch.Children.OrderBy(e => e.Name))
                                         {
                                             if (draw.GetType() == _typeElement)
                                             {
@@ -674,21 +674,21 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
 
                             if (IsPerteneciente("Table"))
                             {
-                                foreach (var table in cephalometry.Tables.OrderBy(e => ((GiocondaElement)e).Name))
+                                foreach (var table in cephalometry.Tables.OrderBy(e => e.Name))
                                 {
                                     bool itemTableNoSeleccionado = true;
                                     var itemTable = new TreeViewItem();
                                     // Table target: tables become leaves of the cephalometry node.
                                     if (this._typeElement == typeof(Table))
                                     {
-                                        itemCephalometry.Items.Add((GiocondaElement)table);
+                                        itemCephalometry.Items.Add(table);
                                         itemReportNoSeleccionado = false;
                                         itemCephalometryNoSeleccionado = false;
                                         itemTableNoSeleccionado = false;
                                     }
                                     else
                                     {
-                                        itemTable.Header = (GiocondaElement)table;
+                                        itemTable.Header = table;
                                         itemTable.IsSelected = false;
                                         itemTable.Focusable = false;
 
@@ -709,7 +709,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
 
                                                 foreach (var ele in subtablasRelegadas.OrderBy(e => e.Name))
                                                 {
-                                                    if (((GiocondaElement)ele).GetType() == _typeElement)
+                                                    if (ele.GetType() == _typeElement)
                                                     {
                                                         itemTable.Items.Add(ele);
 
@@ -780,7 +780,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                 {
                     // Pages are leaves directly under the report; a report without pages keeps
                     // itemReportNoSeleccionado true and is removed.
-                    foreach (var page in report.Pages.OrderBy(e => ((GiocondaElement)e).Name))
+                    foreach (var page in report.Pages.OrderBy(e => e.Name))
                     {
                         itemReport.Items.Add(page);
 
@@ -789,7 +789,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                 }
                 else if (this._typeElement == typeof(TextElement))
                 {
-                    foreach (var page in report.Pages.OrderBy(e => ((GiocondaElement)e).Name))
+                    foreach (var page in report.Pages.OrderBy(e => e.Name))
                     {
                         var itemPageNoSeleccionado = true;
 
@@ -806,7 +806,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                         // exactly type TextElement are listed.
                         var elementos = page.Children.FindAll(ele => ele.GetType().FullName.Equals("Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.TextElement"));
 
-                        foreach (var element in elementos.OrderBy(e => ((GiocondaElement)e).Name))
+                        foreach (var element in elementos.OrderBy(e => e.Name))
                         {
                             itemPage.Items.Add(element);
                             itemPageNoSeleccionado = false;
@@ -825,7 +825,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                 {
                     // Same layout as the TextElement branch, matching exactly TextBoxElement by
                     // full type name.
-                    foreach (var page in report.Pages.OrderBy(e => ((GiocondaElement)e).Name))
+                    foreach (var page in report.Pages.OrderBy(e => e.Name))
                     {
                         var itemPageNoSeleccionado = true;
 
@@ -840,7 +840,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
 
                         var elementos = page.Children.FindAll(ele => ele.GetType().FullName.Equals("Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.TextBoxElement"));
 
-                        foreach (var element in elementos.OrderBy(e => ((GiocondaElement)e).Name))
+                        foreach (var element in elementos.OrderBy(e => e.Name))
                         {
                             itemPage.Items.Add(element);
                             itemPageNoSeleccionado = false;
@@ -1109,13 +1109,13 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                     case "Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.MeasureDraw":
                     case "Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Measure":
 
-                        foreach (KeyValuePair<Measure, List<NewDistinctivePoint>> objetoImportacion in diccionarioDots.OrderBy(e => ((GiocondaElement)e.Key).Name))
+                        foreach (KeyValuePair<Measure, List<NewDistinctivePoint>> objetoImportacion in diccionarioDots.OrderBy(e => e.Key.Name))
                         {
                             if (objetoImportacion.Value.Contains(dot))
                             {
                                 // Children are deduplicated by Name, so of two measures with the
                                 // same Name under one point only the first in name order is shown.
-                                if (itemDot.Items.OfType<Measure>().FirstOrDefault(e => e.Name == ((GiocondaElement)objetoImportacion.Key).Name) == null)
+                                if (itemDot.Items.OfType<Measure>().FirstOrDefault(e => e.Name == objetoImportacion.Key.Name) == null)
                                 {
                                     itemDot.Items.Add(objetoImportacion.Key);
 
@@ -1132,13 +1132,13 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                         break;
                     case "Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.StructureDraw":
 
-                        foreach (KeyValuePair<NewStructure, List<NewDistinctivePoint>> objetoImportacion in diccionarioDotsEstructure.OrderBy(e => ((GiocondaElement)e.Key).Name))
+                        foreach (KeyValuePair<NewStructure, List<NewDistinctivePoint>> objetoImportacion in diccionarioDotsEstructure.OrderBy(e => e.Key.Name))
                         {
                             if (objetoImportacion.Value.Contains(dot))
                             {
                                 // Structures under a point are deduplicated by Name in the same
                                 // way.
-                                if (itemDot.Items.OfType<NewStructure>().FirstOrDefault(e => e.Name == ((GiocondaElement)objetoImportacion.Key).Name) == null)
+                                if (itemDot.Items.OfType<NewStructure>().FirstOrDefault(e => e.Name == objetoImportacion.Key.Name) == null)
                                 {
                                     itemDot.Items.Add(objetoImportacion.Key);
 
@@ -1155,13 +1155,13 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
                         break;
                     case "Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.ReferenceLineDraw":
 
-                        foreach (KeyValuePair<NewGuideLine, List<NewDistinctivePoint>> objetoImportacion in diccionarioDotsGuideLine.OrderBy(e => ((GiocondaElement)e.Key).Name))
+                        foreach (KeyValuePair<NewGuideLine, List<NewDistinctivePoint>> objetoImportacion in diccionarioDotsGuideLine.OrderBy(e => e.Key.Name))
                         {
                             if (objetoImportacion.Value.Contains(dot))
                             {
                                 // Guide lines under a point are deduplicated by Name in the same
                                 // way.
-                                if (itemDot.Items.OfType<NewGuideLine>().FirstOrDefault(e => e.Name == ((GiocondaElement)objetoImportacion.Key).Name) == null)
+                                if (itemDot.Items.OfType<NewGuideLine>().FirstOrDefault(e => e.Name == objetoImportacion.Key.Name) == null)
                                 {
                                     itemDot.Items.Add(objetoImportacion.Key);
 

@@ -280,7 +280,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.VisualObjects
 
             _operation =
                 Dispatcher.BeginInvoke(DispatcherPriority.Normal,
-                                       (Action)(() => AsyncDrawElement(elemento)));
+                                       () => AsyncDrawElement(elemento));
         }
 
         #endregion //

@@ -134,12 +134,12 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
                 if (im_of_very_big_size.Width > im_of_very_big_size.Height)
                 {
                     _pixelWidth = (int)dMaxSize;
-                    _pixelHeight =(int)(((double)im_of_very_big_size.Height / (double)im_of_very_big_size.Width)*dMaxSize);
+                    _pixelHeight =(int)((im_of_very_big_size.Height / (double)im_of_very_big_size.Width)*dMaxSize);
                 }
                 else
                 {
                     _pixelHeight = (int)dMaxSize;
-                    _pixelWidth = (int)(((double)im_of_very_big_size.Width / (double)im_of_very_big_size.Height) * dMaxSize);
+                    _pixelWidth = (int)((im_of_very_big_size.Width / (double)im_of_very_big_size.Height) * dMaxSize);
                 }
                 im_of_very_big_size.Dispose();
             }
@@ -723,7 +723,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
         /// </summary>
         private bool IsLinkedToWindow()
         {
-            FrameworkElement me = this as FrameworkElement;
+            FrameworkElement me = this;
             while (me!=null && !(me is System.Windows.Window))
             {
                 me = me.Parent as FrameworkElement;

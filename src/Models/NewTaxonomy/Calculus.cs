@@ -170,11 +170,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
                                             (NewGuideLine) (Parameters.First(e => e.ParameterBase.Equals(
                                                 baseGuideLine.PararmeterPointB)) as CalculatedParameter).
                                                 GiocondaElement;
-                                        // The object casts force a reference comparison. For
+                                        // The points are compared by reference. For
                                         // example, if the referenced line runs P1 to P2 and PointA
                                         // is already P1, PointB becomes P2; otherwise PointB
                                         // becomes P1.
-                                        guideLine.PointB = (object) guide.PointA != (object) guideLine.PointA
+                                        guideLine.PointB = guide.PointA != guideLine.PointA
                                                                ? guide.PointA
                                                                : guide.PointB;
                                     }

@@ -147,7 +147,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             var text = "";
             if (!(point is NewDistinctivePoint))
             {
-                var auxPoint = (BasePoint)point;
+                var auxPoint = point;
                 if (auxPoint.Calculus.Operation.Script.Contains("RectaPerpP"))
                 {
                     // When the referenced element is a distinctive point its abbreviation is used;

@@ -25,23 +25,23 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         /// Each instance reads these settings once, when its field initializers run, so later
         /// changes to the settings do not reach markers that already exist.
         /// </summary>
-        private readonly Color HaloPointFillColor = ((PointsSettings)Settings.StructurePointsSettings).HaloColor;
-        private readonly Color HaloPointLineColor = ((PointsSettings)Settings.StructurePointsSettings).HaloLineColor;
+        private readonly Color HaloPointFillColor = Settings.StructurePointsSettings.HaloColor;
+        private readonly Color HaloPointLineColor = Settings.StructurePointsSettings.HaloLineColor;
 
-        private double HaloPointSize = ((PointsSettings)Settings.StructurePointsSettings).HaloDiameter;
+        private double HaloPointSize = Settings.StructurePointsSettings.HaloDiameter;
 
         /// <summary>
         /// The setting is stored divided by 10, and FreeEntity later draws Thickness/Zoom*5. For
         /// example, a setting of 10 gives 1.0, which draws 2.5 wide at zoom 2.
         /// </summary>
-        private double HaloPointThickness = ((PointsSettings)Settings.StructurePointsSettings).HaloThickness/10.0;
+        private double HaloPointThickness = Settings.StructurePointsSettings.HaloThickness/10.0;
 
-        private readonly Color PointFillColor = ((PointsSettings)Settings.StructurePointsSettings).InnerColor;
+        private readonly Color PointFillColor = Settings.StructurePointsSettings.InnerColor;
 
-        private readonly Color PointOutlineColor = ((PointsSettings)Settings.StructurePointsSettings).InnerLineColor;
-        private double PointSize = ((PointsSettings)Settings.StructurePointsSettings).InnerDiameter;
+        private readonly Color PointOutlineColor = Settings.StructurePointsSettings.InnerLineColor;
+        private double PointSize = Settings.StructurePointsSettings.InnerDiameter;
 
-        private double PointThickness = ((PointsSettings)Settings.StructurePointsSettings).InnerThickness/10.0;
+        private double PointThickness = Settings.StructurePointsSettings.InnerThickness/10.0;
 
         /// <summary>
         /// Tint applied to the inner point while the marker is selected.

@@ -51,7 +51,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
         public static readonly DependencyProperty TooltipProperty = DependencyProperty.Register(
             "Tooltip", typeof (string), typeof (DistinctivePointEntity),
-            new PropertyMetadata((PropertyChangedCallback) null));
+            new PropertyMetadata(null));
 
         /// <summary>
         /// Offset in unzoomed units between the landmark and its label, used when
@@ -286,7 +286,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             List<Line> calculatedLines;
             Point? newpoint = null;
 
-            if (((BasePoint) _boundDistinctivePoint).Calculus != null && ((BasePoint) _boundDistinctivePoint).Calculus.Operation != null && !IsFree)
+            if (_boundDistinctivePoint.Calculus != null && _boundDistinctivePoint.Calculus.Operation != null && !IsFree)
                 newpoint = CaseCommonFunctions.CalculatePoint(_boundDistinctivePoint,
                     _cepahlometry, true, out calculatedLines);
             return newpoint;
@@ -420,7 +420,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
             : base(inkCanvasParent, distinctivePoint, cephalometry)
         {
             Initialize(distinctivePoint);
-            Position = (Point) (GetCalculatedPosition() ?? Position);
+            Position = GetCalculatedPosition() ?? Position;
         }
         public DistinctivePointEntity(Canvas inkCanvasParent, NewDistinctivePoint distinctivePoint, Point position, Cephalometry cephalometry)
             : base(inkCanvasParent, distinctivePoint, cephalometry)
@@ -623,11 +623,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 _cepahlometry.GetStructureEntities().FirstOrDefault(
                     e => ((StructureDraw) e.BoundTaxonomyElement).NewStructure == _boundDistinctivePoint.ParentStructure);
 
-            if(Parent == null && ((BasePoint) _boundDistinctivePoint).Calculus != null && 
-                ((BasePoint) _boundDistinctivePoint).Calculus.Parameters.OfType<CalculatedParameter>().Any(e => e.GiocondaElement is NewStructure))
+            if(Parent == null && _boundDistinctivePoint.Calculus != null &&
+                _boundDistinctivePoint.Calculus.Parameters.OfType<CalculatedParameter>().Any(e => e.GiocondaElement is NewStructure))
             {
                 var structure =
-                ((BasePoint) _boundDistinctivePoint).Calculus.Parameters.OfType<CalculatedParameter>().First(
+                _boundDistinctivePoint.Calculus.Parameters.OfType<CalculatedParameter>().First(
                     e => e.GiocondaElement is NewStructure).GiocondaElement;
                 Parent =
                     _cepahlometry.GetStructureEntities().FirstOrDefault(
@@ -646,11 +646,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         /// </summary>
         private void CalculateLines()
         {
-            if (((BasePoint)_boundDistinctivePoint).Calculus != null)
+            if (_boundDistinctivePoint.Calculus != null)
             {
 
                 RemoveCalculateLines();
-                var lines = ((GiocondaElement)_boundDistinctivePoint).GetDependants<NewGuideLine>();
+                var lines = _boundDistinctivePoint.GetDependants<NewGuideLine>();
                 foreach (var line in lines)
                 {
                     var refLineDraw = new ReferenceLineDraw(line);

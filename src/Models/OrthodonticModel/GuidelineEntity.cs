@@ -46,7 +46,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 				get { return (Color?)GetValue(ColorProperty); }
 				set
 				{
-					SetValue(ColorProperty, (Color?)value);
+					SetValue(ColorProperty, value);
 				}
 			}
 			/// <summary>

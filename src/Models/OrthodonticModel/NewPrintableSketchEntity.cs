@@ -419,10 +419,10 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 // The page-pixel area the tracing covers: it starts at the page offset and spans
                 // the canvas size times the scale, each value rounded to a whole number.
                 FinalPixelsRectangle = new RectangleF(
-                    (float) Convert.ToInt32(OffsetX),
-                    (float) Convert.ToInt32(OffsetY),
-                    (float) Convert.ToInt32(sizeOrig.X*ScaleX),
-                    (float) Convert.ToInt32(sizeOrig.Y*ScaleY));
+                     Convert.ToInt32(OffsetX),
+                     Convert.ToInt32(OffsetY),
+                     Convert.ToInt32(sizeOrig.X * ScaleX),
+                     Convert.ToInt32(sizeOrig.Y * ScaleY));
 
                 // For example, a 1000×800 canvas has its centre at (500,400). A measured box from
                 // (100,50) to (700,650) has its centre at (400,350), giving a shift of (100,50).
@@ -463,8 +463,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
                 FinalPixelsRectangle = new RectangleF(
                     0, 0,
-                    (float) Convert.ToInt32(final.X),
-                    (float) Convert.ToInt32(final.Y));
+                     Convert.ToInt32(final.X),
+                     Convert.ToInt32(final.Y));
 
                 // No recentring is applied when a linked image sets the frame.
                 _knownOffset = new TranslateTransform();

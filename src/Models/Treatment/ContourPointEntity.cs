@@ -24,48 +24,48 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
         /// and thickness values are divided by ten.
         /// </summary>
         private readonly double DefaultAnchorContourPointSize =
-            ((PointsSettings) Settings.ContourAnchorPointsSettings).InnerDiameter;
+            Settings.ContourAnchorPointsSettings.InnerDiameter;
 
         private readonly double DefaultAnchorContourPointThickness =
-            ((PointsSettings) Settings.ContourAnchorPointsSettings).InnerThickness/10;
+            Settings.ContourAnchorPointsSettings.InnerThickness/10;
 
         private readonly OpacityAndColors DefaultOpacityAndColorsAnchorPoint = new OpacityAndColors(
-            ((PointsSettings) Settings.ContourAnchorPointsSettings).InnerLineColor,
-            ((PointsSettings) Settings.ContourAnchorPointsSettings).InnerColor);
+            Settings.ContourAnchorPointsSettings.InnerLineColor,
+            Settings.ContourAnchorPointsSettings.InnerColor);
 
         private readonly OpacityAndColors DefaultOpacityAndColorsShiftPoint = new OpacityAndColors(
-            ((PointsSettings) Settings.ContourShiftPointsSettings).InnerLineColor,
-            ((PointsSettings) Settings.ContourShiftPointsSettings).InnerColor);
+            Settings.ContourShiftPointsSettings.InnerLineColor,
+            Settings.ContourShiftPointsSettings.InnerColor);
 
         private readonly double DefaultShiftContourPointSize =
-            ((PointsSettings) Settings.ContourShiftPointsSettings).InnerDiameter;
+            Settings.ContourShiftPointsSettings.InnerDiameter;
 
         private readonly double DefaultShiftContourPointThickness =
-            ((PointsSettings) Settings.ContourShiftPointsSettings).InnerThickness/10;
+            Settings.ContourShiftPointsSettings.InnerThickness/10;
 
         private readonly Color HaloAnchorPointFillColor =
-            ((PointsSettings) Settings.ContourAnchorPointsSettings).HaloColor;
+            Settings.ContourAnchorPointsSettings.HaloColor;
 
         private readonly Color HaloAnchorPointLineColor =
-            ((PointsSettings) Settings.ContourAnchorPointsSettings).HaloLineColor;
+            Settings.ContourAnchorPointsSettings.HaloLineColor;
 
         private readonly double HaloAnchorPointSize =
-            ((PointsSettings) Settings.ContourAnchorPointsSettings).HaloDiameter;
+            Settings.ContourAnchorPointsSettings.HaloDiameter;
 
         private readonly double HaloAnchorPointThickness =
-            ((PointsSettings) Settings.ContourAnchorPointsSettings).HaloThickness/10;
+            Settings.ContourAnchorPointsSettings.HaloThickness/10;
 
         private readonly Color HaloShiftPointFillColor =
-            ((PointsSettings) Settings.ContourShiftPointsSettings).HaloColor;
+            Settings.ContourShiftPointsSettings.HaloColor;
 
         private readonly Color HaloShiftPointLineColor =
-            ((PointsSettings) Settings.ContourShiftPointsSettings).HaloLineColor;
+            Settings.ContourShiftPointsSettings.HaloLineColor;
 
         private readonly double HaloShiftPointSize =
-            ((PointsSettings) Settings.ContourShiftPointsSettings).HaloDiameter;
+            Settings.ContourShiftPointsSettings.HaloDiameter;
 
         private readonly double HaloShiftPointThickness =
-            ((PointsSettings) Settings.ContourShiftPointsSettings).HaloThickness/10;
+            Settings.ContourShiftPointsSettings.HaloThickness/10;
 
         /// <summary>
         /// Applied to both fill and outline as the alternative colours while the handle is

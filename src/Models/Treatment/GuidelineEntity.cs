@@ -241,7 +241,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                 // Compares by Id and keeps scanning, so the last matching entity wins.
                 foreach (DistinctivePointEntity entity in _requierdedPoints)
                 {
-                    if (entity.BoundTaxonomyElement.Id.Equals(((GiocondaModelElement)calculationSource).Id))
+                    if (entity.BoundTaxonomyElement.Id.Equals(calculationSource.Id))
                     {
                         tempPoint = entity.Position;
                     }
@@ -294,7 +294,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
             {
                 foreach (DistinctivePoint requierdedElement in requiredPoints)
                 {
-                    if (layerEntity.BoundTaxonomyElement.Id.Equals(((GiocondaModelElement)requierdedElement).Id))
+                    if (layerEntity.BoundTaxonomyElement.Id.Equals(requierdedElement.Id))
                     {
                         if (!layerEntity.DependentGuidelines.Contains(this))
                         {

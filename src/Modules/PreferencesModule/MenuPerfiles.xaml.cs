@@ -72,11 +72,11 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
         {
             // Thickness is saved as a whole number held in a double, so values written here load
             // back unchanged through the rounding in Initialize.
-            Settings.ContourSettings.AuxLineGrosor = (double)System.Convert.ToInt32(lineAuxGrosor.ValueNumeric);
+            Settings.ContourSettings.AuxLineGrosor = System.Convert.ToInt32(lineAuxGrosor.ValueNumeric);
         }
         void perfilGrosor_NumericValueChanged(object sender, int value)
         {
-            Settings.ContourSettings.Grosor = (double)System.Convert.ToInt32(perfilGrosor.ValueNumeric);
+            Settings.ContourSettings.Grosor = System.Convert.ToInt32(perfilGrosor.ValueNumeric);
         }
 
         private void IntroduccionPerfiles_SelectionChanged(object sender, SelectionChangedEventArgs e)

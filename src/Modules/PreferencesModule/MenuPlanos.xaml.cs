@@ -28,7 +28,7 @@ namespace Zenvidor.Panacea.Gioconda.Modules.PreferencesModule
 
         void interiorGrosorSide_NumericValueChanged(object sender, int value)
         {
-            Settings.GuidelinesSettings.Grosor = (double)System.Convert.ToInt32(interiorGrosorPlane.ValueNumeric);
+            Settings.GuidelinesSettings.Grosor = System.Convert.ToInt32(interiorGrosorPlane.ValueNumeric);
         }
         void colorInteriorPlane_SelectedColorChanged(object sender, SelectedColorEventArgs e)
         {

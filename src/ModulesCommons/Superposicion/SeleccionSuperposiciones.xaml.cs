@@ -170,7 +170,7 @@ namespace Zenvidor.Panacea.Gioconda.ModulesCommons.Superposicion
             {
                 Easy.Settings.GetNode("LastConfiguration").SetAttribute("GUIDSuperimpostition", selectesSuperposition.Guid.ToString());
                 foreach (IStudiable studiable in _iStudiables.Where(studiable => studiable.MainImage != null &&
-                                                                                  ((OrthodonticElement)studiable.MainImage).BoundTaxonomyElement ==
+                                                                                  studiable.MainImage.BoundTaxonomyElement ==
                                                                                   selectesSuperposition.Projection.MainRx))
                 {
 

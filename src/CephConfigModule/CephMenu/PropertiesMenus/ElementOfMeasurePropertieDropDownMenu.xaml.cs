@@ -46,7 +46,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             foreach (CalculatedParameter parameter in listParameterCalculated)
             {
                 var elementMenu = new ElementMeasureData();
-                elementMenu.Initialize(parameter as CalculatedParameter);
+                elementMenu.Initialize(parameter);
                 elementMenu.SustituirParameter += elemetMenu_SustituirParameter;
                 PanelElementos.Children.Add(elementMenu);
             }

@@ -108,7 +108,7 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
             this.KayNumeric_Thickness.ValueNumeric = (int) thicknessQuintiles;
 
             //Resaltar la guía asociada mientras está abierta esta ventana.
-            _entity = (GuidelineEntity)ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.DrawEntities.FirstOrDefault(e => ((OrthodonticElement)e).BoundTaxonomyElement == referenceLineDraw);
+            _entity = (GuidelineEntity)ReportsMenu.ExampleCase.ActiveStudy.Cephalometry.DrawEntities.FirstOrDefault(e => e.BoundTaxonomyElement == referenceLineDraw);
             // The entity is found in the active study of ReportsMenu.ExampleCase by matching its
             // BoundTaxonomyElement against this line; with no match, nothing is highlighted.
             if (_entity != null)

@@ -59,7 +59,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Descriptors
 		{
 			objeto.ParameterBase = ParameterBaseDescriptor.ObjectFromDescriptor (descriptor.ParameterBase);
 			objeto.PositionRepeater = descriptor.PositionRepeater;
-			FillObjectFromDescriptor (descriptor as GiocondaElementDescriptor, objeto, descriptor.Guid);
+			FillObjectFromDescriptor (descriptor, objeto, descriptor.Guid);
 		}
 
 		#endregion

@@ -110,7 +110,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Descriptors
 			objeto.MainRx = NewImageTypeDescriptor.ObjectFromDescriptor (descriptor.MainRx);
 			objeto.MainPhoto = NewImageTypeDescriptor.ObjectFromDescriptor (descriptor.MainPhoto);
 
-			FillObjectFromDescriptor (descriptor as GiocondaElementDescriptor, objeto, descriptor.Guid);
+			FillObjectFromDescriptor (descriptor, objeto, descriptor.Guid);
 		}
 
 		#endregion

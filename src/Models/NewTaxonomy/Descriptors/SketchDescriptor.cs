@@ -149,7 +149,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy.Descriptors
 			}
 
 			// The fields are filled with the stored Guid, after all the children have been added.
-			FillObjectFromDescriptor (descriptor as GiocondaElementDescriptor, objeto, descriptor.Guid);
+			FillObjectFromDescriptor (descriptor, objeto, descriptor.Guid);
 		}
 
 		#endregion

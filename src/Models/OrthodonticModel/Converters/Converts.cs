@@ -1536,7 +1536,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel.Converters
 
             // Keys come back as object and are cast to Enum, so every key has to be an enum value.
             // Existing keys are overwritten and new ones are added.
-            foreach (KeyValuePair<object, object> valueKVP in (Dictionary<object, object>)descriptor.Values)
+            foreach (KeyValuePair<object, object> valueKVP in descriptor.Values)
             {
                 if (objeto.Values.ContainsKey((Enum)valueKVP.Key))
                     objeto.Values[(Enum)valueKVP.Key] = valueKVP.Value;
