@@ -41,7 +41,18 @@ namespace Gioconda.Tests
         {
             using (var stream = new MemoryStream((byte[])ResourceReports.ResourceManager.GetObject(resource)))
             {
-                return (ReportDescriptor)new BinaryFormatter().Deserialize(stream);
+                return (ReportDescriptor)new BinaryFormatter { Binder = new NewGiocondaModel.ReportBinder() }.Deserialize(stream);
+            }
+        }
+
+        [Fact]
+        public void AReportReadsNoTypeItsDescriptorsDontHold()
+        {
+            using (var stream = new MemoryStream())
+            {
+                new BinaryFormatter().Serialize(stream, new System.Collections.ArrayList { "ANB" });
+                stream.Position = 0;
+                Assert.Throws<System.Runtime.Serialization.SerializationException>(() => new BinaryFormatter { Binder = new NewGiocondaModel.ReportBinder() }.Deserialize(stream));
             }
         }
 

@@ -6,6 +6,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
+    using System.Runtime.Serialization;
     using System.Runtime.Serialization.Formatters.Binary;
     using System.Windows;
 
@@ -814,9 +815,46 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
         {
             using (var stream = new MemoryStream(reportSerialized))
             {
-                var formatter = new BinaryFormatter();
+                var formatter = new BinaryFormatter { Binder = new ReportBinder() };
                 var reportDescriptorCopy = (ReportDescriptor)formatter.Deserialize(stream);
                 return ReportDescriptor.ObjectFromDescriptor(reportDescriptorCopy);
+            }
+        }
+
+        /// <summary>
+        /// Deja leer de un informe (del servidor, de la carpeta de informes o importado) sólo los tipos
+        /// que escribe GetReportSerializedByteArray: los del programa, y de .NET los primitivos, los
+        /// enumerados, las listas y diccionarios y las estructuras que guardan sus descriptores.
+        /// </summary>
+        public sealed class ReportBinder : SerializationBinder
+        {
+            private static readonly Type[] NetTypes =
+            {
+                typeof(List<>), typeof(Dictionary<,>), typeof(KeyValuePair<,>), typeof(Nullable<>),
+                EqualityComparer<string>.Default.GetType().GetGenericTypeDefinition(),
+                typeof(string), typeof(decimal), typeof(DateTime), typeof(TimeSpan), typeof(Guid), typeof(Uri),
+                typeof(Point), typeof(Rect), typeof(Size), typeof(Vector)
+            };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !IsAllowed(type))
+                {
+                    throw new SerializationException("Tipo no admitido en un informe: " + typeName);
+                }
+                return type;
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                {
+                    return IsAllowed(type.GetElementType());
+                }
+                var definition = type.IsGenericType ? type.GetGenericTypeDefinition() : type;
+                return (type.Assembly == typeof(ReportDescriptor).Assembly || type.IsPrimitive || type.IsEnum || NetTypes.Contains(definition))
+                       && type.GetGenericArguments().All(IsAllowed);
             }
         }
 
