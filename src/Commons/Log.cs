@@ -112,7 +112,7 @@ namespace Zenvidor.Panacea.Gioconda.Commons
         }
         protected override string ErrorMail_userPwd
         {
-            get { return "YOUR_SMTP_PASSWORD"; }
+            get { return System.Configuration.ConfigurationManager.AppSettings["ErrorMailPassword"]; }
         }
         protected override int ErrorMail_port
         {

@@ -51,7 +51,7 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
                         // STARTTLS.
                         smtp.EnableSsl = true;
                         smtp.Port = 587;
-                        smtp.Credentials = new System.Net.NetworkCredential("soporte@mail.example", "<SMTP_PASSWORD>"); //Or your Smtp Email ID and Password
+                        smtp.Credentials = new System.Net.NetworkCredential("soporte@mail.example", System.Configuration.ConfigurationManager.AppSettings["SuggestionMailPassword"]); //Or your Smtp Email ID; the password is set in App.config
                         // The value is in milliseconds. Send is synchronous on the UI thread, so
                         // the window waits up to five seconds before a timeout throws.
                         smtp.Timeout = 5000;
