@@ -79,14 +79,18 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
 
         public Rect GetSize()
         {
-            // This fallback requires _sketch to be set, with a GuidProjection value, and a
-            // Projection with that Guid to exist in the model.
+            // This fallback needs _sketch to be set and a Projection with its GuidProjection in
+            // the model; without them the size is empty, as for an image without pixels.
             if (!Size.HasValue)
             {
                 
                 NewGiocondaModel model = NewGiocondaModel.GetNewGiocondaModel(false, false);
                 IEnumerable<Projection> projecciones = model.GetElements<Projection>();
-                Projection projeccion = projecciones.FirstOrDefault(e => e.Guid == _sketch.GuidProjection.Value);
+                Projection projeccion = projecciones.FirstOrDefault(e => _sketch != null && e.Guid == _sketch.GuidProjection);
+                if (projeccion == null)
+                {
+                    return new Rect(0, 0, 0, 0);
+                }
                 
                 NewImageType proyeccionMainIr = projeccion.MainRx;
                 return proyeccionMainIr.SizeIn_mm;
