@@ -34,19 +34,23 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
             }
             set
             {
-                // Without a main element the new name is dropped and the base name stays as it
-                // was. Description, by contrast, is always stored locally.
+                // Like Description, the name is always stored locally, and passed on to the main
+                // element when there is one.
                 if (_mainGiocondaElement != null)
                 {
                     _mainGiocondaElement.Name = value;
-                    base.Name = value;
                 }
+
+                base.Name = value;
             }
         }
 
         protected override void OnChangeName(string oldValue, string newValue)
         {
-            _mainGiocondaElement.Name = newValue;
+            if (_mainGiocondaElement != null)
+            {
+                _mainGiocondaElement.Name = newValue;
+            }
         }
 
         public override string Description
@@ -73,7 +77,10 @@ namespace Zenvidor.Panacea.Gioconda.Models.NewTaxonomy
 
         protected override void OnChangeDescription(string oldValue, string newValue)
         {
-            _mainGiocondaElement.Description = newValue;
+            if (_mainGiocondaElement != null)
+            {
+                _mainGiocondaElement.Description = newValue;
+            }
         }
 
         public abstract override object Clone();
