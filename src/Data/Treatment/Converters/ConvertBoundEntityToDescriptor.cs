@@ -204,6 +204,7 @@ namespace Zenvidor.Panacea.Gioconda.Data.Treatment.Converters
                 }
 
                 ContourEntity contourEntity = new ContourEntity(contour, iddizedPointCollection, modelEntities.Treatment);
+                contourEntity.PenStyle = (PenStyle)boundEntityDescriptor.ContourEntityDescriptor.PenStyle;
                 contourEntity.AlternativeThickness = boundEntityDescriptor.ContourEntityDescriptor.AlternativeThickness == 0 ? (double?)null : boundEntityDescriptor.ContourEntityDescriptor.AlternativeThickness;
                 contourEntity.AlternativeOutlineColor = (Color?)converterColorToColorString.ConvertBack(boundEntityDescriptor.ContourEntityDescriptor.AlternativeOutlineColorRGBA, null, null, null);
 
