@@ -107,11 +107,11 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
 
                 case Sex.Female:
                     {
-                        return " {H} ";
+                        return " {M} ";
                     }
                 case Sex.Male:
                     {
-                        return " {M} ";
+                        return " {H} ";
                     }
             }
             return "Pero comor no tienes sessso";
