@@ -757,13 +757,18 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
                     switch (columnEntity.ColumnType)
                     {
-                        // DMixta shows the first sex-less norm as minimum/maximum.
+                        // DMixta shows the first sex-less norm as minimum/maximum, or "SIN NORMAS"
+                        // when there is none.
                         // DPermanteHombre reads the male list and DPermanteMujer the female
                         // list, both through GetTextMcNamara.
                         case NewColumnType.DMixta:
                             if (standardDatasNull.FirstOrDefault() != null)
                             {
                                 text = standardDatasNull.FirstOrDefault().ValorMinimo + "/" + standardDatasNull.FirstOrDefault().ValorMaximo;
+                            }
+                            else
+                            {
+                                text = "SIN NORMAS";
                             }
                             break;
 
