@@ -471,7 +471,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                             // The colour is judged from the value in the study's own cephalometry.
                             // This can differ from the row's displayed value when the constructor
                             // was given a treatment.
-                            object studyValue = calculus.GetValue(_study.Cephalometry, out lineas);
+                            object studyValue = calculus?.GetValue(_study.Cephalometry, out lineas);
                             if (studyValue is double)
                                 valor = (double)studyValue;
                             KeyValuePair<double?, double?> normaDeviation = CaseCommonFunctions.GetNormaDeviation(measure.Norms, _study);
