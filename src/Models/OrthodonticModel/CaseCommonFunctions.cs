@@ -1017,7 +1017,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 configuration = CaseCommonFunctions.ConvertConfigurationOldTreatment(treatment.StudyCollection);
             }
 
-            explorationPatientClinic.IdConfiguration = configuration.Guid;
+            explorationPatientClinic.IdConfiguration = configuration?.Guid;
 
             Case caso;
             if (treatment.StudyCollection.Count > 0)
