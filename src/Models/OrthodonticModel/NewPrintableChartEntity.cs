@@ -471,7 +471,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                             // The colour is judged from the value in the study's own cephalometry.
                             // This can differ from the row's displayed value when the constructor
                             // was given a treatment.
-                            object studyValue = calculus.GetValue(_study.Cephalometry, out lineas);
+                            object studyValue = calculus?.GetValue(_study.Cephalometry, out lineas);
                             if (studyValue is double)
                                 valor = (double)studyValue;
                             KeyValuePair<double?, double?> normaDeviation = CaseCommonFunctions.GetNormaDeviation(measure.Norms, _study);
@@ -757,13 +757,18 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
 
                     switch (columnEntity.ColumnType)
                     {
-                        // DMixta shows the first sex-less norm as minimum/maximum.
+                        // DMixta shows the first sex-less norm as minimum/maximum, or "SIN NORMAS"
+                        // when there is none.
                         // DPermanteHombre reads the male list and DPermanteMujer the female
                         // list, both through GetTextMcNamara.
                         case NewColumnType.DMixta:
                             if (standardDatasNull.FirstOrDefault() != null)
                             {
                                 text = standardDatasNull.FirstOrDefault().ValorMinimo + "/" + standardDatasNull.FirstOrDefault().ValorMaximo;
+                            }
+                            else
+                            {
+                                text = "SIN NORMAS";
                             }
                             break;
 
