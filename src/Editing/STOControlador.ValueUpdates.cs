@@ -77,9 +77,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
                     break;
 
                 case VTOValueType.STOSegmentIncInf:
-                    // Uses the same key string as the upper incisor case but searches the
-                    // lower-incisor list, so the point found belongs to that list.
-                    DistinctivePointEntity puntoSegmentIncInfStoIncisivoInf = GetPuntoFromLocalList(_puntosDentalesIncisivoInferior, "52c4ed1d-2772-4a3e-82f3-6f82ebc99586");
+                    // Looks up the lower incisor point, with the same key as the STOIncisivoInf case.
+                    DistinctivePointEntity puntoSegmentIncInfStoIncisivoInf = GetPuntoFromLocalList(_puntosDentalesIncisivoInferior, "0ea578fa-99dc-45d5-9cc7-b294024283aa");
                     UpdatePoint(VTOValue, puntoSegmentIncInfStoIncisivoInf, transform);
                     break;
 
