@@ -188,10 +188,11 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule.CephMenu.PropertiesMenus
         private void PorDefecto_Checked(object sender, RoutedEventArgs e)
         {
             ColorSelector.Visibility = Visibility.Collapsed;
-            // Color is cleared before the picker is rebound. The empty Binding has no path, so it
-            // ties SelectedColor to the picker's DataContext in place of the last chosen value.
-            _referenceLineDraw.Color = null;
+            // The empty Binding has no path, so it ties SelectedColor to the picker's DataContext
+            // in place of the last chosen value. Color is cleared after the rebinding, because the
+            // SelectedColorChanged handler writes the rebound colour to the line.
             ColorPickerRecta.SetBinding(ColorPicker.SelectedColorProperty, new Binding());
+            _referenceLineDraw.Color = null;
         }
 
         #endregion
