@@ -373,7 +373,8 @@ namespace Zenvidor.Panacea.Gioconda
             var config = new Models.NewTaxonomy.Configuration();
             // A new configuration gets a fresh Guid; a modified one is the same object, so it
             // keeps its Guid and is taken out of the working list, the combo and the list box to
-            // be added back below.
+            // be added back below. The combo handler is detached while it is removed, so a guide
+            // being modified leaves the combo with no selection and is chosen again below.
             if (_selectConfiguration == null)
             {
                 config.Guid = Guid.NewGuid();
@@ -382,7 +383,9 @@ namespace Zenvidor.Panacea.Gioconda
             {
                 config = _selectConfiguration;
                 _configurationReports.Remove(_selectConfiguration);
+                comboLineaGuia.SelectionChanged -= comboLineaGuia_SelectionChanged;
                 comboLineaGuia.Items.Remove(_selectConfiguration);
+                comboLineaGuia.SelectionChanged += comboLineaGuia_SelectionChanged;
                 ListBoxConfiguration.SelectionChanged -= ListBoxConfiguration_SelectionChanged;
                 ListBoxConfiguration.Items.Remove(_selectConfiguration);
                 ListBoxConfiguration.SelectionChanged += ListBoxConfiguration_SelectionChanged;
@@ -397,9 +400,9 @@ namespace Zenvidor.Panacea.Gioconda
             config.Reports.AddRange(ListBoxReports.SelectedItems.OfType<Report>().ToList());
 
 
-            // Appended at the end, so it becomes the guide only if chosen in the combo, and it
-            // sits at the end of the list box rather than in name order until Initialize runs
-            // again.
+            // Appended at the end, so it becomes the guide only if chosen in the combo or it was
+            // the guide before the edit, and it sits at the end of the list box rather than in
+            // name order until Initialize runs again.
             _configurationReports.Add(config);
 
             ListBoxConfiguration.Items.Add(config);
@@ -409,8 +412,9 @@ namespace Zenvidor.Panacea.Gioconda
             if (!comboLineaGuia.Items.Contains(config))
             {
                 comboLineaGuia.Items.Add(config);
-                // With no guide chosen yet, as when the first configuration is created, this one
-                // becomes the guide and moves to the front of the working list.
+                // With no guide chosen yet, as when the first configuration is created or the
+                // guide was modified, this one becomes the guide and moves to the front of the
+                // working list.
                 if (comboLineaGuia.SelectedItem == null)
                 {
                     comboLineaGuia.SelectedItem = config;
