@@ -1,8 +1,9 @@
 /*
  * Decides which panel to open when a study is edited, and fills studies and cases with data.
  * Before editing, it asks the user to confirm if the study's cephalometry state is 255 or its case
- * is locked. InicializarTreatment sets the configuration on a case and returns null on success, or
- * the panel to fall back to; EditarEstudio pairs a panel with the case for its caller.
+ * is locked. InicializarTreatment sets the configuration on a case, creating the case when none is
+ * given, and returns null on success, or the panel to fall back to; EditarEstudio pairs a panel
+ * with the case for its caller.
  * InitializeTreatmentData copies patient, prescriptor and exploration fields from a clinic record
  * into a study and its parent case. ConvertOlsTreatment_NewCase builds a new case from a legacy
  * treatment's first study: it copies its data and images through CreateCalibratedImagen, and maps
@@ -162,6 +163,8 @@ namespace Zenvidor.Panacea.Gioconda
                     // correcto records whether the list was still empty at this point; it is read
                     // only on the locked-case path below.
                     bool correcto = !listaExceptionsInitializeTrea.Any();
+                    // The new case comes with one study, made with the given configuration.
+                    caso = new Case(configuration, DateTime.Now, string.Empty, new Patient());
                     Study estudio = caso.ActiveStudy;
                     estudio.Configuration = configuration;
 
