@@ -326,12 +326,14 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix.NavigationControls
         }
 
         /// <summary>
-        /// Uses reflection to dispose every instance field whose type implements IDisposable, then
-        /// sets reference-typed instance fields to null. Static fields are skipped, so the shared
-        /// D3D9 device stays available to other instances.
+        /// Releases the current target first, clearing the back buffer before its D3D9 texture is
+        /// freed. Then uses reflection to dispose every instance field whose type implements
+        /// IDisposable, and sets reference-typed instance fields to null. Static fields are
+        /// skipped, so the shared D3D9 device stays available to other instances.
         /// </summary>
         public void Dispose()
         {
+            SetRenderTargetDX11(null);
             foreach (var field in this.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public))
             {
                 if (!field.IsStatic && field.FieldType.GetInterfaces().Contains(typeof(IDisposable)))
