@@ -51,8 +51,8 @@ namespace Zenvidor.Panacea.Gioconda
           string lpstrCommand,
           string lpstrReturnString, // notice: this should be marked as "out", not "ref"!
           // see http://pinvoke.net/default.aspx/winmm/mciSendString.html
-          long uReturnLength,
-          long hwndCallback);
+          int uReturnLength,
+          IntPtr hwndCallback);
 
         /// <summary>
         /// Construcutor de la ventana AbrirEstudios para magamenu
@@ -160,7 +160,7 @@ namespace Zenvidor.Panacea.Gioconda
                     // With no usable disc the user is warned, then the MCI command string asks the
                     // CDAudio device to open its door so a disc can be inserted.
                     CustomMessage.Show("El disco no contiene archivos GIO", "Debe introducir un disco con algún estudio de Gioconda", MessageBoxButton.OK, CustomMessageType.Warning);
-                    mciSendStringA("set CDAudio door open", lpReturnString, 127, 0);
+                    mciSendStringA("set CDAudio door open", lpReturnString, 127, IntPtr.Zero);
                 }
             }
 
