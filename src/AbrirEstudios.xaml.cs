@@ -258,12 +258,20 @@ namespace Zenvidor.Panacea.Gioconda
             var parentGioconda = ((GiocondaMainWindow)ParentWindow);
 
             // The clicked row is the ListView's current selection, and it is stored on the main
-            // window before its case is loaded.
-            parentGioconda.ExplorationPatientClinic = (ExplorationPatientClinic)ListViewTratamientos.SelectedItem;
+            // window once its case has loaded.
+            var exploration = (ExplorationPatientClinic)ListViewTratamientos.SelectedItem;
 
             // The case is parsed again from its .gio file rather than reused from the listing, and
-            // its FileName is set to that same path.
-            var casoAbrir = Gio.GetCaseFromGioPath(parentGioconda.ExplorationPatientClinic.IpConsultant);
+            // its FileName is set to that same path. With no row selected, or a file that no
+            // longer loads (the loader has already told the user), the window keeps its case and
+            // only the loading window is hidden.
+            var casoAbrir = exploration == null ? null : Gio.GetCaseFromGioPath(exploration.IpConsultant);
+            if (casoAbrir == null)
+            {
+                Cargando.OcultarVentanaCargando();
+                return;
+            }
+            parentGioconda.ExplorationPatientClinic = exploration;
             parentGioconda.Case = casoAbrir;
             parentGioconda.Case.FileName = parentGioconda.ExplorationPatientClinic.IpConsultant;
 
