@@ -407,7 +407,7 @@ namespace Zenvidor.Panacea.Gioconda
                                                 // When the dialog returns Yes, the handler tries to
                                                 // save the current work and the report, but only for
                                                 // the actions whose header buttons are visible.
-                                                if(CustomMessage.Show("Error inesperado", "Se ha producido un error inesperado. Gioconda continuará funcionando en caso de que el error persista póngase en contacto con el servicio técnico Tlfno(91 555 01 23)\n Disculpe las molestias.", MessageBoxButton.OK, CustomMessageType.Critical) == MessageBoxResult.Yes)
+                                                if(CustomMessage.Show("Error inesperado", "Se ha producido un error inesperado. Gioconda continuará funcionando en caso de que el error persista póngase en contacto con el servicio técnico Tlfno(91 555 01 23)\n Disculpe las molestias.\n¿Desea intentar guardar el trabajo?", MessageBoxButton.YesNo, CustomMessageType.Critical) == MessageBoxResult.Yes)
                                                 {                                         
                                                         //Intentar guardar los datos para no perderlo
                                                         GiocondaMainWindow window = (GiocondaMainWindow)Application.Current.MainWindow;
