@@ -319,7 +319,10 @@ namespace Zenvidor.Panacea.Gioconda {
                 try {
                     cif = reader.ReadLine();
                     address = reader.ReadLine();
-                    address = EasyPreferences.Settings.GetNode("Credenciales").GetAttribute("URLBase");
+                    // The address kept by SetGestionaCIFandAddress at sign-in is the business's
+                    // own; only a missing one falls back to the Credenciales/URLBase preference.
+                    if (String.IsNullOrWhiteSpace(address))
+                        address = EasyPreferences.Settings.GetNode("Credenciales").GetAttribute("URLBase");
                     // The tax id is also put in application properties, even when it is null.
                     Application.Current.Properties["CIF"] = cif;
                 }
@@ -328,8 +331,8 @@ namespace Zenvidor.Panacea.Gioconda {
                     address = null;
                 }
                 // An empty, blank or unreadable stored value makes the licence service supply the
-                // tax id. Both addresses are the remote store's, from the Credenciales/URLBase
-                // preference.
+                // tax id, and the address is then the remote store's, from the
+                // Credenciales/URLBase preference.
                 if (String.IsNullOrWhiteSpace(cif)) {
                     cif = LicenseServiceCaller.GetCif();
                     address = EasyPreferences.Settings.GetNode("Credenciales").GetAttribute("URLBase");
