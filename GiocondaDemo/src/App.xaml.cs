@@ -159,8 +159,8 @@ namespace Zenvidor.Panacea.GiocondaDemo
                 GenericLog<Log>.AddException(e.Exception, -1001, "Gioconda ha provocado una excepción no controlada");
                 Cargando.FullOcultar();
                 var result = MessageBox.Show("Error inesperado",
-                        "Se ha producido un error inesperado. Gioconda continuará funcionando en caso de que el error persista póngase en contacto con el servicio técnico Tlfno(900 000 000)\n Disculpe las molestias.",
-                        MessageBoxButton.OK,
+                        "Se ha producido un error inesperado. Gioconda continuará funcionando en caso de que el error persista póngase en contacto con el servicio técnico Tlfno(900 000 000)\n Disculpe las molestias.\n¿Desea intentar guardar el trabajo?",
+                        MessageBoxButton.YesNo,
                         MessageBoxType.Error);
 
                 // On a Yes result, the main window's save and report-save actions run, each only
