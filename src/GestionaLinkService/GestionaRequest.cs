@@ -91,7 +91,8 @@ namespace Zenvidor.Panacea.Gioconda.GestionaLinkService
         /// <summary>
         /// Resolved lazily and cached for the process. It takes two synchronous calls with 60 s
         /// timeouts: one gets the manager's membership id, and the other takes the first
-        /// professional id linked to it (Guid.Empty if the array is empty).
+        /// professional id linked to it (Guid.Empty if the array is empty, or if either call fails
+        /// and nothing is cached yet).
         /// </summary>
         public static Guid GetProfesionalLogadoId
         {
@@ -118,7 +119,7 @@ namespace Zenvidor.Panacea.Gioconda.GestionaLinkService
                     }
 
                 }
-                return _getProfesionalLogadoId.Value;
+                return _getProfesionalLogadoId.GetValueOrDefault();
             }
         }
         private static Guid? _getProfesionalLogadoId = null;

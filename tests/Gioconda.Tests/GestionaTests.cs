@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using Xunit;
 using Zenvidor.Panacea.Gioconda.GestionaLinkService;
 using Zenvidor.Panacea.Gioconda.GestionaLinkService.GestionaService;
@@ -162,6 +163,29 @@ namespace Gioconda.Tests
             Assert.Equal(guardado, leido.BinaryFile);
             Assert.Equal(idCarpeta, leido.IdCarpetaAlmacenFichero);
             Assert.Equal((int)idFichero, leido.IdFichero);
+        }
+
+        [Fact]
+        public void ProfessionalIdReadWhileTheServerIsDownIsEmptyAndAskedAgainLater()
+        {
+            // Nothing cached yet and no server at the URL base: the read gives Guid.Empty rather
+            // than throwing, and the next read, with the server back, asks again.
+            typeof(GestionaRequest).GetField("_getProfesionalLogadoId", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var closedPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            var baseUrl = GestionaRequest.LastBaseUrl;
+            GestionaRequest.LastBaseUrl = "http://127.0.0.1:" + closedPort + "/";
+            try
+            {
+                Assert.Equal(Guid.Empty, GestionaRequest.GetProfesionalLogadoId);
+            }
+            finally
+            {
+                GestionaRequest.LastBaseUrl = baseUrl;
+            }
+            Assert.NotEqual(Guid.Empty, GestionaRequest.GetProfesionalLogadoId);
         }
 
         [Fact]
