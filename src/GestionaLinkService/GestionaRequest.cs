@@ -417,9 +417,15 @@ namespace Zenvidor.Panacea.Gioconda.GestionaLinkService
             {
                 Result = ex;
                 //en caso de error))
+                // As in RespCallback, without a dispatcher EndRequest runs on this thread, which
+                // is what wakes a StartSyncRequest caller.
                 if (_dispatcher != null)
                 {
                     _dispatcher.BeginInvoke(new ResultHandler(EndRequest), DispatcherPriority.Input, this, ex);
+                }
+                else
+                {
+                    EndRequest(this, ex);
                 }
             }
             finally

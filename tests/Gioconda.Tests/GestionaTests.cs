@@ -165,18 +165,41 @@ namespace Gioconda.Tests
             Assert.Equal((int)idFichero, leido.IdFichero);
         }
 
+        private static string ClosedBaseUrl()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var closedPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return "http://127.0.0.1:" + closedPort + "/";
+        }
+
+        [Fact]
+        public void SyncCallToAServerThatIsDownReturnsItsExceptionAtOnce()
+        {
+            var baseUrl = GestionaRequest.LastBaseUrl;
+            GestionaRequest.LastBaseUrl = ClosedBaseUrl();
+            try
+            {
+                var watch = System.Diagnostics.Stopwatch.StartNew();
+                var result = Call("GetIdMembershipGerente", new object[] { }, typeof(Guid));
+                Assert.IsAssignableFrom<Exception>(result);
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(5), "waited " + watch.Elapsed);
+            }
+            finally
+            {
+                GestionaRequest.LastBaseUrl = baseUrl;
+            }
+        }
+
         [Fact]
         public void ProfessionalIdReadWhileTheServerIsDownIsEmptyAndAskedAgainLater()
         {
             // Nothing cached yet and no server at the URL base: the read gives Guid.Empty rather
             // than throwing, and the next read, with the server back, asks again.
             typeof(GestionaRequest).GetField("_getProfesionalLogadoId", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var closedPort = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
             var baseUrl = GestionaRequest.LastBaseUrl;
-            GestionaRequest.LastBaseUrl = "http://127.0.0.1:" + closedPort + "/";
+            GestionaRequest.LastBaseUrl = ClosedBaseUrl();
             try
             {
                 Assert.Equal(Guid.Empty, GestionaRequest.GetProfesionalLogadoId);
