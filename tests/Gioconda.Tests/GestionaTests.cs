@@ -23,16 +23,22 @@ namespace Gioconda.Tests
     {
         public GestionaServerFixture()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Host = new GestionaHost(port);
+            Host = new GestionaHost(FreePort());
             Host.Start();
             GestionaRequest.LastBaseUrl = Host.BaseUrl;
         }
 
         public GestionaHost Host { get; private set; }
+
+        /// <summary>A loopback port that nothing listens on when this returns.</summary>
+        public static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
 
         public void Dispose()
         {
@@ -167,11 +173,7 @@ namespace Gioconda.Tests
 
         private static string ClosedBaseUrl()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            var closedPort = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return "http://127.0.0.1:" + closedPort + "/";
+            return "http://127.0.0.1:" + GestionaServerFixture.FreePort() + "/";
         }
 
         [Fact]
