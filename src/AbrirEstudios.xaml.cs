@@ -174,7 +174,8 @@ namespace Zenvidor.Panacea.Gioconda
                 try
                 {
                     // Only files directly in the chosen root are matched, not those in subfolders.
-                    // An IOException here, such as from a drive that is not ready, goes to the
+                    // An IOException here, such as from a drive that is not ready, or an
+                    // UnauthorizedAccessException from a folder that may not be read, goes to an
                     // outer catch.
                     var listaCasosTemporales = directoryInfo.GetFiles("*.gio");
                     Cargando.MostrarVentanaCargando("Cargando estudios...");
@@ -239,6 +240,11 @@ namespace Zenvidor.Panacea.Gioconda
                     // The loading window is hidden here as well, because the exception skips the
                     // call above.
                     Cargando.OcultarVentanaCargando();
+                }
+                catch (UnauthorizedAccessException)
+                {
+                    // GetFiles throws before the loading window is shown, so there is none to hide.
+                    CustomMessage.Show("Error de acceso", "No tiene permiso para leer la carpeta seleccionada", MessageBoxButton.OK, CustomMessageType.Error);
                 }
             }
         }

@@ -815,8 +815,8 @@ namespace Zenvidor.Panacea.Gioconda
         /// Builds the print or report screen. A custom that is not null, Case, Study or Treatment
         /// is treated as a superposition request, read through reflection for its "Estudios" and
         /// "Report" properties. Otherwise a one-entry study dictionary is built from the active
-        /// study, or from its current treatment when custom is a Treatment. That branch needs at
-        /// least one image in the active study and otherwise returns null after a message.
+        /// study, or from its current treatment when custom is a Treatment. That branch needs an
+        /// active study with at least one image and otherwise returns null after a message.
         /// </summary>
         private GiocondaMenu CreateImpresionMenu(object custom)
         {
@@ -840,6 +840,11 @@ namespace Zenvidor.Panacea.Gioconda
                 var studyValues = new Dictionary<IStudiable, System.Windows.Media.Color?>();
                 IStudiable studiable;
                 Case caso = Window.Case;
+                if (caso.ActiveStudy == null)
+                {
+                    CustomMessage.Show("Ventana de Impresíón", "No es posible llegar a la ventana de impresión sin un estudio seleccionado", MessageBoxButton.OK);
+                    return null;
+                }
                 // A Treatment request prints the current treatment. It gets a red secondary colour
                 // unless the treatment type is Crecmiento (growth prediction), which gets none.
                 if (custom is Treatment)
@@ -1731,7 +1736,8 @@ namespace Zenvidor.Panacea.Gioconda
         /// Saves the case. It validates the current panel and registers the case whenever a licence
         /// type is set. With no licence or one other than ConsultaGratuita, it returns the errors
         /// from Gio.Save. Otherwise the serialized case is uploaded to the server file in
-        /// GestionaIdFichero, which must have a value, and null is returned at once.
+        /// GestionaIdFichero, which must have a value, and null is returned at once, except that
+        /// a failed upload on close returns its error.
         /// </summary>
         private List<Exception> Save(Case caso, string invoker)
         {
@@ -1766,7 +1772,13 @@ namespace Zenvidor.Panacea.Gioconda
                 // loading window, and the case's modified flag is set later in SavedGio.
                 if (invoker.Equals("cerrar"))
                 {
-                    gestionaRequest.StartSyncRequest("UpdateGio", new object[] { Window.Case.GestionaIdFichero.Value, bytes }, typeof(bool));
+                    // Only a true reply is a saved case; anything else is returned as an error, so
+                    // the close asks whether to go on without saving.
+                    object reply = gestionaRequest.StartSyncRequest("UpdateGio", new object[] { Window.Case.GestionaIdFichero.Value, bytes }, typeof(bool));
+                    if (!(reply is bool && (bool)reply))
+                    {
+                        return new[] { reply as Exception ?? new Exception("No se pudo guardar el caso en el servidor") }.ToList();
+                    }
                 }
                 else
                 {
