@@ -703,9 +703,12 @@ namespace Zenvidor.Panacea.Gioconda.CephConfigModule
             var pageData = new PageData();
             pageData.ShowProperties += new PageData.ShowPropertiesMenuHandler(pageData_ShowProperties);
             pageData.HideProperties += new PageData.HidePropertiesMenuHandler(pageData_HideProperties);
+            this.PageData.ShowProperties -= new PageData.ShowPropertiesMenuHandler(pageData_ShowProperties);
             this.PageData.ShowProperties += new PageData.ShowPropertiesMenuHandler(pageData_ShowProperties);
+            this.PageData.HideProperties -= new PageData.HidePropertiesMenuHandler(pageData_HideProperties);
             this.PageData.HideProperties += new PageData.HidePropertiesMenuHandler(pageData_HideProperties);
             pageData.AmpliarPagina += new PageData.AmpliarPaginaMenuHandler(pageData_AmpliarPagina);
+            this.PageData.MouseDoubleClick -= PageData_MouseDoubleClick;
             this.PageData.MouseDoubleClick += PageData_MouseDoubleClick;
             pageData.Initialize(page);
             WrapPanel_Pages.Children.Add(pageData);

@@ -197,18 +197,17 @@ namespace Zenvidor.Panacea.Gioconda.FenraNix
             // check, so 0 is accepted even when MinValue is above it.
             if ((int.Parse(this.textValue.Text) > MaxValue || int.Parse(this.textValue.Text) < MinValue) && (int.Parse(this.textValue.Text) != 0))
             {
-                // The character before the caret is taken as the one just typed. With bounds 1 to
-                // 50 and "5" becoming "57" with the caret at 2, _lastValue becomes "5" and the
-                // text is cut to "5". For "597" with the caret at 2, the text becomes "59", which
-                // is still out of range, so _lastValue "5" is restored. With the caret at 0 the
-                // text is left as it is.
+                // The character before the caret is taken as the one just typed and is taken out
+                // again, wherever it is. With bounds 1 to 50, "5" becoming "57" with the caret at 2
+                // goes back to "5", and "15" becoming "195" with the caret at 2 goes back to "15";
+                // _lastValue becomes that text. With the caret at 0 the text is left as it is.
                 int curPos = textValue.SelectionStart;
                 if (curPos != 0)
                 {
-                    _lastValue = textValue.Text.Remove(curPos - 1);
+                    _lastValue = textValue.Text.Remove(curPos - 1, 1);
                     if (curPos < textValue.Text.Length)
                     {
-                        textValue.Text = textValue.Text.Remove(curPos);
+                        textValue.Text = textValue.Text.Remove(curPos - 1, 1);
                     }
                     else
                     {
