@@ -389,6 +389,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
       else
         _3ActionControlNew.Frankfurt.Visibility = Visibility.Visible; // Frankfurt
 
+      // No slider rotation belongs to this route, so Cancel must find identity here, not the
+      // total left by an earlier rotation session.
+      _combinedRotation = Matrix.Identity;
     }
 
     /// <summary>
@@ -652,6 +655,9 @@ namespace Zenvidor.Panacea.Gioconda.Editing
       _menuEdEstudio.CurrentActionPopup.BorderCustomControl.Child = _3ActionControlNew;
       _menuEdEstudio.CurrentActionPopup.Header.Text = "Establecer Vertical Verdadera";
       _menuEdEstudio.CurrentActionPopup.StepDescription.Text = "Seleccione el modo de introducción";
+      // EstablecerVV already added this handler when it opened the popup; removing it first keeps
+      // one subscription, which Finish removes.
+      _menuEdEstudio.CurrentActionPopup.CancelButton.Click -= CancelRotarOrVVButton_Click;
       _menuEdEstudio.CurrentActionPopup.CancelButton.Click += new RoutedEventHandler(CancelRotarOrVVButton_Click);
 
       _menuEdEstudio.CurrentActionPopup.ShowIn(_menuEdEstudio);
@@ -958,8 +964,8 @@ namespace Zenvidor.Panacea.Gioconda.Editing
     private ControlPointEntity _vv2;
     private LineEntity _lineVV;
     /// <summary>
-    /// Product of all slider rotations since Rotar_Click; Cancel and accept recover an angle and a
-    /// pivot from it.
+    /// Product of all slider rotations since Rotar_Click, or identity once EstablecerVV opens;
+    /// Cancel and accept recover an angle and a pivot from it.
     /// </summary>
     private Matrix _combinedRotation;
     private ControlPointEntity _centroRotacion;
