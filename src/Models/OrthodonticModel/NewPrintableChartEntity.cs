@@ -678,8 +678,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 double standardValue = cuenta.Key ?? 0;
                 double standardDeviation = cuenta.Value ?? 1;
                 double fails = (value - standardValue) / standardDeviation;
-                // A zero deviation divides to infinity, which is replaced by 0 before truncation.
-                fails = double.IsInfinity(fails) ? 0 : fails;
+                // A zero deviation divides to infinity, or to NaN when the value equals the norm,
+                // which is replaced by 0 before truncation.
+                fails = double.IsInfinity(fails) || double.IsNaN(fails) ? 0 : fails;
                 int tokenValue = Convert.ToInt16(Math.Truncate(fails));
                 if (columnEntity.ColumnType == NewColumnType.Braqui)
                     text = tokenValue >= 1 ? new string('●', tokenValue) : "";
@@ -693,13 +694,17 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 // Within one deviation either side, inclusive, the cell shows the norm
                 // interpretation text; above that, the positive deviation text; otherwise, the
                 // negative one. With norm 80 and deviation 2, a value of 82 is exactly 1 and still
-                // reads as the norm.
+                // reads as the norm. With no norm it shows "-".
                 var cuenta = normaDeviation;
                 double? valorStandard = cuenta.Key;
                 double? desviation = cuenta.Value;
                 double value = studyValue as double? ?? 0;
                 var failsDeviations = ((value - valorStandard) / desviation);
-                if (failsDeviations >= -1 && failsDeviations <= 1)
+                if (failsDeviations == null)
+                {
+                    text = "-";
+                }
+                else if (failsDeviations >= -1 && failsDeviations <= 1)
                 {
                     text = measure.InterpetracionNorma ?? string.Empty;
                 }

@@ -180,7 +180,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                 // (By-Ay, Ax-Bx) is the direction of AB turned a quarter turn.
                 var offset = new Vector(pointBGuideline.Y - pointAGuideline.Y, pointAGuideline.X - pointBGuideline.X);
 
-                offset.Normalize();
+                // Coinciding ends give no direction, so both ends stay on A.
+                if (offset.Length != 0)
+                    offset.Normalize();
                 offset.X = offset.X * (_guideline.PointA.StartingDistance / 2);
                 offset.Y = offset.Y * (_guideline.PointA.StartingDistance / 2);
 
@@ -200,7 +202,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
                 relative.Y = relative.Y * (_guideline.PointA.StartingDistance);
 
                 //Si el distanceA es 0, tengo un AllEngulfing, paso.
-                if (_guideline.PointA.StartingDistance != 0)
+                // Coinciding ends give no direction, so they are left where they are.
+                if (_guideline.PointA.StartingDistance != 0 && pointAGuideline != pointBGuideline)
                 {
                     var newPointA = new Point(pointAGuideline.X, pointAGuideline.Y);
                     pointAGuideline = newPointA + relative;
@@ -208,7 +211,7 @@ namespace Zenvidor.Panacea.Gioconda.Models.Treatment
 
 
                 //Si el distanceB es 0, tengo un AllEngulfing, paso.
-                if (_guideline.PointB.StartingDistance != 0)
+                if (_guideline.PointB.StartingDistance != 0 && pointAGuideline != pointBGuideline)
                 {
                     relative = new Vector(pointAGuideline.X - pointBGuideline.X, pointAGuideline.Y - pointBGuideline.Y);
                     relative.Normalize();
