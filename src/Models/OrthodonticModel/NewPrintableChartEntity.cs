@@ -480,6 +480,9 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                             double valorStandard = normaDeviation.Key ?? 0;
                             double valorDesviation = normaDeviation.Value ?? 1;
                             var failDeviation = Math.Abs((valor - valorStandard) / valorDesviation);
+                            // A zero deviation with the value on the norm gives 0/0, which counts
+                            // as on the norm.
+                            failDeviation = double.IsNaN(failDeviation) ? 0 : failDeviation;
 
                             // Bands by number of deviations: a value of 84 with norm 80 and
                             // deviation 3 gives 1.33, under 2, so COLOR_1DC. A result of exactly 1
@@ -700,6 +703,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
                 double? desviation = cuenta.Value;
                 double value = studyValue as double? ?? 0;
                 var failsDeviations = ((value - valorStandard) / desviation);
+                // A zero deviation with the value on the norm gives 0/0, which reads as the norm.
+                failsDeviations = failsDeviations.HasValue && double.IsNaN(failsDeviations.Value) ? 0 : failsDeviations;
                 if (failsDeviations == null)
                 {
                     text = "-";
@@ -812,6 +817,8 @@ namespace Zenvidor.Panacea.Gioconda.Models.OrthodonticModel
         {
             string text;
             var failDeviation = Math.Abs(dif / deviation);
+            // No difference against a zero deviation gives 0/0, which grades as no difference.
+            failDeviation = double.IsNaN(failDeviation) ? 0 : failDeviation;
 
             if (failDeviation < 0.1)
             {
